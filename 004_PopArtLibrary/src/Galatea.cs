@@ -1,0 +1,338 @@
+using ColorSpace;
+using RenleZa;
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+namespace PopArtLibrary
+{
+	public partial class Galatea : Filter
+	{
+		private TextureBrush textureBrush;
+		public Bitmap bgImg;
+		public RenleZa.BackgroundType Background
+		{
+			get
+			{
+				return (RenleZa.BackgroundType)this.info.List1;
+			}
+			set
+			{
+				this.info.List1 = (int)value;
+			}
+		}
+		public MCGradient MCGradient
+		{
+			get
+			{
+				return (MCGradient)this.info.filter1;
+			}
+			set
+			{
+				this.info.filter1 = value;
+			}
+		}
+		public TextureBrush TextureBrush
+		{
+			get
+			{
+				return this.textureBrush;
+			}
+			set
+			{
+				if (this.textureBrush != null)
+				{
+					this.textureBrush.Dispose();
+					this.textureBrush = null;
+				}
+				this.textureBrush = value;
+			}
+		}
+		public bool DaliStyle
+		{
+			get
+			{
+				return this.info.Bool1;
+			}
+			set
+			{
+				this.info.Bool1 = value;
+			}
+		}
+		public bool Cubes
+		{
+			get
+			{
+				return this.info.Bool2;
+			}
+			set
+			{
+				this.info.Bool2 = value;
+			}
+		}
+		public override IFilter Clone()
+		{
+			return base.Clone(new Galatea());
+		}
+		public override void OpenCSV(string file)
+		{
+			try
+			{
+				if (Utility.ValidString(file))
+				{
+					string[] array = this.filterIO.Split(file);
+					int num = 0;
+					this.Background = (RenleZa.BackgroundType)int.Parse(array[num++]);
+					this.DaliStyle = bool.Parse(array[num++]);
+					this.Cubes = bool.Parse(array[num++]);
+					this.Color1 = (FilterIO.StringToColor(array[num++]));
+					this.Color2 = (FilterIO.StringToColor(array[num++]));
+					this.info.filter1.OpenCSV(array[num++]);
+				}
+			}
+			catch (Exception ex)
+			{
+				MyMsgBox.ErrorBoxDev(ex);
+			}
+		}
+		public override void RandomColors()
+		{
+			this.Color1 = PMS.RandomColor(this.rand, false);
+			this.Color2 = ((Utility.Rand(this.rand, 100) > 75) ? Color.White : PMS.GetLightColor(this.rand));
+			this.info.filter1.RandomColors();
+		}
+		/// <summary>
+		/// The thresholds split the roll: above 80 gives Color, 61-80 TwoColor, 41-60 Gradient and
+		/// 21-40 Blue. At 20 or below, Background keeps the value set by base.RandomValues.
+		/// </summary>
+		public override void RandomValues()
+		{
+			base.RandomValues();
+			this.info.Bool1 = (Utility.Rand(this.rand, 100) > 50);
+			this.info.Bool2 = (Utility.Rand(this.rand, 100) > 66);
+			int num = Utility.Rand(this.rand, 100);
+			if (num > 80)
+			{
+				this.Background = RenleZa.BackgroundType.Color;
+			}
+			else
+			{
+			if (num > 60)
+			{
+				this.Background = RenleZa.BackgroundType.TwoColor;
+			}
+			else
+			{
+			if (num > 40)
+			{
+				this.Background = RenleZa.BackgroundType.Gradient;
+			}
+			else
+			{
+			if (num > 20)
+			{
+				this.Background = RenleZa.BackgroundType.Blue;
+			}}}}
+			this.RandomColors();
+		}
+		public override int GetParamCount()
+		{
+			return 16;
+		}
+		/// <summary>
+		/// Presets 0-7 use the Colorful (Dali) style and 8-15 the plain style. Within each half,
+		/// odd indices use cubes and pairs of indices choose Blue, Color, TwoColor, then Gradient.
+		/// </summary>
+		public override void SetParam(int index)
+		{
+			this.Color1 = PMS.RandomColor(this.rand, false);
+			this.Color2 = PMS.RandomColor(this.rand, false);
+			this.Cubes = (index % 2 == 1);
+			if (index < 8)
+			{
+				this.DaliStyle = true;
+			}
+			else
+			{
+				this.DaliStyle = false;
+			}
+			if (index >= 8)
+			{
+				index -= 8;
+			}
+			if (index < 2)
+			{
+					this.Background = RenleZa.BackgroundType.Blue;
+				return;
+			}
+			if (index < 4)
+			{
+					this.Background = RenleZa.BackgroundType.Color;
+				return;
+			}
+			if (index < 6)
+			{
+					this.Background = RenleZa.BackgroundType.TwoColor;
+				return;
+			}
+				this.Background = RenleZa.BackgroundType.Gradient;
+		}
+		public override string GetParamName(int language, int index)
+		{
+			this.SetParam(index);
+			return (this.DaliStyle ? (LP.Text((int)language, LanguageItem.Colorful) + ", ") : "") + (this.Cubes ? LP.Text((int)language, LanguageItem.Cubes) : LP.Text((int)language, LanguageItem.Stars));
+		}
+		public Galatea()
+		{
+			this.Init();
+		}
+		public override Bitmap Apply(Bitmap srcImg)
+		{
+			return this.Apply(srcImg, LanguageType.English);
+		}
+		public override Bitmap Apply(Bitmap srcImg, LanguageType language)
+		{
+			this.layerInfo.Clear();
+			int num = srcImg.Width;
+			int num2 = srcImg.Height;
+			Bitmap srcImg2;
+			// The Blue background is a vertical three-stop gradient, with a colour-shifted copy of
+			// the source blended over it at opacity 40.
+			if (this.Background == RenleZa.BackgroundType.Blue)
+			{
+				MCGradient mCGradient = new MCGradient();
+				mCGradient.Count = 3;
+				mCGradient.Angle = 90;
+				mCGradient.SetColor(0, Color.SteelBlue);
+				mCGradient.SetColor(1, Color.FromArgb(99, 184, 255));// SkyBlue1
+				mCGradient.SetColor(2, Color.White);
+				srcImg2 = mCGradient.Apply(srcImg);
+				mCGradient.Dispose();
+				Graphics graphics = Graphics.FromImage(srcImg2);
+				Bitmap image = new RedGreenBlue(-25, 0, 25, 0).Apply(srcImg);
+				ImageAttributes imageAttr = MyGraphics.GetImageAttributes(40);
+				graphics.DrawImage(image, new Rectangle(0, 0, num, num2), 0, 0, num, num2, GraphicsUnit.Pixel, imageAttr);
+				Utility.DisposeImage(ref image);
+				imageAttr.Dispose();
+				imageAttr = null;
+				graphics.Dispose();
+				graphics = null;
+			}
+			else
+			{
+				srcImg2 = Utility.GetBackGroundImage(srcImg, srcImg.Width, srcImg.Height, this.Background, this.info.Color2, this.MCGradient, this.textureBrush);
+			}
+			// A fallback in case GetBackGroundImage returns no image, so a white canvas is always
+			// drawn on.
+			if (srcImg2 == null)
+			{
+				srcImg2 = MyImage.NewImage(srcImg, Color.White);
+			}
+			Graphics graphics2 = Graphics.FromImage(srcImg2);
+			graphics2.SmoothingMode = SmoothingMode.AntiAlias;
+			graphics2.InterpolationMode = InterpolationMode.HighQualityBilinear;
+			graphics2.PixelOffsetMode = PixelOffsetMode.Half;
+			MapImage mapImage = new MapImage(this.Cubes ? EffectType.Kaleidoscope : EffectType.Mandala);
+			// Sets the number of columns: 5 for portrait images, otherwise 6*width/height, capped
+			// at 8. For example, 1200x800 gives 9, which is capped to 8.
+			int num3 = 5;
+			int num4;
+			if (num > 5 * num2 / 6)
+			{
+				num3 = Math.Min(8, num * 6 / num2);
+			}
+			num4 = Math.Min(num, num2) / 5;
+			Bitmap img = null;
+			// The non-Dali style maps the centred square crop only once and reuses that single
+			// image for every tile.
+			if (!this.DaliStyle)
+			{
+				int num5 = Math.Min(num, num2);
+				Bitmap srcImg3 = MyImage.Clone(srcImg, new Rectangle((num - num5) / 2, (num2 - num5) / 2, num5, num5));
+				img = mapImage.Apply(srcImg3);
+				Utility.DisposeImage(ref srcImg3);
+			}
+			// Tiles are drawn from the smallest (i = 12) to the largest (i = 1), so larger tiles
+			// end up on top. The first three rows are skipped while i > 8, and rows stop once
+			// k*num4 passes the height.
+			int i = 12;
+			while (i >= 1)
+			{
+				int j = 0;
+				while (j < num3)
+				{
+					int k = 0;
+					while (k < 100)
+					{
+						if (k >= 3 || i <= 8)
+						{	
+							if (k * num4 > num2)
+							{
+								break;
+							}
+							// The tile size shrinks as i grows, e.g. num4 = 100 gives 100 at i = 1
+							// and 15 at i = 12. Rows from k >= 3 onward are shifted left by
+							// num4/3.
+							int num6 = num4 * 2 / (i + 1);
+							int num7 = Math.Max(0, (num - num3 * num6) / 2);
+							int num8 = num7 + j * num6;
+							int num9 = num7 + k * num6;
+							if (this.DaliStyle)
+							{
+								// The crop is clamped so it stays inside the source, but it only
+								// works when num6 is no larger than the width and height.
+								Bitmap bitmap = MyImage.Clone(srcImg, new Rectangle(Math.Min(num - num6, num8), Math.Min(num2 - num6, num9), num6, num6));
+								mapImage.Apply(ref bitmap);
+								int x = num8 - ((k >= 3) ? (num4 / 3) : 0) + (num6 - bitmap.Width) / 2;
+								int y = num9 + (num6 - bitmap.Height) / 2;
+								// When exporting layers, each tile bitmap is handed to layerInfo
+								// and is not disposed here.
+								if (this.info.ExportAsLayers && this.exportLayers && !this.isPreview)
+								{
+									this.layerInfo.Add(new LayerInfo(bitmap, (LP.Text((int)language, this.Cubes ? LanguageItem.Cube : LanguageItem.Star) + (layerInfo.Count + 1).ToString()), x, y, 0f, 100));
+								}
+								else
+								{
+									graphics2.DrawImage(bitmap, x, y);
+									Utility.DisposeImage(ref bitmap);
+								}
+							}
+							else
+							{
+								int height2;
+								int num10 = height2 = num6;
+								// Each tile is scaled to 63.7% of its cell and centred in that
+								// cell.
+								num10 = (num10 * 637) / 1000;
+								int x2 = num8 - ((k >= 3) ? (num4 / 3) : 0) + (height2 - num10) / 2;
+								int y2 = num9 + (height2 - num10) / 2;
+								if (this.info.ExportAsLayers && this.exportLayers && !this.isPreview)
+								{
+									Bitmap bitmap2 = new Resize(num10, num10, InterpolationMode.Bicubic).Apply(img);
+									this.layerInfo.Add(new LayerInfo(bitmap2, LP.Text((int)language, this.Cubes ? LanguageItem.Cube : LanguageItem.Star) + (layerInfo.Count + 1).ToString(), x2, y2, 0f, 100));
+								}
+								else
+								{
+									graphics2.DrawImage(img, new Rectangle(x2, y2, num10, num10), 0, 0, img.Width, img.Height, GraphicsUnit.Pixel);
+								}
+							}
+						}
+				k++;
+					}
+				j++;
+				}
+			i--;
+			}
+			graphics2.Dispose();
+			graphics2 = null;
+			// When exporting, the background is kept in bgImg as well as being returned, and the
+			// previous bgImg is disposed first.
+			if (this.info.ExportAsLayers && this.exportLayers && !this.isPreview)
+			{
+				Utility.DisposeImage(ref this.bgImg);
+				this.bgImg = srcImg2;
+			}
+			return srcImg2;
+		}
+	}
+}
