@@ -1,5 +1,7 @@
 using System;
 
+namespace RenleZa;
+
 /// <summary>
 /// No member has an explicit value, so each one's number is its position in this list counting from
 /// zero. Inserting, removing or reordering a member renumbers every member after it. Any number
