@@ -100,6 +100,8 @@ namespace RenleZa {
 			files = newQueue;
 		} // Remove()
 
+		public void AddMru(Settings settings, string path) { AddMru(settings, path, null, false); }
+
 		public void AddMru(Settings settings, string path, Bitmap bm, bool isThumb) {
 			try {
 				if (path.Length == 0)
