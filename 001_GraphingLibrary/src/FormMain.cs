@@ -157,37 +157,6 @@ namespace GraphingLibrary
         private Color[] colors = new Color[14];
 
         /// <summary>
-        /// One undo/redo snapshot: the visible x and y range, the curve colours and the expression
-        /// texts.
-        /// </summary>
-        private struct History
-        {
-            public float startX;
-            public float endX;
-            public float startY;
-            public float endY;
-            public Color[] Colors;
-            public string[] expressions;
-
-            /// <summary>
-            /// A struct constructor has to assign every field, so the range and colours are set to
-            /// zero and null here and filled in by the caller.
-            /// </summary>
-            public History(CheckedListBox list)
-            {
-                startX = endX = startY = endY = 0.0f;
-                Colors = null;
-                // The expressions are copied as strings, so later edits to the list do not change
-                // this snapshot. An empty list gives an empty array, not null.
-                expressions = new string[list.Items.Count];
-                for (int index = 0; index < list.Items.Count; index++)
-                {
-                    expressions[index] = list.Items[index].ToString();
-                }
-            }
-        }
-
-        /// <summary>
         /// Slots are filled from index 0 upward. hisIndex points at the current snapshot.
         /// </summary>
         private History[] history = new History[MAX_HIS];
@@ -572,9 +541,8 @@ namespace GraphingLibrary
                     history[0].endX = expPlotter.EndX;
                     history[0].startY = expPlotter.StartY;
                     history[0].endY = expPlotter.EndY;
-                    // Arrays are reference types, so this snapshot shares the colors array rather
-                    // than copying it. Changing its elements in place also changes history[0].
-                    history[0].Colors = colors;
+                    // A copy, so later colour changes do not alter the baseline.
+                    history[0].colors = (Color[])colors.Clone();
                     hisIndex = 0;
                     btnUndo.Enabled = false;
                     btnRedo.Enabled = false;
