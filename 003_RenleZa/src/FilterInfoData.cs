@@ -143,7 +143,7 @@ namespace RenleZa
 
                 for (int k = 0; k < colorPar.Length; k++) {
                     if (colorPar[k] != null && i < s.Length) {
-                        colorPar[k].Value = filterIO.StringToColor(s[i++]);
+                        colorPar[k].Value = FilterIO.StringToColor(s[i++]);
                     }
                 }
                 // process colors that are not set
@@ -197,7 +197,7 @@ namespace RenleZa
                     for (int k = 0; k < od; k++) {
                         for (int z = 0; z < oz; z++) {
                             try {
-                                colors[k, z] = filterIO.StringToColor(s[i++]);
+                                colors[k, z] = FilterIO.StringToColor(s[i++]);
                             } catch { }
                         }
                     } 

@@ -36,12 +36,13 @@ namespace RenleZa
 			return fb;
 		}
 
-		public override void Open(string file)
+		public override int Open(string file)
 		{
 			string[] line = filterIO.Split(file);
 			int lineNumber = 0;
 			Index = int.Parse(line[lineNumber++]);
-			info.Color1 = filterIO.StringToColor(line[lineNumber++]);
+			info.Color1 = FilterIO.StringToColor(line[lineNumber++]);
+			return 1;
 		}
 
 		public override string Save()

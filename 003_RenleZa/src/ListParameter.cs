@@ -28,12 +28,13 @@ namespace RenleZa {
 			this.Maximum = maximum+1;
 			this.Value = value;
 		}
+		public ListParameter(LanguageItem desc, int value, int minimum, int maximum, LanguageItem name) : this(desc, value, minimum, maximum, name, "") { }
 		public ListParameter(LanguageItem desc, int value, int minimum, int maximum, LanguageItem name, string unit) : base(name, desc, unit, false) {
 			this.Minimum = minimum;
 			this.Maximum = maximum + 1;
 			this.Value = value;
 		}
-		public ListParameter(LanguageItem desc, int value, LanguageItem name, string unit, bool hide, LanguageItem[] items) : base(name, desc, unit, hide) {
+		public ListParameter(LanguageItem desc, int value, LanguageItem name, string unit, bool hide, params LanguageItem[] items) : base(name, desc, unit, hide) {
 			this.Items = items;
 			// Minimum stays 0 and Maximum becomes the item count, so three items allow 0 to 2. A
 			// null or empty array gives Maximum 0, so any value from 0 up ends as -1.
