@@ -76,7 +76,8 @@ namespace RenleZa
         public virtual int PresetCount() { return 0; }
         public virtual void ScaleFilter(float scale, int par1) { }
         public virtual void ScaleBack() { }
-        public virtual EffectBrushType GetEffectBrushType() { return default(EffectBrushType); }
+        // Centered and BLACK_PLUS are the overrides, so the other brush kind is the default.
+        public virtual EffectBrushType GetEffectBrushType() { return EffectBrushType.OnCanvas; }
         public virtual void SetClipArtItems(List<ClipArtItem> clipArtItems, int index) { }
         public virtual void SetEffectType(EffectType effectType) { this.effectType = effectType; }
         public virtual void AfterOpen() { }
