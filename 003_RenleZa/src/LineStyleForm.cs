@@ -293,17 +293,17 @@ namespace RenleZa
 				{
 					if ((e.State & System.Windows.Forms.DrawItemState.Focus) == 0)
 					{
-						brush.Color = System.Windows.Forms.SystemColors.Window;
+						brush.Color = System.Drawing.SystemColors.Window;
 						e.Graphics.FillRectangle(brush, iRect);
 
-						brush.Color = System.Windows.Forms.SystemColors.WindowText;
+						brush.Color = System.Drawing.SystemColors.WindowText;
 					}
 					else
 					{
-						brush.Color = System.Windows.Forms.SystemColors.Highlight;
+						brush.Color = System.Drawing.SystemColors.Highlight;
 						e.Graphics.FillRectangle(brush, iRect);
 
-						brush.Color = System.Windows.Forms.SystemColors.HighlightText;
+						brush.Color = System.Drawing.SystemColors.HighlightText;
 					}
 
 
@@ -337,17 +337,17 @@ namespace RenleZa
 				{
 					if ((e.State & DrawItemState.Focus) == 0)
 					{
-						brush.Color = System.Windows.Forms.SystemColors.Window;
+						brush.Color = System.Drawing.SystemColors.Window;
 						e.Graphics.FillRectangle(brush, iRect);
 
 						brush.Color = Color.Black;
 					}
 					else
 					{
-						brush.Color = System.Windows.Forms.SystemColors.Highlight;
+						brush.Color = System.Drawing.SystemColors.Highlight;
 						e.Graphics.FillRectangle(brush, iRect);
 
-						brush.Color = System.Windows.Forms.SystemColors.HighlightText;
+						brush.Color = System.Drawing.SystemColors.HighlightText;
 					}
 
 					// Draw pen on ComboBox
@@ -397,17 +397,17 @@ namespace RenleZa
 				{
 					if ((e.State & DrawItemState.Focus) == 0)
 					{
-						brush.Color = System.Windows.Forms.SystemColors.Window;
+						brush.Color = System.Drawing.SystemColors.Window;
 						e.Graphics.FillRectangle(brush, iRect);
 
 						brush.Color = Color.Black;
 					}
 					else
 					{
-						brush.Color = System.Windows.Forms.SystemColors.Highlight;
+						brush.Color = System.Drawing.SystemColors.Highlight;
 						e.Graphics.FillRectangle(brush, iRect);
 
-						brush.Color = System.Windows.Forms.SystemColors.HighlightText;
+						brush.Color = System.Drawing.SystemColors.HighlightText;
 					}
 
 					//Draw pen on ComboBox
@@ -449,17 +449,17 @@ namespace RenleZa
 				{
 					if ((e.State & DrawItemState.Focus) == 0)
 					{
-						brush.Color = System.Windows.Forms.SystemColors.Window;
+						brush.Color = System.Drawing.SystemColors.Window;
 						e.Graphics.FillRectangle(brush, iRect);
 
 						brush.Color = Color.Black;
 					}
 					else
 					{
-						brush.Color = System.Windows.Forms.SystemColors.Highlight;
+						brush.Color = System.Drawing.SystemColors.Highlight;
 						e.Graphics.FillRectangle(brush, iRect);
 
-						brush.Color = System.Windows.Forms.SystemColors.HighlightText;
+						brush.Color = System.Drawing.SystemColors.HighlightText;
 					}
 
 					Pen p = new Pen(brush.Color, 7);

@@ -304,7 +304,7 @@ namespace RenleZa
                     // paslog_20240315.txt for 15 March 2024. AppendText creates the file if
                     // missing and appends otherwise, so repeated errors on the same day accumulate
                     // in one file.
-                    using (StreamWriter sw = File.AppendText(Utility.ApplicationDataPath(staticVariables.settings) + "\\paslog_" + now.ToString("yyyyMMdd") + ".txt"))
+                    using (StreamWriter sw = File.AppendText(Path.Combine(Utility.ApplicationDataPath(staticVariables.settings), "paslog_" + now.ToString("yyyyMMdd") + ".txt")))
                     {
                         // Each entry starts with a local timestamp line, e.g. 2024-03-15 14:05:09,
                         // followed by the exception and its stack trace.

@@ -825,7 +825,7 @@ public static int ColorDifferenceSquared(ColorBgra a, ColorBgra b)
                 icon += ".png";
 
             if (startupPath != null)
-                icon = startupPath + "\\Help\\Icons\\" + icon;
+                icon = Path.Combine(startupPath, "Help", "Icons", icon);
         }
         return icon;
     }
@@ -908,7 +908,7 @@ public static int ColorDifferenceSquared(ColorBgra a, ColorBgra b)
     {
         try
         {
-            return new Icon(staticVariables.startupPath + "\\App.ico");
+            return new Icon(Path.Combine(staticVariables.startupPath, "App.ico"));
         }
         catch (Exception exc)
         {
