@@ -21,6 +21,11 @@ namespace ColorSpace
             return result;
         }
 
+        public static Color MultiplyColor(Color color,int mul)
+        {
+            return MultiplyColor(color, mul, 1);
+        }
+
         public static Color GetNearestColor(Color[] baseColors,Color color)
         {
             return GetNearestColor(baseColors, color.R, color.G, color.B);
