@@ -11,4 +11,25 @@ public class LanguageTests
         Assert.Equal("Brightness", LP.Name(0, EffectType.Brightness));
         Assert.Equal("Brightness", LP.Name(42, EffectType.Brightness));
     }
+
+    [Fact]
+    public void TextIsTheSplitItemNameInEveryLanguage()
+    {
+        Assert.Equal("Maintain Aspect Ratio", LP.Text(0, LanguageItem.MaintainAspectRatio));
+        Assert.Equal("Maintain Aspect Ratio", LP.Text(9, LanguageItem.MaintainAspectRatio));
+        Assert.Equal("Are You Sure", LP.Text(3, LanguageItem.MSG_ARE_YOU_SURE));
+        var lp = new LP(1);
+        Assert.Equal(LP.Text(1, LanguageItem.MaintainAspectRatio), lp.Text(LanguageItem.MaintainAspectRatio));
+        Assert.Equal("Helderheid", lp.Name(EffectType.Brightness));
+    }
+
+    [Fact]
+    public void OnlyFilterEffectsAndDialogToolsHaveAPreviewForm()
+    {
+        Assert.Equal(1, LP.GetPreviewIndex(EffectType.Whisky3));
+        Assert.Equal(0, LP.GetPreviewIndex(EffectType.Whisky));          // submenu
+        Assert.Equal(0, LP.GetPreviewIndex(EffectType.RepeatLastAction)); // Effects menu command
+        Assert.Equal(0, LP.GetPreviewIndex(EffectType.FileNew));
+        Assert.Equal(16, LP.GetPreviewIndex(EffectType.TetrisPen));
+    }
 }

@@ -375,13 +375,13 @@ namespace RenleZa
                 case AnimationLarge: return "Large";
                 case AnimationMedium: return "Medium";
                 case AnimationSmall: return "Small";
-                case Blue: return "Blue";
+                case EffectType.Blue: return "Blue";
                 case Cyan: return "Cyan";
                 case MCGradientColorize: return "Gradient Colorization";
-                case Green: return "Green";
+                case EffectType.Green: return "Green";
                 case EffectType.Hue: return "Hue";
                 case Magenta: return "Magenta";
-                case Red: return "Red";
+                case EffectType.Red: return "Red";
                 case Yellow: return "Yellow";
                 case BevelEdges: return "Bevel Edges";
                 case Cube: return "Cube";
@@ -891,7 +891,7 @@ namespace RenleZa
                 case None: return "None";
                 case Null: return "Null";
                 case OpenFolder: return "Open Folder";
-                case Options: return "Options";
+                case EffectType.Options: return "Options";
                 case PopArt: return "Pop Art";
                 case PopArtBooth: return "Pop Art Booth";
                 case Selection: return "Selection";
