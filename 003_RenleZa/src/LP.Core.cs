@@ -28,6 +28,7 @@ namespace RenleZa
                 default: return en;
             }
         }
+
         // LanguageItems that effects name through LP (OldPhoto, WaterDrops).
         public const LanguageItem Noise = LanguageItem.Noise, Hue = LanguageItem.Hue, Red = LanguageItem.Red, Green = LanguageItem.Green,
             Blue = LanguageItem.Blue, Angle = LanguageItem.Angle, Percentage = LanguageItem.Percentage;
