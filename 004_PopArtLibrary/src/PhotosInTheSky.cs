@@ -11,7 +11,7 @@ namespace PopArtLibrary
     /// </summary>
     public class PhotosInTheSky : Filter
     {
-        private Clouds clouds = new Clouds(EffectType.clouds);
+        private Clouds clouds = new Clouds(EffectType.Clouds);
         private BendImage bendImage = new BendImage(8, DirectionType.none);
         private DistortFlag distortFlag = new DistortFlag();
 
