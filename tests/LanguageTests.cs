@@ -18,6 +18,7 @@ public class LanguageTests
         Assert.Equal("Maintain Aspect Ratio", LP.Text(0, LanguageItem.MaintainAspectRatio));
         Assert.Equal("Maintain Aspect Ratio", LP.Text(9, LanguageItem.MaintainAspectRatio));
         Assert.Equal("Are You Sure", LP.Text(3, LanguageItem.MSG_ARE_YOU_SURE));
+        Assert.Equal("Color", LP.Text(0, LanguageItem.Color)); // an item with aliases keeps its own name
         var lp = new LP(1);
         Assert.Equal(LP.Text(1, LanguageItem.MaintainAspectRatio), lp.Text(LanguageItem.MaintainAspectRatio));
         Assert.Equal("Helderheid", lp.Name(EffectType.Brightness));

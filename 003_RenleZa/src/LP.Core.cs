@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 
 namespace RenleZa
@@ -31,7 +32,10 @@ namespace RenleZa
 
         // LanguageItems that effects name through LP (OldPhoto, WaterDrops).
         public const LanguageItem Noise = LanguageItem.Noise, Hue = LanguageItem.Hue, Red = LanguageItem.Red, Green = LanguageItem.Green,
-            Blue = LanguageItem.Blue, Angle = LanguageItem.Angle, Percentage = LanguageItem.Percentage;
+            Blue = LanguageItem.Blue, Angle = LanguageItem.Angle, Percentage = LanguageItem.Percentage,
+            SmoothLevel = LanguageItem.SmoothLevel, RandomDust = LanguageItem.RandomDust, RandomDust_Help = LanguageItem.RandomDust_Help, MaximumWidth = LanguageItem.MaximumWidth,
+            Unit = LanguageItem.Unit, TiltAngle = LanguageItem.TiltAngle, DropShadowShadowSize = LanguageItem.DropShadowShadowSize, SmoothImage = LanguageItem.SmoothImage,
+            SmoothImage_Help = LanguageItem.SmoothImage_Help, CutImage = LanguageItem.CutImage, CutImage_Help = LanguageItem.CutImage_Help;
 
         // Effects applied through a filter: the items of the Adjust, Andy Warhol and Pop Art menus and of the Effects submenus that
         // are no submenu themselves (the Effects menu's own items are commands: Effect Browser, Repeat Last Action...).
@@ -48,11 +52,15 @@ namespace RenleZa
         /// </summary>
         public static string Text(int language, LanguageItem item)
         {
-            string s = Regex.Replace(item.ToString(), "^(MSG|DESC|COMMENT|TEXT|ACTION|web)_", "");
+            string s = Regex.Replace(itemNames.TryGetValue(item, out string name) ? name : item.ToString(), "^(MSG|DESC|COMMENT|TEXT|ACTION|web)_", "");
             if (s.ToUpperInvariant() == s) s = s.ToLowerInvariant();
             s = Regex.Replace(s, "(?<=[a-z0-9])(?=[A-Z])|(?<=[A-Z])(?=[A-Z][a-z])", "_");
             return CultureInfo.InvariantCulture.TextInfo.ToTitleCase(string.Join(" ", s.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries)));
         }
+
+        // An alias shares its value with the member it names again, and ToString may give either: the first declared name is the item's own.
+        private static readonly Dictionary<LanguageItem, string> itemNames = typeof(LanguageItem).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .GroupBy(f => (LanguageItem)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name);
 
         public string Text(LanguageItem item) { return Text(Language, item); }
         public string Name(EffectType type) { return Name(Language, type); }
