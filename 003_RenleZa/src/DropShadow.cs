@@ -31,7 +31,7 @@ namespace RenleZa
       // Strength falls in 25..75.
       this.info.Int4 = 25 + Utility.Rand(this.rand, 51);
       this.info.Bool1 = Utility.Rand(this.rand, 4) == 0;
-      this.info.Color1 = Utility.Rand(this.rand, 4) != 0 ? ColorSpace.ColorSpace.PMS.RandomColor(this.rand, false) : Color.White;
+      this.info.Color1 = Utility.Rand(this.rand, 4) != 0 ? ColorSpace.PMS.RandomColor(this.rand, false) : Color.White;
     }
 
     public override IFilter Clone()

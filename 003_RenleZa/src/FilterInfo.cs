@@ -72,10 +72,10 @@ namespace RenleZa
 
         #region Setup
         /// <summary>
-        /// Puts each parameter into the next free slot of its kind, in call order. Arrays are
-        /// expanded; nulls (placeholders for unused slots) are skipped, which keeps the positions
-        /// because every call lists the kinds in the order Int, Bool, Color, List. A PointF[,] is
-        /// the point grid. The third flag is not read by any caller.
+        /// Fills the slots in call order, each kind (Int, Bool, Color, List, String, Filter) from
+        /// its slot 1 on. A null holds a slot: inside an array one of the array's kind, elsewhere one
+        /// of the kind given last (Int at the start). A PointF[,] is the point grid. The third flag
+        /// is not read by any caller.
         /// </summary>
         public void Initialize(EffectType effectType, bool previewSingle, bool maximized, bool preview, params object[] parameters)
         {
@@ -88,28 +88,32 @@ namespace RenleZa
             listPar = new ListParameter[3];
             stringPar = new StringParameter[1];
             filterPar = new FilterParameter[5];
-            if (parameters != null) Add(parameters);
-        }
-
-        private void Add(object[] parameters)
-        {
+            if (parameters == null) return;
+            Array[] slots = { intPar, boolPar, colorPar, listPar, stringPar, filterPar };
+            int[] next = new int[slots.Length];
+            // A single typed array arrives as the params array itself.
+            int k = Math.Max(0, Kind(parameters.GetType().GetElementType()));
             foreach (object p in parameters)
             {
-                if (p is object[]) Add((object[])p);
-                else if (p is IntParameter) Put(intPar, (IntParameter)p);
-                else if (p is BoolParameter) Put(boolPar, (BoolParameter)p);
-                else if (p is ColorParameter) Put(colorPar, (ColorParameter)p);
-                else if (p is ListParameter) Put(listPar, (ListParameter)p);
-                else if (p is StringParameter) Put(stringPar, (StringParameter)p);
-                else if (p is FilterParameter) Put(filterPar, (FilterParameter)p);
-                else if (p is PointF[,]) points = (PointF[,])p;
+                if (p is PointF[,])
+                {
+                    points = (PointF[,])p;
+                    continue;
+                }
+                Array array = p as Array;
+                if (p != null) k = Kind(array != null ? p.GetType().GetElementType() : p.GetType());
+                foreach (object q in array ?? new object[] { p })
+                {
+                    if (q != null && next[k] < slots[k].Length) slots[k].SetValue(q, next[k]);
+                    next[k]++;
+                }
             }
         }
 
-        private static void Put<T>(T[] slots, T p) where T : class
+        private static int Kind(Type t)
         {
-            int i = Array.IndexOf(slots, null);
-            if (i >= 0) slots[i] = p;
+            return Array.FindIndex(new[] { typeof(IntParameter), typeof(BoolParameter), typeof(ColorParameter),
+                typeof(ListParameter), typeof(StringParameter), typeof(FilterParameter) }, kind => kind.IsAssignableFrom(t));
         }
 
         public void InitializeString(StringParameter stringParameter, string familyName, float emSize, FontStyle fontStyle)

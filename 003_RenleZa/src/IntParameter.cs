@@ -32,7 +32,7 @@ namespace RenleZa {
 				this.Value = 128;
 			}
 		}
-		public IntParameter(LanguageItem desc, int value, int minimum, int maximum, LanguageItem name) : this(desc, value, minimum, maximum, name, "") { }
+		public IntParameter(LanguageItem desc, int value, int minimum, int maximum, LanguageItem name = LanguageItem.Parameter) : this(desc, value, minimum, maximum, name, "") { }
 		public IntParameter(LanguageItem desc, int value, int minimum, int maximum, LanguageItem name, string unit) : base(name, desc, unit, false) {
 			// Limits must be set before Value because the setter clamps against the current
 			// limits; 150 set first would be cut to the default maximum 100.

@@ -11,9 +11,9 @@ namespace PopArtLibrary
         {
             effectType = RenleZa.EffectType.Photo_Mirror;
             info.Initialize(effectType, false, false, true,
-                new RenleZa.IntParameter[] { new RenleZa.IntParameter(1514, 50, 0, 100, 1513, "%") },
-                new RenleZa.BoolParameter[] { new RenleZa.BoolParameter(1515, false, 658),
-                new RenleZa.BoolParameter(811, true, 375) });
+                new RenleZa.IntParameter[] { new RenleZa.IntParameter((RenleZa.LanguageItem)1514, 50, 0, 100, (RenleZa.LanguageItem)1513, "%") },
+                new RenleZa.BoolParameter[] { new RenleZa.BoolParameter((RenleZa.LanguageItem)1515, false, (RenleZa.LanguageItem)658),
+                new RenleZa.BoolParameter((RenleZa.LanguageItem)811, true, (RenleZa.LanguageItem)375) });
         }
 
         public override RenleZa.IFilter Clone() { return base.Clone(new Mirror()); }

@@ -79,7 +79,7 @@ namespace PopArtLibrary
 
         public override string GetParamName(int language, int index)
         {
-            return info.TextInt1Bool1(language, 1, 3);
+            return info.TextInt1Bool1(language, 1, 2);
         }
 
         public RandomSizedDots()

@@ -11,15 +11,15 @@ namespace PopArtLibrary
         {
             effectType = RenleZa.EffectType.PhotoFrame_WovenPhotoBG;
             info.Initialize(effectType, false, false, true,
-                new RenleZa.IntParameter(1588, 5, 2, 100, 346),
-                new RenleZa.IntParameter(1589, 5, 2, 100, 658),
-                new RenleZa.IntParameter(1590, 66, 5, 100, 555, "%"),
+                new RenleZa.IntParameter((RenleZa.LanguageItem)1588, 5, 2, 100, (RenleZa.LanguageItem)346),
+                new RenleZa.IntParameter((RenleZa.LanguageItem)1589, 5, 2, 100, (RenleZa.LanguageItem)658),
+                new RenleZa.IntParameter((RenleZa.LanguageItem)1590, 66, 5, 100, (RenleZa.LanguageItem)555, "%"),
                 null,  // Int4
-                new RenleZa.BoolParameter(1006, false, 645),
+                new RenleZa.BoolParameter((RenleZa.LanguageItem)1006, false, (RenleZa.LanguageItem)645),
                 null,  // Bool2
                 null, // Bool3
                 null, // Bool4
-                new RenleZa.ColorParameter(713, Color.Black, 150),
+                new RenleZa.ColorParameter((RenleZa.LanguageItem)713, Color.Black, (RenleZa.LanguageItem)150),
                 null,  // Color2
                 null,  // Color3
                 null,  // Color4
