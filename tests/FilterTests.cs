@@ -58,6 +58,18 @@ public class FilterTests
     }
 
     [Fact]
+    public void InitializeNullsHoldTheirSlots()
+    {
+        FilterInfo info = new FilterInfo();
+        info.Initialize(EffectType.AddNoise, false, false, true,
+            new BoolParameter[] { null, new BoolParameter(true) }, null, new ColorParameter(Color.Red));
+        Assert.Null(info.boolPar[0]);
+        Assert.True(info.Bool2);
+        Assert.Null(info.boolPar[2]);
+        Assert.Equal(Color.Red, info.Color1);
+    }
+
+    [Fact]
     public void UndoAndRedoStepThroughTheHistory()
     {
         IFilter filter = new AddNoise();
