@@ -31,7 +31,18 @@ namespace RenleZa
         public int HistoryIndex = -1;
         private EffectType effectType;
 
-        public FilterInfo() { }
+        /// <summary>
+        /// Every slot starts with a default parameter, so effects that set values before (or
+        /// without) Initialize work; Initialize then keeps only the slots it is given.
+        /// </summary>
+        public FilterInfo()
+        {
+            for (int i = 0; i < intPar.Length; i++) intPar[i] = new IntParameter();
+            for (int i = 0; i < boolPar.Length; i++) boolPar[i] = new BoolParameter();
+            for (int i = 0; i < colorPar.Length; i++) colorPar[i] = new ColorParameter(Color.White);
+            for (int i = 0; i < listPar.Length; i++) listPar[i] = new ListParameter();
+            stringPar[0] = new StringParameter();
+        }
 
         public FilterInfo(EffectType effectType, bool previewSingle, bool maximized, bool preview, params object[] parameters)
         {

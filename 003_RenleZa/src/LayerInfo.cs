@@ -139,7 +139,7 @@ namespace RenleZa
             string name,
             int x,
             int y,
-            float angle,
+            float angle = 0,
             int opacity = 100
         )
         {
@@ -149,7 +149,7 @@ namespace RenleZa
             rect = new RectangleF(x, y, bm.Width, bm.Height);
         }
 
-        public LayerInfo(Bitmap bm, string name, Rectangle rect, float angle)
+        public LayerInfo(Bitmap bm, string name, Rectangle rect, float angle = 0)
         {
             SetLayerInfo(bm, name, angle, 100);
             this.rect = new RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
