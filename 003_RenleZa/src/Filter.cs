@@ -9,10 +9,10 @@ using System.Xml;
 namespace RenleZa
 {
     /// <summary>
-    /// Base of every effect. The constructor only creates info, rand and layerInfo (Filter.Layers.cs);
-    /// each effect calls its own Init, which sets effectType and fills info through Initialize.
+    /// Base of every effect. The constructor only creates info, rand and layerInfo; each effect
+    /// calls its own Init, which sets effectType and fills info through Initialize.
     /// </summary>
-    public abstract partial class Filter : IFilter
+    public abstract class Filter : IFilter
     {
         // Byte offsets of the channels in a 32 bpp pixel.
         protected const int B = 0, G = 1, R = 2, A = 3;
@@ -20,6 +20,7 @@ namespace RenleZa
         public FilterInfo info = new FilterInfo();
         protected Random rand = new Random();
         protected EffectType effectType;
+        protected List<LayerInfo> layerInfo = new List<LayerInfo>();
         public bool exportLayers, isPreview, isOnline;
         public string serverPath = "";
         // The effect's own drawing opacity (vector effects); the blend strength of ApplyBrush is Opacity.
@@ -79,6 +80,7 @@ namespace RenleZa
         // Centered and BLACK_PLUS are the overrides, so the other brush kind is the default.
         public virtual EffectBrushType GetEffectBrushType() { return EffectBrushType.OnCanvas; }
         public virtual void SetClipArtItems(List<ClipArtItem> clipArtItems, int index) { }
+        public virtual List<LayerInfo> GetLayerInfo(int language) { return layerInfo; }
         public virtual void SetEffectType(EffectType effectType) { this.effectType = effectType; }
         public virtual void AfterOpen() { }
         #endregion
@@ -202,6 +204,7 @@ namespace RenleZa
             Filter f = (Filter)fresh;
             f.info = info.Clone();
             f.rand = new Random();
+            f.layerInfo = new List<LayerInfo>();
             f.shadowBrush = new SolidBrush(shadowBrush.Color);
             f.effectType = effectType;
             f.exportLayers = exportLayers; f.isPreview = isPreview; f.isOnline = isOnline; f.serverPath = serverPath;
