@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace RenleZa
 {
-	partial class PreviewControl
+	partial class Preview
 	{
 		/// <summary>
 		/// Required designer variable.
@@ -32,7 +32,7 @@ namespace RenleZa
 		{
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources =
-				new System.ComponentModel.ComponentResourceManager(typeof(PreviewControl));
+				new System.ComponentModel.ComponentResourceManager(typeof(Preview));
 
 			this.toolStripMain = new ToolStrip();
 
@@ -488,5 +488,5 @@ namespace RenleZa
 		private System.Windows.Forms.ToolStripButton btnAddToFavorites;
 		private System.Windows.Forms.ToolStripButton btnRandomColors;
 		private System.Windows.Forms.ToolStripButton btnRandomImages;
-	} // class PreviewControl
+	} // class Preview
 }

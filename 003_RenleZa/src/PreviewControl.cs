@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace RenleZa
 {
-	public partial class PreviewControl : ToolTipControl
+	public partial class Preview : ToolTipControl
 	{
 		public event RefreshControlsEventHandler RefreshControls;
 
@@ -22,6 +22,8 @@ namespace RenleZa
 		public event EventHandler Help;
 
 		public event EventHandler SizeModeChanged;
+
+		public event EventHandler RefreshForm;
 
         private bool updating;
 
@@ -67,7 +69,7 @@ namespace RenleZa
 
 		private RandomImagesForm randomImagesForm;
 
-		public PreviewControl()
+		public Preview()
 		{
 			InitializeComponent();
 
@@ -97,8 +99,11 @@ namespace RenleZa
 			catch (Exception ex) { MyMsgBox.ErrorBoxDev(this, ex); }
 		}
 
+		/// <summary>
+		/// With refresh, the filter is applied to the image at once.
+		/// </summary>
 		public void Init(StaticVariables staticVariables,
-			RandomImagesForm randomImagesForm = null)
+			RandomImagesForm randomImagesForm, bool refresh)
 		{
 			this.staticVariables = staticVariables;
 			this.randomImagesForm = randomImagesForm;
@@ -149,6 +154,9 @@ namespace RenleZa
 						ShowToolTip, HideToolTip);
 				}
 			}
+
+			if (refresh)
+				RefreshFilter();
 		}
 
 		public void InitHistory(bool showHistory, bool showFavorites)
@@ -201,6 +209,11 @@ namespace RenleZa
 		{
 			get { return orgImg; }
 			set { orgImg = value; }
+		}
+
+		public Size ImageSize
+		{
+			get { return orgImg == null ? Size.Empty : orgImg.Size; }
 		}
 
 		public IFilter Filter
@@ -326,16 +339,22 @@ namespace RenleZa
 
 		#endregion Properties
 
+		public void RefreshFilter()
+		{
+			RefreshFilter(true, true);
+		}
+
 		/// <summary>
-		/// Refresh filter
+		/// Applies the filter to the image and shows the result.
 		/// </summary>
 		public void RefreshFilter(bool addToHistory, bool updateHistoryList)
 		{
 			try
 			{
-				if (this.Filter != null)
+				if (this.Filter != null && Utility.ValidBitmap(orgImg))
 				{
-					previewPicture.Invalidate(); // Refresh
+					this.Filter.IsPreview(true);
+					FitPicture(this.Filter.Apply(orgImg), true, false, false);
 
 					if (historyEnabled && addToHistory)
 						AddToHistory(previewPicture.Image, updateHistoryList);
@@ -701,6 +720,8 @@ namespace RenleZa
 			FitPicture(true);
 		}
 
+		public void Zoom100() { ActualSize(); }
+
 		public void FitToWindow()
 		{
 			if (Locked)
@@ -1064,6 +1085,7 @@ namespace RenleZa
 			btnFavorites.Checked = tabControlFavorites.Visible;
 			// Showing or hiding the side panel changes the view size, so the image is refitted.
 			FitPicture(true);
+			Utility.RaiseEvent(this, RefreshForm);
 		}
 
 		private void btnAddToFavorites_Click(object sender, EventArgs e)
