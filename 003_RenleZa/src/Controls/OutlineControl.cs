@@ -32,9 +32,9 @@ namespace RenleZa.Controls
 		private System.Windows.Forms.Button btnOutlineTool;
 		private System.Windows.Forms.CheckBox chkOutlineAutosize;
 		public System.Windows.Forms.CheckBox chkOutline;
-		private RenleZa.Controls.MyTrackbar trackOutlineSize;
+		private RenleZa.MyTrackbar trackOutlineSize;
 		private Controls.ColorPicker colorPicker;
-		private Controls.MyTrackbar trackOutlineCount;
+		private RenleZa.MyTrackbar trackOutlineCount;
 		private System.Windows.Forms.Label lblColors;
 		public System.Windows.Forms.Button btnColor5;
 		private Controls.ButtonPick btnPick5;
@@ -126,9 +126,9 @@ namespace RenleZa.Controls
 			this.lblRandom = new System.Windows.Forms.Label();
 			this.lblColor = new System.Windows.Forms.Label();
 			this.chkRoundEdge = new System.Windows.Forms.CheckBox();
-			this.trackOutlineSize = new RenleZa.Controls.MyTrackbar();
+			this.trackOutlineSize = new RenleZa.MyTrackbar();
 			this.colorPicker = new Controls.ColorPicker();
-			this.trackOutlineCount = new RenleZa.Controls.MyTrackbar();
+			this.trackOutlineCount = new RenleZa.MyTrackbar();
 			((System.ComponentModel.ISupportInitialize)(this.btnPick5)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.btnRandomColors)).BeginInit();
 			this.SuspendLayout();

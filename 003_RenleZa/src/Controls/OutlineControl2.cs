@@ -103,10 +103,10 @@ namespace RenleZa.Controls
             this.lblColor = new System.Windows.Forms.Label();
             this.chkRoundEdge = new System.Windows.Forms.CheckBox();
             this.trackOutlineSize = new RenleZa.MyTrackbar();
-            this.colorPicker = new RenleZa.ColorPicker();
+            this.colorPicker = new RenleZa.Controls.ColorPicker();
             this.trackOutlineCount = new RenleZa.MyTrackbar();
-            this.btnPick5 = new RenleZa.ButtonPick();
-            this.btnRandom = new RenleZa.ButtonRandom();
+            this.btnPick5 = new RenleZa.Controls.ButtonPick();
+            this.btnRandom = new RenleZa.Controls.ButtonRandom();
             ((System.ComponentModel.ISupportInitialize)(this.btnPick5)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.btnRandom)).BeginInit();
             this.SuspendLayout();
