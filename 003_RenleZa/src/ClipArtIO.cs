@@ -31,7 +31,7 @@ namespace RenleZa
         /// </summary>
         string modified
         {
-            get { return Utility.ApplicationDataPath(staticVariables.settings) + "\\Clipart.xml"; }
+            get { return Path.Combine(Utility.ApplicationDataPath(staticVariables.settings), "Clipart.xml"); }
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace RenleZa
             get
             {
                 if (File.Exists(modified)) return modified;
-                return staticVariables.startupPath + "\\Resources\\Clipart.xml";
+                return Path.Combine(staticVariables.startupPath, "Resources", "Clipart.xml");
             }
         }
         StringFormat format;

@@ -71,7 +71,7 @@ namespace RenleZa {
             // colorPick is added before preview and panel2, so it is brought to the front to make
             // the loupe draw over them.
             colorPick.BringToFront();
-            Utility.SetWindowSize(this, centerScreen: false);
+            Utility.SetWindowSize(this, false);
             this.staticVariables = staticVariables;
             this.randomImagesForm = randomImagesForm;
             this.helpDelegate = helpDelegate;
