@@ -928,9 +928,20 @@ namespace RenleZa
 			MyImage.SaveFilter(this.Filter, ref fileNameSave, staticVariables);
 		}
 
+		/// <summary>
+		/// Forms that randomise their own controls handle RandomValues; for the others the filter
+		/// takes random values and the form re-reads them.
+		/// </summary>
 		private void btnRandom_Click(object sender, EventArgs e)
 		{
-			Utility.RaiseEvent(this, RandomValues);
+			if (RandomValues != null || this.Filter == null)
+			{
+				Utility.RaiseEvent(this, RandomValues);
+				return;
+			}
+
+			this.Filter.RandomValues();
+			RaiseRefreshControls(true);
 		}
 
 		private void btnRandomColors_Click(object sender, EventArgs e) { RandomColors(); }
