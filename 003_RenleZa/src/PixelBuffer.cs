@@ -29,7 +29,9 @@ namespace RenleZa
 		{
 			int w = like.Width, h = like.Height;
 			Bitmap bm = new Bitmap(w, h, PixelFormat.Format32bppArgb);
-			bm.SetResolution(like.HorizontalResolution, like.VerticalResolution);
+			// libgdiplus may report 0 dpi, which SetResolution rejects.
+			if (like.HorizontalResolution > 0 && like.VerticalResolution > 0)
+				bm.SetResolution(like.HorizontalResolution, like.VerticalResolution);
 			BitmapData data = bm.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
 			for (int y = 0; y < h; y++)
 				Marshal.Copy(p, y * w * 4, data.Scan0 + y * data.Stride, w * 4);

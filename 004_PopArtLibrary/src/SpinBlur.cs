@@ -58,14 +58,19 @@ namespace PopArtLibrary
 				for (int x = 0; x < w; x++)
 				{
 					double rx = x - cx, ry = y - cy;
-					double radius = Math.Sqrt(rx * rx + ry * ry), start = Math.Atan2(ry, rx);
-					// About one sample per pixel of arc length, at most 64.
-					int count = Utility.Clamp((int)(radius * spin) + 1, 1, 64);
+					// About one sample per pixel of arc length, at most 64; the offset from the
+					// centre is turned step by step, starting half the spin back.
+					int count = Utility.Clamp((int)(Math.Sqrt(rx * rx + ry * ry) * spin) + 1, 1, 64);
+					double step = spin / count, first = step / 2 - spin / 2;
+					double cs = Math.Cos(step), sn = Math.Sin(step);
+					double ox = rx * Math.Cos(first) - ry * Math.Sin(first), oy = rx * Math.Sin(first) + ry * Math.Cos(first);
 					Array.Clear(acc, 0, 4);
 					for (int s = 0; s < count; s++)
 					{
-						double a = start + spin * ((s + 0.5) / count - 0.5);
-						PixelBuffer.AddBilinear(src, w, h, cx + radius * Math.Cos(a), cy + radius * Math.Sin(a), acc);
+						PixelBuffer.AddBilinear(src, w, h, cx + ox, cy + oy, acc);
+						double t = ox * cs - oy * sn;
+						oy = ox * sn + oy * cs;
+						ox = t;
 					}
 					int o = (y * w + x) * 4;
 					for (int c = 0; c < 4; c++) dst[o + c] = Utility.ClampToByte(acc[c] / count + 0.5);

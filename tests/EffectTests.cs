@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Drawing;
+using PopArtLibrary;
+using RenleZa;
+using Xunit;
+
+public class EffectTests
+{
+    private delegate Color PixelAt(int x, int y);
+
+    private static Bitmap Image(int w, int h, PixelAt pixel)
+    {
+        Bitmap bm = new Bitmap(w, h);
+        for (int y = 0; y < h; y++)
+            for (int x = 0; x < w; x++)
+                bm.SetPixel(x, y, pixel(x, y));
+        return bm;
+    }
+
+    private static HashSet<Color> Colors(Bitmap bm)
+    {
+        HashSet<Color> colors = new HashSet<Color>();
+        for (int y = 0; y < bm.Height; y++)
+            for (int x = 0; x < bm.Width; x++)
+                colors.Add(bm.GetPixel(x, y));
+        return colors;
+    }
+
+    [Fact]
+    public void GaussianBlurSoftensAnEdgeAndKeepsFlatAreas()
+    {
+        Bitmap dst = new GaussianBlur(5).Apply(Image(40, 8, (x, y) => x < 20 ? Color.Black : Color.White));
+        Assert.Equal(Color.FromArgb(0, 0, 0), dst.GetPixel(2, 4));
+        Assert.Equal(Color.FromArgb(255, 255, 255), dst.GetPixel(37, 4));
+        Assert.InRange(dst.GetPixel(19, 4).R, 30, 225);
+        Assert.InRange(dst.GetPixel(20, 4).R, 30, 225);
+    }
+
+    [Fact]
+    public void SharpenKernelLeavesAFlatImageUnchanged()
+    {
+        Color flat = Color.FromArgb(90, 140, 200);
+        Assert.Equal(new HashSet<Color> { flat }, Colors(new Sharpen().Apply(Image(9, 7, (x, y) => flat))));
+    }
+
+    [Fact]
+    public void MotionBlurSmearsOnlyAlongItsAngle()
+    {
+        Bitmap dst = new MotionBlur(10, 0).Apply(Image(21, 21, (x, y) => x == 10 && y == 10 ? Color.Black : Color.White));
+        Assert.NotEqual(255, dst.GetPixel(14, 10).R);
+        Assert.NotEqual(255, dst.GetPixel(6, 10).R);
+        Assert.Equal(255, dst.GetPixel(10, 7).R);
+        Assert.Equal(255, dst.GetPixel(10, 13).R);
+    }
+
+    [Fact]
+    public void InvertTwiceGivesTheSourceBack()
+    {
+        Bitmap src = Image(16, 4, (x, y) => Color.FromArgb(100 + 9 * x, 16 * x, 60 * y, 255 - 16 * x));
+        Bitmap once = new Invert().Apply(src);
+        Assert.Equal(Color.FromArgb(100, 255, 255, 0), once.GetPixel(0, 0));
+        Bitmap twice = new Invert().Apply(once);
+        for (int x = 0; x < 16; x++)
+            Assert.Equal(src.GetPixel(x, 3), twice.GetPixel(x, 3));
+    }
+
+    [Fact]
+    public void PosterizeTwoLeavesTwoLevelsPerChannel()
+    {
+        Bitmap dst = new Posterize(2).Apply(Image(256, 2, (x, y) => Color.FromArgb(x, 255 - x, x / 2)));
+        HashSet<int> levels = new HashSet<int>();
+        foreach (Color c in Colors(dst))
+        {
+            levels.Add(c.R);
+            levels.Add(c.G);
+            levels.Add(c.B);
+        }
+        Assert.Equal(new HashSet<int> { 0, 255 }, levels);
+    }
+
+    [Fact]
+    public void ReduceColorsLeavesAtMostNColoursAllInThePalette()
+    {
+        ReduceColors reduce = new ReduceColors();
+        reduce.info.Int1 = 5;
+        HashSet<Color> colors = Colors(reduce.Apply(Image(32, 32, (x, y) => Color.FromArgb(8 * x, 8 * y, (x * y) % 256))));
+        Assert.InRange(colors.Count, 2, 5);
+        Assert.Subset(new HashSet<Color>(reduce.palette), colors);
+    }
+
+    [Fact]
+    public void ReplaceColorChangesOnlyPixelsWithinTheTolerance()
+    {
+        Bitmap src = Image(3, 1, (x, y) => new[] { Color.FromArgb(200, 10, 10), Color.FromArgb(220, 0, 30), Color.FromArgb(221, 0, 30) }[x]);
+        Bitmap dst = new ReplaceColor(Color.FromArgb(200, 10, 10), Color.Blue, 20, false).Apply(src);
+        Assert.Equal(Color.FromArgb(0, 0, 255), dst.GetPixel(0, 0));
+        Assert.Equal(Color.FromArgb(0, 0, 255), dst.GetPixel(1, 0));
+        Assert.Equal(src.GetPixel(2, 0), dst.GetPixel(2, 0));
+    }
+}
