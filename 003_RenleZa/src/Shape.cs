@@ -131,7 +131,7 @@ namespace RenleZa
         public override void Init()
         {
             info.Initialize(effectType, false, false, true,
-                new IntParameter(LanguageItem.DESC_Count, SingleShape ? 1 : 8, 0, 200, LanguageItem.Count),
+                new IntParameter(LanguageItem.DESC_Count, SingleShape ? 1 : 8, 0, 5000, LanguageItem.Count),
                 new IntParameter(LanguageItem.DESC_Width, 80, 0, 100, LanguageItem.Width, "%"),
                 new IntParameter(LanguageItem.DESC_Height, 80, 0, 100, LanguageItem.Height, "%"),
                 new IntParameter(LanguageItem.DESC_Angle, 0, 0, 360, LanguageItem.Angle, "°"),
@@ -154,7 +154,7 @@ namespace RenleZa
             mcGradient1.Init(); mcGradient2.Init(); mcGradient3.Init();
         }
 
-        public override IFilter Clone() { return new Shape(this); }
+        public override IFilter Clone() { return Clone(new Shape(this)); }
 
         public override void Dispose()
         {

@@ -66,7 +66,7 @@ namespace RenleZa
             angle = 0;
         }
 
-        public override IFilter Clone() { return new TextTool(this); }
+        public override IFilter Clone() { return Clone(new TextTool(this)); }
 
         #region Properties
         public string Text { get => info.String1; set => info.String1 = value; }
