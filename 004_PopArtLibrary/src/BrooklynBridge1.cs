@@ -3,7 +3,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using RenleZa;
-using LibraryIllusion;
 
 namespace PopArtLibrary
 {

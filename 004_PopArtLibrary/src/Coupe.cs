@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using LibraryIllusion;
 using RenleZa;
 
 namespace PopArtLibrary

@@ -16,6 +16,7 @@ namespace PopArtLibrary
 
 		public MCEscher()
 		{
+			for (int i = 0; i < TYPE_COUNT; i++) { mcEscherData[i] = new MCEscherData((EscherType)i); mcEscherData[i].ResetPoints(); }
 			Init();
 		}
 

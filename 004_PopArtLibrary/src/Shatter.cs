@@ -3,9 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using RenleZa;
 using System.Drawing.Drawing2D;
-using RenleZa.LanguagePack;
-using RenleZa.FilterItemInfo;
-using RenleZa.ProcessCommon;
 
 namespace PopArtLibrary
 {

@@ -12,7 +12,7 @@ namespace PopArtLibrary
     {
         public override void Init()
         {
-            effectType = EffectType.SMUDGE;
+            effectType = RenleZa.EffectType.SMUDGE;
         }
 
         public override RenleZa.IFilter Clone()

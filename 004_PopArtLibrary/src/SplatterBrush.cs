@@ -107,7 +107,7 @@ namespace PopArtLibrary
         if (solid)
         {
           if (randomColors && Utility.Rand(rand, 2) == 0)
-            SetColors(PopArtLibrary.ColorSpace.PMS.RandomColor(rand, false), backColor, solid, hatchStyle);
+            SetColors(ColorSpace.PMS.RandomColor(rand, false), backColor, solid, hatchStyle);
           else
           {
             // Without random colours, each splatter is tinted to 90 to 110 percent of the saved

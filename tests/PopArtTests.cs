@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using PopArtLibrary;
+using RenleZa;
+using Xunit;
+
+public class PopArtTests
+{
+    // Effects FilterCollection handles that cannot run yet, and why (class name for a constructor that throws,
+    // effect type for an Apply that throws or gives no image).
+    private static readonly Dictionary<string, string> cannotRun = new Dictionary<string, string>
+    {
+    };
+
+    private static Bitmap Photo()
+    {
+        Bitmap bm = new Bitmap(120, 90);
+        using (Graphics g = Graphics.FromImage(bm))
+        {
+            g.Clear(Color.SkyBlue);
+            g.FillEllipse(Brushes.SaddleBrown, 30, 15, 60, 70);
+            g.FillRectangle(Brushes.DarkGreen, 0, 70, 120, 20);
+        }
+        return bm;
+    }
+
+    [Fact]
+    public void EveryEffectOfFilterCollectionRuns()
+    {
+        FilterCollection collection = new FilterCollection();
+        List<string> failed = new List<string>();
+        foreach (EffectType type in Enum.GetValues(typeof(EffectType)).Cast<EffectType>().Distinct())
+        {
+            IFilter filter = collection.GetFilter(type);
+            if (filter == null) continue;
+            try
+            {
+                using (Bitmap src = Photo())
+                using (Bitmap dst = filter.Apply(src))
+                    if (dst == null) failed.Add(type.ToString());
+            }
+            catch (Exception) { failed.Add(type.ToString()); }
+        }
+        // A slot left empty is a case whose constructor threw (GetFilter gives null for it).
+        foreach (FieldInfo field in typeof(FilterCollection).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+            if (field.GetValue(collection) == null) failed.Add(field.FieldType.Name);
+        Assert.Equal(cannotRun.Keys.OrderBy(k => k), failed.Distinct().OrderBy(k => k));
+    }
+
+    /// <summary>
+    /// The cells whose centre is the floor colour and the open walls between neighbours, read from a plain
+    /// (style 0, not smoothed) maze drawn in 20 px cells.
+    /// </summary>
+    private static void ReadMaze(Bitmap maze, int cols, int rows, out bool[] floor, out List<int[]> open)
+    {
+        Func<int, int, bool> white = (x, y) => maze.GetPixel(x, y).ToArgb() == Color.White.ToArgb();
+        floor = new bool[cols * rows];
+        open = new List<int[]>();
+        for (int i = 0; i < floor.Length; i++) floor[i] = white(i % cols * 20 + 10, i / cols * 20 + 10);
+        for (int i = 0; i < floor.Length; i++)
+        {
+            int x = i % cols, y = i / cols;
+            if (x < cols - 1 && white(x * 20 + 20, y * 20 + 10)) open.Add(new[] { i, i + 1 });
+            if (y < rows - 1 && white(x * 20 + 10, y * 20 + 20)) open.Add(new[] { i, i + cols });
+        }
+    }
+
+    /// <summary>Whether the open walls join all floor cells into one tree (no loops).</summary>
+    private static bool IsPerfect(bool[] floor, List<int[]> open)
+    {
+        int[] root = Enumerable.Range(0, floor.Length).ToArray();
+        Func<int, int> find = null;
+        find = i => root[i] == i ? i : (root[i] = find(root[i]));
+        foreach (int[] e in open)
+        {
+            if (!floor[e[0]] || !floor[e[1]] || find(e[0]) == find(e[1])) return false;
+            root[find(e[0])] = find(e[1]);
+        }
+        return open.Count == floor.Count(f => f) - 1;
+    }
+
+    private static Bitmap Maze(MazeBase maze, Bitmap src)
+    {
+        FilterInfo info = maze.GetFilterInfo();
+        info.Bool1 = info.Bool2 = info.Bool3 = false;
+        info.Color1 = Color.Gray;
+        info.Color2 = Color.White;
+        info.Color3 = Color.Black;
+        return maze.Apply(src);
+    }
+
+    [Fact]
+    public void MazeConnectsEveryCellByOnePath()
+    {
+        MazeGenerator generator = new MazeGenerator();
+        FilterInfo info = generator.GetFilterInfo();
+        info.Int1 = 12;
+        info.Int2 = 9;
+        info.Int3 = 2;
+        info.List1 = 0;
+        info.List2 = 8; // connected squares: each square carved first, then joined
+        bool[] floor;
+        List<int[]> open;
+        ReadMaze(Maze(generator, new Bitmap(240, 180)), 12, 9, out floor, out open);
+        Assert.DoesNotContain(false, floor);
+        Assert.True(IsPerfect(floor, open));
+    }
+
+    [Fact]
+    public void MazeFromImageJoinsTheSeparateDarkParts()
+    {
+        Bitmap src = new Bitmap(200, 200);
+        using (Graphics g = Graphics.FromImage(src))
+        {
+            g.Clear(Color.White);
+            g.FillRectangle(Brushes.Black, 0, 0, 80, 80);
+            g.FillRectangle(Brushes.Black, 120, 120, 80, 80);
+        }
+        MazeFromShape maze = new MazeFromShape();
+        maze.GetFilterInfo().Int1 = 10;
+        maze.GetFilterInfo().Int2 = 2;
+        maze.GetFilterInfo().List1 = 2; // style 3: outlined walls, in the wall colour
+        maze.GetFilterInfo().Color4 = Color.Black;
+        bool[] floor;
+        List<int[]> open;
+        ReadMaze(Maze(maze, src), 10, 10, out floor, out open);
+        // Both squares are maze; of the white space only the cells of the path joining them are.
+        Assert.True(floor[0] && floor[33] && floor[66] && floor[99] && floor.Count(f => f) < 100);
+        Assert.True(IsPerfect(floor, open));
+    }
+}
