@@ -110,7 +110,7 @@ namespace RenleZa
             try
             {
                 Utility.PerformStep(this.progressBar);
-                save_uri = "https://favorites.example/UploadFavorite.aspx?etype=" + this.effectType.ToString();
+                save_uri = this.staticVariables.settings.FavoritesServer + "/UploadFavorite.aspx?etype=" + this.effectType.ToString();
                 for (int index = 0; index < this.info.favorites.Count; ++index)
                 {
                     string str = this.EncodeDecode(this.info.favorites[index].serializedFilter, true);
@@ -174,7 +174,7 @@ namespace RenleZa
             try
             {
                 Utility.PerformStep(this.progressBar);
-                HttpWebResponse response = (HttpWebResponse)((HttpWebRequest)HttpWebRequest.Create("https://favorites.example/Favorites/" + this.effectType.ToString() + ".txt")).GetResponse();
+                HttpWebResponse response = (HttpWebResponse)((HttpWebRequest)HttpWebRequest.Create(this.staticVariables.settings.FavoritesServer + "/Favorites/" + this.effectType.ToString() + ".txt")).GetResponse();
                 StringBuilder stringBuilder;
                 using (Stream responseStream = response.GetResponseStream())
                 {

@@ -33,6 +33,8 @@ namespace RenleZa
         public string NAME { get { return programType.ToString(); } }
         public string VERSION { get { return "1.0"; } }
         public string NAME_VERSION { get { return NAME + " " + VERSION; } }
+        /// <summary>Base address of the favourites server DownloadFavoritesForm uploads to and downloads from (key FavoritesServer).</summary>
+        public string FavoritesServer { get { return GetString("FavoritesServer", "https://favorites.example"); } }
 
         private readonly Dictionary<string, string> values = new Dictionary<string, string>();
         private readonly string fileName;
