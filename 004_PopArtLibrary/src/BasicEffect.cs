@@ -109,7 +109,7 @@ namespace PopArtLibrary
                         int hue = (int)c.GetHue();
 
                         ColorSpace.HSL hsl = new ColorSpace.HSL();
-                        ColorSpace.ColorSpaceConverter.RGB2HSL(new RGB(255, c.R, c.G, c.B), hsl);
+                        ColorSpace.ColorSpaceConverter.RGB2HSL(new RGB((byte)255, c.R, c.G, c.B), hsl);
 
                         byte* srcPixel = (byte*)srcData.Scan0.ToPointer();
                         byte* resultPixel = (byte*)resultData.Scan0.ToPointer();

@@ -1495,9 +1495,9 @@ namespace PopArtLibrary
 				{
 					cp.SetPointF(i, pts[shapeIndex, i]);
 				}
-				Bitmap dstImg = cp.Apply(polaroidImg);
+				Bitmap pinnedImg = cp.Apply(polaroidImg);
 				Utility.DisposeImage(ref polaroidImg);
-				polaroidImg = dstImg;
+				polaroidImg = pinnedImg;
 
 				// Corner-pinned prints get a fixed small bend. Other prints get a random bend
 				// amount.

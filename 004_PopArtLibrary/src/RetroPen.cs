@@ -14,7 +14,7 @@ namespace PopArtLibrary
         }
 
         private ColoredCircles coloredCircles = new ColoredCircles();
-        private RetroPopCircles retroPopCircles = new RetroPopCircles(EffectType.RETRO_POP_CIRCLES);
+        private RetroPopCircles retroPopCircles = new RetroPopCircles(RenleZa.EffectType.RETRO_POP_CIRCLES);
         private RetroPopSquares retroPopSquares = new RetroPopSquares();
 
         public RetroPen()

@@ -32,10 +32,10 @@ namespace PopArtLibrary
                 slist.Add(hatchStyle.ToString());
             }
 
-            info.Initialize(effectType, false, true, true, null, null, new BoolParameter(Language.BrushWithLines, false, Language.BrushWithLines_hover), null,
-                new ColorParameter(Language.Brush1, Color.Black, Language.BrushColor1_title),
-                new ColorParameter(Language.Brush2, Color.White, Language.BrushColor2_title),
-                new ListParameter(Language.Hatches, solidIndex, Language.HatchesDescription_title, "",
+            info.Initialize(effectType, false, true, true, null, null, new BoolParameter(LanguageItem.BrushWithLines, false, LanguageItem.BrushWithLines_hover), null,
+                new ColorParameter(LanguageItem.Brush1, Color.Black, LanguageItem.BrushColor1_title),
+                new ColorParameter(LanguageItem.Brush2, Color.White, LanguageItem.BrushColor2_title),
+                new ListParameter(LanguageItem.Hatches, solidIndex, LanguageItem.HatchesDescription_title, "",
                         slist.ToArray()
                     ));
 

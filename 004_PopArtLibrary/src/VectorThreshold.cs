@@ -155,6 +155,11 @@ namespace PopArtLibrary
             return ApplyThreshold(srcImg, info.Color1, vectorize.TransparentBackground, vectorize.Invert, false, doThreshold);
         }
 
+        public Bitmap ApplyThreshold(Bitmap srcImg, Color color)
+        {
+            return ApplyThreshold(srcImg, color, vectorize.TransparentBackground, vectorize.Invert, false);
+        }
+
         public Bitmap ApplyThreshold(Bitmap srcImg, Color color, bool transparent, bool invert, bool paletteChanged, bool doThreshold=false)
         {
             // Bool1 selects vectorizing, but doThreshold forces the plain threshold even when
