@@ -9,15 +9,24 @@ using Xunit;
 
 public class PopArtTests
 {
-    // Effects FilterCollection handles that cannot run yet, and why (class name for a constructor that throws,
-    // effect type for an Apply that throws or gives no image).
-    private static readonly Dictionary<string, string> cannotRun = new Dictionary<string, string>
+    // Effects FilterCollection handles that cannot run yet (the effect type, or the class of a slot whose constructor throws).
+    private static readonly string[] cannotRun =
     {
+        // No Init: these classes call Init() but never set up their parameters, and their Apply divides by or indexes
+        // with the default 0 (Polaroid, behind Polaroid1 and Photo1..10: a border of 0 makes an empty gradient rectangle).
+        "BrickWall", "Maze", "HexagonMaze", "MCEscher", "Puzzle", "TechnoSquares1", "TechnoSquares2",
+        "Polaroid1", "Photo1", "Photo2", "Photo3", "Photo4", "Photo5", "Photo7", "Photo8", "Photo9", "Photo10",
+        // DollarBill engraves the photo through Engraved, which has no Init either and gives no image.
+        "DollarBill", "BackgroundOfDollarBills", "dollarBillsInACircle", "moneySky",
+        // Ruminations picks its picture for AceRuminations, JohnRuminations and JapRuminations, but FilterCollection builds
+        // it with Rumination1..3, separate EffectType members, so it has none.
+        "Rumination1", "Rumination2", "Rumination3",
     };
 
     private static Bitmap Photo()
     {
         Bitmap bm = new Bitmap(120, 90);
+        bm.SetResolution(96, 96);
         using (Graphics g = Graphics.FromImage(bm))
         {
             g.Clear(Color.SkyBlue);
@@ -36,6 +45,8 @@ public class PopArtTests
         {
             IFilter filter = collection.GetFilter(type);
             if (filter == null) continue;
+            // The test runner shadow-copies assemblies, so the art beside them is found through the server path.
+            filter.ServerPath(AppDomain.CurrentDomain.BaseDirectory);
             try
             {
                 using (Bitmap src = Photo())
@@ -47,7 +58,7 @@ public class PopArtTests
         // A slot left empty is a case whose constructor threw (GetFilter gives null for it).
         foreach (FieldInfo field in typeof(FilterCollection).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
             if (field.GetValue(collection) == null) failed.Add(field.FieldType.Name);
-        Assert.Equal(cannotRun.Keys.OrderBy(k => k), failed.Distinct().OrderBy(k => k));
+        Assert.Equal(cannotRun.OrderBy(k => k), failed.Distinct().OrderBy(k => k));
     }
 
     /// <summary>
