@@ -9,18 +9,20 @@ using Xunit;
 
 public class PopArtTests
 {
-    // Effects FilterCollection handles that cannot run yet (the effect type, or the class of a slot whose constructor throws).
-    private static readonly string[] cannotRun =
+    // Effects FilterCollection handles that cannot run yet.
+    private static readonly EffectType[] cannotRun =
     {
         // No Init: these classes call Init() but never set up their parameters, and their Apply divides by or indexes
         // with the default 0 (Polaroid, behind Polaroid1 and Photo1..10: a border of 0 makes an empty gradient rectangle).
-        "BrickWall", "Maze", "HexagonMaze", "MCEscher", "Puzzle", "TechnoSquares1", "TechnoSquares2",
-        "Polaroid1", "Photo1", "Photo2", "Photo3", "Photo4", "Photo5", "Photo7", "Photo8", "Photo9", "Photo10",
+        EffectType.BrickWall, EffectType.Maze, EffectType.HexagonMaze, EffectType.MCEscher, EffectType.Puzzle,
+        EffectType.TechnoSquares1, EffectType.TechnoSquares2, EffectType.Polaroid1, EffectType.Photo1, EffectType.Photo2,
+        EffectType.Photo3, EffectType.Photo4, EffectType.Photo5, EffectType.Photo7, EffectType.Photo8, EffectType.Photo9,
+        EffectType.Photo10,
         // DollarBill engraves the photo through Engraved, which has no Init either and gives no image.
-        "DollarBill", "BackgroundOfDollarBills", "dollarBillsInACircle", "moneySky",
+        EffectType.DollarBill, EffectType.BackgroundOfDollarBills, EffectType.dollarBillsInACircle, EffectType.moneySky,
         // Ruminations picks its picture for AceRuminations, JohnRuminations and JapRuminations, but FilterCollection builds
         // it with Rumination1..3, separate EffectType members, so it has none.
-        "Rumination1", "Rumination2", "Rumination3",
+        EffectType.Rumination1, EffectType.Rumination2, EffectType.Rumination3,
     };
 
     private static Bitmap Photo()
@@ -40,7 +42,7 @@ public class PopArtTests
     public void EveryEffectOfFilterCollectionRuns()
     {
         FilterCollection collection = new FilterCollection();
-        List<string> failed = new List<string>();
+        List<EffectType> failed = new List<EffectType>();
         foreach (EffectType type in Enum.GetValues(typeof(EffectType)).Cast<EffectType>().Distinct())
         {
             IFilter filter = collection.GetFilter(type);
@@ -51,14 +53,14 @@ public class PopArtTests
             {
                 using (Bitmap src = Photo())
                 using (Bitmap dst = filter.Apply(src))
-                    if (dst == null) failed.Add(type.ToString());
+                    if (dst == null) failed.Add(type);
             }
-            catch (Exception) { failed.Add(type.ToString()); }
+            catch (Exception) { failed.Add(type); }
         }
         // A slot left empty is a case whose constructor threw (GetFilter gives null for it).
-        foreach (FieldInfo field in typeof(FilterCollection).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-            if (field.GetValue(collection) == null) failed.Add(field.FieldType.Name);
-        Assert.Equal(cannotRun.OrderBy(k => k), failed.Distinct().OrderBy(k => k));
+        Assert.Empty(typeof(FilterCollection).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+            .Where(f => f.GetValue(collection) == null).Select(f => f.FieldType.Name));
+        Assert.Equal(cannotRun.Distinct().OrderBy(t => t), failed.OrderBy(t => t));
     }
 
     /// <summary>
