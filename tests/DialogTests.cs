@@ -1,11 +1,25 @@
+using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using AdobeColorPicker;
+using RenleZa;
+using RenleZa.Controls;
 using Xunit;
 
 public class DialogTests
 {
+    static StaticVariables Sv() { return new StaticVariables(ProgramType.PA, Path.GetTempPath()); }
+
+    static void Raise(Control control, string method, EventArgs e)
+    {
+        typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { e });
+    }
+
+    static T Find<T>(Control parent, string name) where T : Control { return (T)parent.Controls.Find(name, true)[0]; }
+
     [Fact]
     public void ColorPickerTakesATypedHexCode()
     {
@@ -15,5 +29,139 @@ public class DialogTests
             Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), form.PrimaryColor.ToArgb());
             Assert.Equal(128m, form.Controls.OfType<NumericUpDown>().ElementAt(1).Value);
         }
+    }
+
+    /// <summary>A slider step reaches the filter and the history; Undo in the preview brings the old value back.</summary>
+    [Fact]
+    public void PreviewFormSliderChangesTheFilterAndUndoRestoresIt()
+    {
+        Pixelate pixelate = new Pixelate();
+        pixelate.Init();
+        using (Bitmap bm = new Bitmap(64, 48))
+        using (PreviewForm1 form = new PreviewForm1(Sv(), null, null))
+        {
+            form.Image = bm;
+            form.Filter = pixelate;
+            form.Show();
+            MyTrackbar slider = Find<MyTrackbar>(form, "trackBar1");
+            Raise(Find<PictureBox>(slider, "picPlus"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Assert.Equal(9, form.Filter.GetFilterInfo().Int1);
+            Assert.Equal(2, pixelate.info.history.Count);
+            Find<ToolStrip>(form, "toolStripMain").Items["btnUndo"].PerformClick();
+            Assert.Equal(8, pixelate.info.Int1);
+            Assert.Equal(8, slider.Value);
+        }
+    }
+
+    [Fact]
+    public void NewImageFormConvertsASizeTypedInInchesToPixels()
+    {
+        using (NewImageForm form = new NewImageForm(Sv(), null))
+        {
+            form.Init();
+            Find<ComboBox>(form, "cmbUnit").SelectedIndex = 1;
+            Find<TextBox>(form, "widthBox").Text = "2";
+            Find<TextBox>(form, "heightBox").Text = "1.5";
+            Assert.Equal(360, form.ImageWidth);
+            Assert.Equal(270, form.ImageHeight);
+        }
+    }
+
+    [Fact]
+    public void RandomImagesFormWritesTheChosenNumberOfFiles()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "RandomImagesTest");
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        Directory.CreateDirectory(folder);
+        Pixelate pixelate = new Pixelate();
+        pixelate.Init();
+        using (Bitmap bm = new Bitmap(40, 30))
+        using (RandomImagesForm form = new RandomImagesForm(Sv()))
+        {
+            form.Init(bm, pixelate);
+            form.OutputFolder = folder;
+            Find<ComboBox>(form, "cmbCount").SelectedIndex = 0;
+            form.Show();
+            Button start = Find<Button>(form, "btnStart");
+            start.PerformClick();
+            for (int i = 0; i < 2000 && !start.Enabled; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }
+            form.Close();
+        }
+        Assert.Equal(10, Directory.GetFiles(folder, "*.jpg").Length);
+    }
+
+    [Fact]
+    public void ClipArtOrganiserMovesAFontUpInTheUserCopy()
+    {
+        string startup = Path.Combine(Path.GetTempPath(), "ClipArtTest");
+        Directory.CreateDirectory(Path.Combine(startup, "Resources"));
+        string shipped = "<Fonts><Font><FontFamily>A</FontFamily></Font><Font><FontFamily>B</FontFamily></Font></Fonts>";
+        File.WriteAllText(Path.Combine(startup, "Resources", "Clipart.xml"), shipped);
+        StaticVariables sv = new StaticVariables(ProgramType.PA, startup);
+        new ClipArtIO(sv).Restore();
+        using (FormOrganizeClipArt form = new FormOrganizeClipArt(sv, null))
+        {
+            form.Init();
+            ListBox list = form.Controls.OfType<ListBox>().Single();
+            list.SelectedIndex = 1;
+            Raise(form.Controls.OfType<ButtonMoveUp>().Single(), "OnClick", EventArgs.Empty);
+            Assert.Equal(new[] { "B", "A" }, list.Items.Cast<string>());
+            Assert.True(form.Reload);
+        }
+        Assert.Equal("B", new ClipArtIO(sv).GetFonts()[0]["FontFamily"].InnerText);
+        Assert.Equal(shipped, File.ReadAllText(Path.Combine(startup, "Resources", "Clipart.xml")));
+        new ClipArtIO(sv).Restore();
+    }
+
+    [Fact]
+    public void OutlineFormCountStepAddsAnOutlineAndAColourCell()
+    {
+        Shape shape = new Shape();
+        int count = shape.OutlineCount;
+        using (Bitmap bm = new Bitmap(64, 48))
+        using (OutlineForm form = new OutlineForm(Sv(), null))
+        {
+            form.Image = bm;
+            form.ShapeFilter = shape;
+            Raise(Find<PictureBox>(Find<MyTrackbar>(form, "trackOutlineCount"), "picPlus"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Assert.Equal(count + 1, shape.OutlineCount);
+            Assert.Equal(count + 1, Find<ColorPicker>(form, "colorPicker").W);
+        }
+    }
+
+    /// <summary>Every dialog opens with a filter of its kind.</summary>
+    [Fact]
+    public void EveryDialogOpens()
+    {
+        StaticVariables sv = Sv();
+        Bitmap bm = new Bitmap(64, 48);
+        Func<IFilter> pixelate = () => { Pixelate p = new Pixelate(); p.Init(); return p; };
+        Func<Form>[] forms =
+        {
+            () => new PreviewForm1(sv, null, null) { Image = bm, Filter = pixelate() },
+            () => new PreviewForm2(sv, null, null) { Image = bm, Filter = pixelate() },
+            () => new PreviewForm4(sv, null, null) { Image = bm, Filter = pixelate() },
+            () => new PreviewForm5(sv, null, null) { Image = bm, Filter = pixelate() },
+            () => new PreviewForm6(sv, null, null) { Image = bm, Filter = pixelate() },
+            () => new PreviewForm16(sv, null, null) { Image = bm, Filter = pixelate() },
+            () => new PreviewForm26(sv, null, null) { Image = bm, Filter = pixelate() },
+            () => new PreviewForm45(sv, null, null) { Image = bm, Filter = pixelate() },
+            () => new ShapeForm(sv, null, null, null) { Image = bm, Filter = new Shape() },
+            () => new OutlineForm(sv, null) { Image = bm, TextFilter = new TextTool() },
+            () => { LineStyleForm f = new LineStyleForm(sv, null); f.Init(new BrushPen(), true); return f; },
+            () => { PenForm f = new PenForm(sv, null); f.Init(new BrushPen(), true); return f; },
+            () => { MCGradientForm f = new MCGradientForm(); f.Init(sv, null, null); f.Image = bm; f.Filter = new MCGradient(); return f; },
+            () => { AdobeColorPicker.PalettesForm f = new AdobeColorPicker.PalettesForm(sv, null); f.Init(new ColorSpace.MyPaletteList(), 0); return f; },
+            () => { DownloadFavoritesForm f = new DownloadFavoritesForm(sv, EffectType.Pixelate, pixelate().GetFilterInfo()); f.Init(); return f; },
+            () => new RenleZa.NavigateForm { image = bm, W = 64, H = 48, ClientWidth = 32, ClientHeight = 24 },
+            () => new EffectSettingsForm(0),
+        };
+        foreach (Func<Form> create in forms)
+            using (Form form = create())
+            {
+                form.Show();
+                Application.DoEvents();
+                Assert.True(form.Visible, form.GetType().Name);
+            }
     }
 }
