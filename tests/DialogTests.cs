@@ -151,6 +151,7 @@ public class DialogTests
             () => { LineStyleForm f = new LineStyleForm(sv, null); f.Init(new BrushPen(), true); return f; },
             () => { PenForm f = new PenForm(sv, null); f.Init(new BrushPen(), true); return f; },
             () => { MCGradientForm f = new MCGradientForm(); f.Init(sv, null, null); f.Image = bm; f.Filter = new MCGradient(); return f; },
+            () => { LinearGradientForm f = new LinearGradientForm(); f.Init(sv, null, null); f.Image = bm; f.Filter = new MCGradient(); return f; },
             () => { AdobeColorPicker.PalettesForm f = new AdobeColorPicker.PalettesForm(sv, null); f.Init(new ColorSpace.MyPaletteList(), 0); return f; },
             () => { DownloadFavoritesForm f = new DownloadFavoritesForm(sv, EffectType.Pixelate, pixelate().GetFilterInfo()); f.Init(); return f; },
             () => new RenleZa.NavigateForm { image = bm, W = 64, H = 48, ClientWidth = 32, ClientHeight = 24 },

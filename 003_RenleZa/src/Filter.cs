@@ -219,7 +219,8 @@ namespace RenleZa
         /// </summary>
         public Bitmap ApplyBrush(Bitmap src, Bitmap dst)
         {
-            Bitmap mask = Settings.GetMaskFile(brushIndex);
+            // Brush 0 is none; brush i is mask i - 1, as BrushControl and Flags count them.
+            Bitmap mask = brushIndex > 0 ? Settings.GetMaskFile(brushIndex - 1) : null;
             Blend(src, dst, mask);
             if (mask != null) mask.Dispose();
             return dst;

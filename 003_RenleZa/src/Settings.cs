@@ -22,7 +22,7 @@ namespace RenleZa
         public static Cursor CURSOR_PAINTBUCKET = Cursors.Cross;
         // Art that is not in the project: blank placeholders.
         public static Icon ICON_PRINT_PREVIEW = SystemIcons.Application;
-        public static Bitmap SliderHandle = new Bitmap(11, 11);
+        public static Bitmap SliderHandle { get { return new Bitmap(11, 11); } } // a new one each time: its user disposes it
         public static Bitmap NoImageBitmap = new Bitmap(64, 64);
         public static Color BACKGROUND_COLOR = Color.White;
         public const int EFFECT_BROWSER_IMG_SIZE = 128;
