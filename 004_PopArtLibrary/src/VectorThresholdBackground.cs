@@ -78,11 +78,11 @@ namespace PopArtLibrary
 			}
 			if (foregroundType == BackgroundType.MCShape && mcShape1 != null)
 			{
-				mcShape1.RandomValues(imageWidth);
+				mcShape1.RandomValues(imageWidth, false);
 			}
 			if (backgroundType == BackgroundType.MCShape && mcShape2 != null)
 			{
-				mcShape2.RandomValues(imageWidth);
+				mcShape2.RandomValues(imageWidth, false);
 			}
 			if (foregroundType == BackgroundType.Gradient && mcGradient1 != null)
 			{
