@@ -375,7 +375,10 @@ namespace GraphingLibrary
 			// restored afterwards so typing continues in the same place.
 			int selectStart = txtExpression.SelectionStart;
 
+			// WriteText's own edits raise TextChanged again (they do under Mono); unhooked meanwhile.
+			txtExpression.TextChanged -= txtExpression_TextChanged;
 			WriteText(txtExpression.Text);
+			txtExpression.TextChanged += txtExpression_TextChanged;
 
 			txtExpression.SelectionStart = selectStart;
 		}

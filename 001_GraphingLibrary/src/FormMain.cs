@@ -24,6 +24,8 @@ namespace GraphingLibrary
         /// start-up paths.
         /// </summary>
         public static StaticVariables staticPasVariables;
+        // Static, because the static settings and ShowHelp read it; hides ToolTipForm's instance field.
+        private static new StaticVariables staticVariables;
 
         /// <summary>
         /// Kept alongside MAX_HIS as a fixed size; the colors array below is sized separately and
@@ -378,7 +380,7 @@ namespace GraphingLibrary
         {
             // Must be assigned before Init, because the settings property and everything that uses
             // it read from staticVariables.
-            staticVariables = new StaticVariables(ProgramType.GraphingLibrary, Application.StartupPath);
+            base.staticVariables = staticVariables = new StaticVariables(ProgramType.GraphingLibrary, Application.StartupPath);
             Init();
         }
 
@@ -390,7 +392,7 @@ namespace GraphingLibrary
         {
             // Created before staticPasVariables is stored, but both must be set before Init runs,
             // because Init branches on staticPasVariables.
-            staticVariables = new StaticVariables(ProgramType.GraphingLibrary, Application.StartupPath);
+            base.staticVariables = staticVariables = new StaticVariables(ProgramType.GraphingLibrary, Application.StartupPath);
             staticPasVariables = pasVariables;
             Init();
         }
