@@ -325,7 +325,7 @@ namespace GraphingLibrary
             this.tabProperties = new TabPage("Properties") { Name = "tabProperties" };
             this.tabProperties.Controls.Add(panel2);
 
-            this.tabControl1 = new TabControl { Name = "tabControl1", Dock = DockStyle.Fill };
+            this.tabControl1 = new TabControl { Name = "tabControl1", Dock = DockStyle.Fill, SizeMode = TabSizeMode.Fixed, ItemSize = new Size(100, 22) };
             this.tabControl1.TabPages.AddRange(new[] { tabFormulas, tabProperties });
 
             this.panelLeft = new Panel { Name = "panelLeft", Dock = DockStyle.Left, Width = 312 };

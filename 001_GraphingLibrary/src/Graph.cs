@@ -29,10 +29,5 @@ namespace GraphingLibrary
             plotter.Apply(dst);
             return dst;
         }
-
-        public override IFilter Clone()
-        {
-            return base.Clone(new Graph(plotter));
-        }
     }
 }
