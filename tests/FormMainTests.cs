@@ -15,10 +15,17 @@ using Xunit;
 /// </summary>
 public class FormMainTests : IDisposable
 {
-    private readonly FormMain form = new FormMain();
+    private readonly FormMain form;
+
+    static FormMainTests()
+    {
+        // The user's own graphing settings stay untouched: Mono keeps application data under XDG_CONFIG_HOME.
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "graphing-tests"));
+    }
 
     public FormMainTests()
     {
+        form = new FormMain();
         form.Show();
         Pump();
         Click("btnClearList");
@@ -132,13 +139,18 @@ public class FormMainTests : IDisposable
     }
 
     [Fact]
-    public void UndoRestoresThePreviousListAndRedoReappliesIt()
+    public void UndoRestoresWhatEachStepChangedAndRedoReappliesIt()
     {
         Type("x");
+        Click("btnZoomIn");
         Type("x^3");
         Click("btnUndo");
         Assert.Equal(new[] { "x" }, List.Items.Cast<string>());
+        Click("menuUndo");
+        Assert.Equal(10, Plotter.EndX);
         Click("menuRedo");
+        Assert.True(Plotter.EndX < 10);
+        Click("btnRedo");
         Assert.Equal(new[] { "x", "x^3" }, List.Items.Cast<string>());
     }
 
@@ -171,6 +183,10 @@ public class FormMainTests : IDisposable
         Assert.True(Plotter.EndY > endY);
         Click("btnUndo");
         Assert.Equal(endY, Plotter.EndY);
+
+        MethodInfo wheel = typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance);
+        wheel.Invoke(Plotter, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
+        Assert.Equal(99, Get<RenleZa.MyTrackbar>("trackZoom").Value);
 
         Click("btnReset");
         Assert.Equal(10, Plotter.EndX);

@@ -431,25 +431,18 @@ namespace GraphingLibrary
 				updating = true;
 
 				History his = history[hisIndex];
+				// Undo restores the part the undone step changed, as the nearest earlier step of
+				// that kind left it (entry 0 holds every part); redo applies the entry it reaches.
+				HisAction action = count < 0 ? history[hisIndex + 1].action : his.action;
+				for (int i = hisIndex; count < 0 && i > 0 && his.action != action; i--)
+				{
+					his = history[i - 1];
+				}
 
-				if (hisIndex == 0 || his.action == HisAction.LAYOUT)
+				if (hisIndex == 0 || action == HisAction.LAYOUT)
 				{
 					History layout = his;
 
-					// On undo, a LAYOUT entry that has no colours falls back to the nearest
-					// earlier entry that does. This restores the colours that were in effect
-					// before the change.
-					if (count < 0)
-					{
-						for (int i = hisIndex - 1; i >= 0; i--)
-						{
-							if (history[i].colors != null)
-							{
-								layout = history[i];
-								break;
-							}
-						}
-					}
                     if (layout.colors != null)
 					{
                         for (int i = 0; i < colors.Length; i++)
@@ -466,7 +459,7 @@ namespace GraphingLibrary
 					}
 				}
 
-                if (hisIndex == 0 || his.action == HisAction.PLOTTER)
+                if (hisIndex == 0 || action == HisAction.PLOTTER)
 				{
 					// A zero-width or zero-height range cannot be plotted, so such an entry leaves
 					// the current scale as it is.
@@ -481,7 +474,7 @@ namespace GraphingLibrary
 					}
 				}
 
-                if (hisIndex == 0 || his.action == HisAction.EXPRESSIONS)
+                if (hisIndex == 0 || action == HisAction.EXPRESSIONS)
 				{
 					if (his.expressions != null && his.expressions_checked != null)
 					{
@@ -811,7 +804,8 @@ namespace GraphingLibrary
 			{
 				if (e.KeyChar == '\r' && this.txtExpression.Text.Length > 0)
 				{
-					AddExpression();
+					// As the = key: it also repaints the list, whose new check mark Mono does not draw otherwise.
+					AddToList();
 				}
 
 				// A letter typed straight after a digit gets an implied multiplication sign. For
