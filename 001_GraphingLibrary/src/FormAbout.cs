@@ -53,7 +53,7 @@ namespace GraphingLibrary
         {
             MessageBox.Show(this, "OS: " + Environment.OSVersion + "\nRuntime: " + Environment.Version + (Type.GetType("Mono.Runtime") != null ? " (Mono)" : "")
                 + "\n64-bit process: " + Environment.Is64BitProcess + "\nProcessors: " + Environment.ProcessorCount
-                + "\nMemory in use: " + (Environment.WorkingSet >> 20) + " MB", btnSystemInfo.Text);
+                + "\nMemory in use: " + (System.Diagnostics.Process.GetCurrentProcess().WorkingSet64 >> 20) + " MB", btnSystemInfo.Text);
         }
     }
 }

@@ -61,10 +61,12 @@ namespace GraphingLibrary
 		{
 			string sFilename;
 
-			// Builds Graphing\Help\help plus the current language value plus .htm under the
-			// program folder. The file is then opened by its associated program.
-			sFilename = Application.StartupPath + "\\Graphing\\Help\\help"
-				+ staticVariables.language.ToString() + ".htm";
+			// Builds Graphing/Help/help plus the current language value plus .htm under the
+			// program folder, or the English help0.htm where that language has no page. The file is
+			// then opened by its associated program.
+			sFilename = System.IO.Path.Combine(Application.StartupPath, "Graphing", "Help", "help"
+				+ staticVariables.language.ToString() + ".htm");
+			if (!System.IO.File.Exists(sFilename)) sFilename = System.IO.Path.Combine(Application.StartupPath, "Graphing", "Help", "help0.htm");
 
 			Utility.StartProcess(sFilename);
 		}
