@@ -39,14 +39,8 @@ namespace GraphingLibrary
                 return item;
             }
             ToolStripButton Tool(string name, string text, string glyph, EventHandler click)
-            {
-                ToolStripButton item = new ToolStripButton(text, Glyph(glyph), click, name) { DisplayStyle = ToolStripItemDisplayStyle.Image };
-                return item;
-            }
-            ToolStripSeparator Separator(string name)
-            {
-                return new ToolStripSeparator { Name = name };
-            }
+                => new ToolStripButton(text, Glyph(glyph), click, name) { DisplayStyle = ToolStripItemDisplayStyle.Image };
+            ToolStripSeparator Separator(string name) => new ToolStripSeparator { Name = name };
             Button Key(string name, string text, EventHandler click, int column, int row)
             {
                 Button button = new Button { Name = name, Text = text, Location = new Point(6 + column * 50, 4 + row * 34), Size = new Size(48, 30), UseVisualStyleBackColor = true };
