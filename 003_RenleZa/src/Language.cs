@@ -1964,7 +1964,7 @@ namespace RenleZa
     INPUT_SIGN, insingleradiuspixels, instead, interchange_palette_colors, INVERSE, INVERT_COLOR, invert_colors,
     isCloudy, isCloudyDescrip, IT_AUTO_PALETTE_COLOR, IT_DETAIL, IT_MAPPING, IT_OPTION2, IT_PALETTE,
     IT_PALETTE_COLOR, IT_SHADOW, j, J_L, justColorTones, KEEP_BACKGROUND_FROM_SOURCE_IMAGE, KEEP_COLORS,
-    KEEP_COLORS_HINT, L, L_L, LabelNoDescription, LANGUAGE_ANGLE, LANGUAGE_DOUBLE, LANGUAGE_FILL,
+    KEEP_COLORS_HINT, L, L_L, LANGUAGE_ANGLE, LANGUAGE_DOUBLE, LANGUAGE_FILL,
     LANGUAGE_FILL_COLOR, LANGUAGE_KALEIDOSCOPE30_ANGLE, LANGUAGE_KALEIDOSCOPE30_FILL_COLOR_COMMENT,
     LANGUAGE_KALEIDOSCOPE30_FILL_COMMENT, LANGUAGE_KALEIDOSCOPE30_ORIGINAL_IMAGE_COMMENT,
     LANGUAGE_KALEIDOSCOPE30_TILED_IMAGE_COMMENT, LANGUAGE_KALEIDOSCOPE45_DOUBLE_COMMENT,
@@ -2010,6 +2010,7 @@ namespace RenleZa
     SmoothLevel, RandomDust, RandomDust_Help, MaximumWidth, Unit, TiltAngle, DropShadowShadowSize, SmoothImage,
     SmoothImage_Help, CutImage, CutImage_Help,
     // Aliases: other spellings callers use for the member named on the right.
+    LabelNoDescription = Null,
     _BackgroundColor = BackgroundColor, _Color = Color, _Color1 = Color1, _Columns = Columns, _Gamma = Gamma,
     _Height = Height, _Horizontal = Horizontal, _HorizontalCnt = HorizontalCount, _Invert = Invert,
     _Lines = Lines, _Pattern = Pattern, _Radius = Radius, _Round = Round, _Rows = Rows, _Square = Square,

@@ -571,9 +571,15 @@ public static int ColorDifferenceSquared(ColorBgra a, ColorBgra b)
     {
         Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
         IntPtr desktop = graphics.GetHdc();
-        float screenScalingFactor = GetDeviceCaps(desktop, (int)DeviceCap.LOGPIXELSY) / 96f;
-
-        return screenScalingFactor;     // 1.25 = 125%
+        try
+        {
+            return GetDeviceCaps(desktop, (int)DeviceCap.LOGPIXELSY) / 96f;     // 1.25 = 125%
+        }
+        finally
+        {
+            graphics.ReleaseHdc(desktop);
+            graphics.Dispose();
+        }
     }
 
     /// <summary>
@@ -1556,7 +1562,11 @@ public static Bitmap FitPicture(Panel panel, PreviewPicture pic, Bitmap bm)
     {
         try
         {
-            System.Diagnostics.Process.Start(fileName);
+            // Mono does not open documents through the shell; the desktop's opener does.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", "\"" + fileName + "\"");
+            else
+                System.Diagnostics.Process.Start(fileName);
         }
         catch (Exception exc)
         {
