@@ -20,9 +20,6 @@ public class PopArtTests
         EffectType.Photo10,
         // DollarBill engraves the photo through Engraved, which has no Init either and gives no image.
         EffectType.DollarBill, EffectType.BackgroundOfDollarBills, EffectType.dollarBillsInACircle, EffectType.moneySky,
-        // Ruminations picks its picture for AceRuminations, JohnRuminations and JapRuminations, but FilterCollection builds
-        // it with Rumination1..3, separate EffectType members, so it has none.
-        EffectType.Rumination1, EffectType.Rumination2, EffectType.Rumination3,
     };
 
     private static Bitmap Photo()

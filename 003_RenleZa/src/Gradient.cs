@@ -7,6 +7,9 @@ namespace RenleZa
 {
     public class Gradient : Filter
     {
+        /// <summary>Positions in List1's pattern list (linear, bilinear, radial, square).</summary>
+        public enum PatternType { LINEAR = 0, RECTANGLE_4 = 3 }
+
         public override void Init()
         {
             if (effectType == EffectType.Gradient)

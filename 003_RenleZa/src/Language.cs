@@ -2008,7 +2008,8 @@ namespace RenleZa
     WORD_SIZE, WORDS, Wrap, xde, Xpixel, Ypixel, Z_L, 即実行, 右傾斜, 小さい, 小さく, 少ない, 強く, 強調, 砂絵の調整, 筋, 筋入り, 薄く, 配置,
     雨の色, 雪の色, 高い,
     SmoothLevel, RandomDust, RandomDust_Help, MaximumWidth, Unit, TiltAngle, DropShadowShadowSize, SmoothImage,
-    SmoothImage_Help, CutImage, CutImage_Help,
+    SmoothImage_Help, CutImage, CutImage_Help, BrushWithLines, BrushWithLines_hover, Brush1, BrushColor1_title, Brush2,
+    BrushColor2_title, Hatches, HatchesDescription_title,
     // Aliases: other spellings callers use for the member named on the right.
     LabelNoDescription = Null,
     _BackgroundColor = BackgroundColor, _Color = Color, _Color1 = Color1, _Columns = Columns, _Gamma = Gamma,
