@@ -12,14 +12,9 @@ public class PopArtTests
     // Effects FilterCollection handles that cannot run yet.
     private static readonly EffectType[] cannotRun =
     {
-        // No Init: these classes call Init() but never set up their parameters, and their Apply divides by or indexes
-        // with the default 0 (Polaroid, behind Polaroid1 and Photo1..10: a border of 0 makes an empty gradient rectangle).
-        EffectType.BrickWall, EffectType.Maze, EffectType.HexagonMaze, EffectType.MCEscher, EffectType.Puzzle,
-        EffectType.TechnoSquares1, EffectType.TechnoSquares2, EffectType.Polaroid1, EffectType.Photo1, EffectType.Photo2,
-        EffectType.Photo3, EffectType.Photo4, EffectType.Photo5, EffectType.Photo7, EffectType.Photo8, EffectType.Photo9,
-        EffectType.Photo10,
-        // DollarBill engraves the photo through Engraved, which has no Init either and gives no image.
-        EffectType.DollarBill, EffectType.BackgroundOfDollarBills, EffectType.dollarBillsInACircle, EffectType.moneySky,
+        // Polaroid (Polaroid1, Photo1..10): a border of 0 makes an empty gradient rectangle.
+        EffectType.Polaroid1, EffectType.Photo1, EffectType.Photo2, EffectType.Photo3, EffectType.Photo4,
+        EffectType.Photo5, EffectType.Photo7, EffectType.Photo8, EffectType.Photo9, EffectType.Photo10,
     };
 
     private static Bitmap Photo()

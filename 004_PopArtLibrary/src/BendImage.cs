@@ -19,6 +19,20 @@ namespace PopArtLibrary
         }
 
         /// <summary>
+        /// Init Method: List1 holds a DirectionType (Polaroid stores Horizontal/Vertical, PhotosInTheSky none there).
+        /// </summary>
+        public override void Init()
+        {
+            this.effectType = EffectType.BendImage;
+            this.info.Initialize(this.effectType, false, false, true,
+                new IntParameter(LanguageItem.DESC_BendImageRadius, 4, 1, 100, LanguageItem.Radius),
+                new BoolParameter(LanguageItem.DESC_BackgroundTransparent, true, LanguageItem.Transparent),
+                new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
+                new ListParameter(LanguageItem.DESC_BendImageMode, 0, LanguageItem.Direction, "", false, LanguageItem.Up, LanguageItem.Down,
+                    LanguageItem.Left, LanguageItem.Right, LanguageItem.Horizontal, LanguageItem.Vertical, LanguageItem.None));
+        }
+
+        /// <summary>
         /// BendImage Constructor
         /// </summary>
         public BendImage()

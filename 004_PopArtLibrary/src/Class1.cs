@@ -65,9 +65,28 @@ namespace PopArtLibrary
         public override string GetParamName(int language, int index)
         {
             SetParam(index);
-            return info.TextList1Bool1(language, 1, 1);
+            return info.TextList1Bool1(language, 2, 1);
         }
 
+        /// <summary>
+        /// Int1 rows, Int2 brick length in fifths of the brick height; List1 is not read, List2 is the bond.
+        /// </summary>
+        public override void Init()
+        {
+            effectType = EffectType.BrickWall;
+            info.Initialize(effectType, false, false, true,
+                new IntParameter(LanguageItem.DESC_MazeRows, 19, 2, 200, LanguageItem.Rows),
+                new IntParameter(LanguageItem.BrickWidth, 10, 1, 50, LanguageItem.BrickWidth),
+                new IntParameter(LanguageItem.DESC_BrickColor, 50, 0, 100, LanguageItem.lightShades, "%"),
+                new BoolParameter(LanguageItem.BrickMonochrome, false, LanguageItem.BrickMonochrome),
+                new BoolParameter(LanguageItem.DESC_BevelEdgesSize, true, LanguageItem.LineJoinBevel),
+                new BoolParameter(LanguageItem.BrickGradient, false, LanguageItem.BrickGradient),
+                new ColorParameter(LanguageItem.DESC_BrickColor, Color.FromArgb(178, 64, 40), LanguageItem.BrickColor),
+                new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.FromArgb(224, 224, 224), LanguageItem.BackgroundColor),
+                new ListParameter[] { null, new ListParameter(LanguageItem.DESC_BrickPattern, 0, LanguageItem.BrickPattern, "", false,
+                    LanguageItem.StretcherBond, LanguageItem.RakingStretcherBond1, LanguageItem.RakingStretcherBond2, LanguageItem.RakingStretcherBond3,
+                    LanguageItem.EnglishBond, LanguageItem.EnglishCrossBond, LanguageItem.FlemishBond) });
+        }
         public BrickWall() { Init(); }
 
         public override Bitmap Apply(Bitmap srcImg)
@@ -775,7 +794,7 @@ namespace PopArtLibrary
             Utility.DisposeImage(ref tempImg);
             // The output keeps the engraved height and takes the bill's aspect ratio for its
             // width.
-            Bitmap dstImg = MyImage.NewImage(srcImg, tmpImg2.Height * db.Width / db.Height, tmpImg2.Height, info.Color2);
+            Bitmap dstImg = MyImage.NewImage(srcImg, tmpImg2.Height * db.Width / db.Height, tmpImg2.Height, engraved.info.Color2);
             Graphics g = Graphics.FromImage(dstImg);
             // The portrait is drawn first at the scaled 900-pixel offset, so the bill drawn over
             // it shows the picture only through the transparent mask area.

@@ -97,6 +97,26 @@ namespace PopArtLibrary
 		}
 
 		/// <summary>
+		/// Int5/Int6 (wave length, amplitude) only for MagicEngraved (DollarBill sets Int5), which has no style list.
+		/// </summary>
+		public override void Init()
+		{
+			bool magic = base.effectType == EffectType.MagicEngraved, bill = base.effectType == EffectType.DollarBillEngraved;
+			info.Initialize(base.effectType, false, false, true,
+				new IntParameter(LanguageItem.DESC_Threshold, 40, 0, 255, LanguageItem.Threshold),
+				new IntParameter(LanguageItem.LINE_WIDTH, 1, 1, 10, LanguageItem.LINE_WIDTH_EXP, "px"),
+				new IntParameter(LanguageItem.LINE_DISTANCE, 4, 1, 100, LanguageItem.LINE_DISTANCE_EXP, "px"),
+				new IntParameter(LanguageItem.ROTATION, 30, 0, 180, LanguageItem.ANGLE),
+				magic || bill ? new IntParameter(LanguageItem.SHINE_DIST2, 100, 1, 1000, LanguageItem.VALUE_RANGE) : null,
+				magic ? new IntParameter(LanguageItem.SHINE_DIST, 20, 1, 1000, LanguageItem.LENGTH) : null,
+				new BoolParameter(LanguageItem.DESC_BackgroundTransparent, false, LanguageItem.Transparent),
+				new ColorParameter(LanguageItem.DESC_ForegroundColor, Color.FromArgb(8, 8, 8), LanguageItem.ForegroundColor),
+				new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
+				magic ? null : new ListParameter(LanguageItem.DESC_HatchingStyle, 0, LanguageItem.Style, "", false, LanguageItem.CrossHatching,
+					LanguageItem.ParallelLines, LanguageItem.Canvas, LanguageItem.Paper, LanguageItem.Marble, LanguageItem.Waves));
+		}
+
+		/// <summary>
 		/// Engraved constructor
 		/// </summary>
 		public Engraved(EffectType effectType)

@@ -17,6 +17,21 @@ namespace PopArtLibrary
 
 		private EffectType[] et = LP.BrushEffectTypes();
 
+		public override void Init()
+		{
+			effectType = EffectType.FadeToEffect;
+			// List1 is not read; List2 is the edge shape, List3 the effect faded to (online).
+			info.Initialize(effectType, false, false, true,
+				new IntParameter(LanguageItem.DESC_FadeToEffectSize, 40, 1, 100, LanguageItem.Size, "%"),
+				new IntParameter(LanguageItem.DESC_Angle, 0, 0, 359, LanguageItem.Angle, "°"),
+				new IntParameter(LanguageItem.DESC_ShadowBlur, 80, 5, 200, LanguageItem.ShadowBlur),
+				new BoolParameter(LanguageItem.DESC_FillTransparent, false, LanguageItem.Transparent),
+				new ListParameter[] { null,
+					new ListParameter(LanguageItem.DESC_GWEdge, 0, LanguageItem.Edge, "", false, LanguageItem.StraightLine,
+						LanguageItem.BendOutside, LanguageItem.BendInside, LanguageItem.Lines, LanguageItem.Curve),
+					new ListParameter(LanguageItem.DESC_TransitionEffect, Array.IndexOf(et, EffectType.Grayscale), LanguageItem.Effect, "", et) });
+		}
+
 		public FadeToEffect()
 		{
 			Init();

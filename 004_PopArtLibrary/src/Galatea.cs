@@ -182,6 +182,19 @@ namespace PopArtLibrary
 			this.SetParam(index);
 			return (this.DaliStyle ? (LP.Text((int)language, LanguageItem.Colorful) + ", ") : "") + (this.Cubes ? LP.Text((int)language, LanguageItem.Cubes) : LP.Text((int)language, LanguageItem.Stars));
 		}
+		public override void Init()
+		{
+			this.effectType = EffectType.Galatea;
+			// List1 is a BackgroundType (presets use Color, Gradient, TwoColor and Blue); filter1 is its gradient.
+			this.info.Initialize(this.effectType, false, false, true,
+				new BoolParameter(LanguageItem.DESC_SalvadorDaliStyle, false, LanguageItem.SalvadorDaliStyle),
+				new BoolParameter(LanguageItem.DESC_Cubes, false, LanguageItem.Cubes),
+				new ColorParameter(LanguageItem.DESC_Color, Color.Orange, LanguageItem.Color),
+				new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
+				new ListParameter(LanguageItem.DESC_PCBackground, (int)RenleZa.BackgroundType.Blue, 0, (int)RenleZa.BackgroundType.Blue, LanguageItem.Background));
+			this.info.filter1 = new MCGradient();
+			this.info.ExportAsLayers = true;
+		}
 		public Galatea()
 		{
 			this.Init();

@@ -87,6 +87,29 @@ namespace PopArtLibrary
 
         public override string GetParamName(int language, int index) { return info.TextList12(language); }
 
+        /// <summary>List1: wall edge 0 shadow, 1..3 outline 3, 2 and 1.5 walls wide, 4 none; List2: start and end.</summary>
+        public override void Init()
+        {
+            effectType = EffectType.HexagonMaze;
+            info.Initialize(effectType, false, true, true,
+                new IntParameter(LanguageItem.DESC_MazeRows, 8, 2, 100, LanguageItem.Rows),
+                new IntParameter(LanguageItem.DESC_MazeColumns, 8, 2, 100, LanguageItem.Columns),
+                new IntParameter(LanguageItem.DESC_WallWidth, 3, 1, 50, LanguageItem.WallWidth, "px"),
+                new BoolParameter(LanguageItem.DESC_ShowSolution, true, LanguageItem.ShowSolution),
+                new BoolParameter(LanguageItem.DESC_MazeDots, true, LanguageItem.Dots),
+                new BoolParameter(LanguageItem.BACKGROUND_SOURCE, false, LanguageItem.KEEP_BACKGROUND_FROM_SOURCE_IMAGE),
+                new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
+                new ColorParameter(LanguageItem.DESC_MazeColor, Color.White, LanguageItem.MazeColor),
+                new ColorParameter(LanguageItem.DESC_WallColor, Color.Black, LanguageItem.WallColor),
+                new ColorParameter(LanguageItem.DESC_D3Color, Color.Gray, LanguageItem.D3Color),
+                new ColorParameter(LanguageItem.DESC_SolutionColor, Color.Red, LanguageItem.Solution),
+                new ListParameter(LanguageItem.DESC_WallType, 0, LanguageItem.WallType, "", false,
+                    LanguageItem.Shadow, LanguageItem.Block, LanguageItem.Outline, LanguageItem.Brick, LanguageItem.Standard),
+                new ListParameter(LanguageItem.DESC_StartEndPoint, 0, LanguageItem.StartEndPoint, "", false,
+                    LanguageItem.LeftRight, LanguageItem.TopBottom, LanguageItem.TopLeftBottomRight, LanguageItem.BottomLeftTopRight));
+            info.ExportAsLayers = true;
+        }
+
         public HexagonMaze()
         {
             Init();

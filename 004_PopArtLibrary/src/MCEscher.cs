@@ -14,6 +14,24 @@ namespace PopArtLibrary
 		private const int TYPE_COUNT = 7; // Number of types of tilings.
 		private MCEscherData[] mcEscherData = new MCEscherData[TYPE_COUNT];
 
+		/// <summary>List1 is an EscherType (the tiling whose points mcEscherData holds).</summary>
+		public override void Init()
+		{
+			effectType = EffectType.MCEscher;
+			info.Initialize(effectType, false, false, true,
+				new IntParameter(LanguageItem.DESC_EscherCount, 6, 2, 50, LanguageItem.Columns),
+				new BoolParameter(LanguageItem.DESC_EscherLines, true, LanguageItem.Lines),
+				new BoolParameter(LanguageItem.DrawSmoothBordersToTheShapes, false, LanguageItem.Smoothing),
+				new BoolParameter(LanguageItem.DESC_RoundEdges, true, LanguageItem.RoundEdges),
+				new BoolParameter(LanguageItem.DESC_EscherEyes, true, LanguageItem.Eyes),
+				new ColorParameter(LanguageItem.DESC_Color1234, Color.FromArgb(90, 24, 22), LanguageItem.Color1),
+				new ColorParameter(LanguageItem.DESC_Color1234, Color.FromArgb(205, 133, 63), LanguageItem.Color2),
+				new ColorParameter(LanguageItem.DESC_Color1234, Color.FromArgb(204, 122, 40), LanguageItem.Color3),
+				new ColorParameter(LanguageItem.DESC_LineColor, Color.Black, LanguageItem.LineColor),
+				new ListParameter(LanguageItem.DESC_EscherType, 0, LanguageItem.MCEscher, "", false, LanguageItem.EscherLizards, LanguageItem.EscherPegasus,
+					LanguageItem.EscherHorsemen, LanguageItem.EscherSwans, LanguageItem.EscherStrongMen, LanguageItem.EscherFlyingFish, LanguageItem.EscherBirds));
+		}
+
 		public MCEscher()
 		{
 			for (int i = 0; i < TYPE_COUNT; i++) { mcEscherData[i] = new MCEscherData((EscherType)i); mcEscherData[i].ResetPoints(); }

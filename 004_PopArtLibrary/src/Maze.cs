@@ -78,6 +78,20 @@ namespace PopArtLibrary
         #endregion
 
         #region Maze
+        /// <summary>List1: 0 shadowed, 1 piped (round strokes), 2 flat corridors.</summary>
+        public override void Init()
+        {
+            effectType = EffectType.Maze;
+            info.Initialize(effectType, false, false, true,
+                new IntParameter(LanguageItem.DESC_MazeColumns, 15, 2, 200, LanguageItem.Columns),
+                new BoolParameter(LanguageItem.DESC_SeamlessBackground, true, LanguageItem.Tile),
+                new BoolParameter(LanguageItem.DESC_RandomSize, false, LanguageItem.RandomSize),
+                new ColorParameter(LanguageItem.DESC_MazeColor, Color.White, LanguageItem.MazeColor),
+                new ColorParameter(LanguageItem.DESC_D3Color, Color.Gray, LanguageItem.D3Color),
+                new ColorParameter(LanguageItem.DESC_WallColor, Color.Black, LanguageItem.WallColor),
+                new ListParameter(LanguageItem.DESC_WallType, 0, LanguageItem.WallType, "", false, LanguageItem.Shadow, LanguageItem.Outline, LanguageItem.Standard));
+        }
+
         public Maze()
         {
             Init();

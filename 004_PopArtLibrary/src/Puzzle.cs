@@ -164,6 +164,29 @@ namespace PopArtLibrary {
 		bool removeEdge;
 		bool rotate;
 
+		public override void Init()
+		{
+			effectType = EffectType.Puzzle;
+			// List1 is the piece style (STYLE_COUNT), List2 a BackgroundType drawn with Color2 or the gradient in filter1.
+			info.Initialize(effectType, false, false, true,
+				new IntParameter(LanguageItem.DESC_HorizontalPieceCount, 8, 2, 50, LanguageItem.HorizontalPieceCount),
+				new IntParameter(LanguageItem.DESC_RemovePuzzlePieces, 30, 0, 100, LanguageItem.RemovePuzzlePieces, "%"),
+				new IntParameter(LanguageItem.DESC_ScatterPuzzlePieces, 50, 0, 100, LanguageItem.ScatterPuzzlePieces, "%"),
+				new BoolParameter(LanguageItem.DESC_PolaroidShadow, true, LanguageItem.Shadow),
+				new BoolParameter(LanguageItem.DESC_RemovePuzzlePieces, false, LanguageItem.RemovePieces),
+				new BoolParameter(LanguageItem.DESC_ScatterPuzzlePieces, false, LanguageItem.ScatterPuzzlePieces),
+				new BoolParameter(LanguageItem.DESC_RemoveEdgePieces, false, LanguageItem.RemoveEdgePieces),
+				new BoolParameter(LanguageItem.DESC_FadeIntoPuzzle, false, LanguageItem.FadeIntoPuzzle),
+				new BoolParameter(LanguageItem.DESC_Grayscale, false, LanguageItem.Grayscale),
+				new BoolParameter(LanguageItem.DESC_WikipediaLogo, false, LanguageItem.WikipediaLogo),
+				new ColorParameter(LanguageItem.DESC_Color, Color.Black, LanguageItem.Color),
+				new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
+				new ListParameter(LanguageItem.Style, 0, 0, STYLE_COUNT - 1, LanguageItem.Style),
+				new ListParameter(LanguageItem.DESC_PCBackground, (int)BackgroundType.Color, 0, (int)BackgroundType.Blue, LanguageItem.Background));
+			info.filter1 = new MCGradient();
+			InitPieces();
+		}
+
 		public Puzzle()
 		{
 			Init();

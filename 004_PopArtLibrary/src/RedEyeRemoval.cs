@@ -24,6 +24,17 @@ namespace PopArtLibrary
 
 		#region Constructors
 
+		public override void Init()
+		{
+			effectType = EffectType.RedEyeRemoval;
+			// List1: 0 much contrast, 1 medium, 2 natural (dark red), 3 pure colours. Bool1 shows the red areas (preview only).
+			info.Initialize(effectType, false, false, true,
+				new IntParameter(LanguageItem.DESC_RERThreshold, 50, 0, 100, LanguageItem.Threshold),
+				new IntParameter(LanguageItem.DESC_RERBlack, 50, 0, 100, LanguageItem.Strength, "%"),
+				new BoolParameter(LanguageItem.DESC_RERRedAreas, false, LanguageItem.RedAreas),
+				new ListParameter(LanguageItem.DESC_RERColor, 1, 0, 3, LanguageItem.EyeColor));
+		}
+
 		public RedEyeRemoval()
 		{
 			this.Init();

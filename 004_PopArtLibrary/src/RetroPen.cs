@@ -17,6 +17,26 @@ namespace PopArtLibrary
         private RetroPopCircles retroPopCircles = new RetroPopCircles(RenleZa.EffectType.RETRO_POP_CIRCLES);
         private RetroPopSquares retroPopSquares = new RetroPopSquares();
 
+        public override void Init()
+        {
+            effectType = RenleZa.EffectType.RetroPen;
+            // List1: 0 coloured circles, 1 retro circles, 2 retro squares, 3 a random one of them, 4 also a random Bool1.
+            info.Initialize(effectType, false, false, true,
+                new RenleZa.IntParameter(RenleZa.LanguageItem.BRUSH_SIZE, 100, 10, 1000, RenleZa.LanguageItem.PX_LABEL, "px"),
+                new RenleZa.IntParameter(RenleZa.LanguageItem.OVERLAPPING, 5, 1, 20, RenleZa.LanguageItem.NUMBER_OF_NESTED_SHAPES, ""),
+                new RenleZa.IntParameter(RenleZa.LanguageItem.ANGLE, 45, 0, 360, RenleZa.LanguageItem.ANGLE_OF_THE_NESTED_SHAPES, ""),
+                new RenleZa.BoolParameter(RenleZa.LanguageItem.ANTIALIASING, false, RenleZa.LanguageItem.SMOOTH_EDGES),
+                new RenleZa.BoolParameter(RenleZa.LanguageItem.DESC_RandomSize, false, RenleZa.LanguageItem.RandomSize),
+                new RenleZa.ColorParameter(RenleZa.LanguageItem.BACKGROUND, Color.White, RenleZa.LanguageItem.COLOR_OF_THE_BACKGROUND),
+                new RenleZa.ColorParameter(Color.FromArgb(0, 114, 153), RenleZa.LanguageItem.COLOR1),
+                new RenleZa.ColorParameter(Color.FromArgb(186, 216, 10), RenleZa.LanguageItem.COLOR2),
+                new RenleZa.ColorParameter(Color.FromArgb(255, 128, 0), RenleZa.LanguageItem.COLOR3),
+                new RenleZa.ColorParameter(Color.FromArgb(153, 0, 0), RenleZa.LanguageItem.COLOR4),
+                new RenleZa.ColorParameter(Color.FromArgb(255, 255, 128), RenleZa.LanguageItem.COLOR5),
+                new RenleZa.ListParameter(RenleZa.LanguageItem.Shape, 3, RenleZa.LanguageItem.Shape, "", false, RenleZa.LanguageItem.Circles,
+                    RenleZa.LanguageItem.RetroCircles, RenleZa.LanguageItem.RetroSquares, RenleZa.LanguageItem.SquaresAndCircles, RenleZa.LanguageItem.Random));
+        }
+
         public RetroPen()
             : base()
         {

@@ -53,6 +53,21 @@ namespace PopArtLibrary
 
         #region constructor
 
+        public override void Init()
+        {
+            effectType = EffectType.Shatter;
+            // List1: the side the pieces break away from (the pass runs from the left on the flipped/turned image).
+            info.Initialize(effectType, false, false, true,
+                new IntParameter(LanguageItem.DESC_ShatterCount, 16, 2, 100, LanguageItem.ShatterX),
+                new IntParameter(LanguageItem.DESC_PercentageSize, 40, 0, 100, LanguageItem.Percentage, "%"),
+                new BoolParameter(LanguageItem.DrawSmoothBordersToTheShapes, true, LanguageItem.Smoothing),
+                new BoolParameter(LanguageItem.DESC_ShatteredBlocks, true, LanguageItem.ShatteredBlocks),
+                new BoolParameter(LanguageItem.DESC_Transparent, false, LanguageItem.Transparent),
+                new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.Black, LanguageItem.BackgroundColor),
+                new ListParameter(LanguageItem.DESC_OOBDirection, 0, LanguageItem.Direction, "", false,
+                    LanguageItem.Right, LanguageItem.Left, LanguageItem.Down, LanguageItem.Up));
+        }
+
         public Shatter()
         {
             Init();

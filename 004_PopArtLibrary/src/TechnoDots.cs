@@ -79,6 +79,24 @@ namespace PopArtLibrary
         #endregion
 
         #region TechnoDots
+        /// <summary>Int2 is the gradient's darkness for TECHNO_DOTS_GRADIENT (Int3 its angle, Int4 the rotation), else the dot angle.</summary>
+        public override void Init()
+        {
+            bool gradient = effectType == EffectType.TECHNO_DOTS_GRADIENT;
+            info.Initialize(effectType, false, false, true,
+                new IntParameter(LanguageItem.DESC_DotSize, 10, 2, 100, LanguageItem.DotSize, "px"),
+                gradient ? new IntParameter(LanguageItem.DESC_Contrast, 150, 0, 255, LanguageItem.Contrast) : new IntParameter(LanguageItem.DESC_Angle, 45, 0, 360, LanguageItem.RotationAngle),
+                new IntParameter(LanguageItem.DESC_GradientAngle, 0, 0, 360, LanguageItem.GradientAngle, "", !gradient),
+                new IntParameter(LanguageItem.DESC_Angle, 45, 0, 360, LanguageItem.RotationAngle, "", !gradient),
+                new BoolParameter(LanguageItem.DESC_Alternating, true, LanguageItem.Alternating),
+                new BoolParameter(LanguageItem.DESC_InvertGradient, false, LanguageItem.Invert, !gradient && effectType != EffectType.COLORIZE_TECHNO_DOTS),
+                new BoolParameter(LanguageItem.DESC_BackgroundTransparent, false, LanguageItem.Transparent, !gradient),
+                new ColorParameter(LanguageItem.DESC_ForegroundColor, effectType == EffectType.COLORIZE_TECHNO_DOTS ? Color.Navy : Color.Black, LanguageItem.ForegroundColor),
+                new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
+                new ListParameter(LanguageItem.DESC_GradientType2, 0, LanguageItem.GradientType2, "", !gradient, LanguageItem.GradientLinear,
+                    LanguageItem.GradientBilinear, LanguageItem.GradientRadial, LanguageItem.GradientSquare));
+        }
+
         /// <summary>Constructor.</summary>
         /// <param name="effectType">Effect type.</param>
         public TechnoDots(EffectType effectType)

@@ -74,6 +74,22 @@ namespace PopArtLibrary
         #endregion
 
         #region TechnoSquares
+        /// <summary>Int2 is the gradient's darkness for TECHNO_SQUARES_GRADIENT (Int3 its angle, Int4 the rotation), else the rotation.</summary>
+        public override void Init()
+        {
+            bool gradient = effectType == EffectType.TECHNO_SQUARES_GRADIENT;
+            info.Initialize(effectType, false, false, true,
+                new IntParameter(LanguageItem.DESC_SquareSize, 10, 2, 100, LanguageItem.SquareSize, "px"),
+                gradient ? new IntParameter(LanguageItem.DESC_Contrast, 150, 0, 255, LanguageItem.Contrast) : new IntParameter(LanguageItem.DESC_Angle, 0, 0, 360, LanguageItem.RotationAngle),
+                new IntParameter(LanguageItem.DESC_GradientAngle, 0, 0, 360, LanguageItem.GradientAngle, "", !gradient),
+                new IntParameter(LanguageItem.DESC_Angle, 0, 0, 360, LanguageItem.RotationAngle, "", !gradient),
+                new BoolParameter(LanguageItem.DESC_InvertGradient, false, LanguageItem.Invert, !gradient && effectType != EffectType.COLORIZE_TECHNO_SQUARES),
+                new ColorParameter(LanguageItem.DESC_ForegroundColor, effectType == EffectType.COLORIZE_TECHNO_SQUARES ? Color.Navy : Color.Black, LanguageItem.ForegroundColor),
+                new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
+                new ListParameter(LanguageItem.DESC_GradientType2, 0, LanguageItem.GradientType2, "", !gradient, LanguageItem.GradientLinear,
+                    LanguageItem.GradientBilinear, LanguageItem.GradientRadial, LanguageItem.GradientSquare));
+        }
+
         /// <summary>Constructor.</summary>
         /// <param name="effectType">Effect type.</param>
         public TechnoSquares(EffectType effectType)

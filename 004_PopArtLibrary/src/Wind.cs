@@ -17,6 +17,15 @@ namespace PopArtLibrary
 
         #region Class
 
+        public override void Init()
+        {
+            effectType = EffectType.Wind;
+            info.Initialize(effectType, false, false, true,
+                new IntParameter(LanguageItem.DESC_StrengthEffect, 50, 1, 100, LanguageItem.Strength, "%"),
+                new ListParameter(LanguageItem.DESC_WindDirection, 2, LanguageItem.Direction, "", false,
+                    LanguageItem.Up, LanguageItem.Down, LanguageItem.Left, LanguageItem.Right));
+        }
+
         public Wind()
         {
             Init();
