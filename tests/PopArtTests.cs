@@ -10,12 +10,7 @@ using Xunit;
 public class PopArtTests
 {
     // Effects FilterCollection handles that cannot run yet.
-    private static readonly EffectType[] cannotRun =
-    {
-        // Polaroid (Polaroid1, Photo1..10): a border of 0 makes an empty gradient rectangle.
-        EffectType.Polaroid1, EffectType.Photo1, EffectType.Photo2, EffectType.Photo3, EffectType.Photo4,
-        EffectType.Photo5, EffectType.Photo7, EffectType.Photo8, EffectType.Photo9, EffectType.Photo10,
-    };
+    private static readonly EffectType[] cannotRun = { };
 
     private static Bitmap Photo()
     {

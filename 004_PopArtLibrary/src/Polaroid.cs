@@ -67,6 +67,32 @@ namespace PopArtLibrary
 			info.Bool5 = Utility.Rand(rand, 100) < 80;
 		}
         //////////////////////////////////////////////////////////////////////////
+        /// <summary>
+        /// Bool1 shadow, Bool2 grayscale, Bool3 random angle, Bool4 remove photos (clouds when hanging), Bool5 bent prints;
+        /// List1 the pin style. The caption strip is timesD frame widths high, shaded by mcGradient.
+        /// </summary>
+        public override void Init()
+        {
+            timesD = 3;
+            textSize = 12;
+            startAngle = 30;
+            backGround = BackgroundType.Color;
+            mcGradient.Count = 2;
+            mcGradient.Angle = 90;
+            mcGradient.SetColor(0, Color.White);
+            mcGradient.SetColor(1, Color.FromArgb(224, 224, 224));
+            info.Initialize(effectType, false, true, true,
+                new IntParameter(LanguageItem.DESC_PolaroidCount, effectType == EffectType.Polaroid1 ? 1 : 5, 0, 100, LanguageItem.Polaroids),
+                new BoolParameter(LanguageItem.DESC_PolaroidShadow, true, LanguageItem.Shadow),
+                new BoolParameter(LanguageItem.DESC_Grayscale, false, LanguageItem.Grayscale),
+                new BoolParameter(LanguageItem.DESC_PolaroidRotate, true, LanguageItem.RandomAngle),
+                new BoolParameter(LanguageItem.DESC_PolaroidRemovePhotos, false, LanguageItem.RemovePhotos),
+                new BoolParameter(LanguageItem.DESC_BendPolaroids, false, LanguageItem.BendPolaroids),
+                new ColorParameter(LanguageItem.DESC_Color, Color.Black, LanguageItem.TextColor),
+                new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
+                new ListParameter(LanguageItem.DESC_PolaroidShape, 0, LanguageItem.Pushpins, "", false, LanguageItem.Clothespegs,
+                    LanguageItem.Pushpins, LanguageItem.Pushpins1, LanguageItem.Pushpins2, LanguageItem.Stickers, LanguageItem.Stickers1, LanguageItem.Stickers2));
+        }
         public Polaroid(EffectType effectType): base()
         {
             this.effectType = effectType;
