@@ -140,7 +140,7 @@ namespace PopArtLibrary
 			if (base.effectType == EffectType.MagicEngraved || info.List1 == 5)
 			{
 				// Create "pseudo" waves image
-				RenderWaves renderWaves = new RenderWaves(EffectType.Waves);
+				RenderWaves renderWaves = new RenderWaves(EffectType.RENDER_SHINE_WAVES);
 				renderWaves.info.Int1 = info.Int2;
 				renderWaves.info.Int2 = info.Int3;
 				renderWaves.info.Int3 = info.Int4;
@@ -158,7 +158,7 @@ namespace PopArtLibrary
 			}
 			else if (info.List1 == 2 || info.List1 == 3)
 			{
-				RenderWaves renderOldPaint = new RenderWaves(EffectType.OldPaint);
+				RenderWaves renderOldPaint = new RenderWaves(EffectType.RENDER_POLY_WAVES);
 				renderOldPaint.info.Int1 = info.Int2;
 				renderOldPaint.info.Int2 = info.Int3;
 				if (info.List1 == 3)
@@ -169,14 +169,14 @@ namespace PopArtLibrary
 			}
 			else if (info.List1 == 4)
 			{
-				RenderWaves renderOldPaint = new RenderWaves(EffectType.Marble);
+				RenderWaves renderOldPaint = new RenderWaves(EffectType.RENDER_SQUARE_WAVES);
 				renderOldPaint.info.Int1 = info.Int2;
 				renderOldPaint.info.Int2 = info.Int3;
 				renderOldPaint.Apply(ref image2);
 			}
 			else if (base.effectType == EffectType.EffectEngraved && (info.List1 == 0 || info.List1 == 1))
 			{
-				RenderWaves renderPaint = new RenderWaves(EffectType.EffectPaint);
+				RenderWaves renderPaint = new RenderWaves(EffectType.RENDER_WAVES);
 				renderPaint.info.Int1 = info.Int2;
 				renderPaint.info.Int2 = info.Int3;
 				renderPaint.info.Int3 = info.Int4;
