@@ -9,15 +9,26 @@ using Xunit;
 
 public class PopArtTests
 {
-    // Effects FilterCollection handles that cannot run yet, and why (class name for a constructor that throws,
-    // effect type for an Apply that throws or gives no image).
-    private static readonly Dictionary<string, string> cannotRun = new Dictionary<string, string>
+    // Effects FilterCollection handles that cannot run yet.
+    private static readonly EffectType[] cannotRun =
     {
+        // No Init: these classes call Init() but never set up their parameters, and their Apply divides by or indexes
+        // with the default 0 (Polaroid, behind Polaroid1 and Photo1..10: a border of 0 makes an empty gradient rectangle).
+        EffectType.BrickWall, EffectType.Maze, EffectType.HexagonMaze, EffectType.MCEscher, EffectType.Puzzle,
+        EffectType.TechnoSquares1, EffectType.TechnoSquares2, EffectType.Polaroid1, EffectType.Photo1, EffectType.Photo2,
+        EffectType.Photo3, EffectType.Photo4, EffectType.Photo5, EffectType.Photo7, EffectType.Photo8, EffectType.Photo9,
+        EffectType.Photo10,
+        // DollarBill engraves the photo through Engraved, which has no Init either and gives no image.
+        EffectType.DollarBill, EffectType.BackgroundOfDollarBills, EffectType.dollarBillsInACircle, EffectType.moneySky,
+        // Ruminations picks its picture for AceRuminations, JohnRuminations and JapRuminations, but FilterCollection builds
+        // it with Rumination1..3, separate EffectType members, so it has none.
+        EffectType.Rumination1, EffectType.Rumination2, EffectType.Rumination3,
     };
 
     private static Bitmap Photo()
     {
         Bitmap bm = new Bitmap(120, 90);
+        bm.SetResolution(96, 96);
         using (Graphics g = Graphics.FromImage(bm))
         {
             g.Clear(Color.SkyBlue);
@@ -31,23 +42,25 @@ public class PopArtTests
     public void EveryEffectOfFilterCollectionRuns()
     {
         FilterCollection collection = new FilterCollection();
-        List<string> failed = new List<string>();
+        List<EffectType> failed = new List<EffectType>();
         foreach (EffectType type in Enum.GetValues(typeof(EffectType)).Cast<EffectType>().Distinct())
         {
             IFilter filter = collection.GetFilter(type);
             if (filter == null) continue;
+            // The test runner shadow-copies assemblies, so the art beside them is found through the server path.
+            filter.ServerPath(AppDomain.CurrentDomain.BaseDirectory);
             try
             {
                 using (Bitmap src = Photo())
                 using (Bitmap dst = filter.Apply(src))
-                    if (dst == null) failed.Add(type.ToString());
+                    if (dst == null) failed.Add(type);
             }
-            catch (Exception) { failed.Add(type.ToString()); }
+            catch (Exception) { failed.Add(type); }
         }
         // A slot left empty is a case whose constructor threw (GetFilter gives null for it).
-        foreach (FieldInfo field in typeof(FilterCollection).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-            if (field.GetValue(collection) == null) failed.Add(field.FieldType.Name);
-        Assert.Equal(cannotRun.Keys.OrderBy(k => k), failed.Distinct().OrderBy(k => k));
+        Assert.Empty(typeof(FilterCollection).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+            .Where(f => f.GetValue(collection) == null).Select(f => f.FieldType.Name));
+        Assert.Equal(cannotRun.Distinct().OrderBy(t => t), failed.OrderBy(t => t));
     }
 
     /// <summary>
