@@ -112,7 +112,7 @@ namespace PopArtLibrary
 				new BoolParameter(LanguageItem.DESC_BackgroundTransparent, false, LanguageItem.Transparent),
 				new ColorParameter(LanguageItem.DESC_ForegroundColor, Color.FromArgb(8, 8, 8), LanguageItem.ForegroundColor),
 				new ColorParameter(LanguageItem.DESC_BackgroundColor, Color.White, LanguageItem.BackgroundColor),
-				magic ? null : new ListParameter(LanguageItem.DESC_HatchingStyle, 0, LanguageItem.Style, "", false, LanguageItem.CrossHatching,
+				magic ? null : new ListParameter(LanguageItem.DESC_HatchingStyle, bill ? 5 : 0, LanguageItem.Style, "", false, LanguageItem.CrossHatching,
 					LanguageItem.ParallelLines, LanguageItem.Canvas, LanguageItem.Paper, LanguageItem.Marble, LanguageItem.Waves));
 		}
 
@@ -202,9 +202,9 @@ namespace PopArtLibrary
 			if (image3 != null)
 			{
 				Bitmap srcLines2 = GetLineImage(grayImg, image3, 160);
-				// In the second layer, Color2 becomes black with the last flag set; this lets only
-				// its lines cover the first layer when drawn over it.
-				ReplaceColor replaceColor = new ReplaceColor(info.Color2, Color.Black, 0, true);
+				// In the second layer everything but its lines becomes transparent, so only its
+				// lines cover the first layer when drawn over it.
+				ReplaceColor replaceColor = new ReplaceColor(info.Color1, info.Color1, 0, true);
 				replaceColor.Apply(ref srcLines2);
 				Graphics graphics = Graphics.FromImage(srcLines);
 				graphics.DrawImage(srcLines2, 0, 0);
@@ -273,7 +273,7 @@ namespace PopArtLibrary
 			Utility.UnlockBits(srcLines, bmpData2);
 
 			// gaussian blur
-			gaussianBlur.info.Int1 = 6;
+			gaussianBlur.info.Int1 = 1;
 			gaussianBlur.Apply(ref srcLines);
 
 
@@ -298,7 +298,7 @@ namespace PopArtLibrary
 			gammaCorrection.info.Int1 = (info.List1 == 0) ? 65 : 55;
 			gammaCorrection.Apply(ref dstImg);
 
-			gaussianBlur.info.Int1 = 8 * info.Int2;
+			gaussianBlur.info.Int1 = 2 * info.Int2;
 			gaussianBlur.Apply(ref dstImg);
 
 			// Threshold
