@@ -5,7 +5,7 @@ namespace RenleZa
 {
 	/// <summary>
 	/// Pixels whose R, G and B each lie within Int1 of Color1 take the colour Color2 (alpha is at
-	/// most Color2's). With Bool1 every other pixel becomes transparent.
+	/// most Color2's). With Bool1 (make the area transparent) they become transparent instead.
 	/// </summary>
 	public class ReplaceColor : Filter
 	{
@@ -45,13 +45,13 @@ namespace RenleZa
 			Init();
 		}
 
-		public ReplaceColor(Color from, Color to, int tolerance, bool othersTransparent)
+		public ReplaceColor(Color from, Color to, int tolerance, bool transparent)
 		{
 			Init();
 			info.Color1 = from;
 			info.Color2 = to;
 			info.Int1 = tolerance;
-			info.Bool1 = othersTransparent;
+			info.Bool1 = transparent;
 		}
 
 		public override Bitmap Apply(Bitmap srcImg)
@@ -65,11 +65,7 @@ namespace RenleZa
 					p[i + 2] = to.R;
 					p[i + 1] = to.G;
 					p[i] = to.B;
-					p[i + 3] = Math.Min(p[i + 3], to.A);
-				}
-				else if (info.Bool1)
-				{
-					p[i + 3] = 0;
+					p[i + 3] = info.Bool1 ? (byte)0 : Math.Min(p[i + 3], to.A);
 				}
 			}
 			return ApplyBrush(srcImg, PixelBuffer.Write(p, srcImg));

@@ -202,9 +202,9 @@ namespace PopArtLibrary
 			if (image3 != null)
 			{
 				Bitmap srcLines2 = GetLineImage(grayImg, image3, 160);
-				// In the second layer everything but its lines becomes transparent, so only its
-				// lines cover the first layer when drawn over it.
-				ReplaceColor replaceColor = new ReplaceColor(info.Color1, info.Color1, 0, true);
+				// In the second layer, Color2 becomes black with the last flag set; this lets only
+				// its lines cover the first layer when drawn over it.
+				ReplaceColor replaceColor = new ReplaceColor(info.Color2, Color.Black, 0, true);
 				replaceColor.Apply(ref srcLines2);
 				Graphics graphics = Graphics.FromImage(srcLines);
 				graphics.DrawImage(srcLines2, 0, 0);
