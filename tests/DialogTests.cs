@@ -75,7 +75,7 @@ public class DialogTests
         Directory.CreateDirectory(folder);
         Pixelate pixelate = new Pixelate();
         pixelate.Init();
-        using (Bitmap bm = new Bitmap(40, 30))
+        using (Bitmap bm = new Bitmap(200, 150))
         using (RandomImagesForm form = new RandomImagesForm(Sv()))
         {
             form.Init(bm, pixelate);
@@ -88,6 +88,9 @@ public class DialogTests
             form.Close();
         }
         Assert.Equal(10, Directory.GetFiles(folder, "*.jpg").Length);
+        // The program is unregistered, so the files carry the red watermark over the black image.
+        using (Bitmap saved = new Bitmap(Directory.GetFiles(folder, "*.jpg")[0]))
+            Assert.Contains(Enumerable.Range(0, saved.Width * saved.Height).Select(i => saved.GetPixel(i % saved.Width, i / saved.Width)), c => c.R > c.G + 40);
     }
 
     [Fact]

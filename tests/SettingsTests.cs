@@ -24,3 +24,27 @@ public class SettingsTests
         Assert.Equal("default", second.GetString("TestDeleted", "default"));
     }
 }
+
+public class MostRecentFilesTests
+{
+    [Fact]
+    public void TheMenuShowsTheNewestFirstAndTheListKeepsItsLimit()
+    {
+        Settings settings = new Settings(ProgramType.WA);
+        MostRecentFiles mru = new MostRecentFiles();
+        mru.ClearMru(settings);
+        for (int i = 0; i < 12; i++)
+            mru.AddMru(settings, "/tmp/file" + i + ".txt");
+        mru.AddMru(settings, "/tmp/file5.txt");
+
+        Assert.Equal(mru.MaxCount, mru.Count);
+        System.Windows.Forms.ToolStripMenuItem item = new System.Windows.Forms.ToolStripMenuItem();
+        mru.UpdateMRUMenuItem(item, 0);
+        Assert.Equal("/tmp/file5.txt", item.Text);
+        MostRecentFiles reloaded = null;
+        MostRecentFiles.LoadMruList(ref reloaded, settings);
+        Assert.DoesNotContain(reloaded.GetFileList(), f => f.FileName == "/tmp/file0.txt");
+        reloaded.UpdateMRUMenuItem(item, 0);
+        Assert.Equal("/tmp/file5.txt", item.Text);
+    }
+}
