@@ -31,18 +31,13 @@ namespace RenleZa
         public int HistoryIndex = -1;
         private EffectType effectType;
 
-        /// <summary>
-        /// Every slot starts with a default parameter, so effects that set values before (or
-        /// without) Initialize work; Initialize then keeps only the slots it is given.
-        /// </summary>
-        public FilterInfo()
-        {
-            for (int i = 0; i < intPar.Length; i++) intPar[i] = new IntParameter();
-            for (int i = 0; i < boolPar.Length; i++) boolPar[i] = new BoolParameter();
-            for (int i = 0; i < colorPar.Length; i++) colorPar[i] = new ColorParameter(Color.White);
-            for (int i = 0; i < listPar.Length; i++) listPar[i] = new ListParameter();
-            stringPar[0] = new StringParameter();
-        }
+        // Values set in a slot that no Initialize declared (null there): shown in no dialog and not saved.
+        private int[] undeclaredInts = new int[7], undeclaredLists = new int[3];
+        private bool[] undeclaredBools = new bool[7];
+        private Color[] undeclaredColors = new Color[10];
+        private string undeclaredString = "";
+
+        public FilterInfo() { }
 
         public FilterInfo(EffectType effectType, bool previewSingle, bool maximized, bool preview, params object[] parameters)
         {
@@ -50,35 +45,43 @@ namespace RenleZa
         }
 
         #region Typed accessors
-        public int Int1 { get { return intPar[0].Value; } set { intPar[0].Value = value; } }
-        public int Int2 { get { return intPar[1].Value; } set { intPar[1].Value = value; } }
-        public int Int3 { get { return intPar[2].Value; } set { intPar[2].Value = value; } }
-        public int Int4 { get { return intPar[3].Value; } set { intPar[3].Value = value; } }
-        public int Int5 { get { return intPar[4].Value; } set { intPar[4].Value = value; } }
-        public int Int6 { get { return intPar[5].Value; } set { intPar[5].Value = value; } }
-        public int Int7 { get { return intPar[6].Value; } set { intPar[6].Value = value; } }
-        public bool Bool1 { get { return boolPar[0].Value; } set { boolPar[0].Value = value; } }
-        public bool Bool2 { get { return boolPar[1].Value; } set { boolPar[1].Value = value; } }
-        public bool Bool3 { get { return boolPar[2].Value; } set { boolPar[2].Value = value; } }
-        public bool Bool4 { get { return boolPar[3].Value; } set { boolPar[3].Value = value; } }
-        public bool Bool5 { get { return boolPar[4].Value; } set { boolPar[4].Value = value; } }
-        public bool Bool6 { get { return boolPar[5].Value; } set { boolPar[5].Value = value; } }
-        public bool Bool7 { get { return boolPar[6].Value; } set { boolPar[6].Value = value; } }
-        public Color Color1 { get { return colorPar[0].Value; } set { colorPar[0].Value = value; } }
-        public Color Color2 { get { return colorPar[1].Value; } set { colorPar[1].Value = value; } }
-        public Color Color3 { get { return colorPar[2].Value; } set { colorPar[2].Value = value; } }
-        public Color Color4 { get { return colorPar[3].Value; } set { colorPar[3].Value = value; } }
-        public Color Color5 { get { return colorPar[4].Value; } set { colorPar[4].Value = value; } }
-        public Color Color6 { get { return colorPar[5].Value; } set { colorPar[5].Value = value; } }
-        public Color Color7 { get { return colorPar[6].Value; } set { colorPar[6].Value = value; } }
-        public Color Color8 { get { return colorPar[7].Value; } set { colorPar[7].Value = value; } }
-        public Color Color9 { get { return colorPar[8].Value; } set { colorPar[8].Value = value; } }
-        public Color Color10 { get { return colorPar[9].Value; } set { colorPar[9].Value = value; } }
-        public int List1 { get { return listPar[0].Value; } set { listPar[0].Value = value; } }
-        public int List2 { get { return listPar[1].Value; } set { listPar[1].Value = value; } }
-        public int List3 { get { return listPar[2].Value; } set { listPar[2].Value = value; } }
-        public string String1 { get { return stringPar[0].Value; } set { stringPar[0].Value = value; } }
+        public int Int1 { get { return GetInt(0); } set { SetInt(0, value); } }
+        public int Int2 { get { return GetInt(1); } set { SetInt(1, value); } }
+        public int Int3 { get { return GetInt(2); } set { SetInt(2, value); } }
+        public int Int4 { get { return GetInt(3); } set { SetInt(3, value); } }
+        public int Int5 { get { return GetInt(4); } set { SetInt(4, value); } }
+        public int Int6 { get { return GetInt(5); } set { SetInt(5, value); } }
+        public int Int7 { get { return GetInt(6); } set { SetInt(6, value); } }
+        public bool Bool1 { get { return GetBool(0); } set { SetBool(0, value); } }
+        public bool Bool2 { get { return GetBool(1); } set { SetBool(1, value); } }
+        public bool Bool3 { get { return GetBool(2); } set { SetBool(2, value); } }
+        public bool Bool4 { get { return GetBool(3); } set { SetBool(3, value); } }
+        public bool Bool5 { get { return GetBool(4); } set { SetBool(4, value); } }
+        public bool Bool6 { get { return GetBool(5); } set { SetBool(5, value); } }
+        public bool Bool7 { get { return GetBool(6); } set { SetBool(6, value); } }
+        public Color Color1 { get { return GetColor(0); } set { SetColor(0, value); } }
+        public Color Color2 { get { return GetColor(1); } set { SetColor(1, value); } }
+        public Color Color3 { get { return GetColor(2); } set { SetColor(2, value); } }
+        public Color Color4 { get { return GetColor(3); } set { SetColor(3, value); } }
+        public Color Color5 { get { return GetColor(4); } set { SetColor(4, value); } }
+        public Color Color6 { get { return GetColor(5); } set { SetColor(5, value); } }
+        public Color Color7 { get { return GetColor(6); } set { SetColor(6, value); } }
+        public Color Color8 { get { return GetColor(7); } set { SetColor(7, value); } }
+        public Color Color9 { get { return GetColor(8); } set { SetColor(8, value); } }
+        public Color Color10 { get { return GetColor(9); } set { SetColor(9, value); } }
+        public int List1 { get { return GetList(0); } set { SetList(0, value); } }
+        public int List2 { get { return GetList(1); } set { SetList(1, value); } }
+        public int List3 { get { return GetList(2); } set { SetList(2, value); } }
+        public string String1 { get { return stringPar[0] != null ? stringPar[0].Value : undeclaredString; } set { if (stringPar[0] != null) stringPar[0].Value = value; else undeclaredString = value; } }
         public string FamilyName { get { return familyName; } set { familyName = value; } }
+        private int GetInt(int i) { return intPar[i] != null ? intPar[i].Value : undeclaredInts[i]; }
+        private void SetInt(int i, int value) { if (intPar[i] != null) intPar[i].Value = value; else undeclaredInts[i] = value; }
+        private bool GetBool(int i) { return boolPar[i] != null ? boolPar[i].Value : undeclaredBools[i]; }
+        private void SetBool(int i, bool value) { if (boolPar[i] != null) boolPar[i].Value = value; else undeclaredBools[i] = value; }
+        private Color GetColor(int i) { return colorPar[i] != null ? colorPar[i].Value : undeclaredColors[i]; }
+        private void SetColor(int i, Color value) { if (colorPar[i] != null) colorPar[i].Value = value; else undeclaredColors[i] = value; }
+        private int GetList(int i) { return listPar[i] != null ? listPar[i].Value : undeclaredLists[i]; }
+        private void SetList(int i, int value) { if (listPar[i] != null) listPar[i].Value = value; else undeclaredLists[i] = value; }
         #endregion
 
         #region Setup
@@ -147,6 +150,10 @@ namespace RenleZa
             c.listPar = Array.ConvertAll(listPar, p => p == null ? null : p.Clone());
             c.stringPar = Array.ConvertAll(stringPar, p => p == null ? null : p.Clone());
             c.filterPar = (FilterParameter[])filterPar.Clone();
+            c.undeclaredInts = (int[])undeclaredInts.Clone();
+            c.undeclaredLists = (int[])undeclaredLists.Clone();
+            c.undeclaredBools = (bool[])undeclaredBools.Clone();
+            c.undeclaredColors = (Color[])undeclaredColors.Clone();
             if (colors != null) c.colors = (Color[,])colors.Clone();
             if (colors1 != null) c.colors1 = (Color[,])colors1.Clone();
             if (colors2 != null) c.colors2 = (Color[,])colors2.Clone();

@@ -22,15 +22,13 @@ namespace RenleZa {
 		}
 		public IntParameter() { }
 		/// <summary>
-		/// Desc comes before name, the reverse of the base constructor. Threshold gets 0 to 255
-		/// starting at 128; other names keep 0 to 100 and value 0.
+		/// Desc comes before name, the reverse of the base constructor. A threshold: 0 to 255
+		/// starting at 128.
 		/// </summary>
 		public IntParameter(LanguageItem desc, LanguageItem name, bool hide = false) : base(name, desc, "", hide) {
-			if (name == LanguageItem.Threshold) {
-				this.Minimum = 0;
-				this.Maximum = 255;
-				this.Value = 128;
-			}
+			this.Minimum = 0;
+			this.Maximum = 255;
+			this.Value = 128;
 		}
 		public IntParameter(LanguageItem desc, int value, int minimum, int maximum, LanguageItem name = LanguageItem.Parameter) : this(desc, value, minimum, maximum, name, "") { }
 		public IntParameter(LanguageItem desc, int value, int minimum, int maximum, LanguageItem name, string unit) : base(name, desc, unit, false) {
