@@ -25,6 +25,19 @@ public class PopArtTests
         return bm;
     }
 
+    // Variants whose EffectType names the kind their class draws: each must change the image and not leave it one colour.
+    private static readonly EffectType[] mustDraw = { EffectType.RenderWaves1, EffectType.RenderWaves2, EffectType.RenderWaves3,
+        EffectType.RenderWaves4, EffectType.Panels1, EffectType.Panels2, EffectType.Panels3, EffectType.Panels4, EffectType.Panels5,
+        EffectType.Panels6, EffectType.Engraved2, EffectType.ReflectedGradient, EffectType.Dithering1, EffectType.Dithering2 };
+
+    private static HashSet<int> Colours(Bitmap bm)
+    {
+        HashSet<int> colours = new HashSet<int>();
+        for (int y = 0; y < bm.Height; y++)
+            for (int x = 0; x < bm.Width; x++) colours.Add(bm.GetPixel(x, y).ToArgb());
+        return colours;
+    }
+
     [Fact]
     public void EveryEffectOfFilterCollectionRuns()
     {
@@ -40,7 +53,8 @@ public class PopArtTests
             {
                 using (Bitmap src = Photo())
                 using (Bitmap dst = filter.Apply(src))
-                    if (dst == null) failed.Add(type);
+                    if (dst == null || mustDraw.Contains(type) && (Colours(dst).Count < 2 || Colours(dst).SetEquals(Colours(src))))
+                        failed.Add(type);
             }
             catch (Exception) { failed.Add(type); }
         }
@@ -130,5 +144,30 @@ public class PopArtTests
         // Both squares are maze; of the white space only the cells of the path joining them are.
         Assert.True(floor[0] && floor[33] && floor[66] && floor[99] && floor.Count(f => f) < 100);
         Assert.True(IsPerfect(floor, open));
+    }
+
+    [Fact]
+    public void PenStrokesDrawThroughSlotsTheirInitDoesNotDeclare()
+    {
+        // TetrisPen reads Bool2, and RetroPen hands Int2 and Int3 to its circle shapes (List1 0 and 1): slots left undeclared.
+        FilterCollection collection = new FilterCollection();
+        foreach (int shape in new[] { -1, 0, 1 })
+        {
+            MagicPen pen = (MagicPen)collection.GetFilter(shape < 0 ? EffectType.TetrisPen : EffectType.RetroPen);
+            if (shape >= 0) pen.GetFilterInfo().List1 = shape;
+            pen.Points = Enumerable.Range(0, 300).Select(x => new Point(50 + x, 150)).ToArray();
+            using (Bitmap src = new Bitmap(400, 300))
+            using (Bitmap dst = pen.Apply(src))
+                Assert.True(Colours(dst).Count > 1, "shape " + shape);
+        }
+    }
+
+    [Fact]
+    public void ThresholdEffectsKeepBothTones()
+    {
+        // Their threshold parameter starts in the middle of 0..255, so a photo gives a dark and a light layer.
+        using (Bitmap src = Photo())
+        using (Bitmap dst = new FilterCollection().GetFilter(EffectType.TripleElvis).Apply(src))
+            Assert.True(Colours(dst).Count > 1);
     }
 }
