@@ -187,6 +187,10 @@ public class FormMainTests : IDisposable
         MethodInfo wheel = typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance);
         wheel.Invoke(Plotter, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
         Assert.Equal(99, Get<RenleZa.MyTrackbar>("trackZoom").Value);
+        float width = Plotter.EndX - Plotter.StartX;
+        object minus = typeof(RenleZa.MyTrackbar).GetField("picMin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Get<RenleZa.MyTrackbar>("trackZoom"));
+        typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(minus, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+        Assert.Equal(width * 1.2, Plotter.EndX - Plotter.StartX, 3);
 
         Click("btnReset");
         Assert.Equal(10, Plotter.EndX);

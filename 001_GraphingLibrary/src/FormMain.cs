@@ -1027,6 +1027,8 @@ namespace GraphingLibrary
                 {
                     trackZoom.Value = trackZoom.Value - 1;
                 }
+
+                prevZoom = trackZoom.Value;
             }
             catch (Exception exc)
             {
