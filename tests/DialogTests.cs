@@ -132,6 +132,29 @@ public class DialogTests
         }
     }
 
+    static AdobeColorPicker.PalettesForm OpenPalettes(ColorSpace.MyPaletteList list)
+    {
+        list.InsertPalette(new[] { Color.Red, Color.Blue }, "MyPal");
+        AdobeColorPicker.PalettesForm form = new AdobeColorPicker.PalettesForm(Sv(), null);
+        form.Init(list, 0);
+        form.Show();
+        return form;
+    }
+
+    /// <summary>New adds a palette under the default name and leaves the selected one its own.</summary>
+    [Fact]
+    public void PalettesFormNewKeepsTheSelectedPalettesName()
+    {
+        ColorSpace.MyPaletteList list = new ColorSpace.MyPaletteList();
+        using (AdobeColorPicker.PalettesForm form = OpenPalettes(list))
+        {
+            Find<ToolStrip>(form, "toolStripMain").Items["btnNew"].PerformClick();
+            Assert.Equal("MyPal", list.GetPalette(1).Groupname);
+            Assert.StartsWith("Palette_", list.GetPalette(0).Groupname);
+            Assert.Equal(list.GetPalette(0).Groupname, Find<TextBox>(form, "txtPaletteName").Text);
+        }
+    }
+
     /// <summary>Every dialog opens with a filter of its kind.</summary>
     [Fact]
     public void EveryDialogOpens()

@@ -785,10 +785,9 @@ namespace AdobeColorPicker
             {
                 if (this.paletteList != null)
                 {
-                    txtPaletteName.Text = ColorSpace.MyPalette.DefaultPaletteName();
                     // The new palette starts as five even greys from black to white, under the
-                    // default name just put in the text box.
-                    this.paletteList.InsertPalette(new Color[] {Color.Black, Color.FromArgb(64, 64, 64), Color.FromArgb(128, 128, 128), Color.FromArgb(192, 192, 192), Color.White}, txtPaletteName.Text);
+                    // default name, which UpdatePaletteList then puts in the text box.
+                    this.paletteList.InsertPalette(new Color[] {Color.Black, Color.FromArgb(64, 64, 64), Color.FromArgb(128, 128, 128), Color.FromArgb(192, 192, 192), Color.White}, ColorSpace.MyPalette.DefaultPaletteName());
                     this.selectedIndex = 0;
                     UpdatePaletteList(true);
                 }
