@@ -141,6 +141,20 @@ public class DialogTests
         return form;
     }
 
+    /// <summary>A hex typed in the palette grid sets the swatch and its R/G/B cells, and the edit returns.</summary>
+    [Fact]
+    public void PalettesFormGridHexEditSetsTheColour()
+    {
+        ColorSpace.MyPaletteList list = new ColorSpace.MyPaletteList();
+        using (AdobeColorPicker.PalettesForm form = OpenPalettes(list))
+        {
+            DataGridView grid = Find<DataGridView>(form, "dataGridColors");
+            grid.Rows[0].Cells[1].Value = "FF8000";
+            Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), list.GetPalette(0).AllColors[0].ToArgb());
+            Assert.Equal("128", grid.Rows[0].Cells[3].Value);
+        }
+    }
+
     /// <summary>New adds a palette under the default name and leaves the selected one its own.</summary>
     [Fact]
     public void PalettesFormNewKeepsTheSelectedPalettesName()

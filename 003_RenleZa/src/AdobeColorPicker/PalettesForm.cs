@@ -1173,10 +1173,16 @@ namespace AdobeColorPicker
                     cell.Style.BackColor = newColor;
                     cell.Style.SelectionBackColor = newColor;
                     currentPalette.AllColors[rowIndex] = newColor;
-                    dataGridColors.Rows[rowIndex].Cells[1].Value = ColorSpace.ColorSpaceConverter.Color2HEX(newColor);
-                    dataGridColors.Rows[rowIndex].Cells[2].Value = newColor.R.ToString();
-                    dataGridColors.Rows[rowIndex].Cells[3].Value = newColor.G.ToString();
-                    dataGridColors.Rows[rowIndex].Cells[4].Value = newColor.B.ToString();
+                    // Each cell is written only when its text differs: Mono raises CellValueChanged
+                    // on every write, and its handler calls SetColor again.
+                    string[] texts = { ColorSpace.ColorSpaceConverter.Color2HEX(newColor), newColor.R.ToString(), newColor.G.ToString(), newColor.B.ToString() };
+                    for (int i = 1; i <= 4; i++)
+                    {
+                        if ((string)dataGridColors.Rows[rowIndex].Cells[i].Value != texts[i - 1])
+                        {
+                            dataGridColors.Rows[rowIndex].Cells[i].Value = texts[i - 1];
+                        }
+                    }
                 }
                 colorPaletteLinear.Invalidate();
                 listPalettes.Invalidate();
