@@ -114,6 +114,20 @@ public class DialogTests
         Assert.Equal("B", new ClipArtIO(sv).GetFonts()[0]["FontFamily"].InnerText);
         Assert.Equal(shipped, File.ReadAllText(Path.Combine(startup, "Resources", "Clipart.xml")));
         new ClipArtIO(sv).Restore();
+
+        // RenleZa's own shipped list: an added font goes to the user's copy, and Restore empties the list again.
+        string own = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "Clipart.xml");
+        string empty = File.ReadAllText(own);
+        sv = new StaticVariables(ProgramType.PA, AppDomain.CurrentDomain.BaseDirectory);
+        Assert.True(new ClipArtIO(sv).Save(new Font(FontFamily.GenericSansSerif, 12), Color.Red, null, null));
+        Assert.Equal(empty, File.ReadAllText(own));
+        using (FormOrganizeClipArt form = new FormOrganizeClipArt(sv, null))
+        {
+            form.Init();
+            Assert.Single(form.Controls.OfType<ListBox>().Single().Items);
+            Raise(form.Controls.OfType<Button>().Single(b => b.Text == "Restore"), "OnClick", EventArgs.Empty);
+            Assert.Empty(form.Controls.OfType<ListBox>().Single().Items);
+        }
     }
 
     [Fact]
