@@ -1,3 +1,4 @@
+using System.Linq;
 using RenleZa;
 using Xunit;
 
@@ -22,6 +23,7 @@ public class LanguageTests
         var lp = new LP(1);
         Assert.Equal(LP.Text(1, LanguageItem.MaintainAspectRatio), lp.Text(LanguageItem.MaintainAspectRatio));
         Assert.Equal("Helderheid", lp.Name(EffectType.Brightness));
+        Assert.Equal("en nl de fr es pt it ru pl ja".Split(' '), Enumerable.Range(0, 10).Select(i => LP.Text(i, LanguageItem.ISOLanguage)));
     }
 
     [Fact]

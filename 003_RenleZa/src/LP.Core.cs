@@ -49,9 +49,11 @@ namespace RenleZa
         /// <summary>
         /// No translation table exists, so every language gets the item's name split into words: MaintainAspectRatio and
         /// MAINTAIN_ASPECT_RATIO give "Maintain Aspect Ratio"; a group prefix (MSG_, DESC_, COMMENT_, TEXT_, ACTION_, web_) is dropped.
+        /// ISOLanguage gives the language's ISO 639-1 code.
         /// </summary>
         public static string Text(int language, LanguageItem item)
         {
+            if (item == LanguageItem.ISOLanguage) return Text(language, "en", "nl", "de", "fr", "es", "pt", "it", "ru", "pl", "ja");
             string s = Regex.Replace(itemNames.TryGetValue(item, out string name) ? name : item.ToString(), "^(MSG|DESC|COMMENT|TEXT|ACTION|web)_", "");
             if (s.ToUpperInvariant() == s) s = s.ToLowerInvariant();
             s = Regex.Replace(s, "(?<=[a-z0-9])(?=[A-Z])|(?<=[A-Z])(?=[A-Z][a-z])", "_");
