@@ -114,6 +114,20 @@ public class DialogTests
         Assert.Equal("B", new ClipArtIO(sv).GetFonts()[0]["FontFamily"].InnerText);
         Assert.Equal(shipped, File.ReadAllText(Path.Combine(startup, "Resources", "Clipart.xml")));
         new ClipArtIO(sv).Restore();
+
+        // RenleZa's own shipped list: an added font goes to the user's copy, and Restore empties the list again.
+        string own = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "Clipart.xml");
+        string empty = File.ReadAllText(own);
+        sv = new StaticVariables(ProgramType.PA, AppDomain.CurrentDomain.BaseDirectory);
+        Assert.True(new ClipArtIO(sv).Save(new Font(FontFamily.GenericSansSerif, 12), Color.Red, null, null));
+        Assert.Equal(empty, File.ReadAllText(own));
+        using (FormOrganizeClipArt form = new FormOrganizeClipArt(sv, null))
+        {
+            form.Init();
+            Assert.Single(form.Controls.OfType<ListBox>().Single().Items);
+            Raise(form.Controls.OfType<Button>().Single(b => b.Text == "Restore"), "OnClick", EventArgs.Empty);
+            Assert.Empty(form.Controls.OfType<ListBox>().Single().Items);
+        }
     }
 
     [Fact]
@@ -129,6 +143,43 @@ public class DialogTests
             Raise(Find<PictureBox>(Find<MyTrackbar>(form, "trackOutlineCount"), "picPlus"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
             Assert.Equal(count + 1, shape.OutlineCount);
             Assert.Equal(count + 1, Find<ColorPicker>(form, "colorPicker").W);
+        }
+    }
+
+    static AdobeColorPicker.PalettesForm OpenPalettes(ColorSpace.MyPaletteList list)
+    {
+        list.InsertPalette(new[] { Color.Red, Color.Blue }, "MyPal");
+        AdobeColorPicker.PalettesForm form = new AdobeColorPicker.PalettesForm(Sv(), null);
+        form.Init(list, 0);
+        form.Show();
+        return form;
+    }
+
+    /// <summary>A hex typed in the palette grid sets the swatch and its R/G/B cells, and the edit returns.</summary>
+    [Fact]
+    public void PalettesFormGridHexEditSetsTheColour()
+    {
+        ColorSpace.MyPaletteList list = new ColorSpace.MyPaletteList();
+        using (AdobeColorPicker.PalettesForm form = OpenPalettes(list))
+        {
+            DataGridView grid = Find<DataGridView>(form, "dataGridColors");
+            grid.Rows[0].Cells[1].Value = "FF8000";
+            Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), list.GetPalette(0).AllColors[0].ToArgb());
+            Assert.Equal("128", grid.Rows[0].Cells[3].Value);
+        }
+    }
+
+    /// <summary>New adds a palette under the default name and leaves the selected one its own.</summary>
+    [Fact]
+    public void PalettesFormNewKeepsTheSelectedPalettesName()
+    {
+        ColorSpace.MyPaletteList list = new ColorSpace.MyPaletteList();
+        using (AdobeColorPicker.PalettesForm form = OpenPalettes(list))
+        {
+            Find<ToolStrip>(form, "toolStripMain").Items["btnNew"].PerformClick();
+            Assert.Equal("MyPal", list.GetPalette(1).Groupname);
+            Assert.StartsWith("Palette_", list.GetPalette(0).Groupname);
+            Assert.Equal(list.GetPalette(0).Groupname, Find<TextBox>(form, "txtPaletteName").Text);
         }
     }
 

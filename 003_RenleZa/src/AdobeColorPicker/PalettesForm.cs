@@ -785,10 +785,9 @@ namespace AdobeColorPicker
             {
                 if (this.paletteList != null)
                 {
-                    txtPaletteName.Text = ColorSpace.MyPalette.DefaultPaletteName();
                     // The new palette starts as five even greys from black to white, under the
-                    // default name just put in the text box.
-                    this.paletteList.InsertPalette(new Color[] {Color.Black, Color.FromArgb(64, 64, 64), Color.FromArgb(128, 128, 128), Color.FromArgb(192, 192, 192), Color.White}, txtPaletteName.Text);
+                    // default name, which UpdatePaletteList then puts in the text box.
+                    this.paletteList.InsertPalette(new Color[] {Color.Black, Color.FromArgb(64, 64, 64), Color.FromArgb(128, 128, 128), Color.FromArgb(192, 192, 192), Color.White}, ColorSpace.MyPalette.DefaultPaletteName());
                     this.selectedIndex = 0;
                     UpdatePaletteList(true);
                 }
@@ -1174,10 +1173,16 @@ namespace AdobeColorPicker
                     cell.Style.BackColor = newColor;
                     cell.Style.SelectionBackColor = newColor;
                     currentPalette.AllColors[rowIndex] = newColor;
-                    dataGridColors.Rows[rowIndex].Cells[1].Value = ColorSpace.ColorSpaceConverter.Color2HEX(newColor);
-                    dataGridColors.Rows[rowIndex].Cells[2].Value = newColor.R.ToString();
-                    dataGridColors.Rows[rowIndex].Cells[3].Value = newColor.G.ToString();
-                    dataGridColors.Rows[rowIndex].Cells[4].Value = newColor.B.ToString();
+                    // Each cell is written only when its text differs: Mono raises CellValueChanged
+                    // on every write, and its handler calls SetColor again.
+                    string[] texts = { ColorSpace.ColorSpaceConverter.Color2HEX(newColor), newColor.R.ToString(), newColor.G.ToString(), newColor.B.ToString() };
+                    for (int i = 1; i <= 4; i++)
+                    {
+                        if ((string)dataGridColors.Rows[rowIndex].Cells[i].Value != texts[i - 1])
+                        {
+                            dataGridColors.Rows[rowIndex].Cells[i].Value = texts[i - 1];
+                        }
+                    }
                 }
                 colorPaletteLinear.Invalidate();
                 listPalettes.Invalidate();
