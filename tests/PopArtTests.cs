@@ -53,7 +53,7 @@ public class PopArtTests
             {
                 using (Bitmap src = Photo())
                 using (Bitmap dst = filter.Apply(src))
-                    if (dst == null || mustDraw.Contains(type) && (Colours(dst).Count < 2 || Colours(dst).SetEquals(Colours(src))))
+                    if (dst == null || mustDraw.Contains(type) && Colours(dst) is HashSet<int> drawn && (drawn.Count < 2 || drawn.SetEquals(Colours(src))))
                         failed.Add(type);
             }
             catch (Exception) { failed.Add(type); }
