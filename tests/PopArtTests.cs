@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using PopArtLibrary;
@@ -28,7 +29,8 @@ public class PopArtTests
     // Variants whose EffectType names the kind their class draws: each must change the image and not leave it one colour.
     private static readonly EffectType[] mustDraw = { EffectType.RenderWaves1, EffectType.RenderWaves2, EffectType.RenderWaves3,
         EffectType.RenderWaves4, EffectType.Panels1, EffectType.Panels2, EffectType.Panels3, EffectType.Panels4, EffectType.Panels5,
-        EffectType.Panels6, EffectType.Engraved2, EffectType.ReflectedGradient, EffectType.Dithering1, EffectType.Dithering2 };
+        EffectType.Panels6, EffectType.Engraved2, EffectType.ReflectedGradient, EffectType.Dithering1, EffectType.Dithering2,
+        EffectType.PinkElvis, EffectType.GreenElvis };
 
     private static HashSet<int> Colours(Bitmap bm)
     {
@@ -169,5 +171,30 @@ public class PopArtTests
         using (Bitmap src = Photo())
         using (Bitmap dst = new FilterCollection().GetFilter(EffectType.TripleElvis).Apply(src))
             Assert.True(Colours(dst).Count > 1);
+    }
+
+    [Fact]
+    public void TomSlaughterKeepsItsClipThroughSaveAndOpenFile()
+    {
+        // The clip is chosen as the dialog's presets (SetParam) and its Random button do; the saved name brings it back.
+        List<ClipArtItem> clipArt = ClipArtLight.GetGroupedItems().SelectMany(g => g).ToList();
+        string file = Path.Combine(Path.GetTempPath(), "TomSlaughter.xml");
+        foreach (Action<TomSlaughter> choose in new Action<TomSlaughter>[] { f => f.SetParam(5), f => f.RandomValues() })
+        {
+            TomSlaughter saved = (TomSlaughter)new FilterCollection().GetFilter(EffectType.TomSlaughter1);
+            TomSlaughter opened = (TomSlaughter)new FilterCollection().GetFilter(EffectType.TomSlaughter1);
+            saved.SetClipArtItems(clipArt, 0);
+            opened.SetClipArtItems(clipArt, 0);
+            choose(saved);
+            using (Bitmap src = Photo())
+            using (Bitmap drawn = saved.Apply(src))
+            {
+                File.WriteAllText(file, saved.Save());
+                Assert.True(opened.OpenFile(file));
+                Assert.Equal(saved.clipIndex, opened.ClipArtIndex);
+                using (Bitmap reopened = opened.Apply(src))
+                    Assert.True(Enumerable.Range(0, src.Width * src.Height).All(i => drawn.GetPixel(i % src.Width, i / src.Width) == reopened.GetPixel(i % src.Width, i / src.Width)));
+            }
+        }
     }
 }

@@ -88,8 +88,8 @@ namespace RenleZa
         /// <summary>
         /// Fills the slots in call order, each kind (Int, Bool, Color, List, String, Filter) from
         /// its slot 1 on. A null holds a slot: inside an array one of the array's kind, elsewhere one
-        /// of the kind given last (Int at the start). A PointF[,] is the point grid. The third flag
-        /// is not read by any caller.
+        /// of the kind given last (Int at the start). A PointF[,] is the point grid. A String slot
+        /// set before the call stays unless the call gives one. The third flag is not read by any caller.
         /// </summary>
         public void Initialize(EffectType effectType, bool previewSingle, bool maximized, bool preview, params object[] parameters)
         {
@@ -100,7 +100,7 @@ namespace RenleZa
             boolPar = new BoolParameter[7];
             colorPar = new ColorParameter[10];
             listPar = new ListParameter[3];
-            stringPar = new StringParameter[1];
+            stringPar = new StringParameter[] { stringPar[0] };
             filterPar = new FilterParameter[5];
             if (parameters == null) return;
             Array[] slots = { intPar, boolPar, colorPar, listPar, stringPar, filterPar };

@@ -359,7 +359,7 @@ namespace PopArtLibrary
         {
             if (clipArtItems != null)
             {
-                clipIndex = Utility.Rand(rand, clipArtItems.Count);
+                ClipArtIndex = Utility.Rand(rand, clipArtItems.Count);
             }
         }
 
@@ -382,9 +382,11 @@ namespace PopArtLibrary
 
         public override void SetParam(int index)
         {
-            // Stored without clamping. clipIndex must be inside the item list before Apply, since
-            // the drawing code indexes the list directly.
+            // Stored without clamping while no items are set. clipIndex must be inside the item list
+            // before Apply, since the drawing code indexes the list directly. With items, the saved
+            // name follows the index.
             clipIndex = index;
+            SetClipIndex(index);
         }
 
         #endregion
