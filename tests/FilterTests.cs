@@ -11,7 +11,7 @@ public class FilterTests
         return bm;
     }
 
-    private static bool SamePixels(Bitmap a, Bitmap b)
+    internal static bool SamePixels(Bitmap a, Bitmap b)
     {
         for (int y = 0; y < a.Height; y++)
             for (int x = 0; x < a.Width; x++)

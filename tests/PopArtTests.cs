@@ -193,7 +193,7 @@ public class PopArtTests
                 Assert.True(opened.OpenFile(file));
                 Assert.Equal(saved.clipIndex, opened.ClipArtIndex);
                 using (Bitmap reopened = opened.Apply(src))
-                    Assert.True(Enumerable.Range(0, src.Width * src.Height).All(i => drawn.GetPixel(i % src.Width, i / src.Width) == reopened.GetPixel(i % src.Width, i / src.Width)));
+                    Assert.True(FilterTests.SamePixels(drawn, reopened));
             }
         }
     }
