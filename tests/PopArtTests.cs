@@ -197,4 +197,51 @@ public class PopArtTests
             }
         }
     }
+
+    // Two red squares apart, a blue circle between them, on white.
+    private static Bitmap Shapes()
+    {
+        Bitmap bm = new Bitmap(160, 120);
+        bm.SetResolution(96, 96);
+        using (Graphics g = Graphics.FromImage(bm))
+        {
+            g.Clear(Color.White);
+            g.FillRectangle(Brushes.Red, 10, 30, 40, 60);
+            g.FillRectangle(Brushes.Red, 110, 30, 40, 60);
+            g.FillEllipse(Brushes.Blue, 60, 40, 40, 40);
+        }
+        return bm;
+    }
+
+    // CornerPin and BendImage go through MyImage's copies and fills, ImageOnFire through its colorize gradient.
+    [Fact]
+    public void EffectsKeepThePicture()
+    {
+        FilterCollection collection = new FilterCollection();
+        using (Bitmap src = Shapes())
+        {
+            // At its default corners CornerPin gives the picture back.
+            using (Bitmap dst = collection.GetFilter(EffectType.CornerPin).Apply(src))
+            {
+                Assert.Equal(Color.Red.ToArgb(), dst.GetPixel(30, 60).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), dst.GetPixel(80, 60).ToArgb());
+            }
+            // BendImage on its transparent background still shows when a host draws it.
+            using (Bitmap dst = collection.GetFilter(EffectType.BendImage).Apply(src))
+            using (Bitmap shown = new Bitmap(dst.Width, dst.Height))
+            {
+                using (Graphics g = Graphics.FromImage(shown)) g.DrawImage(dst, 0, 0);
+                Assert.NotEqual(0, shown.GetPixel(shown.Width / 2, shown.Height / 2).A);
+            }
+            // ImageOnFire colours by brightness, so a column through a square is not one colour.
+            using (Bitmap dst = collection.GetFilter(EffectType.ImageOnFire).Apply(src))
+                Assert.True(Enumerable.Range(0, dst.Height).Select(y => dst.GetPixel(30, y)).Distinct().Count() > 1);
+            // Vectorize keeps both squares of one colour apart from the background.
+            using (Bitmap dst = collection.GetFilter(EffectType.Vectorize).Apply(src))
+            {
+                Assert.Equal(dst.GetPixel(30, 60), dst.GetPixel(130, 60));
+                Assert.NotEqual(dst.GetPixel(5, 5), dst.GetPixel(130, 60));
+            }
+        }
+    }
 }

@@ -140,9 +140,9 @@ namespace RenleZa
             if (r.Width <= 0 || r.Height <= 0) return;
             Rectangle s = new Rectangle(r.X - dstPos.X + srcRect.X, r.Y - dstPos.Y + srcRect.Y, r.Width, r.Height);
             BitmapData sd = src.LockBits(s, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-            BitmapData dd = dst.LockBits(r, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+            BitmapData dd = dst.LockBits(new Rectangle(0, 0, dst.Width, dst.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
             for (int y = 0; y < r.Height; y++)
-                Buffer.MemoryCopy((byte*)sd.Scan0 + y * sd.Stride, (byte*)dd.Scan0 + y * dd.Stride, r.Width * 4, r.Width * 4);
+                Buffer.MemoryCopy((byte*)sd.Scan0 + y * sd.Stride, (byte*)dd.Scan0 + (r.Y + y) * dd.Stride + r.X * 4, r.Width * 4, r.Width * 4);
             dst.UnlockBits(dd);
             src.UnlockBits(sd);
         }
@@ -152,7 +152,11 @@ namespace RenleZa
         public static void Clear(Bitmap bmp, Color color)
         {
             using (Graphics g = Graphics.FromImage(bmp))
-                g.Clear(color);
+            using (SolidBrush brush = new SolidBrush(color))
+            {
+                g.CompositingMode = CompositingMode.SourceCopy;
+                g.FillRectangle(brush, 0, 0, bmp.Width, bmp.Height);
+            }
         }
 
         /// <summary>Makes rect transparent.</summary>

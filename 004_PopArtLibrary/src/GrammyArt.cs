@@ -14,8 +14,6 @@ namespace PopArtLibrary
 		{
 			effectType = EffectType.GrammyArt;
 			InitParams(Color.FromArgb(60, 20, 100), Color.FromArgb(230, 0, 126), Color.FromArgb(255, 150, 0), Color.FromArgb(0, 60, 140), Color.White);
-			// Int1 is the threshold below which words are set; its slot stops at 100.
-			info.Int1 = 100;
 		}
 
 		public override IFilter Clone()

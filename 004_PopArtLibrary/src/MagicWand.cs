@@ -180,7 +180,7 @@ namespace PopArtLibrary {
             // In vectorize mode Apply stops before building any path. The caller gets the selected
             // pixels and the first traced outline in p.
             vectorize = true;
-            Apply(srcImg, pt, FloodModeType.Global, 1);
+            Apply(srcImg, pt, FloodModeType.Local, 1);
             pX = pixelsX;
             pY = pixelsY;
             return p;
