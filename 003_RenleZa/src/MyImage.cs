@@ -149,15 +149,7 @@ namespace RenleZa
         #endregion
 
         #region Clear, transparency and alpha
-        public static void Clear(Bitmap bmp, Color color)
-        {
-            using (Graphics g = Graphics.FromImage(bmp))
-            using (SolidBrush brush = new SolidBrush(color))
-            {
-                g.CompositingMode = CompositingMode.SourceCopy;
-                g.FillRectangle(brush, 0, 0, bmp.Width, bmp.Height);
-            }
-        }
+        public static void Clear(Bitmap bmp, Color color) { Fill(bmp, color, new RectangleF(0, 0, bmp.Width, bmp.Height)); }
 
         /// <summary>Makes rect transparent.</summary>
         public static void Clear(Bitmap bmp, Rectangle rect) { MakeTransparent(bmp, (RectangleF)rect); }
@@ -166,10 +158,13 @@ namespace RenleZa
 
         public static void MakeTransparent(Bitmap bmp, Rectangle rect) { MakeTransparent(bmp, (RectangleF)rect); }
 
-        public static void MakeTransparent(Bitmap bmp, RectangleF rect)
+        public static void MakeTransparent(Bitmap bmp, RectangleF rect) { Fill(bmp, TransparentColor, rect); }
+
+        /// <summary>Sets rect to color, alpha included; Graphics.Clear leaves a transparent colour undrawable under Mono.</summary>
+        private static void Fill(Bitmap bmp, Color color, RectangleF rect)
         {
             using (Graphics g = Graphics.FromImage(bmp))
-            using (SolidBrush brush = new SolidBrush(TransparentColor))
+            using (SolidBrush brush = new SolidBrush(color))
             {
                 g.CompositingMode = CompositingMode.SourceCopy;
                 g.FillRectangle(brush, rect);
