@@ -244,4 +244,29 @@ public class PopArtTests
             }
         }
     }
+
+    // Copies cut at an offset leave their source alone, and a picture with no resolution can be framed.
+    [Fact]
+    public void CuttingLeavesTheSourceAndFramingTakesAnyResolution()
+    {
+        FilterCollection collection = new FilterCollection();
+        using (Bitmap src = Shapes())
+        using (Bitmap before = new Bitmap(src))
+        {
+            collection.GetFilter(EffectType.GalleryWrap).Apply(src).Dispose();
+            Assert.True(FilterTests.SamePixels(before, src));
+            // The preview's history thumbnail crops a non-square result larger than itself.
+            Favorites.GetThumb(collection.GetFilter(EffectType.Invert), null, src).Dispose();
+            Assert.True(FilterTests.SamePixels(before, src));
+        }
+        using (Bitmap src = new Bitmap(160, 120))
+        {
+            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.Red);
+            using (Bitmap dst = collection.GetFilter(EffectType.PictureFrame).Apply(src))
+            {
+                Assert.True(dst.Width > src.Width && dst.Height > src.Height);
+                Assert.Equal(Color.Red.ToArgb(), dst.GetPixel(dst.Width / 2, dst.Height / 2).ToArgb());
+            }
+        }
+    }
 }

@@ -139,10 +139,10 @@ namespace RenleZa
             r.Intersect(new Rectangle(0, 0, dst.Width, dst.Height));
             if (r.Width <= 0 || r.Height <= 0) return;
             Rectangle s = new Rectangle(r.X - dstPos.X + srcRect.X, r.Y - dstPos.Y + srcRect.Y, r.Width, r.Height);
-            BitmapData sd = src.LockBits(s, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            BitmapData sd = src.LockBits(new Rectangle(0, 0, src.Width, src.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
             BitmapData dd = dst.LockBits(new Rectangle(0, 0, dst.Width, dst.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
             for (int y = 0; y < r.Height; y++)
-                Buffer.MemoryCopy((byte*)sd.Scan0 + y * sd.Stride, (byte*)dd.Scan0 + (r.Y + y) * dd.Stride + r.X * 4, r.Width * 4, r.Width * 4);
+                Buffer.MemoryCopy((byte*)sd.Scan0 + (s.Y + y) * sd.Stride + s.X * 4, (byte*)dd.Scan0 + (r.Y + y) * dd.Stride + r.X * 4, r.Width * 4, r.Width * 4);
             dst.UnlockBits(dd);
             src.UnlockBits(sd);
         }

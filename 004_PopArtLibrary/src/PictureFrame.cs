@@ -95,7 +95,7 @@ namespace PopArtLibrary
                 // Resizing two pixels smaller and drawing at offset -1 lets the photo cover the
                 // frame's inner edge.
                 dstImg = new Resize(wwww - 2, hhhh - 2, InterpolationMode.HighQualityBicubic).Apply(frame);
-                dstImg.SetResolution(srcImg.HorizontalResolution, srcImg.VerticalResolution);
+                if (srcImg.HorizontalResolution > 0 && srcImg.VerticalResolution > 0) dstImg.SetResolution(srcImg.HorizontalResolution, srcImg.VerticalResolution);
                 var grDst = Graphics.FromImage(dstImg);
                 grDst.InterpolationMode = InterpolationMode.NearestNeighbor;
 

@@ -585,7 +585,7 @@ namespace PopArtLibrary
 				if (fileImg == null) return (Bitmap)srcImg.Clone();
 
 				if (square) fileImg = MyImage.SquareImage(fileImg);
-				fileImg.SetResolution(srcImg.HorizontalResolution, srcImg.VerticalResolution);
+				if (srcImg.HorizontalResolution > 0 && srcImg.VerticalResolution > 0) fileImg.SetResolution(srcImg.HorizontalResolution, srcImg.VerticalResolution);
 			}
 			else
 			{
@@ -714,7 +714,7 @@ namespace PopArtLibrary
 						if (square) Utility.DisposeImage(ref fileImg);
 						fileImg = img;
 						if (square) fileImg = MyImage.SquareImage(fileImg);
-						fileImg.SetResolution(srcImg.HorizontalResolution, srcImg.VerticalResolution);
+						if (srcImg.HorizontalResolution > 0 && srcImg.VerticalResolution > 0) fileImg.SetResolution(srcImg.HorizontalResolution, srcImg.VerticalResolution);
 
 						// Later files keep the first print's height and take their width from
 						// their own aspect ratio, so the row stays level.
