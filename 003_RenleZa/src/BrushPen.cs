@@ -594,7 +594,6 @@ namespace RenleZa
                     g.DrawLine(gapPen, point1, point2);
                 }
                 g.DrawLine(pen, point1, point2);
-                g.DrawLine(pen, point1, point2);
             }
             catch (Exception ex)
             {
