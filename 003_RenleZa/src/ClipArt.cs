@@ -186,7 +186,7 @@ namespace RenleZa {
         /// </summary>
         public string ClipArtName {
             get {
-                if (clipArtItems!=null && ClipArtIndex<clipArtItems.Count) return clipArtItems[ClipArtIndex].fontFamily + " " + clipArtItems[ClipArtIndex].character;
+                if (clipArtItems!=null && ClipArtIndex>=0 && ClipArtIndex<clipArtItems.Count) return clipArtItems[ClipArtIndex].fontFamily + " " + clipArtItems[ClipArtIndex].character;
                 return "";
             }
             set {
@@ -806,6 +806,7 @@ namespace RenleZa {
             spath.Dispose();
             spath = null;
             tbrush.Dispose();
+            Utility.DisposeImage(ref tgs);
         }
     }
 }
