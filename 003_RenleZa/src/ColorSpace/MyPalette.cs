@@ -228,7 +228,7 @@ namespace ColorSpace {
 				Color	color = entries[i];
 
 				// from second color, check color discontinuation here
-				if ( i > 0 && color.R == 0 && color.G == 0 && color.B == 0 ) {
+				if ( i > 0 && color.A == 0 && color.R == 0 && color.G == 0 && color.B == 0 ) {
 					break;
 				}
 				result.Add( color );
