@@ -289,8 +289,8 @@ namespace RenleZa.Controls
         /// <summary>
         /// Moves the selected stop to pos while keeping positions in order. If pos passes a
         /// neighbour, the stop takes that neighbour's position, the selection steps over it and the
-        /// two colours swap, so the dragged colour keeps moving. At most one neighbour is crossed
-        /// per call, and never an end stop.
+        /// two colours swap, so the dragged colour keeps moving. Several neighbours may be crossed
+        /// per call, but never an end stop.
         /// </summary>
         public void SetPosition(float pos)
         {
@@ -299,13 +299,13 @@ namespace RenleZa.Controls
                 return;
             }
 
-            if (p1 > 1 && pos < GetPosition(p1 - 1))
+            while (p1 > 1 && pos < GetPosition(p1 - 1))
             {
                 mcGradient.SetPosition(p1, GetPosition(p1 - 1));
                 p1--;
                 mcGradient.SwapColors(p1, p1 + 1);
             }
-            else if (p1 < Count - 2 && pos > GetPosition(p1 + 1))
+            while (p1 < Count - 2 && pos > GetPosition(p1 + 1))
             {
                 mcGradient.SetPosition(p1, GetPosition(p1 + 1));
                 p1++;
