@@ -137,6 +137,10 @@ namespace RenleZa.Controls
                     // 50) gives (10 + 2) × 9 + 2 = 110. A click in a gap counts as the cell to its
                     // upper left.
                     int i = (row + e.Y / s) * columns + e.X / s;
+                    if (i >= 90 * columns)
+                    {
+                        return;
+                    }
                     index = i;
                     Utility.RaiseEvent(this, ColorChanged);
                 }
