@@ -156,12 +156,13 @@ namespace RenleZa.Controls
             Cursor = Cursors.WaitCursor;
             try
             {
+                updating = true;
                 colorAndPicker.Color = mcGradient.GetColor(colorBlendPicker.SelectedIndex);
                 Utility.RaiseEvent(this, RefreshFilter);
             }
             catch (Exception ex) { MyMsgBox.ErrorBoxDev(this, ex); }
-            // This handler never sets updating to true. The reset still clears a flag that the
-            // colorAndPicker.Color write above may have triggered.
+            // This handler sets updating before the colorAndPicker.Color write above. The reset
+            // clears that flag again.
             updating = false;
             Cursor = Cursors.Default;
         }
@@ -347,11 +348,13 @@ namespace RenleZa.Controls
         {
             try
             {
+                updating = true;
                 mcGradient.RandomColors();
                 colorAndPicker.Color = mcGradient.GetColor(colorBlendPicker.SelectedIndex);
                 colorBlendPicker.Invalidate();
             }
             catch (Exception ex) { MyMsgBox.ErrorBoxDev(this, ex); }
+            updating = false;
         }
 
         private void btnReverseColors_Click(object sender, EventArgs e)
@@ -362,12 +365,14 @@ namespace RenleZa.Controls
             Cursor = Cursors.WaitCursor;
             try
             {
+                updating = true;
                 mcGradient.ReverseColors();
                 colorAndPicker.Color = mcGradient.GetColor(colorBlendPicker.SelectedIndex);
                 colorBlendPicker.Invalidate();
                 Utility.RaiseEvent(this, RefreshFilter);
             }
             catch (Exception ex) { MyMsgBox.ErrorBoxDev(this, ex); }
+            updating = false;
             Cursor = Cursors.Default;
         }
 
