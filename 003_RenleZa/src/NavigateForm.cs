@@ -140,7 +140,7 @@ namespace RenleZa {
 				maxImage = h;
 			}
 			// Places the form so the current visible area's centre lies under the cursor; the
-			// frame then starts centred in the form.
+			// frame then starts under the cursor.
 			this.Location = new Point(
 				Cursor.Position.X
 					- x*this.Width/w
@@ -148,8 +148,8 @@ namespace RenleZa {
 				Cursor.Position.Y
 					- y*this.Height/h
 					- (int) (maxForm*ch/2/maxImage) );
-			prevX = (int) this.Width/2;
-			prevY = (int) this.Height/2;
+			prevX = x*this.Width/w + (int) (maxForm*cw/2/maxImage);
+			prevY = y*this.Height/h + (int) (maxForm*ch/2/maxImage);
 		}
 
 		private void NavigateForm_Paint( object sender, PaintEventArgs e ) {

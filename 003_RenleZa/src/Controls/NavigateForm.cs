@@ -135,8 +135,8 @@ namespace RenleZa.Controls
 			// Set to former position
 			Location = new System.Drawing.Point(Cursor.Position.X - x*Width/w - maxForm*cw/2/maxImage,
 				                                Cursor.Position.Y - y*Height/h - maxForm*ch/2/maxImage);
-			prevX = Width/2;
-			prevY = Height/2;
+			prevX = x*Width/w + maxForm*cw/2/maxImage;
+			prevY = y*Height/h + maxForm*ch/2/maxImage;
 		}
 
 		private void NavigateForm_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
