@@ -117,6 +117,7 @@ namespace RenleZa.Controls
         {
             try
             {
+                bool noOriginal = orgWidth == 0 || orgHeight == 0;
                 orgWidth = w;
                 orgHeight = h;
                 horizontalResolution = hRes;
@@ -130,10 +131,10 @@ namespace RenleZa.Controls
 
                 try
                 {
-                    // A reset, or a size of zero not yet set, starts from the original size in
+                    // A reset, no original yet, or a size of zero not yet set, starts from the original size in
                     // pixels; otherwise the values in the boxes are reinterpreted against the new
                     // original and resolution.
-                    if (reset || newWidth == 0 || newHeight == 0)
+                    if (reset || noOriginal || newWidth == 0 || newHeight == 0)
                     {
                         newWidth = orgWidth;
                         newHeight = orgHeight;
