@@ -123,8 +123,11 @@ namespace RenleZa {
 
 			// The dithered result holds black and white. A colour is replaced only when the chosen
 			// one differs from that default, which saves a pass. Alpha is not checked.
+			// The foreground goes through a placeholder far from both the background and white.
+			Color mark = (info.Color2.R <= info.Color2.G && info.Color2.R <= info.Color2.B) ? Color.Red
+				: (info.Color2.G <= info.Color2.B ? Color.Green : Color.Blue);
 			if (info.Color1.R != 0 || info.Color1.G != 0 || info.Color1.B != 0) {
-				ReplaceColor filter = new ReplaceColor(Color.Black, info.Color1, 1, false);
+				ReplaceColor filter = new ReplaceColor(Color.Black, mark, 1, false);
 				Bitmap temp = filter.Apply(image);
 
 				filter.Dispose();
@@ -133,6 +136,14 @@ namespace RenleZa {
 			}
 			if (info.Color2.R != 255 || info.Color2.G != 255 || info.Color2.B != 255) {
 				ReplaceColor filter = new ReplaceColor(Color.White, info.Color2, 1, false);
+				Bitmap temp = filter.Apply(image);
+
+				filter.Dispose();
+				Utility.DisposeImage(ref image);
+				image = temp;
+			}
+			if (info.Color1.R != 0 || info.Color1.G != 0 || info.Color1.B != 0) {
+				ReplaceColor filter = new ReplaceColor(mark, info.Color1, 1, false);
 				Bitmap temp = filter.Apply(image);
 
 				filter.Dispose();
