@@ -53,12 +53,14 @@ namespace RenleZa
             try
             {
                 // A non-empty status means a previous click already reported a failure; this click
-                // closes the dialog but the method still runs on, so the status must be cleared by
+                // closes the dialog and returns at once, and the status must be cleared by
                 // Init before reuse.
                 if (this.lblStatus.Text != "")
                 {
                     DialogResult = System.Windows.Forms.DialogResult.OK;
+                    this.Cursor = Cursors.Default;
                     this.Close();
+                    return;
                 }
                 // Both are rebuilt on every click so a second attempt does not append to the
                 // previous body.
