@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Text;
+using System.Collections.Generic;
 
 namespace RenleZa
 {
@@ -74,6 +75,7 @@ namespace RenleZa
                     fontFamilies = Fonts.PopulateFonts(privateFontFamilies);
 
                 Items.Clear();
+                List<FontFamily> listed = new List<FontFamily>();
 
                 foreach (FontFamily family in fontFamilies)
                 {
@@ -85,9 +87,11 @@ namespace RenleZa
                             continue;
 
                         Items.Add(family.Name);
+                        listed.Add(family);
                     }
                     catch { }
                 }
+                fontFamilies = listed.ToArray();
 
                 Utility.SetDefaultFont(this);
             }
