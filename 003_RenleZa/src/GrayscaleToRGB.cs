@@ -34,9 +34,9 @@ namespace RenleZa
             int width = srcImg.Width;
             int height = srcImg.Height;
 
-            // The clone is locked as 32-bit below, so writes use four-byte steps and the alpha
+            // The destination is a new 32-bit image, so writes use four-byte steps and the alpha
             // byte is left as it is.
-            Bitmap dstImg = (Bitmap)srcImg.Clone();
+            Bitmap dstImg = new Bitmap(width, height, PixelFormat.Format32bppRgb);
 
             BitmapData srcData = Utility.LockBits(srcImg, width, height,
                 ImageLockMode.ReadOnly, PixelFormat.Format8bppIndexed);
