@@ -89,7 +89,7 @@ namespace RenleZa {
 				return new ListParameter(description, this.Value, this.name, this.unit, stringitems);
 			} else {
 				// One is subtracted because this constructor adds it back.
-				return new ListParameter(description, this.Value, this.Minimum, this.Maximum - 1, this.name, this.unit);
+				return new ListParameter(description, this.Value, this.Minimum, this.Maximum - 1, this.name, this.unit, this.hide);
 			}
 		}
 		#endregion
