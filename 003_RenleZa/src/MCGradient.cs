@@ -1093,6 +1093,7 @@ namespace RenleZa
 						
 					}
 				}
+				Count = info.Int1;
 			}
 			catch (Exception exc)
 			{
@@ -1297,7 +1298,8 @@ namespace RenleZa
 			if (positions == null || positions.Length != count)
 				UpdatePositions();
 
-			// The same blend goes to both brush kinds. It is only assigned when there are more
+			// Linear brushes use this blend as is; path brushes use it reversed, because their
+			// blend position 0 is the boundary. It is only assigned when there are more
 			// than two stops; with two, the brush's own start and end colours already describe the
 			// gradient.
 			ColorBlend colorBlend = new ColorBlend(count);
@@ -1345,7 +1347,12 @@ namespace RenleZa
 					pathGradientBrush.SurroundColors = color;
 
 					if (count > 2)
-						pathGradientBrush.InterpolationColors = colorBlend;
+					{
+						ColorBlend pathBlend = new ColorBlend(count);
+						pathBlend.Colors = Enumerable.Reverse(_colors).ToArray();
+						pathBlend.Positions = Enumerable.Reverse(positions).Select(pos => 1f - pos).ToArray();
+						pathGradientBrush.InterpolationColors = pathBlend;
+					}
 					
 					pathGradientBrush.WrapMode = WrapMode.TileFlipXY;
 
