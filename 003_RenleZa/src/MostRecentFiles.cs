@@ -134,13 +134,13 @@ namespace RenleZa {
 					return;
 
 				if (Contains(filename)) {
-					// The key comes from the current queue index, the same numbering that
-					// SaveMruList writes, so it only matches stored keys when the list was saved
-					// in this order.
-					string key = "MRU" + index.ToString();
+					// The highest stored key is dropped and the remaining entries are written
+					// again with SaveMruList, so the stored keys follow the queue order.
+					string key = "MRU" + (Count - 1).ToString();
 					settings.Delete(key);
 					settings.Delete(key + "Thumb");
 					Remove(filename);
+					SaveMruList(settings);
 				}
 			} catch (Exception ex) {
 				MyMsgBox.ErrorBoxDev(ex);
