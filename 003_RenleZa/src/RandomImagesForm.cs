@@ -266,7 +266,8 @@ namespace RenleZa {
                         Stop();
                     }
                 }
-                Utility.DisposeImage(ref tmpImg);
+                if (dstImg == null) dstImg = tmpImg;
+                else Utility.DisposeImage(ref tmpImg);
             }
             catch (Exception ex) {
                 Stop();
