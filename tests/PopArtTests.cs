@@ -269,4 +269,117 @@ public class PopArtTests
             }
         }
     }
+
+    // At the largest copy size (100 %) the Droste effect draws one copy instead of looping forever.
+    [Fact]
+    public void DrosteEffectAtFullCopySizeFinishes()
+    {
+        IFilter filter = new FilterCollection().GetFilter(EffectType.DrosteEffect);
+        filter.GetFilterInfo().Int3 = 100;
+        Bitmap src = Photo();
+        System.Threading.Tasks.Task<Bitmap> run = System.Threading.Tasks.Task.Run(() => filter.Apply(src));
+        Assert.True(run.Wait(TimeSpan.FromSeconds(30)));
+        run.Result.Dispose();
+        src.Dispose();
+    }
+
+    // More folds than the picture has columns leaves each fold one column wide.
+    [Fact]
+    public void FoldTakesMoreFoldsThanColumns()
+    {
+        IFilter filter = new FilterCollection().GetFilter(EffectType.Fold);
+        filter.GetFilterInfo().Int1 = 100;
+        using (Bitmap src = new Bitmap(60, 40))
+        using (Bitmap dst = filter.Apply(src))
+            Assert.Equal(60, dst.Width);
+    }
+
+    // With horizontal and vertical lines both off, the closing edge lines (Bool1) are not drawn either.
+    [Fact]
+    public void GridLinesDrawNoEdgeLineOfADirectionThatIsOff()
+    {
+        IFilter filter = new FilterCollection().GetFilter(EffectType.GridLines);
+        FilterInfo info = filter.GetFilterInfo();
+        info.Int1 = 4;
+        info.Bool1 = true;
+        info.Bool2 = false;
+        info.Bool3 = false;
+        using (Bitmap src = new Bitmap(60, 60))
+        {
+            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.White);
+            using (Bitmap dst = filter.Apply(src))
+                Assert.Equal(Colours(src), Colours(dst));
+        }
+    }
+
+    // A soft brush whose first dab lies partly off the canvas still paints its whole tip on later dabs.
+    [Fact]
+    public void SoftBrushesPaintTheirWholeTipAfterADabOverTheEdge()
+    {
+        Bitmap pattern = new Bitmap(100, 100);
+        using (Graphics g = Graphics.FromImage(pattern)) g.Clear(Color.Red);
+        BasicBrush[] brushes = { new Effectbrush(EffectType.PatternBrush, BrushTipType.CircleBrush, 50, new Rectangle(-10, -10, 20, 20), pattern, null, null),
+            new Airbrush(BrushTipType.Circle, 50, new Rectangle(-10, -10, 20, 20), Color.Red, null) };
+        foreach (BasicBrush brush in brushes)
+            using (Bitmap canvas = new Bitmap(100, 100))
+            {
+                using (Graphics g = Graphics.FromImage(canvas)) g.Clear(Color.White);
+                brush.Start = true;
+                brush.Apply(canvas, canvas);
+                brush.FillSize = new Rectangle(40, 40, 20, 20);
+                brush.Apply(canvas, canvas);
+                // (46, 46) lies 6 px into the tip, a cell the first dab left off the canvas.
+                Assert.True(canvas.GetPixel(46, 46).G < 255, brush.GetType().Name);
+                brush.Dispose();
+            }
+    }
+
+    // A one-pixel eraser at full hardness clears its pixel, as the wider tips do.
+    [Fact]
+    public void OnePixelEraserAtFullHardnessClears()
+    {
+        using (Bitmap canvas = new Bitmap(10, 10))
+        {
+            using (Graphics g = Graphics.FromImage(canvas)) g.Clear(Color.Blue);
+            Eraser eraser = new Eraser(EffectType.Eraser, BrushTipType.CircleBrush, 100, 0, Color.White, new Rectangle(5, 5, 1, 1), null);
+            eraser.Start = true;
+            eraser.Apply(canvas, canvas);
+            Assert.True(canvas.GetPixel(5, 5).A <= 1);
+        }
+    }
+
+    // Exported as layers, Martini's layers over its background show what it draws as one image:
+    // the frame in the first colour, white inside.
+    [Fact]
+    public void MartiniLayersOverTheirBackgroundMatchTheImage()
+    {
+        Martini martini = (Martini)new FilterCollection().GetFilter(EffectType.Martini);
+        martini.GetFilterInfo().Color1 = Color.Red;
+        using (Bitmap src = new Bitmap(120, 90))
+        {
+            using (Graphics g = Graphics.FromImage(src))
+            {
+                g.Clear(Color.White);
+                g.FillEllipse(Brushes.Black, 50, 35, 20, 20);
+            }
+            using (Bitmap drawn = martini.Apply(src))
+            {
+                martini.ExportLayers(true);
+                Assert.Null(martini.Apply(src));
+                using (Bitmap shown = (Bitmap)martini.bgImg.Clone())
+                {
+                    using (Graphics g = Graphics.FromImage(shown))
+                        foreach (LayerInfo layer in martini.GetLayerInfo(0))
+                            g.DrawImage(layer.bm, layer.Selection.X, layer.Selection.Y, layer.bm.Width, layer.bm.Height);
+                    // Blending the layers may round an anti-aliased pixel by one step.
+                    for (int y = 0; y < drawn.Height; y++)
+                        for (int x = 0; x < drawn.Width; x++)
+                        {
+                            Color a = drawn.GetPixel(x, y), b = shown.GetPixel(x, y);
+                            Assert.True(Math.Abs(a.R - b.R) + Math.Abs(a.G - b.G) + Math.Abs(a.B - b.B) < 24, x + "," + y);
+                        }
+                }
+            }
+        }
+    }
 }

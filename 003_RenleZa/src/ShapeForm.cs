@@ -2551,6 +2551,7 @@ namespace RenleZa {
                     this.Refresh();
                     this.Cursor = Cursors.WaitCursor;
                     loadClipartDelegate();
+                    updating = true;
                     listMethod.Items.Clear();
                     // After clip art is reloaded, the list is rebuilt with one entry per item and
                     // the filter's clip art index is selected again.
@@ -2558,10 +2559,12 @@ namespace RenleZa {
                         listMethod.Items.Add(i.ToString());
                     }
                     listMethod.SelectedIndex = filter.ClipArtIndex;
+                    RefreshFilter();
                 }
             } catch (Exception ex) {
                 MyMsgBox.ErrorBoxDev(this, ex);
             }
+            updating = false;
             this.Cursor = Cursors.Default;
         }
 
