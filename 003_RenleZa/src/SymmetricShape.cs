@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Xml;
 
 namespace RenleZa
@@ -121,8 +122,8 @@ namespace RenleZa
 
         /// <summary>
         /// Every field must match exactly, with floats compared by !=. The points arrays are
-        /// compared by reference, so two shapes with separate arrays of equal coordinates still
-        /// compare unequal.
+        /// compared element by element, so two shapes with separate arrays of equal coordinates
+        /// compare equal.
         /// </summary>
         public bool Equals(SymmetricShape aSymmetricShape)
         {
@@ -160,7 +161,7 @@ namespace RenleZa
                 {
                     return false;
                 }
-                if (!object.Equals(points, aSymmetricShape.points))
+                if (points == null ? aSymmetricShape.points != null : (aSymmetricShape.points == null || !points.SequenceEqual(aSymmetricShape.points)))
                 {
                     return false;
                 }
