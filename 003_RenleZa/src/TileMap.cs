@@ -117,8 +117,8 @@ namespace RenleZa
                 if (isFloatingImg)
                 {
                     // aScale is a percentage. For example, 50% gives 400·50/100 = 200 pixels, plus
-                    // 1 for a floating image to avoid seams. The last branch truncates the scale
-                    // to a whole multiple first, so 150% gives 400.
+                    // 1 for a floating image to avoid seams. The last branch scales the same way,
+                    // so 150% gives 600.
                     tileWidth = (int)(TILE_SIZE * aScale / 100) + 1;
                 }
                 else if(outOfMemoryDelegate != null && !zoomNormal)
@@ -127,7 +127,7 @@ namespace RenleZa
                 }
                 else
                 {
-                    tileWidth = TILE_SIZE * (int)(aScale / 100);
+                    tileWidth = (int)(TILE_SIZE * aScale / 100);
                 }
 
                 int dx = bmRect.X;
