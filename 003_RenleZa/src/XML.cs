@@ -174,7 +174,7 @@ namespace RenleZa
 
 		public static void SetEnum(bool save, XmlDocument xmlDoc, XmlNode xmlParent, ref FontStyle variable)
 		{
-			string s = Enum.GetName(typeof(FontStyle), variable);
+			string s = variable.ToString();
 			SetString(save, xmlDoc, xmlParent, "FontStyle", ref s, s);
 			if (!save) variable = string.IsNullOrEmpty(s) ? FontStyle.Regular : (FontStyle)Enum.Parse(typeof(FontStyle), s, true);
 		}
