@@ -152,13 +152,14 @@ namespace PopArtLibrary
                 {
                     // Randomly skipping one column staggers the dots; the last column is never
                     // skipped, so GetPixel stays in range.
-                    if (num8 < width - 1)
+                    if (num8 < width - 1 && this.rand.Next(2) == 1)
                     {
-                        num8 += this.rand.Next(2);
+                        num8++;
+                        ptr += 4;
                     }
                     Color pixel2 = bitmap3.GetPixel(num8, k);
-                    // ptr advances one pixel per loop and is not moved by the skip, so this edge
-                    // test can lag num8 by the columns skipped earlier in the row.
+                    // ptr advances one pixel per loop and also moves with the skip, so this edge
+                    // test reads the same pixel as num8.
                     if (pixel2.R == 255 && ptr[2] != 255)
                     {
                         bool flag2 = false;
@@ -195,6 +196,7 @@ namespace PopArtLibrary
             Utility.UnlockBits(bitmap, bitmapData);
             Utility.DisposeImage(ref bitmap);
             Utility.DisposeImage(ref bitmap3);
+            Utility.DisposeImage(ref image);
             graphics.Dispose();
             graphics = null;
             graphics2.Dispose();
