@@ -44,7 +44,14 @@ namespace PopArtLibrary {
         }
 
         public override IFilter Clone() {
-            return new AdvancedMultiply();
+            AdvancedMultiply copy = new AdvancedMultiply();
+            copy.w = this.w; copy.h = this.h;
+            copy.maxImageSize = this.maxImageSize;
+            copy.fliph = (bool[ , ]) this.fliph.Clone();
+            copy.flipv = (bool[ , ]) this.flipv.Clone();
+            copy.rotate = (bool[ , ]) this.rotate.Clone();
+            copy.rotateFlipType = (RotateFlipType[ , ]) this.rotateFlipType.Clone();
+            return copy;
         }
 
         public AdvancedMultiply() {
@@ -63,10 +70,11 @@ namespace PopArtLibrary {
         }
 
         /// <summary>
-        /// Draws one cell; when no cached bitmap is given it builds a rotated copy that is never
-        /// disposed here. Quarter turns are squeezed back into the cell's size.
+        /// Draws one cell; when no cached bitmap is given it builds a rotated copy that is
+        /// disposed after drawing. Quarter turns are squeezed back into the cell's size.
         /// </summary>
         private void DrawImage(Graphics g, Bitmap orgImg, int i, int j, Bitmap bm, RotateFlipType rfType) {
+            bool created = bm == null;
             if (bm == null) {
                 bm = (Bitmap) orgImg.Clone();
                 bm.RotateFlip(rfType);
@@ -78,6 +86,10 @@ namespace PopArtLibrary {
             else {
                 g.DrawImage(bm, i * orgImg.Width, j * orgImg.Height);
             }
+
+            if (created) {
+                bm.Dispose();
+            }
         }
 
         public override Bitmap Apply(Bitmap srcImg) {
@@ -86,8 +98,8 @@ namespace PopArtLibrary {
             // Keeps the total output area under maxImageSize by scaling each side by the square
             // root of the ratio; for example a limit of 1/4 of the area halves each side. Zero
             // means no limit.
-            if (this.maxImageSize != 0 && this.w * srcImg.Width * this.h * srcImg.Height > this.maxImageSize) {
-                double k = (float) System.Math.Sqrt((double) this.maxImageSize/(this.w * srcImg.Width * this.h * srcImg.Height));
+            if (this.maxImageSize != 0 && (long) this.w * srcImg.Width * this.h * srcImg.Height > this.maxImageSize) {
+                double k = (float) System.Math.Sqrt((double) this.maxImageSize/((long) this.w * srcImg.Width * this.h * srcImg.Height));
                 input = new Resize((int) (k * srcImg.Width), (int) (k * srcImg.Height), System.Drawing.Drawing2D.InterpolationMode.Bilinear).Apply(srcImg);
             }
             else {
