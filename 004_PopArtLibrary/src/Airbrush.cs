@@ -164,9 +164,9 @@ namespace PopArtLibrary
 										// Min(255) clamp matter.
 										double f = hardness * brushFactors[j, i]/(100*255.0);
 										double g = 1 - f;
-										sip[2] = (byte)Math.Min(255, (f * foreColor.R + g * sip[2] ));
-										sip[1] = (byte)Math.Min(255, (f*foreColor.G + g*sip[1]));
-										sip[0] = (byte)Math.Min(255, (f*foreColor.B + g*sip[0]));
+										sip[2] = (byte)Math.Max(0, Math.Min(255, (f * foreColor.R + g * sip[2] )));
+										sip[1] = (byte)Math.Max(0, Math.Min(255, (f*foreColor.G + g*sip[1])));
+										sip[0] = (byte)Math.Max(0, Math.Min(255, (f*foreColor.B + g*sip[0])));
 										// Alpha moves toward opaque by f, plus one, so repeated
 										// strokes slowly raise opacity even where f is small.
 										sip[3] = (byte)Math.Min(255, ( f * 255 + g * sip[3] + 1 ) );
