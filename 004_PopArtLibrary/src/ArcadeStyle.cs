@@ -51,7 +51,16 @@ namespace PopArtLibrary
             info.List2 = index / TILE_COUNT;
         }
 
-        public override string GetParamName(int language, int index) { return info.TextList12(language); }
+        public override string GetParamName(int language, int index)
+        {
+            int list1 = info.List1, list2 = info.List2;
+            info.List1 = index % TILE_COUNT;
+            info.List2 = index / TILE_COUNT;
+            string name = info.TextList12(language);
+            info.List1 = list1;
+            info.List2 = list2;
+            return name;
+        }
 
         public override Bitmap Apply(Bitmap srcImg) { return Apply(srcImg, LanguageType.Unknown); }
 
