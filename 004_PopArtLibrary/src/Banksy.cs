@@ -22,8 +22,8 @@ namespace PopArtLibrary
 		private Bitmap[] wallImg = new Bitmap[MySettings.WALL_COUNT];
 		public Bitmap[] wallImgSmall = new Bitmap[MySettings.WALL_COUNT];
 		/// <summary>
-		/// There is one cached texture per wall, built at the size of the first threshold image
-		/// seen for that wall. Later calls at other sizes reuse it.
+		/// There is one cached texture per wall, built at the size of the threshold image. It is
+		/// rebuilt when a later call uses another size.
 		/// </summary>
 		private Bitmap[] textureImg = new Bitmap[MySettings.WALL_COUNT];
 
@@ -162,10 +162,14 @@ namespace PopArtLibrary
 				{
 					int num4 = 95;
 					// The texture source is the wall laid out with the same placement (x, num2) as
-					// the visible wall. The stencil texture then matches the background only while
-					// the image size is unchanged.
-					if (textureImg[num] == null)
+					// the visible wall. It is rebuilt when the image size changes, so the stencil
+					// texture matches the background.
+					if (textureImg[num] == null || textureImg[num].Size != thresholdImg.Size)
 					{
+						if (textureImg[num] != null)
+						{
+							textureImg[num].Dispose();
+						}
 						textureImg[num] = MyImage.NewImage(thresholdImg, Color.White);
 						using (Graphics graphics2 = Graphics.FromImage(textureImg[num]))
 						{
