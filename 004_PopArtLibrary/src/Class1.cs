@@ -315,7 +315,8 @@ namespace PopArtLibrary
 
         public override void Init()
         {
-			effectType = EffectType.BackgroundOfDollarBill;
+			if (effectType != EffectType.FanOfDollarBill)
+				effectType = EffectType.BackgroundOfDollarBill;
             info.Initialize(
                 effectType,
                 false, true, false,
