@@ -439,7 +439,7 @@ namespace PopArtLibrary
             {
                 // Goes through the clamping ClipArtIndex, so an out-of-range clipIndex is
                 // corrected as a side effect.
-                if (clipArtItems != null && ClipArtIndex < clipArtItems.Count)
+                if (clipArtItems != null && ClipArtIndex >= 0 && ClipArtIndex < clipArtItems.Count)
                     return clipArtItems[ClipArtIndex].fontFamily + " " + clipArtItems[ClipArtIndex].character;
                 else
                     return "";
@@ -866,6 +866,7 @@ namespace PopArtLibrary
 
             gpath.Dispose(); gpath = null;
             textureBrush.Dispose();
+            Utility.DisposeImage(ref bmp);
         }
     }
 
