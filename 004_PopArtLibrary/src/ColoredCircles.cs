@@ -166,6 +166,7 @@ namespace PopArtLibrary
 								max--;
 							}
 						}
+						if(max == 1) flag = false;
 						if(!flag){
 							// The shape is inset by a sixth of a cell on each side, which leaves a
 							// gap of w2 between neighbours.
