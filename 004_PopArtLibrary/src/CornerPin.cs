@@ -84,6 +84,10 @@ namespace PopArtLibrary
         {
             // Frame index 0 gives the default corners and index frameCount - 1 gives the set
             // corners.
+            if (frameCount == 1)
+            {
+                return Apply(srcImg, info.points);
+            }
             PointF[,] initPoints = new PointF[4, 1]; // the default points
             PointF[,] points = new PointF[4, 1]; // the points for the current frame
             InitPoints(initPoints);
@@ -93,7 +97,7 @@ namespace PopArtLibrary
             {
                 // Corners move linearly from the defaults towards the set points: with frameCount
                 // 5 and index 2, a corner set 100 px right of its default sits 50 px right. A
-                // frameCount of 1 divides by zero.
+                // frameCount of 1 uses the set corners directly.
                 float x = initPoints[i, 0].X + ((info.points[i, 0].X - initPoints[i, 0].X) * index / (frameCount - 1));
                 float y = initPoints[i, 0].Y + ((info.points[i, 0].Y - initPoints[i, 0].Y) * index / (frameCount - 1));
                 points[i, 0] = new PointF(x, y);
