@@ -43,6 +43,7 @@ namespace PopArtLibrary {
 			get { return filter; }
 			set {
 				filter = value;
+				Utility.DisposeImage( ref dstImg );
 				// A new filter starts with corner 0 selected.
 				index = 0;
 				this.Invalidate();
