@@ -119,11 +119,11 @@ namespace PopArtLibrary
 							}
 
 							// Packs the colour into one int, e.g. (12, 34, 56) becomes 12034056;
-							// black packs to 0, which also marks an empty slot.
+							// black packs to 0, so an empty slot is marked by a zero count.
 							CX = r2 * 1000000 + g2 * 1000 + b2;
 							for (int i = 0; i < 8; i++)
 							{
-								if (CXs[i] == 0)
+								if (counts[i] == 0)
 								{
 									CXs[i] = CX;
 									counts[i] = 1;
@@ -163,9 +163,7 @@ namespace PopArtLibrary
 							}
 						}
 
-						// When black is the most common neighbour colour, CX is 0 and the pixel is
-						// left unchanged.
-						if (CX > 0)
+						if (maxCount > 0)
 						{
 							r = CX / 1000000;
 							g = CX / 1000 % 1000;
