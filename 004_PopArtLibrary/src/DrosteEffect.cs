@@ -152,8 +152,8 @@ namespace PopArtLibrary
             mainHeight = info.Int3 * mainHeight / 100;
             Bitmap child = null;
             // Stops once a copy would be under 32 px on either side. With Int3 = 0 the first size
-            // is 0 and nothing is drawn; with Int3 = 100 the size never shrinks and the loop never
-            // ends.
+            // is 0 and nothing is drawn; with Int3 = 100 the size never shrinks, so only one copy
+            // is drawn.
             while (mainWidth >= 32 && mainHeight >= 32)
             {
                 Bitmap small = null;
@@ -203,6 +203,8 @@ namespace PopArtLibrary
                 mainHeight = info.Int3 * mainHeight / 100;
                 Utility.DisposeImage(ref small);
                 Utility.DisposeImage(ref child);
+                if (info.Int3 >= 100)
+                    break;
             }
             g.Dispose();
             g = null;
