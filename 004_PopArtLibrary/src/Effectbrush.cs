@@ -224,11 +224,18 @@ namespace PopArtLibrary
                 }
                 else
                 {
-                    // Factors are computed on the first dab and reused for later dabs, so factors
+                    // Factors are computed when first needed and reused for later dabs, so factors
                     // must be reset if brush size or hardness changes.
                     if (factors == null)
                     {
                         factors = new double[r.Width, r.Height];
+                        for (int i = 0; i < r.Width; i++)
+                        {
+                            for (int j = 0; j < r.Height; j++)
+                            {
+                                factors[i, j] = double.NaN;
+                            }
+                        }
                         computeFactor = true;
                     }
                 }
@@ -472,7 +479,7 @@ namespace PopArtLibrary
                                 double factor = 1.0;
                                 if (hardness < 100)
                                 {
-                                    if (computeFactor)
+                                    if (computeFactor || double.IsNaN(factors[x, y]))
                                     {
                                         double factor0 = quot - quot * tempx / diffRadiusSquare;
                                         factor = Math.Min(1.0, factor0);
@@ -509,7 +516,7 @@ namespace PopArtLibrary
                                 double factor = 1.0;
                                 if (hardness < 100)
                                 {
-                                    if (computeFactor)
+                                    if (computeFactor || double.IsNaN(factors[x, y]))
                                     {
                                         // Square falloff uses Chebyshev distance from the centre,
                                         // so the edges soften as squares.
