@@ -46,12 +46,12 @@ namespace PopArtLibrary
             int newSize = size.Width;
             int dx = size.X;
             int dy = size.Y;
-            // A one-pixel eraser only caps alpha at hardness% of 255. For example, hardness 40
-            // caps it at 102.
+            // A one-pixel eraser only caps alpha at (100 - hardness)% of 255. For example, hardness 40
+            // caps it at 153.
             if (newSize == 1)
             {
                 Color c = Utility.GetPixel(srcImg, dx, dy);
-                Utility.SetPixel(srcImg, dx, dy, Color.FromArgb(Math.Min((int)c.A, this.hardness * 255 / 100), c.R, c.G, c.B));
+                Utility.SetPixel(srcImg, dx, dy, Color.FromArgb(Math.Min((int)c.A, (100 - this.hardness) * 255 / 100), c.R, c.G, c.B));
                 return;
             }
             if (brushTip == BrushTipType.CircleBrush)
