@@ -58,10 +58,16 @@ namespace PopArtLibrary
         public Flags(Flags flags)
         {
             this.effectType = flags.effectType;
-            // The copy constructor copies only the selected index, taking the effect type from the
-            // source.
+            // The copy constructor copies the selected index, brush, colours, frame, ratio and
+            // threshold settings, taking the effect type from the source.
             Init();
             Index = flags.Index;
+            brushIndex = flags.brushIndex;
+            info.Int1 = flags.info.Int1;
+            info.Bool1 = flags.info.Bool1;
+            info.Bool2 = flags.info.Bool2;
+            info.Color1 = flags.info.Color1;
+            info.Color2 = flags.info.Color2;
         }
 
         public Flags(EffectType effectType, string country)
