@@ -100,9 +100,9 @@ namespace PopArtLibrary
             // Fold depth in pixels; the canvas gets this extra height so shifted columns are not
             // cut off.
             double num3 = height * info.Int2 / 100.0;
-            // Width of one fold panel. If Int1 exceeds the width this becomes zero and the modulo
-            // below divides by zero.
-            int num4 = width / info.Int1;
+            // Width of one fold panel, at least one pixel so the modulo below never divides by
+            // zero.
+            int num4 = Math.Max(1, width / info.Int1);
             Bitmap img = MyImage.NewImage(srcImg, width, height + (int)num3);
             Graphics graphics = Graphics.FromImage(img);
             graphics.DrawImage(srcImg, new Rectangle(0, 0, width, height), 0, 0, width, height, GraphicsUnit.Pixel);
