@@ -338,6 +338,7 @@ namespace PopArtLibrary
 			}
 			graphics2.Dispose();
 			graphics2 = null;
+			Utility.DisposeImage(ref img);
 			// When exporting, the background is kept in bgImg as well as being returned, and the
 			// previous bgImg is disposed first.
 			if (this.info.ExportAsLayers && this.exportLayers && !this.isPreview)
