@@ -251,7 +251,7 @@ namespace PopArtLibrary
 				}
 				// Closing edge line; its colour uses i as left by the loop, so it follows the
 				// alternation.
-				if (start)
+				if (start && info.Bool2)
 				{
 					p.Color=(i%2==start1 ? Color1 : Color2);
 					int Y1=h-start2;
@@ -269,7 +269,7 @@ namespace PopArtLibrary
 							g.DrawLine(p,X+X1,Y,X+X1,Y+h);
 					}
 				}
-				if (start)
+				if (start && info.Bool3)
 				{
 					p.Color=(i%2==start1 ? Color3 : Color4);
 					int X1=w-start2;
