@@ -666,6 +666,7 @@ namespace PopArtLibrary
 					g.FillPolygon(solidBrush, points4);
 				}
 				pen2.Dispose();pen2=null;
+				solidBrush.Dispose();solidBrush=null;
 			}
 		}
 
