@@ -20,7 +20,7 @@ namespace PopArtLibrary
 		
 		public override RenleZa.IFilter Clone()
 		{
-			return new Lichtenstein2();
+			return new Lichtenstein2 { RedStyle = redStyle, RedColor = redColor, RedSize = redSize, Red = red };
 		}
 
 		public Lichtenstein2() {Init();}
