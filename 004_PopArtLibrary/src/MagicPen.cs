@@ -67,7 +67,7 @@ namespace PopArtLibrary
 			{
 				// Preview draws along a sample cosine path of 200 points across the image.
 				p=new Point[200];
-				double deltax=srcImg.Width/100;
+				double deltax=srcImg.Width/200.0;
 				double deltaangle=2*Math.PI/300;
 				for (int k=0;k<200;++k)
 					p[k]=new Point((int)(k*deltax),(int)(srcImg.Height/2-(srcImg.Height/4)*Math.Cos(deltaangle*k)));
