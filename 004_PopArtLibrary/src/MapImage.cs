@@ -471,6 +471,7 @@ namespace PopArtLibrary
                 {
                     Bitmap img1 = new Resize(width0, width0 * 6 / 5, InterpolationMode.Bicubic).Apply(img0);
                     Utility.DisposeImage(ref img0);
+                    Utility.DisposeImage(ref img);
                     return img1;
                 }
                 catch (System.Exception ex)
