@@ -65,9 +65,10 @@ namespace PopArtLibrary
             Filter insidePatternFilter = new InsideCircles(EffectType._InsideCircles, 16, squareSize, info.Color1, info.Color2);
             if (exportLayers && !isPreview)
             {
-                // The export background already includes the frame margin of one cell on each
-                // side, so the layers are offset by one cell.
-                bgImg = MyImage.NewImage(srcImg, 2 * squareSize + imageSize, 2 * squareSize + imageSize, Color.White);
+                // The export background is the white square framed in the first color, one cell
+                // on each side, so the layers are offset by one cell.
+                bgImg = MyImage.NewImage(srcImg, imageSize, imageSize, Color.White);
+                new OutsideFrame(squareSize, squareSize, info.Color1).Apply(ref bgImg);
                 layerInfo.Add(new LayerInfo((Bitmap)thresholdImg.Clone(), LP.Text(language, LanguageItem._Lines), squareSize + (imageSize - width) / 2, squareSize + (imageSize - height) / 2));
                 Bitmap result = MyImage.NewImage(srcImg, imageSize, imageSize);
                 insidePatternFilter.Apply(ref result);
