@@ -133,7 +133,7 @@ namespace PopArtLibrary
             Bitmap bitmap = srcImg;
             // Without clip art the source image itself goes to the maze; otherwise a black figure
             // on white takes its place.
-            if (this.clipArtItems != null)
+            if (this.clipArtItems != null && this.clipArtItems.Count > 0)
             {
                 this.ClampClipArtIndex();
                 bitmap = MyImage.NewImage(srcImg, Color.White);
@@ -148,7 +148,7 @@ namespace PopArtLibrary
             }
             Bitmap result = this.ApplyMaze(bitmap, language, this.info.Int1, this.info.Int1, this.info.Int2, this.info.Bool1, this.info.Bool2, this.info.Bool3, this.info.Color1, this.info.Color2, this.info.Color3, this.info.Color4, this.info.Color5, this.info.List1 + 1, 0);
             // Only the temporary silhouette is disposed; the caller keeps ownership of srcImg.
-            if (this.clipArtItems != null)
+            if (this.clipArtItems != null && this.clipArtItems.Count > 0)
             {
                 Utility.DisposeImage(ref bitmap);
             }
