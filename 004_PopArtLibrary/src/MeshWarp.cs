@@ -103,7 +103,7 @@ namespace PopArtLibrary {
                     SetPointF2(i, j2, x, 1.0f - y);
                 }
                 if (info.Bool2 && info.Bool3) {
-                    if (i2 != i || j2 != j) {
+                    if (i2 != i && j2 != j) {
                         SetPointF2(i2, j2, 1.0f - x, 1.0f - y);
                     }
                 }
