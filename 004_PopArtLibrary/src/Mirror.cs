@@ -110,7 +110,7 @@ namespace PopArtLibrary
 
             // With the line below the middle and Bool2 off, the result is cropped to the original
             // part plus its reflection, 2 * end pixels, so the wrapped rows never show.
-            if (!info.Bool2 && info.Int1 < 50)
+            if (!info.Bool2 && info.Int1 < 50 && end > 0)
             {
                 Bitmap mirroredPart = info.Bool1 ?
                     RenleZa.MyImage.Clone(returnImg, new Rectangle(0, 0, width, 2 * end)) :
