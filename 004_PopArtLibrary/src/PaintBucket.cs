@@ -118,7 +118,16 @@ namespace PopArtLibrary
 
 		public override IFilter Clone()
 		{
-				return new PaintBucket(StartPoint, PaintColor, floodMode, tolerance, makeTransparent, fillTransparent);
+				PaintBucket clone = new PaintBucket(StartPoint, PaintColor, floodMode, tolerance, makeTransparent, fillTransparent);
+				clone.effectType = effectType;
+				clone.brush = brush;
+				clone.opacity = opacity;
+				if (pixelsX != null)
+				{
+					clone.pixelsX = new List<int>();
+					clone.pixelsY = new List<int>();
+				}
+				return clone;
 		}
 
 		/// <summary>
@@ -180,7 +189,17 @@ namespace PopArtLibrary
 						for (int i = 0; i < width; i++)
 						{
 							pixelsChecked[i, j] = 2;
+							if (pixelsX != null)
+							{
+								pixelsX.Add(i);
+								pixelsY.Add(j);
+							}
 						}
+					}
+
+					if (effectType == EffectType.PaintBucket)
+					{
+						return null;
 					}
 
 					FillBitmap(srcImg, dstImg);
@@ -221,7 +240,7 @@ namespace PopArtLibrary
 			else
 			{
 				Utility.UnlockBits(dstImg, bitmapData);
-				bitmapData = Utility.LockBits(dstImg, width, height, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+				bitmapData = Utility.LockBits(dstImg, width, height, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 				// Bytes of padding at the end of each row; for example, stride 412 with width 100
 				// gives 12.
 				int nOffset = bitmapData.Stride - width * 4;
@@ -290,7 +309,7 @@ namespace PopArtLibrary
 			*/
 			if (this.brush == null || makeTransparent)
 			{
-				BitmapData dstData = Utility.LockBits(dstImg, width, height, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+				BitmapData dstData = Utility.LockBits(dstImg, width, height, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 
 				int dstOffset = dstData.Stride - width * 4;
 				IntPtr dst0 = dstData.Scan0;
@@ -352,7 +371,7 @@ namespace PopArtLibrary
 			g.FillRectangle(this.brush, 0, 0, width, height);
 			g.Dispose();
 
-			BitmapData dstData2 = Utility.LockBits(dstImg, width, height, ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+			BitmapData dstData2 = Utility.LockBits(dstImg, width, height, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 			BitmapData srcData2 = Utility.LockBits(tempImage, width, height, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 
 			int srcOffset = srcData2.Stride - width * 4;
