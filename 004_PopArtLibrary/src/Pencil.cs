@@ -208,7 +208,7 @@ namespace PopArtLibrary
 					// scale/100.
 					Color selectionColor = Color.FromArgb(192, 0, 0, 0);
 
-					Pen pen1 = new Pen(selectionColor, scale * brushPen.Width / 100);
+					Pen pen1 = new Pen(selectionColor, scale * (brushPen != null ? brushPen.Width : 1f) / 100);
 
 					pen1.StartCap = pen1.EndCap = LineCap.Round;
 					pen1.LineJoin = LineJoin.Round;
