@@ -117,7 +117,7 @@ namespace PopArtLibrary
             try
             {
                 // Apply renders the frame chosen by Index, so Index is pointed at the item being
-                // drawn. It is left there afterwards.
+                // drawn. It is set back to the current selection afterwards.
                 pictureFrame.Index = e.Index;
 
                 // 4-pixel inset on each side; the 120-pixel item height leaves 112 pixels.
@@ -145,6 +145,10 @@ namespace PopArtLibrary
             catch (Exception err)
             {
                 RenleZa.MyMsgBox.ErrorBoxDev(this, err);
+            }
+            finally
+            {
+                pictureFrame.Index = cmbFrame.SelectedIndex;
             }
         }
 
