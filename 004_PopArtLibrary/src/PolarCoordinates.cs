@@ -128,11 +128,14 @@ namespace PopArtLibrary
                             // source row.
                             num16 = num8 + Math.Atan2(num15, x);
                             // Atan2 returns -pi to pi; shifting negatives by 2pi keeps the column
-                            // in range. An angle offset can push past 2pi, and ClampBicubic then
-                            // has to handle it.
+                            // in range. An angle offset past 2pi is wrapped back by 2pi.
                             if (num16 < 0.0)
                             {
                                 num16 += 6.2831853071795862;
+                            }
+                            else if (num16 > 6.2831853071795862)
+                            {
+                                num16 -= 6.2831853071795862;
                             }
                             num3 = (num16 * (width - 1)) / 6.2831853071795862;
                             num4 = (num18 * (height - 1)) / v;
