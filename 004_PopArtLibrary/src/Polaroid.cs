@@ -710,7 +710,8 @@ namespace PopArtLibrary
 					}
 					if (img != null)
 					{
-						Utility.DisposeImage(ref polaroidImg);
+						// The previous print is stored in layerInfo, which disposes it later.
+						polaroidImg = null;
 						if (square) Utility.DisposeImage(ref fileImg);
 						fileImg = img;
 						if (square) fileImg = MyImage.SquareImage(fileImg);
@@ -1294,7 +1295,7 @@ namespace PopArtLibrary
 				int n = h % imgH2;
 				if (n > imgH2 / 2)
 				{
-					imgW = Math.Max(1, imgW - (imgH2-n)/ (h/imgH2));
+					imgW = Math.Max(1, imgW - (imgH2-n)/ Math.Max(1, h/imgH2));
 				}
 			}
 			d = Math.Max(1, imgW / 20);
@@ -1466,14 +1467,10 @@ namespace PopArtLibrary
         {
 			if (effectType == EffectType.SepiaPolaroid || effectType == EffectType.CornerPinPolaroidP)
 			{
-				// The sepia copy is cached and rebuilt only when the source size changes. Keep any
-				// edit to its tone steps in sync with this size check.
+				// The sepia copy is rebuilt from the current source on every run.
 				if (sepiaImg != null)
 				{
-					if (sepiaImg.Width != srcImg.Width || sepiaImg.Height != srcImg.Height)
-					{
-						Utility.DisposeImage(ref sepiaImg);
-					}
+					Utility.DisposeImage(ref sepiaImg);
 				}
 				if (sepiaImg == null)
 				{
@@ -1795,14 +1792,10 @@ namespace PopArtLibrary
 				int h2 = h + 2 * d;
 				if (effectType == EffectType.CornerPinPolaroidP || effectType == EffectType.CornerPinPolaroidFrameP)
 				{
-					// The blur is cached and keyed only by size, so a change of shape with the
-					// same size reuses the old shadow.
+					// The blur is rebuilt on every run, so it always follows the current shape.
 					if (blurImg != null)
 					{
-						if (blurImg.Width != w2 || blurImg.Height != h2)
-						{
-							Utility.DisposeImage(ref blurImg);
-						}
+						Utility.DisposeImage(ref blurImg);
 					}
 					if (blurImg == null)
 					{
