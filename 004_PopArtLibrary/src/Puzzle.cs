@@ -1566,7 +1566,7 @@ namespace PopArtLibrary {
 							{
 								if (ap < c)
 								{
-									DrawPiece(shadImg, true, false, false, g, cx, cy, i, j, w, brush, darkBrush3);
+									DrawPiece((shadImg != null) ? shadImg : bgImg, true, false, false, g, cx, cy, i, j, w, brush, darkBrush3);
 									ap++;
 								}
 							}
