@@ -169,7 +169,7 @@ namespace PopArtLibrary
                         // the maximum.
                         if (tileSizeMax > 1 && Utility.Rand(rand, 100) > 75)
                         {
-                            tileSize = tileSizeMax / 2f + Utility.Rand(rand, 1 + tileSizeMax / 2);
+                            tileSize = (tileSizeMax + 1) / 2 + Utility.Rand(rand, 1 + tileSizeMax / 2);
                         }
                         else
                             tileSize = Utility.Rand(rand, 1, tileSizeMax);
