@@ -212,7 +212,7 @@ namespace PopArtLibrary
                                 if (oke)
                                     d--;
                             }
-                            if (!oke)
+                            if (!oke || d == 1)
                             {
                                 // Each shape is inset by half the spacing on every side, so
                                 // adjacent shapes are separated by one full space.
