@@ -80,13 +80,13 @@ namespace PopArtLibrary
                         if (r < wl) r = wl;
                         double a = r + wl * Math.Sin(r / wl);
                         // Capped at 1, so each sample comes from the same point or closer to the
-                        // origin, never farther out.
+                        // centre, never farther out.
                         double c = Math.Min(1, Math.Abs(a / r));
 
-                        xCoor = x * c;
+                        xCoor = cx + tx * c;
                         // Out-of-range coordinates fall back to the unmoved pixel.
                         if (xCoor < 0 || xCoor >= w) xCoor = x;
-                        yCoor = y * c;
+                        yCoor = cy + ty * c;
                         if (yCoor < 0 || yCoor >= h) yCoor = y;
 
                         ClampBicubic(w, h, xCoor, yCoor, dst, src, srcData.Stride);
