@@ -274,7 +274,7 @@ namespace PopArtLibrary
 					// right neighbour, mixing colours that this pass has already changed.
 					if (Utility.Rand(this.rand, 100) > 50 && i > 0)
 					{
-						byte* ptr2 = ptr - num;
+						byte* ptr2 = ptr - bitmapData.Stride;
 						ptr[2] = ptr2[2];
 						ptr[1] = ptr2[1];
 						*ptr = *ptr2;
@@ -283,7 +283,7 @@ namespace PopArtLibrary
 					{
 						if (Utility.Rand(this.rand, 100) > 50 && i < height - 1)
 						{
-							byte* ptr3 = ptr + num;
+							byte* ptr3 = ptr + bitmapData.Stride;
 							ptr[2] = ptr3[2];
 							ptr[1] = ptr3[1];
 							*ptr = *ptr3;
