@@ -173,10 +173,10 @@ namespace PopArtLibrary
             TextureBrush textureBrush = new TextureBrush(gammaCorrectionBitmap1);
             SolidBrush solidBrush = new SolidBrush(info.Color1);
 
-            for (int xx = 0; xx < blockCountX; xx++)
+            for (int xx = 0; xx < Math.Max(blockCountX, blockCountY); xx++)
             {
                 // Grid lines are painted with the lightened (gamma 120) copy of the source. Both
-                // lines use xx and blockCountX, which assumes the column count is enough to reach
+                // lines use xx, which runs to the larger of the column and row counts so they reach
                 // the bottom as well as the right.
                 g.FillRectangle(textureBrush, xx * t, 0, edge, srcHeight);
                 g.FillRectangle(textureBrush, 0, xx * t, srcWidth, edge);
@@ -428,6 +428,7 @@ namespace PopArtLibrary
 
             textureBrush.Dispose();
             solidBrush.Dispose();
+            g.Dispose();
 
             Utility.DisposeImage(ref gammaCorrectionBitmap1);
             Utility.DisposeImage(ref gammaCorrectionBitmap2);
