@@ -71,10 +71,10 @@ namespace PopArtLibrary
                 {
                     int xx = x + offset;
 
-                    // Wraps horizontally. This is only correct when |p| is less than w, because a
-                    // single add or subtract cannot bring back a larger shift.
-                    if (xx < 0) xx = w + xx;
-                    if (xx > w - 1) xx = xx - w;
+                    // Wraps horizontally. The remainder brings back a shift of any size, including
+                    // one larger than w.
+                    if (xx < 0) xx = (xx % w + w) % w;
+                    if (xx > w - 1) xx = xx % w;
 
                     dstPos[x, y].X = xx;
                     dstPos[x, y].Y = y;
