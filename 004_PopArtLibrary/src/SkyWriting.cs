@@ -117,7 +117,7 @@ namespace PopArtLibrary
                         Graphics g = Graphics.FromImage(hole);
                         g.TextRenderingHint = TextRenderingHint.AntiAlias;
                         StringFormat sf = Fonts.GetStringFormat(StringAlignment.Center, StringAlignment.Near);
-                        g.DrawString(info.String1, fontTemp, Brushes.Black, rect, sf);
+                        g.DrawString(info.String1, fontTemp, Brushes.Black, new Rectangle(0, 0, rect.Width, rect.Height), sf);
                         g.Dispose();
 
                         // Blur grows with font size: 10 for small fonts, 10 + 90 * 120 / 200 = 64
