@@ -255,6 +255,11 @@ namespace PopArtLibrary
                         }
                     }
 
+                    // Cells outside the image were skipped, so the cache is incomplete; rebuild it next dab.
+                    if (calcFactros && (startX < 0 || startY < 0 || startX + size.Width > srcImg.Width || startY + size.Height > srcImg.Height))
+                    {
+                        factors = null;
+                    }
                     RenleZa.Utility.UnlockBits(srcImg, data);
                 }
             }
