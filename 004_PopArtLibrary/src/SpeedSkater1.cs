@@ -141,15 +141,16 @@ namespace PopArtLibrary
 			if (exportLayers && !isPreview)
 				bgImg = (Bitmap)dstImg.Clone();
 
-			System.Drawing.Imaging.BitmapData dstData = Utility.LockBits(dstImg, width, height);
-			System.Drawing.Imaging.BitmapData bgData = Utility.LockBits(background, width, height, System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			System.Drawing.Imaging.BitmapData dstData = Utility.LockBits(dstImg, dstImg.Width, dstImg.Height);
+			System.Drawing.Imaging.BitmapData bgData = Utility.LockBits(background, background.Width, background.Height, System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
 			// Both pointers advance by this one offset, so the two locked buffers must share a
 			// stride.
 			int offset = bgData.Stride - (width * 4);
 
-			byte *bgPtr = (byte *) bgData.Scan0.ToPointer();
-			byte *dstPtr = (byte *) dstData.Scan0.ToPointer();
+			// The thresholded photo lies at (w, h / 2), so both pointers start there.
+			byte *bgPtr = (byte *) bgData.Scan0.ToPointer() + (h / 2) * bgData.Stride + w * 4;
+			byte *dstPtr = (byte *) dstData.Scan0.ToPointer() + (h / 2) * dstData.Stride + w * 4;
 
 			for (int i = 0; i < height; i ++)
 			{
@@ -191,7 +192,7 @@ namespace PopArtLibrary
 						{
 							// Pixels inside that range blend toward Color5, with weights swapped
 							// against the Color3 blend.
-							if (info.Bool3 == true && alpha >= info.Int1 || info.Bool3 == false && alpha <= info.Int1)
+							if (info.Bool3 == true && alpha <= info.Int1 || info.Bool3 == false && alpha >= info.Int1)
 							{
 								if (dstPtr[2] >= 55 && dstPtr[1] >= 80 && dstPtr[0] <= 139)
 								{
