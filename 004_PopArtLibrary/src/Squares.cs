@@ -56,6 +56,7 @@ namespace PopArtLibrary
 
         public override string GetParamName(int language, int index)
         {
+            SetParam(index);
             return info.TextInt1(language, 1);
         }
 
