@@ -252,10 +252,10 @@ namespace PopArtLibrary
                 }
                 else if (effectType == EffectType.Rectangle)
                 {
-                    // For example, width 204, size 4 and e.X 102 give 100 * 4 / 200 = 2. Division
+                    // For example, width 204, size 4 and e.X 102 give 100 / (200 / 4) = 2. Division
                     // truncates toward zero, so points less than one cell left of or above the
                     // grid still map to index 0.
-                    UpdateColors(new Point((e.X - 2) * size / (rect.Width - 4), (e.Y - 2) * size / (rect.Height- 4)), size, size, e);
+                    UpdateColors(new Point((e.X - 2) / Math.Max(1, (rect.Width - 4) / size), (e.Y - 2) / Math.Max(1, (rect.Height - 4) / size)), size, size, e);
                 }
                 else if (effectType == EffectType.Hexagon)
                 {
