@@ -211,10 +211,18 @@ namespace PopArtLibrary
 					}
 				}
 			}
-			// Only t1 to t3 are disposed here; t4 and t5 are not released in this method.
+			// All layer bitmaps are disposed here; t4 and t5 exist only for the five-layer types.
 			Utility.DisposeImage(ref t1);
 			Utility.DisposeImage(ref t2);
 			Utility.DisposeImage(ref t3);
+			if (t4 != null)
+			{
+				Utility.DisposeImage(ref t4);
+			}
+			if (t5 != null)
+			{
+				Utility.DisposeImage(ref t5);
+			}
 			return dstImg;
 		}
 	}
