@@ -201,7 +201,10 @@ namespace PopArtLibrary
 			Bitmap thumb = Step1_ColorImage(srcImg);
 			bool finished = true;
 			if (thumb != null)
-				Step2_ColorSegments(thumb, -1, out finished);
+			{
+				Bitmap preview = Step2_ColorSegments(thumb, -1, out finished);
+				Utility.DisposeImage(ref preview);
+			}
 			// The thumb only feeds tracing; coordinates keep working-size units afterwards, and
 			// scaling to srcImg happens in GetPolygons via sfactor.
 			Utility.DisposeImage(ref thumb);
