@@ -376,7 +376,10 @@ namespace PopArtLibrary
 					String folder = Application.StartupPath + "\\ImageCache\\";
 
 					if (!Directory.Exists(folder))
-						Directory.CreateDirectory(folder);
+					{
+						try { Directory.CreateDirectory(folder); }
+						catch (Exception) { }
+					}
 
 					if (!Directory.Exists(folder))
 						folder = Path.GetTempPath() + "PartyBooth\\";
@@ -386,8 +389,12 @@ namespace PopArtLibrary
 
 					if (Directory.Exists(folder))
 					{
-						path = folder + "img_" + Guid.NewGuid().ToString() + ".jpg";
-						MyImage.Save(staticVariables, src, path, "JPG", 100, 128, 7);
+						String newPath = folder + "img_" + Guid.NewGuid().ToString() + ".jpg";
+						// Save reports a failure by returning false; the shot then stays in memory and
+						// the next call tries again.
+						if (!MyImage.Save(staticVariables, src, newPath, "JPG", 100, 128, 7))
+							return;
+						path = newPath;
 					}
 				}
 
