@@ -97,4 +97,15 @@ public class EffectTests
         Assert.Equal(Color.FromArgb(0, 0, 255), dst.GetPixel(1, 0));
         Assert.Equal(src.GetPixel(2, 0), dst.GetPixel(2, 0));
     }
+
+    [Fact]
+    public void DitheringInWhiteOnBlackKeepsBothTones()
+    {
+        Dithering dithering = new Dithering(EffectType.Dithering);
+        dithering.info.Color1 = Color.White;
+        dithering.info.Color2 = Color.Black;
+        Bitmap dst = dithering.Apply(Image(32, 8, (x, y) => Color.FromArgb(8 * x, 8 * x, 8 * x)));
+        Assert.Equal(Color.FromArgb(255, 255, 255), dst.GetPixel(0, 0));
+        Assert.Equal(Color.FromArgb(0, 0, 0), dst.GetPixel(31, 0));
+    }
 }
