@@ -57,4 +57,18 @@ public class ColorTests
             Assert.Equal(Array.ConvertAll(list.GetPalette(i).Colors, c => c.ToArgb()), Array.ConvertAll(opened.GetPalette(i).Colors, c => c.ToArgb()));
         }
     }
+
+    [Fact]
+    public void DraggingAStopPastTwoOthersKeepsTheStopsInOrder()
+    {
+        MCGradient gradient = new MCGradient();
+        gradient.Count = 5;
+        Color dragged = gradient.GetColor(1);
+        RenleZa.Controls.ColorBlendPicker picker = new RenleZa.Controls.ColorBlendPicker { Filter = gradient, SelectedIndex = 1 };
+        picker.SetPosition(0.9f);
+        for (int i = 1; i < 5; i++)
+            Assert.True(picker.GetPosition(i - 1) <= picker.GetPosition(i));
+        Assert.Equal(3, picker.SelectedIndex);
+        Assert.Equal(dragged, gradient.GetColor(3));
+    }
 }
