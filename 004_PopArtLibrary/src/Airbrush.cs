@@ -255,6 +255,10 @@ namespace PopArtLibrary
 						}
 					}
 				}
+				// Cells outside the bitmap were skipped, so the factors are computed again on the
+				// next dab.
+				if ( computeFactors == true && ( startX < 0 || startY < 0 || startX + width > srcImg.Width || startY + width > srcImg.Height ) )
+					factors = null;
 				// Unlock runs only on success; an exception inside the loop goes to the catch with
 				// the bitmap still locked.
 				RenleZa.Utility.UnlockBits(srcImg, srcData);
