@@ -219,4 +219,15 @@ public class DialogTests
                 Assert.True(form.Visible, form.GetType().Name);
             }
     }
+
+    [Fact]
+    public void FontControlSelectedFamilyIsTheOneShown()
+    {
+        FontControl fonts = new FontControl();
+        for (int i = 0; i < fonts.Items.Count; i++)
+        {
+            fonts.SelectedIndex = i;
+            Assert.Equal((string)fonts.Items[i], fonts.SelectedFontFamily.Name);
+        }
+    }
 }

@@ -108,4 +108,20 @@ public class EffectTests
         Assert.Equal(Color.FromArgb(255, 255, 255), dst.GetPixel(0, 0));
         Assert.Equal(Color.FromArgb(0, 0, 0), dst.GetPixel(31, 0));
     }
+
+    [Fact]
+    public void McGradientPathGradientsStartWithTheFirstColourInTheCentre()
+    {
+        foreach (GradientType type in new[] { GradientType.Radial, GradientType.Square })
+        {
+            MCGradient gradient = (MCGradient)new FilterCollection().GetFilter(EffectType.Afterglow);
+            gradient.GradientType = type;
+            gradient.Count = 3;
+            gradient.SetColor(0, Color.Red);
+            gradient.SetColor(1, Color.Lime);
+            gradient.SetColor(2, Color.Blue);
+            Bitmap dst = gradient.Apply(new Bitmap(101, 101));
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0), dst.GetPixel(50, 50));
+        }
+    }
 }

@@ -86,4 +86,14 @@ public class FilterTests
         Assert.Equal(20, info.Int1);
         Assert.False(info.CanRedo);
     }
+
+    [Fact]
+    public void SaveThenOpenKeepsACombinedFontStyle()
+    {
+        IFilter saved = new AddNoise();
+        saved.GetFilterInfo().fontStyle = FontStyle.Bold | FontStyle.Italic;
+        IFilter opened = new AddNoise();
+        Assert.Equal(2, opened.Open(saved.Save()));
+        Assert.Equal(FontStyle.Bold | FontStyle.Italic, opened.GetFilterInfo().fontStyle);
+    }
 }

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using RenleZa;
 using Xunit;
 
@@ -46,5 +47,22 @@ public class MostRecentFilesTests
         Assert.DoesNotContain(reloaded.GetFileList(), f => f.FileName == "/tmp/file0.txt");
         reloaded.UpdateMRUMenuItem(item, 0);
         Assert.Equal("/tmp/file5.txt", item.Text);
+    }
+
+    [Fact]
+    public void TwoRemovalsInARowAreKeptAfterReload()
+    {
+        Settings settings = new Settings(ProgramType.WA);
+        MostRecentFiles mru = new MostRecentFiles();
+        mru.ClearMru(settings);
+        mru.AddMru(settings, "/tmp/a.txt");
+        mru.AddMru(settings, "/tmp/b.txt");
+        mru.AddMru(settings, "/tmp/c.txt");
+        mru.RemoveMru(settings, "/tmp/a.txt");
+        mru.RemoveMru(settings, "/tmp/c.txt");
+
+        MostRecentFiles reloaded = null;
+        MostRecentFiles.LoadMruList(ref reloaded, settings);
+        Assert.Equal(new[] { "/tmp/b.txt" }, reloaded.GetFileList().Select(f => f.FileName).ToArray());
     }
 }
