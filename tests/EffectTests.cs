@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using PopArtLibrary;
 using RenleZa;
 using Xunit;
@@ -123,5 +124,34 @@ public class EffectTests
             Bitmap dst = gradient.Apply(new Bitmap(101, 101));
             Assert.Equal(Color.FromArgb(255, 255, 0, 0), dst.GetPixel(50, 50));
         }
+    }
+
+    // Fills on a 24-bit picture keep the pixels outside the area and blend with the real ones (PaintBucket.cs).
+    [Fact]
+    public void PaintBucketOnA24BitPictureKeepsAndBlendsRealPixels()
+    {
+        Bitmap src = new Bitmap(40, 30, PixelFormat.Format24bppRgb);
+        using (Graphics g = Graphics.FromImage(src)) { g.Clear(Color.Red); g.FillRectangle(Brushes.Blue, 20, 0, 20, 30); }
+        PaintBucket half = new PaintBucket(new Point(5, 5), Color.Lime, FloodModeType.Global, 10, false, true);
+        half.Opacity = 50;
+        Bitmap dst = half.Apply(src);
+        Assert.Equal(Color.FromArgb(127, 127, 0).ToArgb(), dst.GetPixel(5, 5).ToArgb());
+        Assert.Equal(Color.Blue.ToArgb(), dst.GetPixel(30, 5).ToArgb());
+        PaintBucket brushed = new PaintBucket(new Point(5, 5), Color.Lime, FloodModeType.Local, 10, false, true);
+        brushed.Brush = new SolidBrush(Color.Lime);
+        dst = brushed.Apply(src);
+        Assert.Equal(Color.Lime.ToArgb(), dst.GetPixel(5, 5).ToArgb());
+        Assert.Equal(Color.Blue.ToArgb(), dst.GetPixel(30, 5).ToArgb());
+    }
+
+    // Collecting with a tolerance that covers every colour lists every pixel and leaves the source alone (PaintBucket.cs).
+    [Fact]
+    public void PaintBucketCollectingEveryColourLeavesTheSource()
+    {
+        Bitmap src = Image(12, 9, (x, y) => x < 6 ? Color.Red : Color.Blue);
+        PaintBucket collect = new PaintBucket(new Point(1, 1), FloodModeType.Local, 255, false);
+        Assert.Null(collect.Apply(src));
+        Assert.Equal(Color.Blue.ToArgb(), src.GetPixel(10, 4).ToArgb());
+        Assert.Equal(12 * 9, collect.pixelsX.Count);
     }
 }

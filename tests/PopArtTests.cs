@@ -382,4 +382,195 @@ public class PopArtTests
             }
         }
     }
+
+    // Shift wraps each band of rows round the picture, also when the shift is wider than the picture.
+    [Fact]
+    public void ShiftWiderThanThePictureWrapsAround()
+    {
+        // The default shift of 20 px on a 10 px wide picture goes twice round, back to the same column.
+        using (Bitmap src = new Bitmap(10, 4))
+        {
+            for (int x = 0; x < 10; x++)
+                for (int y = 0; y < 4; y++) src.SetPixel(x, y, Color.FromArgb(255, x * 20, 0, 0));
+            using (Bitmap dst = new FilterCollection().GetFilter(EffectType.Shift).Apply(src))
+                for (int x = 0; x < 10; x++)
+                    Assert.Equal(src.GetPixel(x, 0).ToArgb(), dst.GetPixel(x, 0).ToArgb());
+        }
+    }
+
+    // SkyWriting puts its cloud text in the box that starts at its offset, and leaves the rest of the picture alone.
+    [Fact]
+    public void SkyWritingWritesInItsBoxOnly()
+    {
+        IFilter filter = new FilterCollection().GetFilter(EffectType.SkyWriting);
+        filter.GetFilterInfo().Int1 = 50;   // box starts half way across
+        filter.GetFilterInfo().Int2 = 0;
+        filter.GetFilterInfo().List1 = 30;  // font size
+        using (Bitmap src = new Bitmap(300, 100))
+        {
+            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.Black);
+            using (Bitmap dst = filter.Apply(src))
+            {
+                int changed = 0, changedLeft = 0;
+                for (int y = 0; y < 100; y++)
+                    for (int x = 0; x < 300; x++)
+                        if (dst.GetPixel(x, y).ToArgb() != Color.Black.ToArgb()) { changed++; if (x < 150) changedLeft++; }
+                Assert.True(changed > 0);
+                Assert.Equal(0, changedLeft);
+                // The corner of the box, away from the centred text, keeps the picture.
+                Assert.Equal(Color.Black.ToArgb(), dst.GetPixel(299, 99).ToArgb());
+            }
+        }
+    }
+
+    // Shatter's grid lines reach the bottom of a picture taller than wide.
+    [Fact]
+    public void ShatterGridReachesTheBottomOfATallPicture()
+    {
+        IFilter filter = new FilterCollection().GetFilter(EffectType.Shatter);
+        FilterInfo info = filter.GetFilterInfo();
+        // Two columns of 32 px, all columns kept (100%), breaking from the left, no scattered pieces.
+        info.Int1 = 2; info.Int2 = 100; info.List1 = 1; info.Bool2 = false;
+        using (Bitmap src = new Bitmap(64, 400))
+        {
+            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.FromArgb(100, 100, 100));
+            using (Bitmap dst = filter.Apply(src))
+            {
+                // The line at row 10 (y = 320) is lightened like the one at row 1 (y = 32).
+                Assert.NotEqual(src.GetPixel(10, 320).ToArgb(), dst.GetPixel(10, 320).ToArgb());
+                Assert.Equal(dst.GetPixel(10, 32).ToArgb(), dst.GetPixel(10, 320).ToArgb());
+            }
+        }
+    }
+
+    // SpeedSkater1 recolours its shapes where the thresholded photo lies, and only there.
+    [Fact]
+    public void SpeedSkaterRecoloursWhereThePhotoLies()
+    {
+        IFilter filter = new FilterCollection().GetFilter(EffectType.SpeedSkater1);
+        FilterInfo info = filter.GetFilterInfo();
+        // A 215 px wide photo gets side margins of 10 px and a top margin of 12 px.
+        Rectangle photo = new Rectangle(10, 12, 215, 150);
+        using (Bitmap src = new Bitmap(photo.Width, photo.Height))
+        {
+            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.White);
+            using (Bitmap dst = filter.Apply(src))
+                for (int y = 0; y < dst.Height; y++)
+                    for (int x = 0; x < dst.Width; x++)
+                    {
+                        int p = dst.GetPixel(x, y).ToArgb();
+                        // A white photo turns the whole dark band (Color2) inside it into Color3, and nothing outside it.
+                        if (photo.Contains(x, y))
+                            Assert.NotEqual(info.Color2.ToArgb(), p);
+                        else
+                            Assert.NotEqual(info.Color3.ToArgb(), p);
+                    }
+        }
+    }
+
+    // An empty clip-art list falls back to the source image like no list (MazeFromClipArt.cs); a zero mirror line
+    // (Mirror.cs) and a short wide photo with several big-picture prints (Polaroid.cs) still give an image.
+    [Fact]
+    public void EdgeSettingsStillGiveAnImage()
+    {
+        FilterCollection collection = new FilterCollection();
+        Filter maze = (Filter)collection.GetFilter(EffectType.MazeFromClipArt);
+        maze.SetClipArtItems(new List<ClipArtItem>(), 0);
+        using (Bitmap src = Photo())
+        using (Bitmap dst = maze.Apply(src))
+            Assert.True(Colours(dst).Count > 1);
+
+        Filter mirror = (Filter)collection.GetFilter(EffectType.Photo_Mirror);
+        mirror.info.Int1 = 0;
+        mirror.info.Bool2 = false;
+        using (Bitmap src = Photo())
+        using (Bitmap dst = mirror.Apply(src))
+            Assert.Equal(src.Size, dst.Size);
+
+        using (Bitmap src = new Bitmap(1000, 150))
+        using (Bitmap dst = new Polaroid(EffectType.BigPicture).Apply(src))
+            Assert.NotNull(dst);
+    }
+
+    // Polar to rectangle turned by a full 360 degrees gives the unturned result (PolarCoordinates.cs).
+    [Fact]
+    public void PolarCoordinatesTurnedAFullCircleMatchesNoTurn()
+    {
+        Filter polar = (Filter)new FilterCollection().GetFilter(EffectType.PolarCoordinates);
+        using (Bitmap src = Photo())
+        {
+            polar.info.Int1 = 0;
+            using (Bitmap none = polar.Apply(src))
+            {
+                polar.info.Int1 = 360;
+                using (Bitmap full = polar.Apply(src))
+                    for (int y = 0; y < none.Height; y++)
+                        for (int x = 0; x < none.Width; x++)
+                        {
+                            Color a = none.GetPixel(x, y), b = full.GetPixel(x, y);
+                            Assert.InRange(Math.Abs(a.R - b.R) + Math.Abs(a.G - b.G) + Math.Abs(a.B - b.B), 0, 6);
+                        }
+            }
+        }
+    }
+
+    // The ripple moves each pixel along its radius from the image centre by at most the wavelength (5 px), so an
+    // edge through the centre stays in place (Ripple.cs).
+    [Fact]
+    public void RippleKeepsAnEdgeThroughTheCentre()
+    {
+        using (Bitmap src = new Bitmap(400, 300))
+        {
+            using (Graphics g = Graphics.FromImage(src)) { g.Clear(Color.Black); g.FillRectangle(Brushes.White, 200, 0, 200, 300); }
+            using (Bitmap dst = new FilterCollection().GetFilter(EffectType.特殊_波紋).Apply(src))
+                for (int y = 0; y < 300; y += 5)
+                {
+                    Assert.True(dst.GetPixel(190, y).R < 128);
+                    Assert.True(dst.GetPixel(210, y).R >= 128);
+                }
+        }
+    }
+
+    // A second photo of the same size is framed in sepia, not the first one (Polaroid.cs, sepia cache).
+    [Fact]
+    public void SepiaPolaroidFramesTheCurrentPhoto()
+    {
+        Polaroid polaroid = new Polaroid(EffectType.SepiaPolaroid);
+        using (Bitmap white = new Bitmap(200, 150))
+        using (Bitmap black = new Bitmap(200, 150))
+        {
+            using (Graphics g = Graphics.FromImage(white)) g.Clear(Color.White);
+            using (Graphics g = Graphics.FromImage(black)) g.Clear(Color.Black);
+            polaroid.Apply(white).Dispose();
+            using (Bitmap dst = polaroid.Apply(black))
+                Assert.True(dst.GetPixel(dst.Width / 2, dst.Height / 2).GetBrightness() < 0.3f);
+        }
+    }
+
+    // Removed pieces are scattered with the shadow off (Puzzle.cs): all removed and all scattered leaves photo
+    // pieces on the background.
+    [Fact]
+    public void PuzzleScattersRemovedPiecesWithoutShadow()
+    {
+        Filter puzzle = (Filter)new FilterCollection().GetFilter(EffectType.Puzzle);
+        puzzle.info.Bool1 = false;
+        puzzle.info.Bool2 = true;
+        puzzle.info.Bool3 = true;
+        puzzle.info.Int2 = 100;
+        puzzle.info.Int3 = 100;
+        using (Bitmap src = Photo())
+        using (Bitmap dst = puzzle.Apply(src))
+            Assert.True(Colours(dst).Count > 10);
+    }
+
+    // A shape spanning one cell is drawn (RetroPopCircles.cs): a 400 px diameter on a 120 px photo is one cell.
+    [Fact]
+    public void RetroPopCirclesDrawsAOneCellShape()
+    {
+        RetroPopCircles circles = new RetroPopCircles(EffectType.RETRO_POP_CIRCLES);
+        circles.info.Int1 = 400;
+        using (Bitmap src = Photo())
+        using (Bitmap dst = circles.Apply(src))
+            Assert.True(Colours(dst).Count > 1);
+    }
 }
