@@ -24,8 +24,6 @@ namespace PopArtLibrary
         public DollarBillsInACircle(EffectType effectType)
         {
             this.effectType = effectType;
-            // Init always resets effectType to dollarBillsInACircle, so the value passed in is
-            // overwritten here.
             Init();
         }
 
@@ -40,7 +38,8 @@ namespace PopArtLibrary
 
         public override void Init()
         {
-            effectType = EffectType.dollarBillsInACircle;
+            if (effectType != EffectType.FanOfDollarBill)
+                effectType = EffectType.dollarBillsInACircle;
             // Slot order matters: Int1 balance 0..100, Int2 spacing 1..100, Int3 orientation
             // 0..360 degrees, Bool1 randomize, Bool2 notOnEdge, Color1 background.
             info.Initialize(effectType, false, true, false,
