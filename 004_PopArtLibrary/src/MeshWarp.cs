@@ -237,6 +237,9 @@ namespace PopArtLibrary {
         }
 
         public Bitmap Apply(Bitmap srcImg, int frameCount, int index) {
+            if (frameCount == 1) {
+                return Apply(srcImg, info.points);
+            }
             int len0 = info.Int1;
             int len1 = info.Int2;
             PointF[,] original = new PointF[len0, len1];
@@ -246,7 +249,7 @@ namespace PopArtLibrary {
                 for (int i = 0; i < len1; i++) {
                     // Linear blend from the even grid at index 0 to the edited grid at index
                     // frameCount - 1. For example, with 5 frames, frame 2 moves each point
-                    // halfway. frameCount must be at least 2.
+                    // halfway. A frameCount of 1 uses the edited grid directly.
                     float x = original[j, i].X + (info.points[j, i].X - original[j, i].X) * index / (frameCount - 1);
                     float y = original[j, i].Y + (info.points[j, i].Y - original[j, i].Y) * index / (frameCount - 1);
                     points[j, i] = new PointF(x, y);
