@@ -53,6 +53,7 @@ namespace PopArtLibrary
 		}
 		
 		public override string GetParamName(int language, int index){
+			SetParam(index);
 			return info.TextInt1Bool1(language, 1, 1);
 		}
 		

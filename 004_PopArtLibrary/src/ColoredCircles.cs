@@ -62,6 +62,7 @@ namespace PopArtLibrary
 		}
 		
 		public override string GetParamName(int language, int index){
+			SetParam(index);
 			return info.TextInt1Bool2(language, 1, 2, 3);
 		}
 		

@@ -122,6 +122,7 @@ namespace PopArtLibrary
 		// get param name
 		public override string GetParamName(int language,int index)
 		{
+			SetParam(index);
 			return info.TextInt12(language);
 		}
 

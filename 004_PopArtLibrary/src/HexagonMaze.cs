@@ -85,7 +85,7 @@ namespace PopArtLibrary
             info.List2 = index / mm;
         }
 
-        public override string GetParamName(int language, int index) { return info.TextList12(language); }
+        public override string GetParamName(int language, int index) { SetParam(index); return info.TextList12(language); }
 
         /// <summary>List1: wall edge 0 shadow, 1..3 outline 3, 2 and 1.5 walls wide, 4 none; List2: start and end.</summary>
         public override void Init()

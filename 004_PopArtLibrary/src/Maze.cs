@@ -73,6 +73,7 @@ namespace PopArtLibrary
 
         public override string GetParamName(int language, int index)
         {
+            SetParam(index);
             return info.TextList1(language) + ", " + info.TextInt1(language, 1);
         }
         #endregion

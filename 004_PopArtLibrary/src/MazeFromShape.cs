@@ -83,6 +83,7 @@ namespace PopArtLibrary
 
         public override string GetParamName(int language, int index)
         {
+            this.SetParam(index);
             return this.info.TextList1(language);
         }
 

@@ -284,6 +284,7 @@ namespace PopArtLibrary
         }
         public override string GetParamName(int language, int index)
         {
+            SetParam(index);
             return info.TextList12(language);
         }
         public MazeGenerator()

@@ -62,6 +62,7 @@ namespace PopArtLibrary
 		}
 		public override string GetParamName(int language, int index)
 		{
+			this.SetParam(index);
 			return this.info.TextInt1Bool1(language, 1, 1);
 		}
 		public RandomKaleidoscope()
