@@ -154,4 +154,22 @@ public class EffectTests
         Assert.Equal(Color.Blue.ToArgb(), src.GetPixel(10, 4).ToArgb());
         Assert.Equal(12 * 9, collect.pixelsX.Count);
     }
+
+    [Fact]
+    public void Despeckle2GivesALonePixelItsCommonestNeighbourColourAlsoWhenBlack()
+    {
+        using (Bitmap src = new Bitmap(3, 3))
+        {
+            for (int y = 0; y < 3; y++)
+                for (int x = 0; x < 3; x++) src.SetPixel(x, y, Color.Black);
+            src.SetPixel(1, 1, Color.White);
+            using (Bitmap dst = new Despeckle2().Apply(src))
+                Assert.Equal(Color.Black.ToArgb(), dst.GetPixel(1, 1).ToArgb());
+            // Five black and three blue neighbours: black is the commonest.
+            src.SetPixel(1, 1, Color.Red);
+            src.SetPixel(0, 0, Color.Blue); src.SetPixel(2, 0, Color.Blue); src.SetPixel(0, 2, Color.Blue);
+            using (Bitmap dst = new Despeckle2().Apply(src))
+                Assert.Equal(Color.Black.ToArgb(), dst.GetPixel(1, 1).ToArgb());
+        }
+    }
 }

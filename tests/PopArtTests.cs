@@ -573,4 +573,40 @@ public class PopArtTests
         using (Bitmap dst = circles.Apply(src))
             Assert.True(Colours(dst).Count > 1);
     }
+
+    [Fact]
+    public void ColoredCirclesFillsCellsAtTheGridEdge()
+    {
+        // 100 px circles use 16 px cells, so a 120x16 strip is one row of cells, each clipped to a single cell.
+        IFilter filter = new FilterCollection().GetFilter(EffectType.ColoredCircles);
+        using (Bitmap src = new Bitmap(120, 16))
+        using (Bitmap dst = filter.Apply(src))
+            Assert.True(Colours(dst).Count > 1);
+    }
+
+    [Fact]
+    public void CornerPinWithOneFrameGivesTheSetCorners()
+    {
+        CornerPin filter = (CornerPin)new FilterCollection().GetFilter(EffectType.CornerPin);
+        filter.GetFilterInfo().points[3, 0] = new PointF(BasicDistort.Max / 2, BasicDistort.Max / 2);
+        using (Bitmap src = new Bitmap(40, 30))
+        {
+            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.SaddleBrown);
+            using (Bitmap all = filter.Apply(src))
+            using (Bitmap one = filter.Apply(src, 1, 0))
+                Assert.True(FilterTests.SamePixels(all, one));
+        }
+    }
+
+    [Fact]
+    public void AdvancedMultiplyCloneKeepsTheGrid()
+    {
+        AdvancedMultiply filter = (AdvancedMultiply)new FilterCollection().GetFilter(EffectType.AdvancedMultiply);
+        filter.W = 3;
+        filter.H = 1;
+        filter.rotate[1, 0] = true;
+        using (Bitmap src = new Bitmap(20, 10))
+        using (Bitmap dst = filter.Clone().Apply(src))
+            Assert.Equal(new Size(60, 10), dst.Size);
+    }
 }
