@@ -4,7 +4,7 @@ using PopArtLibrary;
 using RenleZa;
 using Xunit;
 
-public class EffectTests2
+public class CanvasEffectTests
 {
     private static Bitmap Filled(int w, int h, Color color)
     {
