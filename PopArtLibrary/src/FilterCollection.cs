@@ -14,373 +14,369 @@ namespace PopArtLibrary
 
 
         // Colors
-        private BrightnessContrast filter1 = null;
-        private Curves filter2 = null;
-        private CyanMagentaYellowKey filter3 = null;
-        private GammaCorrection filter4 = null;
-        private GaussianBlur filter5 = null;
-        private HSLFiltering filter6 = null;
-        private HSLLinear filter7 = null;
-        private HSLCorrection filter8 = null;
-        private Levels filter9 = null;
-        private Mean filter10 = null;
-        private RedGreenBlue filter11 = null;
-        private Sharpen filter12 = null;
-        private TransparencyFromColor filter13 = null;
-        private UnsharpMask filter14 = null;
+        private BrightnessContrast brightnessContrast = null;
+        private Curves curves = null;
+        private CyanMagentaYellowKey cyanMagentaYellowKey = null;
+        private GammaCorrection gammaCorrection = null;
+        private GaussianBlur gaussianBlur = null;
+        private HSLFiltering hslFiltering = null;
+        private HSLLinear hslLinear = null;
+        private HSLCorrection hslCorrection = null;
+        private Levels levels = null;
+        private Mean mean = null;
+        private RedGreenBlue redGreenBlue = null;
+        private Sharpen sharpen = null;
+        private TransparencyFromColor transparencyFromColor = null;
+        private UnsharpMask unsharpMask = null;
 
         // Combined
-        private Coupe filter15 = null;
-        private BasicEffect filter16 = null;
-        private BrooklynBridge1 filter17 = null;
-        private BrooklynBridge2 filter18 = null;
-        private BrooklynBridge3 filter19 = null;
-        private Guns filter20 = null;
-        private KarenKain filter21 = null;
-        private MildredScheel filter22 = null;
-        private Sachiko filter23 = null;
+        private Coupe coupe = null;
+        private BasicEffect basicEffect = null;
+        private BrooklynBridge1 brooklynBridge1 = null;
+        private BrooklynBridge2 brooklynBridge2 = null;
+        private BrooklynBridge3 brooklynBridge3 = null;
+        private Guns guns = null;
+        private KarenKain karenKain = null;
+        private MildredScheel mildredScheel = null;
+        private Sachiko sachiko1 = null;
         /// <summary>
         /// A second Sachiko slot. Sachiko1 and Sachiko2 are separate instances of the same class,
         /// told apart by the EffectType handed to the constructor.
         /// </summary>
-        private Sachiko filter24 = null;
-        private SpeedSkater1 filter25 = null;
-        private SpeedSkater filter26 = null;
+        private Sachiko sachiko2 = null;
+        private SpeedSkater1 speedSkater1 = null;
+        private SpeedSkater speedSkater2 = null;
         /// <summary>
-        /// filter26 and filter27 both hold SpeedSkater, for SpeedSkater2 and SpeedSkater3.
-        /// SpeedSkater1 uses its own SpeedSkater1 class in filter25.
+        /// speedSkater2 and speedSkater3 both hold SpeedSkater, for SpeedSkater2 and SpeedSkater3.
+        /// SpeedSkater1 uses its own SpeedSkater1 class in speedSkater1.
         /// </summary>
-        private SpeedSkater filter27 = null;
-        private TripleElvis filter28 = null;
-        private Vectorize filter29 = null;
-        private WillyBrandt filter30 = null;
+        private SpeedSkater speedSkater3 = null;
+        private TripleElvis tripleElvis = null;
+        private Vectorize vectorize1 = null;
+        private WillyBrandt willyBrandt = null;
 
         // Jpg
-        private GIFQuality filter31 = null;
-        private JPGQuality filter32 = null;
+        private GIFQuality gifQuality = null;
+        private JPGQuality jpgQuality = null;
 
         // Math
-        private AdvancedMultiply filter33 = null;
-        private CanvasSize filter34 = null;
-        private ContentAwareScale filter35 = null;
-        private Crop filter36 = null;
-        private DropShadow filter37 = null;
-        private ImageFill filter38 = null;
-        private RotateFlip filter39 = null;
+        private AdvancedMultiply advancedMultiply = null;
+        private CanvasSize canvasSize = null;
+        private ContentAwareScale contentAwareScale = null;
+        private Crop crop = null;
+        private DropShadow dropShadow = null;
+        private ImageFill imageFill = null;
+        private RotateFlip verticalFlip = null;
         /// <summary>
-        /// filter39 and filter40 are both RotateFlip and differ only in the RotateFlipType given
+        /// verticalFlip and horizontalFlip are both RotateFlip and differ only in the RotateFlipType given
         /// when they are built.
         /// </summary>
-        private RotateFlip filter40 = null;
-        private GalleryWrap filter41 = null;
-        private Multiply filter42 = null;
-        private Offset filter43 = null;
-        private Resize filter44 = null;
-        private Watermark filter45 = null;
+        private RotateFlip horizontalFlip = null;
+        private GalleryWrap galleryWrap = null;
+        private Multiply multiply = null;
+        private Offset offset = null;
+        private Resize resize = null;
+        private Watermark watermark = null;
 
         // Miscellaneous
-        private MCGradient filter46 = null;
-        private VectorThresholdBackground filter47 = null;
-        private Banksy filter48 = null;
-        private TripleElvis filter49 = null;
-        private Buddha1 filter50 = null;
-        private Buddha2 filter51 = null;
-        private CocaCola2 filter52 = null;
-        private Dots filter53 = null;
-        private Elvis filter54 = null;
-        private Elvis filter55 = null;
-        private Elvis filter56 = null;
-        private Halftone filter57 = null;
-        private Martini filter58 = null;
-        private NeonArt filter59 = null;
-        private NeonGlow2 filter60 = null;
-        private VectorThresholdBackground filter61 = null;
-        private VectorThresholdBackground filter62 = null;
-        private VectorThresholdBackground filter63 = null;
-        private VectorThresholdBackground filter64 = null;
-        private Lichtenstein filter65 = null;
-        private EndlessSummer filter66 = null;
-        private YesWeCan filter67 = null;
-        private ClearImage filter68 = null;
-        private RedEyeRemoval filter69 = null;
-        private Vectorize filter70 = null;
-        private AddNoise filter71 = null;
-        private Despeckle filter72 = null;
-        private EdgePreservingBlur filter73 = null;
-        private Median filter74 = null;
-        private ChannelFiltering filter75 = null;
-        private ChannelFilter filter76 = null;
-        private ChannelFilter filter77 = null;
-        private MCGradient filter78 = null;
-        private ChannelFilter filter79 = null;
-        private Hue filter80 = null;
-        private ChannelFilter filter81 = null;
-        private ChannelFilter filter82 = null;
-        private ChannelFilter filter83 = null;
-        private BevelEdges filter84 = null;
-        private Cube filter85 = null;
-        private MapImage filter86 = null;
-        private Photobend filter87 = null;
-        private Photofold filter88 = null;
-        private BlackPencil filter89 = null;
-        private TomSlaughter filter90 = null;
-        private TomSlaughter filter91 = null;
-        private ColorAccent filter92 = null;
-        private DiscoLights filter93 = null;
-        private UnsharpMask filter94 = null;
-        private Graffiti filter95 = null;
-        private UnsharpMask filter96 = null;
-        private PhotoMosaicSimple filter97 = null;
-        private Posterize filter98 = null;
-        private Psychedelic filter99 = null;
-        private Sketch filter100 = null;
-        private Solarize filter101 = null;
-        private StainedGlass filter102 = null;
-        private StreetArtStencil filter103 = null;
-        private ThresholdLines filter104 = null;
-        private UrbanInk filter105 = null;
-        private Correlation filter106 = null;
-        private MotionBlur filter107 = null;
-        private RadialBlur filter108 = null;
-        private SpinBlur filter109 = null;
-        private ZoomBlur filter110 = null;
-        private Polaroid filter111 = null;
-        private Grayscale filter112 = null;
-        private Holga filter113 = null;
-        private Holga filter114 = null;
-        private Invert filter115 = null;
-        private InvertLuminance filter116 = null;
-        private ReduceColors filter117 = null;
-        private ReplaceColor filter118 = null;
-        private RotateChannels filter119 = null;
-        private Sepia filter120 = null;
-        private BrickWall filter121 = null;
-        private Checkerboard filter122 = null;
-        private RenderWaves filter123 = null;
-        private ColoredCircles filter124 = null;
-        private Fifties filter125 = null;
-        private Honeycomb filter126 = null;
-        private RenderWaves filter127 = null;
-        private ClipArtBackground filter128 = null;
-        private Maze filter129 = null;
-        private RandomSizedDots filter130 = null;
-        private Rays filter131 = null;
-        private RenderWaves filter132 = null;
-        private RetroCircles filter133 = null;
-        private RetroPopCircles filter134 = null;
-        private RetroPopCircles filter135 = null;
-        private RetroPopSquares filter136 = null;
-        private RetroSquares filter137 = null;
-        private TechnoDots filter138 = null;
-        private TechnoSquares filter139 = null;
-        private ValentineStripes filter140 = null;
-        private RenderWaves filter141 = null;
-        private BendImage filter142 = null;
-        private Bulge filter143 = null;
-        private CurledPage filter144 = null;
-        private Curls filter145 = null;
-        private DistortFlag filter146 = null;
-        private Fold filter147 = null;
-        private Glass filter148 = null;
-        private InsideOut filter149 = null;
-        private Pixelate filter150 = null;
-        private PolarCoordinates filter151 = null;
-        private PolarInversion filter152 = null;
-        private Ripple filter153 = null;
-        private Shift filter154 = null;
-        private Skew filter155 = null;
-        private Sphere filter156 = null;
-        private Swirl filter157 = null;
-        private TimeWarp filter158 = null;
-        private Twist filter159 = null;
-        private Waves filter160 = null;
-        private Canny filter161 = null;
-        private Contour filter162 = null;
-        private GlowingEdges filter163 = null;
-        private Laplace filter164 = null;
-        private Outline filter165 = null;
-        private Sobel filter166 = null;
-        private Flags filter167 = null;
-        private Flags filter168 = null;
-        private FrameBrush filter169 = null;
-        private InsideCircles filter170 = null;
-        private FrameBrush filter171 = null;
-        private FrameBrush filter172 = null;
-        private Meander filter173 = null;
-        private OutsideFrame filter174 = null;
-        private PictureFrame filter175 = null;
-        private Stripes filter176 = null;
-        private InsideCircles filter177 = null;
-        private Squares filter178 = null;
-        private Stripes filter179 = null;
-        private Vignette filter180 = null;
-        private Lego filter181 = null;
-        private Lego filter182 = null;
-        private Puzzle filter183 = null;
-        private SlidingPuzzle filter184 = null;
-        private Tetris filter185 = null;
-        private Kaleidoscope30 filter186 = null;
-        private Kaleidoscope45 filter187 = null;
-        private Kaleidoscope60 filter188 = null;
-        private KaleidoscopeDouble filter189 = null;
-        private KaleidoscopePattern filter190 = null;
-        private RandomKaleidoscope filter191 = null;
-        private KaleidoscopeSeamlessTile filter192 = null;
-        private ArcadeStyle filter193 = null;
-        private HexagonMaze filter194 = null;
-        private MazeFromClipArt filter195 = null;
-        private MazeFromShape filter196 = null;
-        private MazeGenerator filter197 = null;
-        private PacMan filter198 = null;
-        private TankBattalion filter199 = null;
-        private AboriginalArt filter200 = null;
-        private Cubism filter201 = null;
-        private Impressionism filter202 = null;
-        private Klee filter203 = null;
-        private Mondriaan filter204 = null;
-        private MondriaanMosaic filter205 = null;
-        private OilPainting filter206 = null;
-        private Pointillism filter207 = null;
-        private Galatea filter208 = null;
-        private TridemK filter209 = null;
-        private Polaroid filter210 = null;
-        private Polaroid filter211 = null;
-        private Polaroid filter212 = null;
-        private Polaroid filter213 = null;
-        private Polaroid filter214 = null;
+        private MCGradient afterglow = null;
+        private VectorThresholdBackground anotherDay = null;
+        private Banksy banksy = null;
+        private TripleElvis blueElvis = null;
+        private Buddha1 buddha1 = null;
+        private Buddha2 buddha2 = null;
+        private CocaCola2 cocaCola2 = null;
+        private Dots dots = null;
+        private Elvis elvis = null;
+        private Elvis pinkElvis = null;
+        private Elvis greenElvis = null;
+        private Halftone halftone = null;
+        private Martini martini = null;
+        private NeonArt neonArt = null;
+        private NeonGlow2 neonGlow2 = null;
+        private VectorThresholdBackground newDay = null;
+        private VectorThresholdBackground nightAndDay = null;
+        private VectorThresholdBackground oldTimes = null;
+        private VectorThresholdBackground pink = null;
+        private Lichtenstein lichtenstein = null;
+        private EndlessSummer endlessSummer = null;
+        private YesWeCan yesWeCan1 = null;
+        private ClearImage clearImage = null;
+        private RedEyeRemoval redEyeRemoval = null;
+        private Vectorize vectorize = null;
+        private AddNoise addNoise = null;
+        private Despeckle despeckle = null;
+        private EdgePreservingBlur edgePreservingBlur = null;
+        private Median median = null;
+        private ChannelFiltering popArtArrangement = null;
+        private ChannelFilter popArtArrangementCyan = null;
+        private ChannelFilter popArtArrangementMagenta = null;
+        private MCGradient popArtArrangementYellow = null;
+        private ChannelFilter popArtArrangementKey = null;
+        private Hue popArtArrangementHue = null;
+        private ChannelFilter popArtArrangementR = null;
+        private ChannelFilter popArtArrangementG = null;
+        private ChannelFilter popArtArrangementB = null;
+        private BevelEdges popArtBevelEdges = null;
+        private Cube popArtCube = null;
+        private MapImage popArtMapImage = null;
+        private Photobend popArtPhotobend = null;
+        private Photofold popArtPhotofold = null;
+        private BlackPencil popArtBlackPencil = null;
+        private TomSlaughter popArtMorphology1 = null;
+        private TomSlaughter popArtMorphology2 = null;
+        private ColorAccent popArtColorAccent = null;
+        private DiscoLights popArtDiscoLights = null;
+        private UnsharpMask popArtEmbossedPencil = null;
+        private Graffiti popArtGraffiti = null;
+        private UnsharpMask popArtGraffitiPencil = null;
+        private PhotoMosaicSimple popArtPhotoMosaicSimple = null;
+        private Posterize popArtPosterize = null;
+        private Psychedelic popArtPsychedelic = null;
+        private Sketch popArtSketch = null;
+        private Solarize popArtSolarize = null;
+        private StainedGlass popArtStainedGlass = null;
+        private StreetArtStencil popArtStreetArtStencil = null;
+        private ThresholdLines popArtThresholdLines = null;
+        private UrbanInk popArtUrbanInk = null;
+        private Correlation correlation = null;
+        private MotionBlur motionBlur = null;
+        private RadialBlur radialBlur = null;
+        private SpinBlur spinBlur = null;
+        private ZoomBlur zoomBlur = null;
+        private Polaroid polaroid1 = null;
+        private Grayscale grayscale = null;
+        private Holga holga1 = null;
+        private Holga holga2 = null;
+        private Invert invert = null;
+        private InvertLuminance invertLuminance = null;
+        private ReduceColors reduceColors = null;
+        private ReplaceColor replaceColor = null;
+        private RotateChannels rotateChannels = null;
+        private Sepia sepia = null;
+        private BrickWall brickWall = null;
+        private Checkerboard checkerboard = null;
+        private RenderWaves renderWaves1 = null;
+        private ColoredCircles coloredCircles = null;
+        private Fifties fifties = null;
+        private Honeycomb honeycomb = null;
+        private RenderWaves renderWaves2 = null;
+        private ClipArtBackground clipArtBackground = null;
+        private Maze maze = null;
+        private RandomSizedDots randomSizedDots = null;
+        private Rays rays = null;
+        private RenderWaves renderWaves3 = null;
+        private RetroCircles retroCircles = null;
+        private RetroPopCircles retroPopCircles1 = null;
+        private RetroPopCircles retroPopCircles2 = null;
+        private RetroPopSquares retroPopSquares = null;
+        private RetroSquares retroSquares = null;
+        private TechnoDots technoDots1 = null;
+        private TechnoSquares technoSquares1 = null;
+        private ValentineStripes valentineStripes = null;
+        private RenderWaves renderWaves4 = null;
+        private BendImage bendImage = null;
+        private Bulge bulge = null;
+        private CurledPage curledPage = null;
+        private Curls curls = null;
+        private DistortFlag distortFlag = null;
+        private Fold fold = null;
+        private Glass glass = null;
+        private InsideOut insideOut = null;
+        private Pixelate pixelate = null;
+        private PolarCoordinates polarCoordinates = null;
+        private PolarInversion polarInversion = null;
+        private Ripple ripple = null;
+        private Shift shift = null;
+        private Skew skew = null;
+        private Sphere sphere = null;
+        private Swirl swirl = null;
+        private TimeWarp timeWarp = null;
+        private Twist twist = null;
+        private Waves waves = null;
+        private Canny canny = null;
+        private Contour contour = null;
+        private GlowingEdges glowingEdges = null;
+        private Laplace laplace = null;
+        private Outline outline = null;
+        private Sobel sobel = null;
+        private Flags flags1 = null;
+        private Flags flags2 = null;
+        private FrameBrush frameBrush1 = null;
+        private InsideCircles insideCircles1 = null;
+        private FrameBrush frameBrush2 = null;
+        private FrameBrush frameBrush3 = null;
+        private Meander meander = null;
+        private OutsideFrame outsideFrame = null;
+        private PictureFrame pictureFrame = null;
+        private Stripes stripes1 = null;
+        private InsideCircles insideCircles2 = null;
+        private Squares squares = null;
+        private Stripes stripes2 = null;
+        private Vignette vignette = null;
+        private Lego lego1 = null;
+        private Lego lego2 = null;
+        private Puzzle puzzle = null;
+        private SlidingPuzzle slidingPuzzle = null;
+        private Tetris tetris = null;
+        private Kaleidoscope30 kaleidoscope30 = null;
+        private Kaleidoscope45 kaleidoscope45 = null;
+        private Kaleidoscope60 kaleidoscope60 = null;
+        private KaleidoscopeDouble kaleidoscopeDouble = null;
+        private KaleidoscopePattern kaleidoscopePattern = null;
+        private RandomKaleidoscope randomKaleidoscope = null;
+        private KaleidoscopeSeamlessTile kaleidoscopeSeamlessTile = null;
+        private ArcadeStyle arcadeStyle = null;
+        private HexagonMaze hexagonMaze = null;
+        private MazeFromClipArt mazeFromClipArt = null;
+        private MazeFromShape mazeFromShape = null;
+        private MazeGenerator mazeGenerator = null;
+        private PacMan pacMan = null;
+        private TankBattalion tankBattalion = null;
+        private AboriginalArt aboriginalArt = null;
+        private Cubism cubism = null;
+        private Impressionism impressionism = null;
+        private Klee klee = null;
+        private Mondriaan mondriaan = null;
+        private MondriaanMosaic mondriaanMosaic = null;
+        private OilPainting oilPainting = null;
+        private Pointillism pointillism = null;
+        private Galatea filmStrip = null;
+        private TridemK hexagon = null;
+        private Polaroid photo1 = null;
+        private Polaroid photo2 = null;
+        private Polaroid photo3 = null;
+        private Polaroid photo4 = null;
+        private Polaroid photo5 = null;
         /// <summary>
         /// Photo6 is the one Photo slot typed PolaroidPhoto. The other Photo slots and Polaroid1
         /// are typed Polaroid.
         /// </summary>
-        private PolaroidPhoto filter215 = null;
-        private Polaroid filter216 = null;
-        private Polaroid filter217 = null;
-        private Polaroid filter218 = null;
-        private Polaroid filter219 = null;
-        private Mirror filter220 = null;
-        private TileReflection filter221 = null;
-        private WaterReflection filter222 = null;
-        private WetFloorReflection filter223 = null;
-        private BloodSplatters filter224 = null;
-        private Canvas filter225 = null;
-        private Clouds filter226 = null;
-        private Clouds filter227 = null;
-        private Rain filter228 = null;
-        private Rainbow filter229 = null;
-        private Sand filter230 = null;
-        private Snow filter231 = null;
-        private Stars filter232 = null;
-        private WaterDrop filter233 = null;
-        private WaterDrops filter234 = null;
-        private BackgroundOfDollarBills filter235 = null;
-        private Blueprint filter236 = null;
-        private CloudsPortrait filter237 = null;
-        private DiscoBall filter238 = null;
-        private DollarBill filter239 = null;
-        private DollarBillsInACircle filter240 = null;
-        private DrosteEffect filter241 = null;
-        private FadeToEffect filter242 = null;
-        private MoneySky filter243 = null;
-        private Movie filter244 = null;
-        private NightVision filter245 = null;
-        private OldPhoto filter246 = null;
-        private OutOfBounds filter247 = null;
-        private PhotosInTheSky filter248 = null;
-        private Sand filter249 = null;
-        private TheMatrix filter250 = null;
-        private TiltShift filter251 = null;
-        private BrokenGlass filter252 = null;
-        private Extrude filter253 = null;
-        private FrostedGlass filter254 = null;
-        private ImageOnFire filter255 = null;
-        private Shatter filter256 = null;
-        private Smooth filter257 = null;
-        private StarLens filter258 = null;
-        private Wind filter259 = null;
-        private Tessellation filter260 = null;
-        private MCEscher filter261 = null;
-        private Meander filter262 = null;
-        private Tessellation filter263 = null;
-        private Tessellation filter264 = null;
-        private Emboss filter265 = null;
-        private Engraved filter266 = null;
-        private MosaicTiles filter267 = null;
-        private PaintingOnCrackedWall filter268 = null;
-        private ReliefMap filter269 = null;
-        private SeamlessBackground filter270 = null;
-        private SeamlessTile filter271 = null;
-        private Texture filter272 = null;
-        private Engraved filter273 = null;
-        private WovenPhoto filter274 = null;
-        private Dithering filter275 = null;
-        private TechnoDots filter276 = null;
-        private Dithering filter277 = null;
-        private TechnoSquares filter278 = null;
-        private Threshold filter279 = null;
-        private AsciiArt filter280 = null;
-        private BusinessWordArt filter281 = null;
-        private GrammyArt filter282 = null;
-        private SkyWriting filter283 = null;
-        private TypoEffect filter284 = null;
-        private TypographicPortrait filter285 = null;
-        private WordArt filter286 = null;
-        private RotateFlip filter287 = null;
-        private RotateFlip filter288 = null;
-        private RotateFlip filter289 = null;
-        private RotateByAngle filter290 = null;
-        private Panels filter291 = null;
-        private Panels filter292 = null;
-        private Panels filter293 = null;
-        private Panels filter294 = null;
-        private Panels filter295 = null;
-        private Panels filter296 = null;
-        private Panels filter297 = null;
-        private PopArtGirls filter298 = null;
-        private PopArtGirls filter299 = null;
-        private PopArtGirls filter300 = null;
-        private Ruminations filter301 = null;
-        private Ruminations filter302 = null;
-        private Ruminations filter303 = null;
-        private TomSlaughter filter304 = null;
-        private TomSlaughter filter305 = null;
-        private TomSlaughter filter306 = null;
-        private TomSlaughter filter307 = null;
-        private TomSlaughter filter308 = null;
-        private CornerPin filter309 = null;
-        private MeshWarp filter310 = null;
-        private FourColorGradient filter311 = null;
-        private SolidColor filter312 = null;
-        private ConicalGradient filter313 = null;
-        private Gradient filter314 = null;
-        private Gradient filter315 = null;
-        private MCGradient filter316 = null;
-        private RetroPen filter317 = null;
-        private TetrisPen filter318 = null;
-        private ContentAwareFill filter319 = null;
-        private GridLines filter320 = null;
-        private MCShape filter321 = null;
-        private Shape filter322 = null;
-        private Shape filter323 = null;
-        private Whisky1 filter324 = null;
-        /// <summary>
-        /// Slot numbers follow the case order, not the numbers in the class names, so filter325
-        /// holds a Whisky4.
-        /// </summary>
-        private Whisky4 filter325 = null;
-        private Whisky3 filter326 = null;
-        private Whisky6 filter327 = null;
-        private Whisky2 filter328 = null;
-        private Whisky5 filter329 = null;
-        private FrameParty filter330 = null;
-        private FrameParty filter331 = null;
-        private FrameParty filter332 = null;
-        private RotateChannels filter333 = null;
-        private RotateChannels filter334 = null;
-        private RotateChannels filter335 = null;
-        private RotateChannels filter336 = null;
-        private RotateChannels filter337 = null;
-        private BlackMask filter338 = null;
-        private Collage filter339 = null;
+        private PolaroidPhoto photo6 = null;
+        private Polaroid photo7 = null;
+        private Polaroid photo8 = null;
+        private Polaroid photo9 = null;
+        private Polaroid photo10 = null;
+        private Mirror mirror = null;
+        private TileReflection tileReflection = null;
+        private WaterReflection waterReflection = null;
+        private WetFloorReflection wetFloorReflection = null;
+        private BloodSplatters bloodSplatters = null;
+        private Canvas canvas = null;
+        private Clouds clouds1 = null;
+        private Clouds clouds2 = null;
+        private Rain rain = null;
+        private Rainbow rainbow = null;
+        private Sand sand1 = null;
+        private Snow snow = null;
+        private Stars stars = null;
+        private WaterDrop waterDrop = null;
+        private WaterDrops waterDrops = null;
+        private BackgroundOfDollarBills backgroundOfDollarBills = null;
+        private Blueprint blueprintDarkBackground = null;
+        private CloudsPortrait cloudsPortrait = null;
+        private DiscoBall discoBall = null;
+        private DollarBill dollarBill = null;
+        private DollarBillsInACircle dollarBillsInACircle = null;
+        private DrosteEffect drosteEffect = null;
+        private FadeToEffect fadeToEffect = null;
+        private MoneySky moneySky = null;
+        private Movie movie = null;
+        private NightVision nightVision = null;
+        private OldPhoto oldPhoto = null;
+        private OutOfBounds outOfBounds = null;
+        private PhotosInTheSky photosInTheSky = null;
+        private Sand sand2 = null;
+        private TheMatrix theMatrix = null;
+        private TiltShift tiltShift = null;
+        private BrokenGlass brokenGlass = null;
+        private Extrude extrude = null;
+        private FrostedGlass frostedGlass = null;
+        private ImageOnFire imageOnFire = null;
+        private Shatter shatter = null;
+        private Smooth smooth = null;
+        private StarLens starLens = null;
+        private Wind wind = null;
+        private Tessellation tessellation = null;
+        private MCEscher mcEscher = null;
+        private Meander meander2 = null;
+        private Tessellation tessellation2 = null;
+        private Tessellation tessellation3 = null;
+        private Emboss emboss = null;
+        private Engraved engraved = null;
+        private MosaicTiles mosaicTiles = null;
+        private PaintingOnCrackedWall paintingOnCrackedWall = null;
+        private ReliefMap reliefMap = null;
+        private SeamlessBackground seamlessBackground = null;
+        private SeamlessTile seamlessTile = null;
+        private Texture texture = null;
+        private Engraved engraved2 = null;
+        private WovenPhoto wovenPhoto = null;
+        private Dithering dithering1 = null;
+        private TechnoDots technoDots2 = null;
+        private Dithering dithering2 = null;
+        private TechnoSquares technoSquares2 = null;
+        private Threshold threshold = null;
+        private AsciiArt asciiArt = null;
+        private BusinessWordArt businessWordArt = null;
+        private GrammyArt grammyArt = null;
+        private SkyWriting skyWriting = null;
+        private TypoEffect typoEffect = null;
+        private TypographicPortrait typographicPortrait = null;
+        private WordArt wordArt = null;
+        private RotateFlip rotate180 = null;
+        private RotateFlip rotate270 = null;
+        private RotateFlip rotate90 = null;
+        private RotateByAngle rotateByAngle = null;
+        private Panels panels1 = null;
+        private Panels panels2 = null;
+        private Panels panels3 = null;
+        private Panels panels4 = null;
+        private Panels panels5 = null;
+        private Panels panels6 = null;
+        private Panels panels7 = null;
+        private PopArtGirls popArtGirls1 = null;
+        private PopArtGirls popArtGirls2 = null;
+        private PopArtGirls popArtGirls3 = null;
+        private Ruminations rumination1 = null;
+        private Ruminations rumination2 = null;
+        private Ruminations rumination3 = null;
+        private TomSlaughter tomSlaughter1 = null;
+        private TomSlaughter tomSlaughter2 = null;
+        private TomSlaughter tomSlaughter3 = null;
+        private TomSlaughter tomSlaughter4 = null;
+        private TomSlaughter tomSlaughter5 = null;
+        private CornerPin cornerPin = null;
+        private MeshWarp meshWarp = null;
+        private FourColorGradient fourColorGradient = null;
+        private SolidColor solidColor = null;
+        private ConicalGradient conicalGradient = null;
+        private Gradient gradient = null;
+        private Gradient reflectedGradient = null;
+        private MCGradient ulm4cg = null;
+        private RetroPen retroPen = null;
+        private TetrisPen tetrisPen = null;
+        private ContentAwareFill contentAwareFill = null;
+        private GridLines gridLines = null;
+        private MCShape ulm4Shape = null;
+        private Shape shape1 = null;
+        private Shape shape2 = null;
+        private Whisky1 whisky1 = null;
+        private Whisky4 whisky4 = null;
+        private Whisky3 whisky3 = null;
+        private Whisky6 whisky6 = null;
+        private Whisky2 whisky2 = null;
+        private Whisky5 whisky5 = null;
+        private FrameParty frameParty1 = null;
+        private FrameParty frameParty2 = null;
+        private FrameParty frameParty3 = null;
+        private RotateChannels blue = null;
+        private RotateChannels blueGreen = null;
+        private RotateChannels blueMagenta = null;
+        private RotateChannels blueOrange = null;
+        private RotateChannels blueYellow = null;
+        private BlackMask blackMask = null;
+        private Collage collage = null;
 
         /// <summary>
         /// Returns the cached filter for effectType, building it on the first request. Any
@@ -434,8 +430,8 @@ namespace PopArtLibrary
                 case EffectType.BrightnessContrast:
                     // Creation happens only in get mode. SetFilter on an empty slot never builds a
                     // default instance first.
-                    if (get && (filter1 == null))
-                        filter1 = new BrightnessContrast();
+                    if (get && (brightnessContrast == null))
+                        brightnessContrast = new BrightnessContrast();
                     // Set mode replaces whatever the slot holds, even when the slot is still
                     // empty.
                     if (!get)
@@ -444,3984 +440,3984 @@ namespace PopArtLibrary
                         // cached one. So setting back the instance that GetFilter returned leaves
                         // it usable. A null incoming filter counts as different, so the cached
                         // filter is disposed and the slot ends up empty.
-                        if ((filter1 != null) && !filter1.Equals(filter))
+                        if ((brightnessContrast != null) && !brightnessContrast.Equals(filter))
                         {
                             // The collection owns cached filters. A filter released here must not
                             // be used again by any caller that obtained it earlier through
                             // GetFilter.
-                            filter1.Dispose();
+                            brightnessContrast.Dispose();
                             // Clearing the slot before the cast below matters. If that cast
                             // throws, the slot holds null instead of the disposed filter, and the
                             // next GetFilter builds a fresh instance rather than returning a
                             // released one.
-                            filter1 = null;
+                            brightnessContrast = null;
                         }
 
                         // A null filter passes this cast and leaves the slot empty. A filter that
                         // is not a BrightnessContrast throws InvalidCastException, which SetFilter
                         // swallows. By then the previous filter has already been disposed and the
                         // slot is null.
-                        filter1 = ((BrightnessContrast)(filter));
+                        brightnessContrast = ((BrightnessContrast)(filter));
                     }
                     // When reached in get mode this is never null, because an empty slot was
                     // filled above or the constructor threw.
-                    return filter1;
+                    return brightnessContrast;
                 // The remaining cases repeat this pattern, each with its own slot and class.
                 // Comments below mark only where the constructed class, its arguments or the
                 // accepted class differ from what the case name suggests.
                 case EffectType.Curves:
-                    if (get && (filter2 == null))
-                        filter2 = new Curves();
+                    if (get && (curves == null))
+                        curves = new Curves();
                     if (!get)
                     {
-                        if ((filter2 != null) && !filter2.Equals(filter))
+                        if ((curves != null) && !curves.Equals(filter))
                         {
-                            filter2.Dispose();
-                            filter2 = null;
+                            curves.Dispose();
+                            curves = null;
                         }
 
-                        filter2 = ((Curves)(filter));
+                        curves = ((Curves)(filter));
                     }
-                    return filter2;
+                    return curves;
                 case EffectType.CyanMagentaYellowKey:
-                    if (get && (filter3 == null))
-                        filter3 = new CyanMagentaYellowKey();
+                    if (get && (cyanMagentaYellowKey == null))
+                        cyanMagentaYellowKey = new CyanMagentaYellowKey();
                     if (!get)
                     {
-                        if ((filter3 != null) && !filter3.Equals(filter))
+                        if ((cyanMagentaYellowKey != null) && !cyanMagentaYellowKey.Equals(filter))
                         {
-                            filter3.Dispose();
-                            filter3 = null;
+                            cyanMagentaYellowKey.Dispose();
+                            cyanMagentaYellowKey = null;
                         }
 
-                        filter3 = ((CyanMagentaYellowKey)(filter));
+                        cyanMagentaYellowKey = ((CyanMagentaYellowKey)(filter));
                     }
-                    return filter3;
+                    return cyanMagentaYellowKey;
                 case EffectType.GammaCorrection:
-                    if (get && (filter4 == null))
-                        filter4 = new GammaCorrection();
+                    if (get && (gammaCorrection == null))
+                        gammaCorrection = new GammaCorrection();
                     if (!get)
                     {
-                        if ((filter4 != null) && !filter4.Equals(filter))
+                        if ((gammaCorrection != null) && !gammaCorrection.Equals(filter))
                         {
-                            filter4.Dispose();
-                            filter4 = null;
+                            gammaCorrection.Dispose();
+                            gammaCorrection = null;
                         }
 
-                        filter4 = ((GammaCorrection)(filter));
+                        gammaCorrection = ((GammaCorrection)(filter));
                     }
-                    return filter4;
+                    return gammaCorrection;
                 case EffectType.GaussianBlur:
-                    if (get && (filter5 == null))
-                        filter5 = new GaussianBlur();
+                    if (get && (gaussianBlur == null))
+                        gaussianBlur = new GaussianBlur();
                     if (!get)
                     {
-                        if ((filter5 != null) && !filter5.Equals(filter))
+                        if ((gaussianBlur != null) && !gaussianBlur.Equals(filter))
                         {
-                            filter5.Dispose();
-                            filter5 = null;
+                            gaussianBlur.Dispose();
+                            gaussianBlur = null;
                         }
 
-                        filter5 = ((GaussianBlur)(filter));
+                        gaussianBlur = ((GaussianBlur)(filter));
                     }
-                    return filter5;
+                    return gaussianBlur;
                 case EffectType.HSLFiltering:
-                    if (get && (filter6 == null))
-                        filter6 = new HSLFiltering();
+                    if (get && (hslFiltering == null))
+                        hslFiltering = new HSLFiltering();
                     if (!get)
                     {
-                        if ((filter6 != null) && !filter6.Equals(filter))
+                        if ((hslFiltering != null) && !hslFiltering.Equals(filter))
                         {
-                            filter6.Dispose();
-                            filter6 = null;
+                            hslFiltering.Dispose();
+                            hslFiltering = null;
                         }
 
-                        filter6 = ((HSLFiltering)(filter));
+                        hslFiltering = ((HSLFiltering)(filter));
                     }
-                    return filter6;
+                    return hslFiltering;
                 case EffectType.HSLLinear:
-                    if (get && (filter7 == null))
-                        filter7 = new HSLLinear();
+                    if (get && (hslLinear == null))
+                        hslLinear = new HSLLinear();
                     if (!get)
                     {
-                        if ((filter7 != null) && !filter7.Equals(filter))
+                        if ((hslLinear != null) && !hslLinear.Equals(filter))
                         {
-                            filter7.Dispose();
-                            filter7 = null;
+                            hslLinear.Dispose();
+                            hslLinear = null;
                         }
 
-                        filter7 = ((HSLLinear)(filter));
+                        hslLinear = ((HSLLinear)(filter));
                     }
-                    return filter7;
+                    return hslLinear;
                 case EffectType.HSLCorrection:
-                    if (get && (filter8 == null))
-                        filter8 = new HSLCorrection();
+                    if (get && (hslCorrection == null))
+                        hslCorrection = new HSLCorrection();
                     if (!get)
                     {
-                        if ((filter8 != null) && !filter8.Equals(filter))
+                        if ((hslCorrection != null) && !hslCorrection.Equals(filter))
                         {
-                            filter8.Dispose();
-                            filter8 = null;
+                            hslCorrection.Dispose();
+                            hslCorrection = null;
                         }
 
-                        filter8 = ((HSLCorrection)(filter));
+                        hslCorrection = ((HSLCorrection)(filter));
                     }
-                    return filter8;
+                    return hslCorrection;
                 case EffectType.Levels:
-                    if (get && (filter9 == null))
-                        filter9 = new Levels();
+                    if (get && (levels == null))
+                        levels = new Levels();
                     if (!get)
                     {
-                        if ((filter9 != null) && !filter9.Equals(filter))
+                        if ((levels != null) && !levels.Equals(filter))
                         {
-                            filter9.Dispose();
-                            filter9 = null;
+                            levels.Dispose();
+                            levels = null;
                         }
 
-                        filter9 = ((Levels)(filter));
+                        levels = ((Levels)(filter));
                     }
-                    return filter9;
+                    return levels;
                 case EffectType.Mean:
-                    if (get && (filter10 == null))
-                        filter10 = new Mean();
+                    if (get && (mean == null))
+                        mean = new Mean();
                     if (!get)
                     {
-                        if ((filter10 != null) && !filter10.Equals(filter))
+                        if ((mean != null) && !mean.Equals(filter))
                         {
-                            filter10.Dispose();
-                            filter10 = null;
+                            mean.Dispose();
+                            mean = null;
                         }
 
-                        filter10 = ((Mean)(filter));
+                        mean = ((Mean)(filter));
                     }
-                    return filter10;
+                    return mean;
                 case EffectType.RedGreenBlue:
-                    if (get && (filter11 == null))
-                        filter11 = new RedGreenBlue();
+                    if (get && (redGreenBlue == null))
+                        redGreenBlue = new RedGreenBlue();
                     if (!get)
                     {
-                        if ((filter11 != null) && !filter11.Equals(filter))
+                        if ((redGreenBlue != null) && !redGreenBlue.Equals(filter))
                         {
-                            filter11.Dispose();
-                            filter11 = null;
+                            redGreenBlue.Dispose();
+                            redGreenBlue = null;
                         }
 
-                        filter11 = ((RedGreenBlue)(filter));
+                        redGreenBlue = ((RedGreenBlue)(filter));
                     }
-                    return filter11;
+                    return redGreenBlue;
                 case EffectType.Sharpen:
-                    if (get && (filter12 == null))
-                        filter12 = new Sharpen();
+                    if (get && (sharpen == null))
+                        sharpen = new Sharpen();
                     if (!get)
                     {
-                        if ((filter12 != null) && !filter12.Equals(filter))
+                        if ((sharpen != null) && !sharpen.Equals(filter))
                         {
-                            filter12.Dispose();
-                            filter12 = null;
+                            sharpen.Dispose();
+                            sharpen = null;
                         }
 
-                        filter12 = ((Sharpen)(filter));
+                        sharpen = ((Sharpen)(filter));
                     }
-                    return filter12;
+                    return sharpen;
                 case EffectType.TransparencyFromColor:
-                    if (get && (filter13 == null))
-                        filter13 = new TransparencyFromColor();
+                    if (get && (transparencyFromColor == null))
+                        transparencyFromColor = new TransparencyFromColor();
                     if (!get)
                     {
-                        if ((filter13 != null) && !filter13.Equals(filter))
+                        if ((transparencyFromColor != null) && !transparencyFromColor.Equals(filter))
                         {
-                            filter13.Dispose();
-                            filter13 = null;
+                            transparencyFromColor.Dispose();
+                            transparencyFromColor = null;
                         }
 
-                        filter13 = ((TransparencyFromColor)(filter));
+                        transparencyFromColor = ((TransparencyFromColor)(filter));
                     }
-                    return filter13;
+                    return transparencyFromColor;
                 // UnsharpMask is built with effectType because the same class also backs
                 // PopArt_EmbossedPencil and PopArt_GraffitiPencil, each in its own slot.
                 case EffectType.UnsharpMask:
-                    if (get && (filter14 == null))
-                        filter14 = new UnsharpMask(effectType);
+                    if (get && (unsharpMask == null))
+                        unsharpMask = new UnsharpMask(effectType);
                     if (!get)
                     {
-                        if ((filter14 != null) && !filter14.Equals(filter))
+                        if ((unsharpMask != null) && !unsharpMask.Equals(filter))
                         {
-                            filter14.Dispose();
-                            filter14 = null;
+                            unsharpMask.Dispose();
+                            unsharpMask = null;
                         }
 
-                        filter14 = ((UnsharpMask)(filter));
+                        unsharpMask = ((UnsharpMask)(filter));
                     }
-                    return filter14;
+                    return unsharpMask;
 
                 // Combined
                 case EffectType.Coupe:
-                    if (get && (filter15 == null))
-                        filter15 = new Coupe();
+                    if (get && (coupe == null))
+                        coupe = new Coupe();
                     if (!get)
                     {
-                        if ((filter15 != null) && !filter15.Equals(filter))
+                        if ((coupe != null) && !coupe.Equals(filter))
                         {
-                            filter15.Dispose();
-                            filter15 = null;
+                            coupe.Dispose();
+                            coupe = null;
                         }
 
-                        filter15 = ((Coupe)(filter));
+                        coupe = ((Coupe)(filter));
                     }
-                    return filter15;
+                    return coupe;
                 case EffectType.BasicEffect:
-                    if (get && (filter16 == null))
-                        filter16 = new BasicEffect();
+                    if (get && (basicEffect == null))
+                        basicEffect = new BasicEffect();
                     if (!get)
                     {
-                        if ((filter16 != null) && !filter16.Equals(filter))
+                        if ((basicEffect != null) && !basicEffect.Equals(filter))
                         {
-                            filter16.Dispose();
-                            filter16 = null;
+                            basicEffect.Dispose();
+                            basicEffect = null;
                         }
 
-                        filter16 = ((BasicEffect)(filter));
+                        basicEffect = ((BasicEffect)(filter));
                     }
-                    return filter16;
+                    return basicEffect;
                 case EffectType.BrooklynBridge1:
-                    if (get && (filter17 == null))
-                        filter17 = new BrooklynBridge1();
+                    if (get && (brooklynBridge1 == null))
+                        brooklynBridge1 = new BrooklynBridge1();
                     if (!get)
                     {
-                        if ((filter17 != null) && !filter17.Equals(filter))
+                        if ((brooklynBridge1 != null) && !brooklynBridge1.Equals(filter))
                         {
-                            filter17.Dispose();
-                            filter17 = null;
+                            brooklynBridge1.Dispose();
+                            brooklynBridge1 = null;
                         }
 
-                        filter17 = ((BrooklynBridge1)(filter));
+                        brooklynBridge1 = ((BrooklynBridge1)(filter));
                     }
-                    return filter17;
+                    return brooklynBridge1;
                 case EffectType.BrooklynBridge2:
-                    if (get && (filter18 == null))
-                        filter18 = new BrooklynBridge2();
+                    if (get && (brooklynBridge2 == null))
+                        brooklynBridge2 = new BrooklynBridge2();
                     if (!get)
                     {
-                        if ((filter18 != null) && !filter18.Equals(filter))
+                        if ((brooklynBridge2 != null) && !brooklynBridge2.Equals(filter))
                         {
-                            filter18.Dispose();
-                            filter18 = null;
+                            brooklynBridge2.Dispose();
+                            brooklynBridge2 = null;
                         }
 
-                        filter18 = ((BrooklynBridge2)(filter));
+                        brooklynBridge2 = ((BrooklynBridge2)(filter));
                     }
-                    return filter18;
+                    return brooklynBridge2;
                 case EffectType.BrooklynBridge3:
-                    if (get && (filter19 == null))
-                        filter19 = new BrooklynBridge3();
+                    if (get && (brooklynBridge3 == null))
+                        brooklynBridge3 = new BrooklynBridge3();
                     if (!get)
                     {
-                        if ((filter19 != null) && !filter19.Equals(filter))
+                        if ((brooklynBridge3 != null) && !brooklynBridge3.Equals(filter))
                         {
-                            filter19.Dispose();
-                            filter19 = null;
+                            brooklynBridge3.Dispose();
+                            brooklynBridge3 = null;
                         }
 
-                        filter19 = ((BrooklynBridge3)(filter));
+                        brooklynBridge3 = ((BrooklynBridge3)(filter));
                     }
-                    return filter19;
+                    return brooklynBridge3;
                 case EffectType.Guns:
-                    if (get && (filter20 == null))
-                        filter20 = new Guns();
+                    if (get && (guns == null))
+                        guns = new Guns();
                     if (!get)
                     {
-                        if ((filter20 != null) && !filter20.Equals(filter))
+                        if ((guns != null) && !guns.Equals(filter))
                         {
-                            filter20.Dispose();
-                            filter20 = null;
+                            guns.Dispose();
+                            guns = null;
                         }
 
-                        filter20 = ((Guns)(filter));
+                        guns = ((Guns)(filter));
                     }
-                    return filter20;
+                    return guns;
                 case EffectType.KarenKain:
-                    if (get && (filter21 == null))
-                        filter21 = new KarenKain();
+                    if (get && (karenKain == null))
+                        karenKain = new KarenKain();
                     if (!get)
                     {
-                        if ((filter21 != null) && !filter21.Equals(filter))
+                        if ((karenKain != null) && !karenKain.Equals(filter))
                         {
-                            filter21.Dispose();
-                            filter21 = null;
+                            karenKain.Dispose();
+                            karenKain = null;
                         }
 
-                        filter21 = ((KarenKain)(filter));
+                        karenKain = ((KarenKain)(filter));
                     }
-                    return filter21;
+                    return karenKain;
                 case EffectType.MildredScheel:
-                    if (get && (filter22 == null))
-                        filter22 = new MildredScheel();
+                    if (get && (mildredScheel == null))
+                        mildredScheel = new MildredScheel();
                     if (!get)
                     {
-                        if ((filter22 != null) && !filter22.Equals(filter))
+                        if ((mildredScheel != null) && !mildredScheel.Equals(filter))
                         {
-                            filter22.Dispose();
-                            filter22 = null;
+                            mildredScheel.Dispose();
+                            mildredScheel = null;
                         }
 
-                        filter22 = ((MildredScheel)(filter));
+                        mildredScheel = ((MildredScheel)(filter));
                     }
-                    return filter22;
+                    return mildredScheel;
                 // Sachiko1 and Sachiko2 share the Sachiko class. effectType picks the variant, and
-                // each keeps its own instance in filter23 or filter24.
+                // each keeps its own instance in sachiko1 or sachiko2.
                 case EffectType.Sachiko1:
-                    if (get && (filter23 == null))
-                        filter23 = new Sachiko(effectType);
+                    if (get && (sachiko1 == null))
+                        sachiko1 = new Sachiko(effectType);
                     if (!get)
                     {
-                        if ((filter23 != null) && !filter23.Equals(filter))
+                        if ((sachiko1 != null) && !sachiko1.Equals(filter))
                         {
-                            filter23.Dispose();
-                            filter23 = null;
+                            sachiko1.Dispose();
+                            sachiko1 = null;
                         }
 
-                        filter23 = ((Sachiko)(filter));
+                        sachiko1 = ((Sachiko)(filter));
                     }
-                    return filter23;
+                    return sachiko1;
                 // The cast in the set branch checks only the class. SetFilter for Sachiko2
                 // therefore stores any Sachiko, whichever variant it was built as, and the same
                 // holds for every shared class below.
                 case EffectType.Sachiko2:
-                    if (get && (filter24 == null))
-                        filter24 = new Sachiko(effectType);
+                    if (get && (sachiko2 == null))
+                        sachiko2 = new Sachiko(effectType);
                     if (!get)
                     {
-                        if ((filter24 != null) && !filter24.Equals(filter))
+                        if ((sachiko2 != null) && !sachiko2.Equals(filter))
                         {
-                            filter24.Dispose();
-                            filter24 = null;
+                            sachiko2.Dispose();
+                            sachiko2 = null;
                         }
 
-                        filter24 = ((Sachiko)(filter));
+                        sachiko2 = ((Sachiko)(filter));
                     }
-                    return filter24;
+                    return sachiko2;
                 // SpeedSkater1 has its own class with a parameterless constructor, unlike
                 // SpeedSkater2 and SpeedSkater3, which share SpeedSkater.
                 case EffectType.SpeedSkater1:
-                    if (get && (filter25 == null))
-                        filter25 = new SpeedSkater1();
+                    if (get && (speedSkater1 == null))
+                        speedSkater1 = new SpeedSkater1();
                     if (!get)
                     {
-                        if ((filter25 != null) && !filter25.Equals(filter))
+                        if ((speedSkater1 != null) && !speedSkater1.Equals(filter))
                         {
-                            filter25.Dispose();
-                            filter25 = null;
+                            speedSkater1.Dispose();
+                            speedSkater1 = null;
                         }
 
-                        filter25 = ((SpeedSkater1)(filter));
+                        speedSkater1 = ((SpeedSkater1)(filter));
                     }
-                    return filter25;
+                    return speedSkater1;
                 // SpeedSkater2 and SpeedSkater3 are both SpeedSkater built with effectType.
                 // SetFilter for either needs a SpeedSkater, not a SpeedSkater1.
                 case EffectType.SpeedSkater2:
-                    if (get && (filter26 == null))
-                        filter26 = new SpeedSkater(effectType);
+                    if (get && (speedSkater2 == null))
+                        speedSkater2 = new SpeedSkater(effectType);
                     if (!get)
                     {
-                        if ((filter26 != null) && !filter26.Equals(filter))
+                        if ((speedSkater2 != null) && !speedSkater2.Equals(filter))
                         {
-                            filter26.Dispose();
-                            filter26 = null;
+                            speedSkater2.Dispose();
+                            speedSkater2 = null;
                         }
 
-                        filter26 = ((SpeedSkater)(filter));
+                        speedSkater2 = ((SpeedSkater)(filter));
                     }
-                    return filter26;
+                    return speedSkater2;
                 case EffectType.SpeedSkater3:
-                    if (get && (filter27 == null))
-                        filter27 = new SpeedSkater(effectType);
+                    if (get && (speedSkater3 == null))
+                        speedSkater3 = new SpeedSkater(effectType);
                     if (!get)
                     {
-                        if ((filter27 != null) && !filter27.Equals(filter))
+                        if ((speedSkater3 != null) && !speedSkater3.Equals(filter))
                         {
-                            filter27.Dispose();
-                            filter27 = null;
+                            speedSkater3.Dispose();
+                            speedSkater3 = null;
                         }
 
-                        filter27 = ((SpeedSkater)(filter));
+                        speedSkater3 = ((SpeedSkater)(filter));
                     }
-                    return filter27;
+                    return speedSkater3;
                 // TripleElvis is also the class behind BlueElvis. The two effect kinds keep
                 // separate instances, told apart by effectType.
                 case EffectType.TripleElvis:
-                    if (get && (filter28 == null))
-                        filter28 = new TripleElvis(effectType);
+                    if (get && (tripleElvis == null))
+                        tripleElvis = new TripleElvis(effectType);
                     if (!get)
                     {
-                        if ((filter28 != null) && !filter28.Equals(filter))
+                        if ((tripleElvis != null) && !tripleElvis.Equals(filter))
                         {
-                            filter28.Dispose();
-                            filter28 = null;
+                            tripleElvis.Dispose();
+                            tripleElvis = null;
                         }
 
-                        filter28 = ((TripleElvis)(filter));
+                        tripleElvis = ((TripleElvis)(filter));
                     }
-                    return filter28;
+                    return tripleElvis;
                 // Vectorize1 and Vectorize share the Vectorize class but not an instance; they
-                // live in filter29 and filter70.
+                // live in vectorize1 and vectorize.
                 case EffectType.Vectorize1:
-                    if (get && (filter29 == null))
-                        filter29 = new Vectorize(effectType);
+                    if (get && (vectorize1 == null))
+                        vectorize1 = new Vectorize(effectType);
                     if (!get)
                     {
-                        if ((filter29 != null) && !filter29.Equals(filter))
+                        if ((vectorize1 != null) && !vectorize1.Equals(filter))
                         {
-                            filter29.Dispose();
-                            filter29 = null;
+                            vectorize1.Dispose();
+                            vectorize1 = null;
                         }
 
-                        filter29 = ((Vectorize)(filter));
+                        vectorize1 = ((Vectorize)(filter));
                     }
-                    return filter29;
+                    return vectorize1;
                 case EffectType.WillyBrandt:
-                    if (get && (filter30 == null))
-                        filter30 = new WillyBrandt();
+                    if (get && (willyBrandt == null))
+                        willyBrandt = new WillyBrandt();
                     if (!get)
                     {
-                        if ((filter30 != null) && !filter30.Equals(filter))
+                        if ((willyBrandt != null) && !willyBrandt.Equals(filter))
                         {
-                            filter30.Dispose();
-                            filter30 = null;
+                            willyBrandt.Dispose();
+                            willyBrandt = null;
                         }
 
-                        filter30 = ((WillyBrandt)(filter));
+                        willyBrandt = ((WillyBrandt)(filter));
                     }
-                    return filter30;
+                    return willyBrandt;
 
                 // Jpg
                 case EffectType.GIF_Quality:
-                    if (get && (filter31 == null))
-                        filter31 = new GIFQuality();
+                    if (get && (gifQuality == null))
+                        gifQuality = new GIFQuality();
                     if (!get)
                     {
-                        if ((filter31 != null) && !filter31.Equals(filter))
+                        if ((gifQuality != null) && !gifQuality.Equals(filter))
                         {
-                            filter31.Dispose();
-                            filter31 = null;
+                            gifQuality.Dispose();
+                            gifQuality = null;
                         }
 
-                        filter31 = ((GIFQuality)(filter));
+                        gifQuality = ((GIFQuality)(filter));
                     }
-                    return filter31;
+                    return gifQuality;
                 case EffectType.JPG_Quality:
-                    if (get && (filter32 == null))
-                        filter32 = new JPGQuality();
+                    if (get && (jpgQuality == null))
+                        jpgQuality = new JPGQuality();
                     if (!get)
                     {
-                        if ((filter32 != null) && !filter32.Equals(filter))
+                        if ((jpgQuality != null) && !jpgQuality.Equals(filter))
                         {
-                            filter32.Dispose();
-                            filter32 = null;
+                            jpgQuality.Dispose();
+                            jpgQuality = null;
                         }
 
-                        filter32 = ((JPGQuality)(filter));
+                        jpgQuality = ((JPGQuality)(filter));
                     }
-                    return filter32;
+                    return jpgQuality;
 
                 // Math
                 case EffectType.AdvancedMultiply:
-                    if (get && (filter33 == null))
-                        filter33 = new AdvancedMultiply();
+                    if (get && (advancedMultiply == null))
+                        advancedMultiply = new AdvancedMultiply();
                     if (!get)
                     {
-                        if ((filter33 != null) && !filter33.Equals(filter))
+                        if ((advancedMultiply != null) && !advancedMultiply.Equals(filter))
                         {
-                            filter33.Dispose();
-                            filter33 = null;
+                            advancedMultiply.Dispose();
+                            advancedMultiply = null;
                         }
 
-                        filter33 = ((AdvancedMultiply)(filter));
+                        advancedMultiply = ((AdvancedMultiply)(filter));
                     }
-                    return filter33;
+                    return advancedMultiply;
                 case EffectType.CanvasSize:
-                    if (get && (filter34 == null))
-                        filter34 = new CanvasSize();
+                    if (get && (canvasSize == null))
+                        canvasSize = new CanvasSize();
                     if (!get)
                     {
-                        if ((filter34 != null) && !filter34.Equals(filter))
+                        if ((canvasSize != null) && !canvasSize.Equals(filter))
                         {
-                            filter34.Dispose();
-                            filter34 = null;
+                            canvasSize.Dispose();
+                            canvasSize = null;
                         }
 
-                        filter34 = ((CanvasSize)(filter));
+                        canvasSize = ((CanvasSize)(filter));
                     }
-                    return filter34;
+                    return canvasSize;
                 case EffectType.ContentAwareScale:
-                    if (get && (filter35 == null))
-                        filter35 = new ContentAwareScale();
+                    if (get && (contentAwareScale == null))
+                        contentAwareScale = new ContentAwareScale();
                     if (!get)
                     {
-                        if ((filter35 != null) && !filter35.Equals(filter))
+                        if ((contentAwareScale != null) && !contentAwareScale.Equals(filter))
                         {
-                            filter35.Dispose();
-                            filter35 = null;
+                            contentAwareScale.Dispose();
+                            contentAwareScale = null;
                         }
 
-                        filter35 = ((ContentAwareScale)(filter));
+                        contentAwareScale = ((ContentAwareScale)(filter));
                     }
-                    return filter35;
+                    return contentAwareScale;
                 case EffectType.Crop:
-                    if (get && (filter36 == null))
-                        filter36 = new Crop();
+                    if (get && (crop == null))
+                        crop = new Crop();
                     if (!get)
                     {
-                        if ((filter36 != null) && !filter36.Equals(filter))
+                        if ((crop != null) && !crop.Equals(filter))
                         {
-                            filter36.Dispose();
-                            filter36 = null;
+                            crop.Dispose();
+                            crop = null;
                         }
 
-                        filter36 = ((Crop)(filter));
+                        crop = ((Crop)(filter));
                     }
-                    return filter36;
+                    return crop;
                 case EffectType.DropShadow:
-                    if (get && (filter37 == null))
-                        filter37 = new DropShadow();
+                    if (get && (dropShadow == null))
+                        dropShadow = new DropShadow();
                     if (!get)
                     {
-                        if ((filter37 != null) && !filter37.Equals(filter))
+                        if ((dropShadow != null) && !dropShadow.Equals(filter))
                         {
-                            filter37.Dispose();
-                            filter37 = null;
+                            dropShadow.Dispose();
+                            dropShadow = null;
                         }
 
-                        filter37 = ((DropShadow)(filter));
+                        dropShadow = ((DropShadow)(filter));
                     }
-                    return filter37;
+                    return dropShadow;
                 case EffectType.ImageFill:
-                    if (get && (filter38 == null))
-                        filter38 = new ImageFill();
+                    if (get && (imageFill == null))
+                        imageFill = new ImageFill();
                     if (!get)
                     {
-                        if ((filter38 != null) && !filter38.Equals(filter))
+                        if ((imageFill != null) && !imageFill.Equals(filter))
                         {
-                            filter38.Dispose();
-                            filter38 = null;
+                            imageFill.Dispose();
+                            imageFill = null;
                         }
 
-                        filter38 = ((ImageFill)(filter));
+                        imageFill = ((ImageFill)(filter));
                     }
-                    return filter38;
+                    return imageFill;
                 // The RotateFlipType passed here fixes the transform for this instance.
                 // VerticalFlip, HorizontalFlip, Rotate_90, Rotate_180 and Rotate_270 each cache
                 // their own RotateFlip.
                 case EffectType.VerticalFlip:
-                    if (get && (filter39 == null))
-                        filter39 = new RotateFlip(System.Drawing.RotateFlipType.RotateNoneFlipX);
+                    if (get && (verticalFlip == null))
+                        verticalFlip = new RotateFlip(System.Drawing.RotateFlipType.RotateNoneFlipX);
                     if (!get)
                     {
-                        if ((filter39 != null) && !filter39.Equals(filter))
+                        if ((verticalFlip != null) && !verticalFlip.Equals(filter))
                         {
-                            filter39.Dispose();
-                            filter39 = null;
+                            verticalFlip.Dispose();
+                            verticalFlip = null;
                         }
 
-                        filter39 = ((RotateFlip)(filter));
+                        verticalFlip = ((RotateFlip)(filter));
                     }
-                    return filter39;
+                    return verticalFlip;
                 // A RotateFlip passed to SetFilter for HorizontalFlip is stored as is. The
                 // transform it applies is whatever it was built with, not necessarily
                 // Rotate180FlipX.
                 case EffectType.HorizontalFlip:
-                    if (get && (filter40 == null))
-                        filter40 = new RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipX);
+                    if (get && (horizontalFlip == null))
+                        horizontalFlip = new RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipX);
                     if (!get)
                     {
-                        if ((filter40 != null) && !filter40.Equals(filter))
+                        if ((horizontalFlip != null) && !horizontalFlip.Equals(filter))
                         {
-                            filter40.Dispose();
-                            filter40 = null;
+                            horizontalFlip.Dispose();
+                            horizontalFlip = null;
                         }
 
-                        filter40 = ((RotateFlip)(filter));
+                        horizontalFlip = ((RotateFlip)(filter));
                     }
-                    return filter40;
+                    return horizontalFlip;
                 case EffectType.GalleryWrap:
-                    if (get && (filter41 == null))
-                        filter41 = new GalleryWrap();
+                    if (get && (galleryWrap == null))
+                        galleryWrap = new GalleryWrap();
                     if (!get)
                     {
-                        if ((filter41 != null) && !filter41.Equals(filter))
+                        if ((galleryWrap != null) && !galleryWrap.Equals(filter))
                         {
-                            filter41.Dispose();
-                            filter41 = null;
+                            galleryWrap.Dispose();
+                            galleryWrap = null;
                         }
 
-                        filter41 = ((GalleryWrap)(filter));
+                        galleryWrap = ((GalleryWrap)(filter));
                     }
-                    return filter41;
+                    return galleryWrap;
                 case EffectType.Multiply:
-                    if (get && (filter42 == null))
-                        filter42 = new Multiply();
+                    if (get && (multiply == null))
+                        multiply = new Multiply();
                     if (!get)
                     {
-                        if ((filter42 != null) && !filter42.Equals(filter))
+                        if ((multiply != null) && !multiply.Equals(filter))
                         {
-                            filter42.Dispose();
-                            filter42 = null;
+                            multiply.Dispose();
+                            multiply = null;
                         }
 
-                        filter42 = ((Multiply)(filter));
+                        multiply = ((Multiply)(filter));
                     }
-                    return filter42;
+                    return multiply;
                 case EffectType.Offset:
-                    if (get && (filter43 == null))
-                        filter43 = new Offset();
+                    if (get && (offset == null))
+                        offset = new Offset();
                     if (!get)
                     {
-                        if ((filter43 != null) && !filter43.Equals(filter))
+                        if ((offset != null) && !offset.Equals(filter))
                         {
-                            filter43.Dispose();
-                            filter43 = null;
+                            offset.Dispose();
+                            offset = null;
                         }
 
-                        filter43 = ((Offset)(filter));
+                        offset = ((Offset)(filter));
                     }
-                    return filter43;
+                    return offset;
                 case EffectType.Resize:
-                    if (get && (filter44 == null))
-                        filter44 = new Resize();
+                    if (get && (resize == null))
+                        resize = new Resize();
                     if (!get)
                     {
-                        if ((filter44 != null) && !filter44.Equals(filter))
+                        if ((resize != null) && !resize.Equals(filter))
                         {
-                            filter44.Dispose();
-                            filter44 = null;
+                            resize.Dispose();
+                            resize = null;
                         }
 
-                        filter44 = ((Resize)(filter));
+                        resize = ((Resize)(filter));
                     }
-                    return filter44;
+                    return resize;
                 case EffectType.Watermark:
-                    if (get && (filter45 == null))
-                        filter45 = new Watermark();
+                    if (get && (watermark == null))
+                        watermark = new Watermark();
                     if (!get)
                     {
-                        if ((filter45 != null) && !filter45.Equals(filter))
+                        if ((watermark != null) && !watermark.Equals(filter))
                         {
-                            filter45.Dispose();
-                            filter45 = null;
+                            watermark.Dispose();
+                            watermark = null;
                         }
 
-                        filter45 = ((Watermark)(filter));
+                        watermark = ((Watermark)(filter));
                     }
-                    return filter45;
+                    return watermark;
 
                 // Miscellaneous
                 case EffectType.Afterglow:
                     // Afterglow, PopArt_ArrangementYellow and ULM4CG are all MCGradient built with
                     // their own effectType, kept in three separate slots.
-                    if (get && (filter46 == null))
-                        filter46 = new MCGradient(effectType);
+                    if (get && (afterglow == null))
+                        afterglow = new MCGradient(effectType);
                     if (!get)
                     {
-                        if ((filter46 != null) && !filter46.Equals(filter))
+                        if ((afterglow != null) && !afterglow.Equals(filter))
                         {
-                            filter46.Dispose();
-                            filter46 = null;
+                            afterglow.Dispose();
+                            afterglow = null;
                         }
 
-                        filter46 = ((MCGradient)(filter));
+                        afterglow = ((MCGradient)(filter));
                     }
-                    return filter46;
+                    return afterglow;
                 // AnotherDay, NewDay, NightAndDay, OldTimes and Pink share
                 // VectorThresholdBackground, each slot built with its own effectType.
                 case EffectType.AnotherDay:
-                    if (get && (filter47 == null))
-                        filter47 = new VectorThresholdBackground(effectType);
+                    if (get && (anotherDay == null))
+                        anotherDay = new VectorThresholdBackground(effectType);
                     if (!get)
                     {
-                        if ((filter47 != null) && !filter47.Equals(filter))
+                        if ((anotherDay != null) && !anotherDay.Equals(filter))
                         {
-                            filter47.Dispose();
-                            filter47 = null;
+                            anotherDay.Dispose();
+                            anotherDay = null;
                         }
 
-                        filter47 = ((VectorThresholdBackground)(filter));
+                        anotherDay = ((VectorThresholdBackground)(filter));
                     }
-                    return filter47;
+                    return anotherDay;
                 case EffectType.Banksy:
-                    if (get && (filter48 == null))
-                        filter48 = new Banksy();
+                    if (get && (banksy == null))
+                        banksy = new Banksy();
                     if (!get)
                     {
-                        if ((filter48 != null) && !filter48.Equals(filter))
+                        if ((banksy != null) && !banksy.Equals(filter))
                         {
-                            filter48.Dispose();
-                            filter48 = null;
+                            banksy.Dispose();
+                            banksy = null;
                         }
 
-                        filter48 = ((Banksy)(filter));
+                        banksy = ((Banksy)(filter));
                     }
-                    return filter48;
+                    return banksy;
                 // BlueElvis is built as a TripleElvis, not an Elvis, so SetFilter for it needs a
                 // TripleElvis.
                 case EffectType.BlueElvis:
-                    if (get && (filter49 == null))
-                        filter49 = new TripleElvis(effectType);
+                    if (get && (blueElvis == null))
+                        blueElvis = new TripleElvis(effectType);
                     if (!get)
                     {
-                        if ((filter49 != null) && !filter49.Equals(filter))
+                        if ((blueElvis != null) && !blueElvis.Equals(filter))
                         {
-                            filter49.Dispose();
-                            filter49 = null;
+                            blueElvis.Dispose();
+                            blueElvis = null;
                         }
 
-                        filter49 = ((TripleElvis)(filter));
+                        blueElvis = ((TripleElvis)(filter));
                     }
-                    return filter49;
+                    return blueElvis;
                 case EffectType.Buddha1:
-                    if (get && (filter50 == null))
-                        filter50 = new Buddha1();
+                    if (get && (buddha1 == null))
+                        buddha1 = new Buddha1();
                     if (!get)
                     {
-                        if ((filter50 != null) && !filter50.Equals(filter))
+                        if ((buddha1 != null) && !buddha1.Equals(filter))
                         {
-                            filter50.Dispose();
-                            filter50 = null;
+                            buddha1.Dispose();
+                            buddha1 = null;
                         }
 
-                        filter50 = ((Buddha1)(filter));
+                        buddha1 = ((Buddha1)(filter));
                     }
-                    return filter50;
+                    return buddha1;
                 case EffectType.Buddha2:
-                    if (get && (filter51 == null))
-                        filter51 = new Buddha2();
+                    if (get && (buddha2 == null))
+                        buddha2 = new Buddha2();
                     if (!get)
                     {
-                        if ((filter51 != null) && !filter51.Equals(filter))
+                        if ((buddha2 != null) && !buddha2.Equals(filter))
                         {
-                            filter51.Dispose();
-                            filter51 = null;
+                            buddha2.Dispose();
+                            buddha2 = null;
                         }
 
-                        filter51 = ((Buddha2)(filter));
+                        buddha2 = ((Buddha2)(filter));
                     }
-                    return filter51;
+                    return buddha2;
                 case EffectType.CocaCola2:
-                    if (get && (filter52 == null))
-                        filter52 = new CocaCola2();
+                    if (get && (cocaCola2 == null))
+                        cocaCola2 = new CocaCola2();
                     if (!get)
                     {
-                        if ((filter52 != null) && !filter52.Equals(filter))
+                        if ((cocaCola2 != null) && !cocaCola2.Equals(filter))
                         {
-                            filter52.Dispose();
-                            filter52 = null;
+                            cocaCola2.Dispose();
+                            cocaCola2 = null;
                         }
 
-                        filter52 = ((CocaCola2)(filter));
+                        cocaCola2 = ((CocaCola2)(filter));
                     }
-                    return filter52;
+                    return cocaCola2;
                 case EffectType.Dots:
-                    if (get && (filter53 == null))
-                        filter53 = new Dots();
+                    if (get && (dots == null))
+                        dots = new Dots();
                     if (!get)
                     {
-                        if ((filter53 != null) && !filter53.Equals(filter))
+                        if ((dots != null) && !dots.Equals(filter))
                         {
-                            filter53.Dispose();
-                            filter53 = null;
+                            dots.Dispose();
+                            dots = null;
                         }
 
-                        filter53 = ((Dots)(filter));
+                        dots = ((Dots)(filter));
                     }
-                    return filter53;
+                    return dots;
                 // Elvis, PinkElvis and GreenElvis share the Elvis class and differ only in the
                 // effectType given to the constructor.
                 case EffectType.Elvis:
-                    if (get && (filter54 == null))
-                        filter54 = new Elvis(effectType);
+                    if (get && (elvis == null))
+                        elvis = new Elvis(effectType);
                     if (!get)
                     {
-                        if ((filter54 != null) && !filter54.Equals(filter))
+                        if ((elvis != null) && !elvis.Equals(filter))
                         {
-                            filter54.Dispose();
-                            filter54 = null;
+                            elvis.Dispose();
+                            elvis = null;
                         }
 
-                        filter54 = ((Elvis)(filter));
+                        elvis = ((Elvis)(filter));
                     }
-                    return filter54;
+                    return elvis;
                 case EffectType.PinkElvis:
-                    if (get && (filter55 == null))
-                        filter55 = new Elvis(effectType);
+                    if (get && (pinkElvis == null))
+                        pinkElvis = new Elvis(effectType);
                     if (!get)
                     {
-                        if ((filter55 != null) && !filter55.Equals(filter))
+                        if ((pinkElvis != null) && !pinkElvis.Equals(filter))
                         {
-                            filter55.Dispose();
-                            filter55 = null;
+                            pinkElvis.Dispose();
+                            pinkElvis = null;
                         }
 
-                        filter55 = ((Elvis)(filter));
+                        pinkElvis = ((Elvis)(filter));
                     }
-                    return filter55;
+                    return pinkElvis;
                 case EffectType.GreenElvis:
-                    if (get && (filter56 == null))
-                        filter56 = new Elvis(effectType);
+                    if (get && (greenElvis == null))
+                        greenElvis = new Elvis(effectType);
                     if (!get)
                     {
-                        if ((filter56 != null) && !filter56.Equals(filter))
+                        if ((greenElvis != null) && !greenElvis.Equals(filter))
                         {
-                            filter56.Dispose();
-                            filter56 = null;
+                            greenElvis.Dispose();
+                            greenElvis = null;
                         }
 
-                        filter56 = ((Elvis)(filter));
+                        greenElvis = ((Elvis)(filter));
                     }
-                    return filter56;
+                    return greenElvis;
                 case EffectType.Halftone:
-                    if (get && (filter57 == null))
-                        filter57 = new Halftone();
+                    if (get && (halftone == null))
+                        halftone = new Halftone();
                     if (!get)
                     {
-                        if ((filter57 != null) && !filter57.Equals(filter))
+                        if ((halftone != null) && !halftone.Equals(filter))
                         {
-                            filter57.Dispose();
-                            filter57 = null;
+                            halftone.Dispose();
+                            halftone = null;
                         }
 
-                        filter57 = ((Halftone)(filter));
+                        halftone = ((Halftone)(filter));
                     }
-                    return filter57;
+                    return halftone;
                 case EffectType.Martini:
-                    if (get && (filter58 == null))
-                        filter58 = new Martini();
+                    if (get && (martini == null))
+                        martini = new Martini();
                     if (!get)
                     {
-                        if ((filter58 != null) && !filter58.Equals(filter))
+                        if ((martini != null) && !martini.Equals(filter))
                         {
-                            filter58.Dispose();
-                            filter58 = null;
+                            martini.Dispose();
+                            martini = null;
                         }
 
-                        filter58 = ((Martini)(filter));
+                        martini = ((Martini)(filter));
                     }
-                    return filter58;
+                    return martini;
                 case EffectType.NeonArt:
-                    if (get && (filter59 == null))
-                        filter59 = new NeonArt();
+                    if (get && (neonArt == null))
+                        neonArt = new NeonArt();
                     if (!get)
                     {
-                        if ((filter59 != null) && !filter59.Equals(filter))
+                        if ((neonArt != null) && !neonArt.Equals(filter))
                         {
-                            filter59.Dispose();
-                            filter59 = null;
+                            neonArt.Dispose();
+                            neonArt = null;
                         }
 
-                        filter59 = ((NeonArt)(filter));
+                        neonArt = ((NeonArt)(filter));
                     }
-                    return filter59;
+                    return neonArt;
                 case EffectType.NeonGlow2:
-                    if (get && (filter60 == null))
-                        filter60 = new NeonGlow2();
+                    if (get && (neonGlow2 == null))
+                        neonGlow2 = new NeonGlow2();
                     if (!get)
                     {
-                        if ((filter60 != null) && !filter60.Equals(filter))
+                        if ((neonGlow2 != null) && !neonGlow2.Equals(filter))
                         {
-                            filter60.Dispose();
-                            filter60 = null;
+                            neonGlow2.Dispose();
+                            neonGlow2 = null;
                         }
 
-                        filter60 = ((NeonGlow2)(filter));
+                        neonGlow2 = ((NeonGlow2)(filter));
                     }
-                    return filter60;
+                    return neonGlow2;
                 case EffectType.NewDay:
-                    if (get && (filter61 == null))
-                        filter61 = new VectorThresholdBackground(effectType);
+                    if (get && (newDay == null))
+                        newDay = new VectorThresholdBackground(effectType);
                     if (!get)
                     {
-                        if ((filter61 != null) && !filter61.Equals(filter))
+                        if ((newDay != null) && !newDay.Equals(filter))
                         {
-                            filter61.Dispose();
-                            filter61 = null;
+                            newDay.Dispose();
+                            newDay = null;
                         }
 
-                        filter61 = ((VectorThresholdBackground)(filter));
+                        newDay = ((VectorThresholdBackground)(filter));
                     }
-                    return filter61;
+                    return newDay;
                 case EffectType.NightAndDay:
-                    if (get && (filter62 == null))
-                        filter62 = new VectorThresholdBackground(effectType);
+                    if (get && (nightAndDay == null))
+                        nightAndDay = new VectorThresholdBackground(effectType);
                     if (!get)
                     {
-                        if ((filter62 != null) && !filter62.Equals(filter))
+                        if ((nightAndDay != null) && !nightAndDay.Equals(filter))
                         {
-                            filter62.Dispose();
-                            filter62 = null;
+                            nightAndDay.Dispose();
+                            nightAndDay = null;
                         }
 
-                        filter62 = ((VectorThresholdBackground)(filter));
+                        nightAndDay = ((VectorThresholdBackground)(filter));
                     }
-                    return filter62;
+                    return nightAndDay;
                 case EffectType.OldTimes:
-                    if (get && (filter63 == null))
-                        filter63 = new VectorThresholdBackground(effectType);
+                    if (get && (oldTimes == null))
+                        oldTimes = new VectorThresholdBackground(effectType);
                     if (!get)
                     {
-                        if ((filter63 != null) && !filter63.Equals(filter))
+                        if ((oldTimes != null) && !oldTimes.Equals(filter))
                         {
-                            filter63.Dispose();
-                            filter63 = null;
+                            oldTimes.Dispose();
+                            oldTimes = null;
                         }
 
-                        filter63 = ((VectorThresholdBackground)(filter));
+                        oldTimes = ((VectorThresholdBackground)(filter));
                     }
-                    return filter63;
+                    return oldTimes;
                 case EffectType.Pink:
-                    if (get && (filter64 == null))
-                        filter64 = new VectorThresholdBackground(effectType);
+                    if (get && (pink == null))
+                        pink = new VectorThresholdBackground(effectType);
                     if (!get)
                     {
-                        if ((filter64 != null) && !filter64.Equals(filter))
+                        if ((pink != null) && !pink.Equals(filter))
                         {
-                            filter64.Dispose();
-                            filter64 = null;
+                            pink.Dispose();
+                            pink = null;
                         }
 
-                        filter64 = ((VectorThresholdBackground)(filter));
+                        pink = ((VectorThresholdBackground)(filter));
                     }
-                    return filter64;
+                    return pink;
                 case EffectType.Lichtenstein:
-                    if (get && (filter65 == null))
-                        filter65 = new Lichtenstein();
+                    if (get && (lichtenstein == null))
+                        lichtenstein = new Lichtenstein();
                     if (!get)
                     {
-                        if ((filter65 != null) && !filter65.Equals(filter))
+                        if ((lichtenstein != null) && !lichtenstein.Equals(filter))
                         {
-                            filter65.Dispose();
-                            filter65 = null;
+                            lichtenstein.Dispose();
+                            lichtenstein = null;
                         }
 
-                        filter65 = ((Lichtenstein)(filter));
+                        lichtenstein = ((Lichtenstein)(filter));
                     }
-                    return filter65;
+                    return lichtenstein;
                 case EffectType.EndlessSummer:
-                    if (get && (filter66 == null))
-                        filter66 = new EndlessSummer();
+                    if (get && (endlessSummer == null))
+                        endlessSummer = new EndlessSummer();
                     if (!get)
                     {
-                        if ((filter66 != null) && !filter66.Equals(filter))
+                        if ((endlessSummer != null) && !endlessSummer.Equals(filter))
                         {
-                            filter66.Dispose();
-                            filter66 = null;
+                            endlessSummer.Dispose();
+                            endlessSummer = null;
                         }
 
-                        filter66 = ((EndlessSummer)(filter));
+                        endlessSummer = ((EndlessSummer)(filter));
                     }
-                    return filter66;
+                    return endlessSummer;
                 // The effect kind is YesWeCan1 but the class is YesWeCan with a parameterless
                 // constructor, so SetFilter here needs a YesWeCan.
                 case EffectType.YesWeCan1:
-                    if (get && (filter67 == null))
-                        filter67 = new YesWeCan();
+                    if (get && (yesWeCan1 == null))
+                        yesWeCan1 = new YesWeCan();
                     if (!get)
                     {
-                        if ((filter67 != null) && !filter67.Equals(filter))
+                        if ((yesWeCan1 != null) && !yesWeCan1.Equals(filter))
                         {
-                            filter67.Dispose();
-                            filter67 = null;
+                            yesWeCan1.Dispose();
+                            yesWeCan1 = null;
                         }
 
-                        filter67 = ((YesWeCan)(filter));
+                        yesWeCan1 = ((YesWeCan)(filter));
                     }
-                    return filter67;
+                    return yesWeCan1;
                 // ClearImage receives effectType even though it is the only case here that
                 // constructs a ClearImage.
                 case EffectType.ClearImage:
-                    if (get && (filter68 == null))
-                        filter68 = new ClearImage(effectType);
+                    if (get && (clearImage == null))
+                        clearImage = new ClearImage(effectType);
                     if (!get)
                     {
-                        if ((filter68 != null) && !filter68.Equals(filter))
+                        if ((clearImage != null) && !clearImage.Equals(filter))
                         {
-                            filter68.Dispose();
-                            filter68 = null;
+                            clearImage.Dispose();
+                            clearImage = null;
                         }
 
-                        filter68 = ((ClearImage)(filter));
+                        clearImage = ((ClearImage)(filter));
                     }
-                    return filter68;
+                    return clearImage;
                 case EffectType.RedEyeRemoval:
-                    if (get && (filter69 == null))
-                        filter69 = new RedEyeRemoval();
+                    if (get && (redEyeRemoval == null))
+                        redEyeRemoval = new RedEyeRemoval();
                     if (!get)
                     {
-                        if ((filter69 != null) && !filter69.Equals(filter))
+                        if ((redEyeRemoval != null) && !redEyeRemoval.Equals(filter))
                         {
-                            filter69.Dispose();
-                            filter69 = null;
+                            redEyeRemoval.Dispose();
+                            redEyeRemoval = null;
                         }
 
-                        filter69 = ((RedEyeRemoval)(filter));
+                        redEyeRemoval = ((RedEyeRemoval)(filter));
                     }
-                    return filter69;
+                    return redEyeRemoval;
                 // This Vectorize instance is separate from the one cached for Vectorize1.
                 case EffectType.Vectorize:
-                    if (get && (filter70 == null))
-                        filter70 = new Vectorize(effectType);
+                    if (get && (vectorize == null))
+                        vectorize = new Vectorize(effectType);
                     if (!get)
                     {
-                        if ((filter70 != null) && !filter70.Equals(filter))
+                        if ((vectorize != null) && !vectorize.Equals(filter))
                         {
-                            filter70.Dispose();
-                            filter70 = null;
+                            vectorize.Dispose();
+                            vectorize = null;
                         }
 
-                        filter70 = ((Vectorize)(filter));
+                        vectorize = ((Vectorize)(filter));
                     }
-                    return filter70;
+                    return vectorize;
 
                 // Noise
                 case EffectType.AddNoise:
-                    if (get && (filter71 == null))
-                        filter71 = new AddNoise();
+                    if (get && (addNoise == null))
+                        addNoise = new AddNoise();
                     if (!get)
                     {
-                        if ((filter71 != null) && !filter71.Equals(filter))
+                        if ((addNoise != null) && !addNoise.Equals(filter))
                         {
-                            filter71.Dispose();
-                            filter71 = null;
+                            addNoise.Dispose();
+                            addNoise = null;
                         }
 
-                        filter71 = ((AddNoise)(filter));
+                        addNoise = ((AddNoise)(filter));
                     }
-                    return filter71;
+                    return addNoise;
                 case EffectType.Despeckle:
-                    if (get && (filter72 == null))
-                        filter72 = new Despeckle();
+                    if (get && (despeckle == null))
+                        despeckle = new Despeckle();
                     if (!get)
                     {
-                        if ((filter72 != null) && !filter72.Equals(filter))
+                        if ((despeckle != null) && !despeckle.Equals(filter))
                         {
-                            filter72.Dispose();
-                            filter72 = null;
+                            despeckle.Dispose();
+                            despeckle = null;
                         }
 
-                        filter72 = ((Despeckle)(filter));
+                        despeckle = ((Despeckle)(filter));
                     }
-                    return filter72;
+                    return despeckle;
                 case EffectType.EdgePreservingBlur:
-                    if (get && (filter73 == null))
-                        filter73 = new EdgePreservingBlur();
+                    if (get && (edgePreservingBlur == null))
+                        edgePreservingBlur = new EdgePreservingBlur();
                     if (!get)
                     {
-                        if ((filter73 != null) && !filter73.Equals(filter))
+                        if ((edgePreservingBlur != null) && !edgePreservingBlur.Equals(filter))
                         {
-                            filter73.Dispose();
-                            filter73 = null;
+                            edgePreservingBlur.Dispose();
+                            edgePreservingBlur = null;
                         }
 
-                        filter73 = ((EdgePreservingBlur)(filter));
+                        edgePreservingBlur = ((EdgePreservingBlur)(filter));
                     }
-                    return filter73;
+                    return edgePreservingBlur;
                 case EffectType.Median:
-                    if (get && (filter74 == null))
-                        filter74 = new Median();
+                    if (get && (median == null))
+                        median = new Median();
                     if (!get)
                     {
-                        if ((filter74 != null) && !filter74.Equals(filter))
+                        if ((median != null) && !median.Equals(filter))
                         {
-                            filter74.Dispose();
-                            filter74 = null;
+                            median.Dispose();
+                            median = null;
                         }
 
-                        filter74 = ((Median)(filter));
+                        median = ((Median)(filter));
                     }
-                    return filter74;
+                    return median;
 
                 // Popart Effects
                 case EffectType.PopArt_Arrangement:
                     // PopArt_Arrangement is built as a ChannelFiltering, while most of its
                     // Arrangement siblings use ChannelFilter. SetFilter here needs a
                     // ChannelFiltering.
-                    if (get && (filter75 == null))
-                        filter75 = new ChannelFiltering();
+                    if (get && (popArtArrangement == null))
+                        popArtArrangement = new ChannelFiltering();
                     if (!get)
                     {
-                        if ((filter75 != null) && !filter75.Equals(filter))
+                        if ((popArtArrangement != null) && !popArtArrangement.Equals(filter))
                         {
-                            filter75.Dispose();
-                            filter75 = null;
+                            popArtArrangement.Dispose();
+                            popArtArrangement = null;
                         }
 
-                        filter75 = ((ChannelFiltering)(filter));
+                        popArtArrangement = ((ChannelFiltering)(filter));
                     }
-                    return filter75;
+                    return popArtArrangement;
                 // Cyan, Magenta, Key, R, G and B each hold their own ChannelFilter built with
                 // their own effectType.
                 case EffectType.PopArt_ArrangementCyan:
-                    if (get && (filter76 == null))
-                        filter76 = new ChannelFilter(effectType);
+                    if (get && (popArtArrangementCyan == null))
+                        popArtArrangementCyan = new ChannelFilter(effectType);
                     if (!get)
                     {
-                        if ((filter76 != null) && !filter76.Equals(filter))
+                        if ((popArtArrangementCyan != null) && !popArtArrangementCyan.Equals(filter))
                         {
-                            filter76.Dispose();
-                            filter76 = null;
+                            popArtArrangementCyan.Dispose();
+                            popArtArrangementCyan = null;
                         }
 
-                        filter76 = ((ChannelFilter)(filter));
+                        popArtArrangementCyan = ((ChannelFilter)(filter));
                     }
-                    return filter76;
+                    return popArtArrangementCyan;
                 case EffectType.PopArt_ArrangementMagenta:
-                    if (get && (filter77 == null))
-                        filter77 = new ChannelFilter(effectType);
+                    if (get && (popArtArrangementMagenta == null))
+                        popArtArrangementMagenta = new ChannelFilter(effectType);
                     if (!get)
                     {
-                        if ((filter77 != null) && !filter77.Equals(filter))
+                        if ((popArtArrangementMagenta != null) && !popArtArrangementMagenta.Equals(filter))
                         {
-                            filter77.Dispose();
-                            filter77 = null;
+                            popArtArrangementMagenta.Dispose();
+                            popArtArrangementMagenta = null;
                         }
 
-                        filter77 = ((ChannelFilter)(filter));
+                        popArtArrangementMagenta = ((ChannelFilter)(filter));
                     }
-                    return filter77;
+                    return popArtArrangementMagenta;
                 // Yellow is the one member of this set built as an MCGradient, not a
                 // ChannelFilter. SetFilter for it needs an MCGradient.
                 case EffectType.PopArt_ArrangementYellow:
-                    if (get && (filter78 == null))
-                        filter78 = new MCGradient(effectType);
+                    if (get && (popArtArrangementYellow == null))
+                        popArtArrangementYellow = new MCGradient(effectType);
                     if (!get)
                     {
-                        if ((filter78 != null) && !filter78.Equals(filter))
+                        if ((popArtArrangementYellow != null) && !popArtArrangementYellow.Equals(filter))
                         {
-                            filter78.Dispose();
-                            filter78 = null;
+                            popArtArrangementYellow.Dispose();
+                            popArtArrangementYellow = null;
                         }
 
-                        filter78 = ((MCGradient)(filter));
+                        popArtArrangementYellow = ((MCGradient)(filter));
                     }
-                    return filter78;
+                    return popArtArrangementYellow;
                 case EffectType.PopArt_ArrangementKey:
-                    if (get && (filter79 == null))
-                        filter79 = new ChannelFilter(effectType);
+                    if (get && (popArtArrangementKey == null))
+                        popArtArrangementKey = new ChannelFilter(effectType);
                     if (!get)
                     {
-                        if ((filter79 != null) && !filter79.Equals(filter))
+                        if ((popArtArrangementKey != null) && !popArtArrangementKey.Equals(filter))
                         {
-                            filter79.Dispose();
-                            filter79 = null;
+                            popArtArrangementKey.Dispose();
+                            popArtArrangementKey = null;
                         }
 
-                        filter79 = ((ChannelFilter)(filter));
+                        popArtArrangementKey = ((ChannelFilter)(filter));
                     }
-                    return filter79;
+                    return popArtArrangementKey;
                 // Hue uses its own parameterless class, unlike the channel-based Arrangement cases
                 // around it.
                 case EffectType.PopArt_ArrangementHue:
-                    if (get && (filter80 == null))
-                        filter80 = new Hue();
+                    if (get && (popArtArrangementHue == null))
+                        popArtArrangementHue = new Hue();
                     if (!get)
                     {
-                        if ((filter80 != null) && !filter80.Equals(filter))
+                        if ((popArtArrangementHue != null) && !popArtArrangementHue.Equals(filter))
                         {
-                            filter80.Dispose();
-                            filter80 = null;
+                            popArtArrangementHue.Dispose();
+                            popArtArrangementHue = null;
                         }
 
-                        filter80 = ((Hue)(filter));
+                        popArtArrangementHue = ((Hue)(filter));
                     }
-                    return filter80;
+                    return popArtArrangementHue;
                 case EffectType.PopArt_ArrangementR:
-                    if (get && (filter81 == null))
-                        filter81 = new ChannelFilter(effectType);
+                    if (get && (popArtArrangementR == null))
+                        popArtArrangementR = new ChannelFilter(effectType);
                     if (!get)
                     {
-                        if ((filter81 != null) && !filter81.Equals(filter))
+                        if ((popArtArrangementR != null) && !popArtArrangementR.Equals(filter))
                         {
-                            filter81.Dispose();
-                            filter81 = null;
+                            popArtArrangementR.Dispose();
+                            popArtArrangementR = null;
                         }
 
-                        filter81 = ((ChannelFilter)(filter));
+                        popArtArrangementR = ((ChannelFilter)(filter));
                     }
-                    return filter81;
+                    return popArtArrangementR;
                 case EffectType.PopArt_ArrangementG:
-                    if (get && (filter82 == null))
-                        filter82 = new ChannelFilter(effectType);
+                    if (get && (popArtArrangementG == null))
+                        popArtArrangementG = new ChannelFilter(effectType);
                     if (!get)
                     {
-                        if ((filter82 != null) && !filter82.Equals(filter))
+                        if ((popArtArrangementG != null) && !popArtArrangementG.Equals(filter))
                         {
-                            filter82.Dispose();
-                            filter82 = null;
+                            popArtArrangementG.Dispose();
+                            popArtArrangementG = null;
                         }
 
-                        filter82 = ((ChannelFilter)(filter));
+                        popArtArrangementG = ((ChannelFilter)(filter));
                     }
-                    return filter82;
+                    return popArtArrangementG;
                 case EffectType.PopArt_ArrangementB:
-                    if (get && (filter83 == null))
-                        filter83 = new ChannelFilter(effectType);
+                    if (get && (popArtArrangementB == null))
+                        popArtArrangementB = new ChannelFilter(effectType);
                     if (!get)
                     {
-                        if ((filter83 != null) && !filter83.Equals(filter))
+                        if ((popArtArrangementB != null) && !popArtArrangementB.Equals(filter))
                         {
-                            filter83.Dispose();
-                            filter83 = null;
+                            popArtArrangementB.Dispose();
+                            popArtArrangementB = null;
                         }
 
-                        filter83 = ((ChannelFilter)(filter));
+                        popArtArrangementB = ((ChannelFilter)(filter));
                     }
-                    return filter83;
+                    return popArtArrangementB;
                 case EffectType.PopArt_BevelEdges:
-                    if (get && (filter84 == null))
-                        filter84 = new BevelEdges();
+                    if (get && (popArtBevelEdges == null))
+                        popArtBevelEdges = new BevelEdges();
                     if (!get)
                     {
-                        if ((filter84 != null) && !filter84.Equals(filter))
+                        if ((popArtBevelEdges != null) && !popArtBevelEdges.Equals(filter))
                         {
-                            filter84.Dispose();
-                            filter84 = null;
+                            popArtBevelEdges.Dispose();
+                            popArtBevelEdges = null;
                         }
 
-                        filter84 = ((BevelEdges)(filter));
+                        popArtBevelEdges = ((BevelEdges)(filter));
                     }
-                    return filter84;
+                    return popArtBevelEdges;
                 case EffectType.PopArt_Cube:
-                    if (get && (filter85 == null))
-                        filter85 = new Cube();
+                    if (get && (popArtCube == null))
+                        popArtCube = new Cube();
                     if (!get)
                     {
-                        if ((filter85 != null) && !filter85.Equals(filter))
+                        if ((popArtCube != null) && !popArtCube.Equals(filter))
                         {
-                            filter85.Dispose();
-                            filter85 = null;
+                            popArtCube.Dispose();
+                            popArtCube = null;
                         }
 
-                        filter85 = ((Cube)(filter));
+                        popArtCube = ((Cube)(filter));
                     }
-                    return filter85;
+                    return popArtCube;
                 case EffectType.PopArt_MapImage:
-                    if (get && (filter86 == null))
-                        filter86 = new MapImage();
+                    if (get && (popArtMapImage == null))
+                        popArtMapImage = new MapImage();
                     if (!get)
                     {
-                        if ((filter86 != null) && !filter86.Equals(filter))
+                        if ((popArtMapImage != null) && !popArtMapImage.Equals(filter))
                         {
-                            filter86.Dispose();
-                            filter86 = null;
+                            popArtMapImage.Dispose();
+                            popArtMapImage = null;
                         }
 
-                        filter86 = ((MapImage)(filter));
+                        popArtMapImage = ((MapImage)(filter));
                     }
-                    return filter86;
+                    return popArtMapImage;
                 case EffectType.PopArt_Photobend:
-                    if (get && (filter87 == null))
-                        filter87 = new Photobend();
+                    if (get && (popArtPhotobend == null))
+                        popArtPhotobend = new Photobend();
                     if (!get)
                     {
-                        if ((filter87 != null) && !filter87.Equals(filter))
+                        if ((popArtPhotobend != null) && !popArtPhotobend.Equals(filter))
                         {
-                            filter87.Dispose();
-                            filter87 = null;
+                            popArtPhotobend.Dispose();
+                            popArtPhotobend = null;
                         }
 
-                        filter87 = ((Photobend)(filter));
+                        popArtPhotobend = ((Photobend)(filter));
                     }
-                    return filter87;
+                    return popArtPhotobend;
                 case EffectType.PopArt_Photofold:
-                    if (get && (filter88 == null))
-                        filter88 = new Photofold();
+                    if (get && (popArtPhotofold == null))
+                        popArtPhotofold = new Photofold();
                     if (!get)
                     {
-                        if ((filter88 != null) && !filter88.Equals(filter))
+                        if ((popArtPhotofold != null) && !popArtPhotofold.Equals(filter))
                         {
-                            filter88.Dispose();
-                            filter88 = null;
+                            popArtPhotofold.Dispose();
+                            popArtPhotofold = null;
                         }
 
-                        filter88 = ((Photofold)(filter));
+                        popArtPhotofold = ((Photofold)(filter));
                     }
-                    return filter88;
+                    return popArtPhotofold;
                 case EffectType.PopArt_BlackPencil:
-                    if (get && (filter89 == null))
-                        filter89 = new BlackPencil();
+                    if (get && (popArtBlackPencil == null))
+                        popArtBlackPencil = new BlackPencil();
                     if (!get)
                     {
-                        if ((filter89 != null) && !filter89.Equals(filter))
+                        if ((popArtBlackPencil != null) && !popArtBlackPencil.Equals(filter))
                         {
-                            filter89.Dispose();
-                            filter89 = null;
+                            popArtBlackPencil.Dispose();
+                            popArtBlackPencil = null;
                         }
 
-                        filter89 = ((BlackPencil)(filter));
+                        popArtBlackPencil = ((BlackPencil)(filter));
                     }
-                    return filter89;
+                    return popArtBlackPencil;
                 // PopArt_Morphology1 and PopArt_Morphology2 are TomSlaughter instances built with
                 // effectType, the same class as TomSlaughter1 to TomSlaughter5. All seven keep
                 // separate slots.
                 case EffectType.PopArt_Morphology1:
-                    if (get && (filter90 == null))
-                        filter90 = new TomSlaughter(effectType);
+                    if (get && (popArtMorphology1 == null))
+                        popArtMorphology1 = new TomSlaughter(effectType);
                     if (!get)
                     {
-                        if ((filter90 != null) && !filter90.Equals(filter))
+                        if ((popArtMorphology1 != null) && !popArtMorphology1.Equals(filter))
                         {
-                            filter90.Dispose();
-                            filter90 = null;
+                            popArtMorphology1.Dispose();
+                            popArtMorphology1 = null;
                         }
 
-                        filter90 = ((TomSlaughter)(filter));
+                        popArtMorphology1 = ((TomSlaughter)(filter));
                     }
-                    return filter90;
+                    return popArtMorphology1;
                 case EffectType.PopArt_Morphology2:
-                    if (get && (filter91 == null))
-                        filter91 = new TomSlaughter(effectType);
+                    if (get && (popArtMorphology2 == null))
+                        popArtMorphology2 = new TomSlaughter(effectType);
                     if (!get)
                     {
-                        if ((filter91 != null) && !filter91.Equals(filter))
+                        if ((popArtMorphology2 != null) && !popArtMorphology2.Equals(filter))
                         {
-                            filter91.Dispose();
-                            filter91 = null;
+                            popArtMorphology2.Dispose();
+                            popArtMorphology2 = null;
                         }
 
-                        filter91 = ((TomSlaughter)(filter));
+                        popArtMorphology2 = ((TomSlaughter)(filter));
                     }
-                    return filter91;
+                    return popArtMorphology2;
                 case EffectType.PopArt_ColorAccent:
-                    if (get && (filter92 == null))
-                        filter92 = new ColorAccent();
+                    if (get && (popArtColorAccent == null))
+                        popArtColorAccent = new ColorAccent();
                     if (!get)
                     {
-                        if ((filter92 != null) && !filter92.Equals(filter))
+                        if ((popArtColorAccent != null) && !popArtColorAccent.Equals(filter))
                         {
-                            filter92.Dispose();
-                            filter92 = null;
+                            popArtColorAccent.Dispose();
+                            popArtColorAccent = null;
                         }
 
-                        filter92 = ((ColorAccent)(filter));
+                        popArtColorAccent = ((ColorAccent)(filter));
                     }
-                    return filter92;
+                    return popArtColorAccent;
                 case EffectType.PopArt_DiscoLights:
-                    if (get && (filter93 == null))
-                        filter93 = new DiscoLights();
+                    if (get && (popArtDiscoLights == null))
+                        popArtDiscoLights = new DiscoLights();
                     if (!get)
                     {
-                        if ((filter93 != null) && !filter93.Equals(filter))
+                        if ((popArtDiscoLights != null) && !popArtDiscoLights.Equals(filter))
                         {
-                            filter93.Dispose();
-                            filter93 = null;
+                            popArtDiscoLights.Dispose();
+                            popArtDiscoLights = null;
                         }
 
-                        filter93 = ((DiscoLights)(filter));
+                        popArtDiscoLights = ((DiscoLights)(filter));
                     }
-                    return filter93;
-                // A third UnsharpMask slot, next to filter14 and filter96, built with this case's
+                    return popArtDiscoLights;
+                // A third UnsharpMask slot, next to unsharpMask and popArtGraffitiPencil, built with this case's
                 // effectType.
                 case EffectType.PopArt_EmbossedPencil:
-                    if (get && (filter94 == null))
-                        filter94 = new UnsharpMask(effectType);
+                    if (get && (popArtEmbossedPencil == null))
+                        popArtEmbossedPencil = new UnsharpMask(effectType);
                     if (!get)
                     {
-                        if ((filter94 != null) && !filter94.Equals(filter))
+                        if ((popArtEmbossedPencil != null) && !popArtEmbossedPencil.Equals(filter))
                         {
-                            filter94.Dispose();
-                            filter94 = null;
+                            popArtEmbossedPencil.Dispose();
+                            popArtEmbossedPencil = null;
                         }
 
-                        filter94 = ((UnsharpMask)(filter));
+                        popArtEmbossedPencil = ((UnsharpMask)(filter));
                     }
-                    return filter94;
+                    return popArtEmbossedPencil;
                 case EffectType.PopArt_Graffiti:
-                    if (get && (filter95 == null))
-                        filter95 = new Graffiti();
+                    if (get && (popArtGraffiti == null))
+                        popArtGraffiti = new Graffiti();
                     if (!get)
                     {
-                        if ((filter95 != null) && !filter95.Equals(filter))
+                        if ((popArtGraffiti != null) && !popArtGraffiti.Equals(filter))
                         {
-                            filter95.Dispose();
-                            filter95 = null;
+                            popArtGraffiti.Dispose();
+                            popArtGraffiti = null;
                         }
 
-                        filter95 = ((Graffiti)(filter));
+                        popArtGraffiti = ((Graffiti)(filter));
                     }
-                    return filter95;
+                    return popArtGraffiti;
                 case EffectType.PopArt_GraffitiPencil:
-                    if (get && (filter96 == null))
-                        filter96 = new UnsharpMask(effectType);
+                    if (get && (popArtGraffitiPencil == null))
+                        popArtGraffitiPencil = new UnsharpMask(effectType);
                     if (!get)
                     {
-                        if ((filter96 != null) && !filter96.Equals(filter))
+                        if ((popArtGraffitiPencil != null) && !popArtGraffitiPencil.Equals(filter))
                         {
-                            filter96.Dispose();
-                            filter96 = null;
+                            popArtGraffitiPencil.Dispose();
+                            popArtGraffitiPencil = null;
                         }
 
-                        filter96 = ((UnsharpMask)(filter));
+                        popArtGraffitiPencil = ((UnsharpMask)(filter));
                     }
-                    return filter96;
+                    return popArtGraffitiPencil;
                 case EffectType.PopArt_PhotoMosaicSimple:
-                    if (get && (filter97 == null))
-                        filter97 = new PhotoMosaicSimple();
+                    if (get && (popArtPhotoMosaicSimple == null))
+                        popArtPhotoMosaicSimple = new PhotoMosaicSimple();
                     if (!get)
                     {
-                        if ((filter97 != null) && !filter97.Equals(filter))
+                        if ((popArtPhotoMosaicSimple != null) && !popArtPhotoMosaicSimple.Equals(filter))
                         {
-                            filter97.Dispose();
-                            filter97 = null;
+                            popArtPhotoMosaicSimple.Dispose();
+                            popArtPhotoMosaicSimple = null;
                         }
 
-                        filter97 = ((PhotoMosaicSimple)(filter));
+                        popArtPhotoMosaicSimple = ((PhotoMosaicSimple)(filter));
                     }
-                    return filter97;
+                    return popArtPhotoMosaicSimple;
                 case EffectType.PopArt_Posterize:
-                    if (get && (filter98 == null))
-                        filter98 = new Posterize();
+                    if (get && (popArtPosterize == null))
+                        popArtPosterize = new Posterize();
                     if (!get)
                     {
-                        if ((filter98 != null) && !filter98.Equals(filter))
+                        if ((popArtPosterize != null) && !popArtPosterize.Equals(filter))
                         {
-                            filter98.Dispose();
-                            filter98 = null;
+                            popArtPosterize.Dispose();
+                            popArtPosterize = null;
                         }
 
-                        filter98 = ((Posterize)(filter));
+                        popArtPosterize = ((Posterize)(filter));
                     }
-                    return filter98;
+                    return popArtPosterize;
                 case EffectType.PopArt_Psychedelic:
-                    if (get && (filter99 == null))
-                        filter99 = new Psychedelic();
+                    if (get && (popArtPsychedelic == null))
+                        popArtPsychedelic = new Psychedelic();
                     if (!get)
                     {
-                        if ((filter99 != null) && !filter99.Equals(filter))
+                        if ((popArtPsychedelic != null) && !popArtPsychedelic.Equals(filter))
                         {
-                            filter99.Dispose();
-                            filter99 = null;
+                            popArtPsychedelic.Dispose();
+                            popArtPsychedelic = null;
                         }
 
-                        filter99 = ((Psychedelic)(filter));
+                        popArtPsychedelic = ((Psychedelic)(filter));
                     }
-                    return filter99;
+                    return popArtPsychedelic;
                 case EffectType.PopArt_Sketch:
-                    if (get && (filter100 == null))
-                        filter100 = new Sketch();
+                    if (get && (popArtSketch == null))
+                        popArtSketch = new Sketch();
                     if (!get)
                     {
-                        if ((filter100 != null) && !filter100.Equals(filter))
+                        if ((popArtSketch != null) && !popArtSketch.Equals(filter))
                         {
-                            filter100.Dispose();
-                            filter100 = null;
+                            popArtSketch.Dispose();
+                            popArtSketch = null;
                         }
 
-                        filter100 = ((Sketch)(filter));
+                        popArtSketch = ((Sketch)(filter));
                     }
-                    return filter100;
+                    return popArtSketch;
                 case EffectType.PopArt_Solarize:
-                    if (get && (filter101 == null))
-                        filter101 = new Solarize();
+                    if (get && (popArtSolarize == null))
+                        popArtSolarize = new Solarize();
                     if (!get)
                     {
-                        if ((filter101 != null) && !filter101.Equals(filter))
+                        if ((popArtSolarize != null) && !popArtSolarize.Equals(filter))
                         {
-                            filter101.Dispose();
-                            filter101 = null;
+                            popArtSolarize.Dispose();
+                            popArtSolarize = null;
                         }
 
-                        filter101 = ((Solarize)(filter));
+                        popArtSolarize = ((Solarize)(filter));
                     }
-                    return filter101;
+                    return popArtSolarize;
                 case EffectType.PopArt_StainedGlass:
-                    if (get && (filter102 == null))
-                        filter102 = new StainedGlass();
+                    if (get && (popArtStainedGlass == null))
+                        popArtStainedGlass = new StainedGlass();
                     if (!get)
                     {
-                        if ((filter102 != null) && !filter102.Equals(filter))
+                        if ((popArtStainedGlass != null) && !popArtStainedGlass.Equals(filter))
                         {
-                            filter102.Dispose();
-                            filter102 = null;
+                            popArtStainedGlass.Dispose();
+                            popArtStainedGlass = null;
                         }
 
-                        filter102 = ((StainedGlass)(filter));
+                        popArtStainedGlass = ((StainedGlass)(filter));
                     }
-                    return filter102;
+                    return popArtStainedGlass;
                 case EffectType.PopArt_StreetArtStencil:
-                    if (get && (filter103 == null))
-                        filter103 = new StreetArtStencil();
+                    if (get && (popArtStreetArtStencil == null))
+                        popArtStreetArtStencil = new StreetArtStencil();
                     if (!get)
                     {
-                        if ((filter103 != null) && !filter103.Equals(filter))
+                        if ((popArtStreetArtStencil != null) && !popArtStreetArtStencil.Equals(filter))
                         {
-                            filter103.Dispose();
-                            filter103 = null;
+                            popArtStreetArtStencil.Dispose();
+                            popArtStreetArtStencil = null;
                         }
 
-                        filter103 = ((StreetArtStencil)(filter));
+                        popArtStreetArtStencil = ((StreetArtStencil)(filter));
                     }
-                    return filter103;
+                    return popArtStreetArtStencil;
                 case EffectType.PopArt_ThresholdLines:
-                    if (get && (filter104 == null))
-                        filter104 = new ThresholdLines();
+                    if (get && (popArtThresholdLines == null))
+                        popArtThresholdLines = new ThresholdLines();
                     if (!get)
                     {
-                        if ((filter104 != null) && !filter104.Equals(filter))
+                        if ((popArtThresholdLines != null) && !popArtThresholdLines.Equals(filter))
                         {
-                            filter104.Dispose();
-                            filter104 = null;
+                            popArtThresholdLines.Dispose();
+                            popArtThresholdLines = null;
                         }
 
-                        filter104 = ((ThresholdLines)(filter));
+                        popArtThresholdLines = ((ThresholdLines)(filter));
                     }
-                    return filter104;
+                    return popArtThresholdLines;
                 case EffectType.PopArt_UrbanInk:
-                    if (get && (filter105 == null))
-                        filter105 = new UrbanInk();
+                    if (get && (popArtUrbanInk == null))
+                        popArtUrbanInk = new UrbanInk();
                     if (!get)
                     {
-                        if ((filter105 != null) && !filter105.Equals(filter))
+                        if ((popArtUrbanInk != null) && !popArtUrbanInk.Equals(filter))
                         {
-                            filter105.Dispose();
-                            filter105 = null;
+                            popArtUrbanInk.Dispose();
+                            popArtUrbanInk = null;
                         }
 
-                        filter105 = ((UrbanInk)(filter));
+                        popArtUrbanInk = ((UrbanInk)(filter));
                     }
-                    return filter105;
+                    return popArtUrbanInk;
 
                 //Blur
                 case EffectType.Correlation:
                     // Correlation takes effectType even though it is the only Correlation case in
                     // this switch.
-                    if (get && (filter106 == null))
-                        filter106 = new Correlation(effectType);
+                    if (get && (correlation == null))
+                        correlation = new Correlation(effectType);
                     if (!get)
                     {
-                        if ((filter106 != null) && !filter106.Equals(filter))
+                        if ((correlation != null) && !correlation.Equals(filter))
                         {
-                            filter106.Dispose();
-                            filter106 = null;
+                            correlation.Dispose();
+                            correlation = null;
                         }
 
-                        filter106 = ((Correlation)(filter));
+                        correlation = ((Correlation)(filter));
                     }
-                    return filter106;
+                    return correlation;
                 case EffectType.MotionBlur:
-                    if (get && (filter107 == null))
-                        filter107 = new MotionBlur();
+                    if (get && (motionBlur == null))
+                        motionBlur = new MotionBlur();
                     if (!get)
                     {
-                        if ((filter107 != null) && !filter107.Equals(filter))
+                        if ((motionBlur != null) && !motionBlur.Equals(filter))
                         {
-                            filter107.Dispose();
-                            filter107 = null;
+                            motionBlur.Dispose();
+                            motionBlur = null;
                         }
 
-                        filter107 = ((MotionBlur)(filter));
+                        motionBlur = ((MotionBlur)(filter));
                     }
-                    return filter107;
+                    return motionBlur;
                 case EffectType.RadialBlur:
-                    if (get && (filter108 == null))
-                        filter108 = new RadialBlur();
+                    if (get && (radialBlur == null))
+                        radialBlur = new RadialBlur();
                     if (!get)
                     {
-                        if ((filter108 != null) && !filter108.Equals(filter))
+                        if ((radialBlur != null) && !radialBlur.Equals(filter))
                         {
-                            filter108.Dispose();
-                            filter108 = null;
+                            radialBlur.Dispose();
+                            radialBlur = null;
                         }
 
-                        filter108 = ((RadialBlur)(filter));
+                        radialBlur = ((RadialBlur)(filter));
                     }
-                    return filter108;
+                    return radialBlur;
                 case EffectType.SpinBlur:
-                    if (get && (filter109 == null))
-                        filter109 = new SpinBlur();
+                    if (get && (spinBlur == null))
+                        spinBlur = new SpinBlur();
                     if (!get)
                     {
-                        if ((filter109 != null) && !filter109.Equals(filter))
+                        if ((spinBlur != null) && !spinBlur.Equals(filter))
                         {
-                            filter109.Dispose();
-                            filter109 = null;
+                            spinBlur.Dispose();
+                            spinBlur = null;
                         }
 
-                        filter109 = ((SpinBlur)(filter));
+                        spinBlur = ((SpinBlur)(filter));
                     }
-                    return filter109;
+                    return spinBlur;
                 case EffectType.ZoomBlur:
-                    if (get && (filter110 == null))
-                        filter110 = new ZoomBlur();
+                    if (get && (zoomBlur == null))
+                        zoomBlur = new ZoomBlur();
                     if (!get)
                     {
-                        if ((filter110 != null) && !filter110.Equals(filter))
+                        if ((zoomBlur != null) && !zoomBlur.Equals(filter))
                         {
-                            filter110.Dispose();
-                            filter110 = null;
+                            zoomBlur.Dispose();
+                            zoomBlur = null;
                         }
 
-                        filter110 = ((ZoomBlur)(filter));
+                        zoomBlur = ((ZoomBlur)(filter));
                     }
-                    return filter110;
+                    return zoomBlur;
 
                 // Stylize
                 case EffectType.Polaroid1:
                     // Polaroid1 shares the Polaroid class with Photo1 to Photo5 and Photo7 to
                     // Photo10. Each is a separate instance built with its own effectType.
-                    if (get && (filter111 == null))
-                        filter111 = new Polaroid(effectType);
+                    if (get && (polaroid1 == null))
+                        polaroid1 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter111 != null) && !filter111.Equals(filter))
+                        if ((polaroid1 != null) && !polaroid1.Equals(filter))
                         {
-                            filter111.Dispose();
-                            filter111 = null;
+                            polaroid1.Dispose();
+                            polaroid1 = null;
                         }
 
-                        filter111 = ((Polaroid)(filter));
+                        polaroid1 = ((Polaroid)(filter));
                     }
-                    return filter111;
+                    return polaroid1;
                 case EffectType.Grayscale:
-                    if (get && (filter112 == null))
-                        filter112 = new Grayscale();
+                    if (get && (grayscale == null))
+                        grayscale = new Grayscale();
                     if (!get)
                     {
-                        if ((filter112 != null) && !filter112.Equals(filter))
+                        if ((grayscale != null) && !grayscale.Equals(filter))
                         {
-                            filter112.Dispose();
-                            filter112 = null;
+                            grayscale.Dispose();
+                            grayscale = null;
                         }
 
-                        filter112 = ((Grayscale)(filter));
+                        grayscale = ((Grayscale)(filter));
                     }
-                    return filter112;
+                    return grayscale;
                 // Holga1 and Holga2 share Holga and are told apart by effectType.
                 case EffectType.Holga1:
-                    if (get && (filter113 == null))
-                        filter113 = new Holga(effectType);
+                    if (get && (holga1 == null))
+                        holga1 = new Holga(effectType);
                     if (!get)
                     {
-                        if ((filter113 != null) && !filter113.Equals(filter))
+                        if ((holga1 != null) && !holga1.Equals(filter))
                         {
-                            filter113.Dispose();
-                            filter113 = null;
+                            holga1.Dispose();
+                            holga1 = null;
                         }
 
-                        filter113 = ((Holga)(filter));
+                        holga1 = ((Holga)(filter));
                     }
-                    return filter113;
+                    return holga1;
                 case EffectType.Holga2:
-                    if (get && (filter114 == null))
-                        filter114 = new Holga(effectType);
+                    if (get && (holga2 == null))
+                        holga2 = new Holga(effectType);
                     if (!get)
                     {
-                        if ((filter114 != null) && !filter114.Equals(filter))
+                        if ((holga2 != null) && !holga2.Equals(filter))
                         {
-                            filter114.Dispose();
-                            filter114 = null;
+                            holga2.Dispose();
+                            holga2 = null;
                         }
 
-                        filter114 = ((Holga)(filter));
+                        holga2 = ((Holga)(filter));
                     }
-                    return filter114;
+                    return holga2;
                 case EffectType.Invert:
-                    if (get && (filter115 == null))
-                        filter115 = new Invert();
+                    if (get && (invert == null))
+                        invert = new Invert();
                     if (!get)
                     {
-                        if ((filter115 != null) && !filter115.Equals(filter))
+                        if ((invert != null) && !invert.Equals(filter))
                         {
-                            filter115.Dispose();
-                            filter115 = null;
+                            invert.Dispose();
+                            invert = null;
                         }
 
-                        filter115 = ((Invert)(filter));
+                        invert = ((Invert)(filter));
                     }
-                    return filter115;
+                    return invert;
                 case EffectType.InvertLuminance:
-                    if (get && (filter116 == null))
-                        filter116 = new InvertLuminance();
+                    if (get && (invertLuminance == null))
+                        invertLuminance = new InvertLuminance();
                     if (!get)
                     {
-                        if ((filter116 != null) && !filter116.Equals(filter))
+                        if ((invertLuminance != null) && !invertLuminance.Equals(filter))
                         {
-                            filter116.Dispose();
-                            filter116 = null;
+                            invertLuminance.Dispose();
+                            invertLuminance = null;
                         }
 
-                        filter116 = ((InvertLuminance)(filter));
+                        invertLuminance = ((InvertLuminance)(filter));
                     }
-                    return filter116;
+                    return invertLuminance;
                 case EffectType.ReduceColors:
-                    if (get && (filter117 == null))
-                        filter117 = new ReduceColors();
+                    if (get && (reduceColors == null))
+                        reduceColors = new ReduceColors();
                     if (!get)
                     {
-                        if ((filter117 != null) && !filter117.Equals(filter))
+                        if ((reduceColors != null) && !reduceColors.Equals(filter))
                         {
-                            filter117.Dispose();
-                            filter117 = null;
+                            reduceColors.Dispose();
+                            reduceColors = null;
                         }
 
-                        filter117 = ((ReduceColors)(filter));
+                        reduceColors = ((ReduceColors)(filter));
                     }
-                    return filter117;
+                    return reduceColors;
                 case EffectType.ReplaceColor:
-                    if (get && (filter118 == null))
-                        filter118 = new ReplaceColor();
+                    if (get && (replaceColor == null))
+                        replaceColor = new ReplaceColor();
                     if (!get)
                     {
-                        if ((filter118 != null) && !filter118.Equals(filter))
+                        if ((replaceColor != null) && !replaceColor.Equals(filter))
                         {
-                            filter118.Dispose();
-                            filter118 = null;
+                            replaceColor.Dispose();
+                            replaceColor = null;
                         }
 
-                        filter118 = ((ReplaceColor)(filter));
+                        replaceColor = ((ReplaceColor)(filter));
                     }
-                    return filter118;
+                    return replaceColor;
                 // The RotateChannels class also backs Blue, BlueGreen, BlueMagenta, BlueOrange and
                 // BlueYellow. This slot serves only the RotateChannels effect kind.
                 case EffectType.RotateChannels:
-                    if (get && (filter119 == null))
-                        filter119 = new RotateChannels(effectType);
+                    if (get && (rotateChannels == null))
+                        rotateChannels = new RotateChannels(effectType);
                     if (!get)
                     {
-                        if ((filter119 != null) && !filter119.Equals(filter))
+                        if ((rotateChannels != null) && !rotateChannels.Equals(filter))
                         {
-                            filter119.Dispose();
-                            filter119 = null;
+                            rotateChannels.Dispose();
+                            rotateChannels = null;
                         }
 
-                        filter119 = ((RotateChannels)(filter));
+                        rotateChannels = ((RotateChannels)(filter));
                     }
-                    return filter119;
+                    return rotateChannels;
                 case EffectType.Sepia:
-                    if (get && (filter120 == null))
-                        filter120 = new Sepia();
+                    if (get && (sepia == null))
+                        sepia = new Sepia();
                     if (!get)
                     {
-                        if ((filter120 != null) && !filter120.Equals(filter))
+                        if ((sepia != null) && !sepia.Equals(filter))
                         {
-                            filter120.Dispose();
-                            filter120 = null;
+                            sepia.Dispose();
+                            sepia = null;
                         }
 
-                        filter120 = ((Sepia)(filter));
+                        sepia = ((Sepia)(filter));
                     }
-                    return filter120;
+                    return sepia;
 
                 // Texture
                 case EffectType.BrickWall:
-                    if (get && (filter121 == null))
-                        filter121 = new BrickWall();
+                    if (get && (brickWall == null))
+                        brickWall = new BrickWall();
                     if (!get)
                     {
-                        if ((filter121 != null) && !filter121.Equals(filter))
+                        if ((brickWall != null) && !brickWall.Equals(filter))
                         {
-                            filter121.Dispose();
-                            filter121 = null;
+                            brickWall.Dispose();
+                            brickWall = null;
                         }
 
-                        filter121 = ((BrickWall)(filter));
+                        brickWall = ((BrickWall)(filter));
                     }
-                    return filter121;
+                    return brickWall;
                 case EffectType.Checkerboard:
-                    if (get && (filter122 == null))
-                        filter122 = new Checkerboard();
+                    if (get && (checkerboard == null))
+                        checkerboard = new Checkerboard();
                     if (!get)
                     {
-                        if ((filter122 != null) && !filter122.Equals(filter))
+                        if ((checkerboard != null) && !checkerboard.Equals(filter))
                         {
-                            filter122.Dispose();
-                            filter122 = null;
+                            checkerboard.Dispose();
+                            checkerboard = null;
                         }
 
-                        filter122 = ((Checkerboard)(filter));
+                        checkerboard = ((Checkerboard)(filter));
                     }
-                    return filter122;
+                    return checkerboard;
                 // RenderWaves1 to RenderWaves4 are four RenderWaves instances, each built with its
                 // own effectType and scattered through this group.
                 case EffectType.RenderWaves1:
-                    if (get && (filter123 == null))
-                        filter123 = new RenderWaves(effectType);
+                    if (get && (renderWaves1 == null))
+                        renderWaves1 = new RenderWaves(effectType);
                     if (!get)
                     {
-                        if ((filter123 != null) && !filter123.Equals(filter))
+                        if ((renderWaves1 != null) && !renderWaves1.Equals(filter))
                         {
-                            filter123.Dispose();
-                            filter123 = null;
+                            renderWaves1.Dispose();
+                            renderWaves1 = null;
                         }
 
-                        filter123 = ((RenderWaves)(filter));
+                        renderWaves1 = ((RenderWaves)(filter));
                     }
-                    return filter123;
+                    return renderWaves1;
                 case EffectType.ColoredCircles:
-                    if (get && (filter124 == null))
-                        filter124 = new ColoredCircles();
+                    if (get && (coloredCircles == null))
+                        coloredCircles = new ColoredCircles();
                     if (!get)
                     {
-                        if ((filter124 != null) && !filter124.Equals(filter))
+                        if ((coloredCircles != null) && !coloredCircles.Equals(filter))
                         {
-                            filter124.Dispose();
-                            filter124 = null;
+                            coloredCircles.Dispose();
+                            coloredCircles = null;
                         }
 
-                        filter124 = ((ColoredCircles)(filter));
+                        coloredCircles = ((ColoredCircles)(filter));
                     }
-                    return filter124;
+                    return coloredCircles;
                 case EffectType.Fifties:
-                    if (get && (filter125 == null))
-                        filter125 = new Fifties();
+                    if (get && (fifties == null))
+                        fifties = new Fifties();
                     if (!get)
                     {
-                        if ((filter125 != null) && !filter125.Equals(filter))
+                        if ((fifties != null) && !fifties.Equals(filter))
                         {
-                            filter125.Dispose();
-                            filter125 = null;
+                            fifties.Dispose();
+                            fifties = null;
                         }
 
-                        filter125 = ((Fifties)(filter));
+                        fifties = ((Fifties)(filter));
                     }
-                    return filter125;
+                    return fifties;
                 case EffectType.Honeycomb:
-                    if (get && (filter126 == null))
-                        filter126 = new Honeycomb();
+                    if (get && (honeycomb == null))
+                        honeycomb = new Honeycomb();
                     if (!get)
                     {
-                        if ((filter126 != null) && !filter126.Equals(filter))
+                        if ((honeycomb != null) && !honeycomb.Equals(filter))
                         {
-                            filter126.Dispose();
-                            filter126 = null;
+                            honeycomb.Dispose();
+                            honeycomb = null;
                         }
 
-                        filter126 = ((Honeycomb)(filter));
+                        honeycomb = ((Honeycomb)(filter));
                     }
-                    return filter126;
+                    return honeycomb;
                 case EffectType.RenderWaves2:
-                    if (get && (filter127 == null))
-                        filter127 = new RenderWaves(effectType);
+                    if (get && (renderWaves2 == null))
+                        renderWaves2 = new RenderWaves(effectType);
                     if (!get)
                     {
-                        if ((filter127 != null) && !filter127.Equals(filter))
+                        if ((renderWaves2 != null) && !renderWaves2.Equals(filter))
                         {
-                            filter127.Dispose();
-                            filter127 = null;
+                            renderWaves2.Dispose();
+                            renderWaves2 = null;
                         }
 
-                        filter127 = ((RenderWaves)(filter));
+                        renderWaves2 = ((RenderWaves)(filter));
                     }
-                    return filter127;
+                    return renderWaves2;
                 case EffectType.ClipArtBackground:
-                    if (get && (filter128 == null))
-                        filter128 = new ClipArtBackground();
+                    if (get && (clipArtBackground == null))
+                        clipArtBackground = new ClipArtBackground();
                     if (!get)
                     {
-                        if ((filter128 != null) && !filter128.Equals(filter))
+                        if ((clipArtBackground != null) && !clipArtBackground.Equals(filter))
                         {
-                            filter128.Dispose();
-                            filter128 = null;
+                            clipArtBackground.Dispose();
+                            clipArtBackground = null;
                         }
 
-                        filter128 = ((ClipArtBackground)(filter));
+                        clipArtBackground = ((ClipArtBackground)(filter));
                     }
-                    return filter128;
+                    return clipArtBackground;
                 case EffectType.Maze:
-                    if (get && (filter129 == null))
-                        filter129 = new Maze();
+                    if (get && (maze == null))
+                        maze = new Maze();
                     if (!get)
                     {
-                        if ((filter129 != null) && !filter129.Equals(filter))
+                        if ((maze != null) && !maze.Equals(filter))
                         {
-                            filter129.Dispose();
-                            filter129 = null;
+                            maze.Dispose();
+                            maze = null;
                         }
 
-                        filter129 = ((Maze)(filter));
+                        maze = ((Maze)(filter));
                     }
-                    return filter129;
+                    return maze;
                 case EffectType.RandomSizedDots:
-                    if (get && (filter130 == null))
-                        filter130 = new RandomSizedDots();
+                    if (get && (randomSizedDots == null))
+                        randomSizedDots = new RandomSizedDots();
                     if (!get)
                     {
-                        if ((filter130 != null) && !filter130.Equals(filter))
+                        if ((randomSizedDots != null) && !randomSizedDots.Equals(filter))
                         {
-                            filter130.Dispose();
-                            filter130 = null;
+                            randomSizedDots.Dispose();
+                            randomSizedDots = null;
                         }
 
-                        filter130 = ((RandomSizedDots)(filter));
+                        randomSizedDots = ((RandomSizedDots)(filter));
                     }
-                    return filter130;
+                    return randomSizedDots;
                 case EffectType.Rays:
-                    if (get && (filter131 == null))
-                        filter131 = new Rays();
+                    if (get && (rays == null))
+                        rays = new Rays();
                     if (!get)
                     {
-                        if ((filter131 != null) && !filter131.Equals(filter))
+                        if ((rays != null) && !rays.Equals(filter))
                         {
-                            filter131.Dispose();
-                            filter131 = null;
+                            rays.Dispose();
+                            rays = null;
                         }
 
-                        filter131 = ((Rays)(filter));
+                        rays = ((Rays)(filter));
                     }
-                    return filter131;
+                    return rays;
                 case EffectType.RenderWaves3:
-                    if (get && (filter132 == null))
-                        filter132 = new RenderWaves(effectType);
+                    if (get && (renderWaves3 == null))
+                        renderWaves3 = new RenderWaves(effectType);
                     if (!get)
                     {
-                        if ((filter132 != null) && !filter132.Equals(filter))
+                        if ((renderWaves3 != null) && !renderWaves3.Equals(filter))
                         {
-                            filter132.Dispose();
-                            filter132 = null;
+                            renderWaves3.Dispose();
+                            renderWaves3 = null;
                         }
 
-                        filter132 = ((RenderWaves)(filter));
+                        renderWaves3 = ((RenderWaves)(filter));
                     }
-                    return filter132;
+                    return renderWaves3;
             case EffectType.RetroCircles:
-                    if (get && (filter133 == null))
-                        filter133 = new RetroCircles();
+                    if (get && (retroCircles == null))
+                        retroCircles = new RetroCircles();
                     if (!get)
                     {
-                        if ((filter133 != null) && !filter133.Equals(filter))
+                        if ((retroCircles != null) && !retroCircles.Equals(filter))
                         {
-                            filter133.Dispose();
-                            filter133 = null;
+                            retroCircles.Dispose();
+                            retroCircles = null;
                         }
 
-                        filter133 = ((RetroCircles)(filter));
+                        retroCircles = ((RetroCircles)(filter));
                     }
-                    return filter133;
+                    return retroCircles;
                 // RetroPopCircles1 and RetroPopCircles2 share one class. RetroCircles,
                 // RetroPopSquares and RetroSquares are separate classes.
                 case EffectType.RetroPopCircles1:
-                    if (get && (filter134 == null))
-                        filter134 = new RetroPopCircles(effectType);
+                    if (get && (retroPopCircles1 == null))
+                        retroPopCircles1 = new RetroPopCircles(effectType);
                     if (!get)
                     {
-                        if ((filter134 != null) && !filter134.Equals(filter))
+                        if ((retroPopCircles1 != null) && !retroPopCircles1.Equals(filter))
                         {
-                            filter134.Dispose();
-                            filter134 = null;
+                            retroPopCircles1.Dispose();
+                            retroPopCircles1 = null;
                         }
 
-                        filter134 = ((RetroPopCircles)(filter));
+                        retroPopCircles1 = ((RetroPopCircles)(filter));
                     }
-                    return filter134;
+                    return retroPopCircles1;
                 case EffectType.RetroPopCircles2:
-                    if (get && (filter135 == null))
-                        filter135 = new RetroPopCircles(effectType);
+                    if (get && (retroPopCircles2 == null))
+                        retroPopCircles2 = new RetroPopCircles(effectType);
                     if (!get)
                     {
-                        if ((filter135 != null) && !filter135.Equals(filter))
+                        if ((retroPopCircles2 != null) && !retroPopCircles2.Equals(filter))
                         {
-                            filter135.Dispose();
-                            filter135 = null;
+                            retroPopCircles2.Dispose();
+                            retroPopCircles2 = null;
                         }
 
-                        filter135 = ((RetroPopCircles)(filter));
+                        retroPopCircles2 = ((RetroPopCircles)(filter));
                     }
-                    return filter135;
+                    return retroPopCircles2;
                 case EffectType.RetroPopSquares:
-                    if (get && (filter136 == null))
-                        filter136 = new RetroPopSquares();
+                    if (get && (retroPopSquares == null))
+                        retroPopSquares = new RetroPopSquares();
                     if (!get)
                     {
-                        if ((filter136 != null) && !filter136.Equals(filter))
+                        if ((retroPopSquares != null) && !retroPopSquares.Equals(filter))
                         {
-                            filter136.Dispose();
-                            filter136 = null;
+                            retroPopSquares.Dispose();
+                            retroPopSquares = null;
                         }
 
-                        filter136 = ((RetroPopSquares)(filter));
+                        retroPopSquares = ((RetroPopSquares)(filter));
                     }
-                    return filter136;
+                    return retroPopSquares;
                 case EffectType.RetroSquares:
-                    if (get && (filter137 == null))
-                        filter137 = new RetroSquares();
+                    if (get && (retroSquares == null))
+                        retroSquares = new RetroSquares();
                     if (!get)
                     {
-                        if ((filter137 != null) && !filter137.Equals(filter))
+                        if ((retroSquares != null) && !retroSquares.Equals(filter))
                         {
-                            filter137.Dispose();
-                            filter137 = null;
+                            retroSquares.Dispose();
+                            retroSquares = null;
                         }
 
-                        filter137 = ((RetroSquares)(filter));
+                        retroSquares = ((RetroSquares)(filter));
                     }
-                    return filter137;
+                    return retroSquares;
                 // TechnoDots1 here and TechnoDots2 under Arcade Shapes are separate TechnoDots
                 // instances, each built with its own effectType.
                 case EffectType.TechnoDots1:
-                    if (get && (filter138 == null))
-                        filter138 = new TechnoDots(effectType);
+                    if (get && (technoDots1 == null))
+                        technoDots1 = new TechnoDots(effectType);
                     if (!get)
                     {
-                        if ((filter138 != null) && !filter138.Equals(filter))
+                        if ((technoDots1 != null) && !technoDots1.Equals(filter))
                         {
-                            filter138.Dispose();
-                            filter138 = null;
+                            technoDots1.Dispose();
+                            technoDots1 = null;
                         }
 
-                        filter138 = ((TechnoDots)(filter));
+                        technoDots1 = ((TechnoDots)(filter));
                     }
-                    return filter138;
+                    return technoDots1;
                 // TechnoSquares1 here and TechnoSquares2 under Arcade Shapes are likewise separate
                 // TechnoSquares instances.
                 case EffectType.TechnoSquares1:
-                    if (get && (filter139 == null))
-                        filter139 = new TechnoSquares(effectType);
+                    if (get && (technoSquares1 == null))
+                        technoSquares1 = new TechnoSquares(effectType);
                     if (!get)
                     {
-                        if ((filter139 != null) && !filter139.Equals(filter))
+                        if ((technoSquares1 != null) && !technoSquares1.Equals(filter))
                         {
-                            filter139.Dispose();
-                            filter139 = null;
+                            technoSquares1.Dispose();
+                            technoSquares1 = null;
                         }
 
-                        filter139 = ((TechnoSquares)(filter));
+                        technoSquares1 = ((TechnoSquares)(filter));
                     }
-                    return filter139;
+                    return technoSquares1;
                 case EffectType.ValentineStripes:
-                    if (get && (filter140 == null))
-                        filter140 = new ValentineStripes();
+                    if (get && (valentineStripes == null))
+                        valentineStripes = new ValentineStripes();
                     if (!get)
                     {
-                        if ((filter140 != null) && !filter140.Equals(filter))
+                        if ((valentineStripes != null) && !valentineStripes.Equals(filter))
                         {
-                            filter140.Dispose();
-                            filter140 = null;
+                            valentineStripes.Dispose();
+                            valentineStripes = null;
                         }
 
-                        filter140 = ((ValentineStripes)(filter));
+                        valentineStripes = ((ValentineStripes)(filter));
                     }
-                    return filter140;
+                    return valentineStripes;
                 case EffectType.RenderWaves4:
-                    if (get && (filter141 == null))
-                        filter141 = new RenderWaves(effectType);
+                    if (get && (renderWaves4 == null))
+                        renderWaves4 = new RenderWaves(effectType);
                     if (!get)
                     {
-                        if ((filter141 != null) && !filter141.Equals(filter))
+                        if ((renderWaves4 != null) && !renderWaves4.Equals(filter))
                         {
-                            filter141.Dispose();
-                            filter141 = null;
+                            renderWaves4.Dispose();
+                            renderWaves4 = null;
                         }
 
-                        filter141 = ((RenderWaves)(filter));
+                        renderWaves4 = ((RenderWaves)(filter));
                     }
-                    return filter141;
+                    return renderWaves4;
 
                 // Warp
                 case EffectType.BendImage:
-                    if (get && (filter142 == null))
-                        filter142 = new BendImage();
+                    if (get && (bendImage == null))
+                        bendImage = new BendImage();
                     if (!get)
                     {
-                        if ((filter142 != null) && !filter142.Equals(filter))
+                        if ((bendImage != null) && !bendImage.Equals(filter))
                         {
-                            filter142.Dispose();
-                            filter142 = null;
+                            bendImage.Dispose();
+                            bendImage = null;
                         }
 
-                        filter142 = ((BendImage)(filter));
+                        bendImage = ((BendImage)(filter));
                     }
-                    return filter142;
+                    return bendImage;
                 case EffectType.Bulge:
-                    if (get && (filter143 == null))
-                        filter143 = new Bulge();
+                    if (get && (bulge == null))
+                        bulge = new Bulge();
                     if (!get)
                     {
-                        if ((filter143 != null) && !filter143.Equals(filter))
+                        if ((bulge != null) && !bulge.Equals(filter))
                         {
-                            filter143.Dispose();
-                            filter143 = null;
+                            bulge.Dispose();
+                            bulge = null;
                         }
 
-                        filter143 = ((Bulge)(filter));
+                        bulge = ((Bulge)(filter));
                     }
-                    return filter143;
+                    return bulge;
                 case EffectType.CurledPage:
-                    if (get && (filter144 == null))
-                        filter144 = new CurledPage();
+                    if (get && (curledPage == null))
+                        curledPage = new CurledPage();
                     if (!get)
                     {
-                        if ((filter144 != null) && !filter144.Equals(filter))
+                        if ((curledPage != null) && !curledPage.Equals(filter))
                         {
-                            filter144.Dispose();
-                            filter144 = null;
+                            curledPage.Dispose();
+                            curledPage = null;
                         }
 
-                        filter144 = ((CurledPage)(filter));
+                        curledPage = ((CurledPage)(filter));
                     }
-                    return filter144;
+                    return curledPage;
                 case EffectType.Curls:
-                    if (get && (filter145 == null))
-                        filter145 = new Curls();
+                    if (get && (curls == null))
+                        curls = new Curls();
                     if (!get)
                     {
-                        if ((filter145 != null) && !filter145.Equals(filter))
+                        if ((curls != null) && !curls.Equals(filter))
                         {
-                            filter145.Dispose();
-                            filter145 = null;
+                            curls.Dispose();
+                            curls = null;
                         }
 
-                        filter145 = ((Curls)(filter));
+                        curls = ((Curls)(filter));
                     }
-                    return filter145;
+                    return curls;
                 case EffectType.DistortFlag:
-                    if (get && (filter146 == null))
-                        filter146 = new DistortFlag();
+                    if (get && (distortFlag == null))
+                        distortFlag = new DistortFlag();
                     if (!get)
                     {
-                        if ((filter146 != null) && !filter146.Equals(filter))
+                        if ((distortFlag != null) && !distortFlag.Equals(filter))
                         {
-                            filter146.Dispose();
-                            filter146 = null;
+                            distortFlag.Dispose();
+                            distortFlag = null;
                         }
 
-                        filter146 = ((DistortFlag)(filter));
+                        distortFlag = ((DistortFlag)(filter));
                     }
-                    return filter146;
+                    return distortFlag;
                 case EffectType.Fold:
-                    if (get && (filter147 == null))
-                        filter147 = new Fold();
+                    if (get && (fold == null))
+                        fold = new Fold();
                     if (!get)
                     {
-                        if ((filter147 != null) && !filter147.Equals(filter))
+                        if ((fold != null) && !fold.Equals(filter))
                         {
-                            filter147.Dispose();
-                            filter147 = null;
+                            fold.Dispose();
+                            fold = null;
                         }
 
-                        filter147 = ((Fold)(filter));
+                        fold = ((Fold)(filter));
                     }
-                    return filter147;
+                    return fold;
                 case EffectType.Glass:
-                    if (get && (filter148 == null))
-                        filter148 = new Glass();
+                    if (get && (glass == null))
+                        glass = new Glass();
                     if (!get)
                     {
-                        if ((filter148 != null) && !filter148.Equals(filter))
+                        if ((glass != null) && !glass.Equals(filter))
                         {
-                            filter148.Dispose();
-                            filter148 = null;
+                            glass.Dispose();
+                            glass = null;
                         }
 
-                        filter148 = ((Glass)(filter));
+                        glass = ((Glass)(filter));
                     }
-                    return filter148;
+                    return glass;
                 case EffectType.InsideOut:
-                    if (get && (filter149 == null))
-                        filter149 = new InsideOut();
+                    if (get && (insideOut == null))
+                        insideOut = new InsideOut();
                     if (!get)
                     {
-                        if ((filter149 != null) && !filter149.Equals(filter))
+                        if ((insideOut != null) && !insideOut.Equals(filter))
                         {
-                            filter149.Dispose();
-                            filter149 = null;
+                            insideOut.Dispose();
+                            insideOut = null;
                         }
 
-                        filter149 = ((InsideOut)(filter));
+                        insideOut = ((InsideOut)(filter));
                     }
-                    return filter149;
+                    return insideOut;
                 case EffectType.Pixelate:
-                    if (get && (filter150 == null))
-                        filter150 = new Pixelate();
+                    if (get && (pixelate == null))
+                        pixelate = new Pixelate();
                     if (!get)
                     {
-                        if ((filter150 != null) && !filter150.Equals(filter))
+                        if ((pixelate != null) && !pixelate.Equals(filter))
                         {
-                            filter150.Dispose();
-                            filter150 = null;
+                            pixelate.Dispose();
+                            pixelate = null;
                         }
 
-                        filter150 = ((Pixelate)(filter));
+                        pixelate = ((Pixelate)(filter));
                     }
-                    return filter150;
+                    return pixelate;
                 case EffectType.PolarCoordinates:
-                    if (get && (filter151 == null))
-                        filter151 = new PolarCoordinates();
+                    if (get && (polarCoordinates == null))
+                        polarCoordinates = new PolarCoordinates();
                     if (!get)
                     {
-                        if ((filter151 != null) && !filter151.Equals(filter))
+                        if ((polarCoordinates != null) && !polarCoordinates.Equals(filter))
                         {
-                            filter151.Dispose();
-                            filter151 = null;
+                            polarCoordinates.Dispose();
+                            polarCoordinates = null;
                         }
 
-                        filter151 = ((PolarCoordinates)(filter));
+                        polarCoordinates = ((PolarCoordinates)(filter));
                     }
-                    return filter151;
+                    return polarCoordinates;
                 case EffectType.PolarInversion:
-                    if (get && (filter152 == null))
-                        filter152 = new PolarInversion();
+                    if (get && (polarInversion == null))
+                        polarInversion = new PolarInversion();
                     if (!get)
                     {
-                        if ((filter152 != null) && !filter152.Equals(filter))
+                        if ((polarInversion != null) && !polarInversion.Equals(filter))
                         {
-                            filter152.Dispose();
-                            filter152 = null;
+                            polarInversion.Dispose();
+                            polarInversion = null;
                         }
 
-                        filter152 = ((PolarInversion)(filter));
+                        polarInversion = ((PolarInversion)(filter));
                     }
-                    return filter152;
+                    return polarInversion;
                 case EffectType.Ripple:
-                    if (get && (filter153 == null))
-                        filter153 = new Ripple();
+                    if (get && (ripple == null))
+                        ripple = new Ripple();
                     if (!get)
                     {
-                        if ((filter153 != null) && !filter153.Equals(filter))
+                        if ((ripple != null) && !ripple.Equals(filter))
                         {
-                            filter153.Dispose();
-                            filter153 = null;
+                            ripple.Dispose();
+                            ripple = null;
                         }
 
-                        filter153 = ((Ripple)(filter));
+                        ripple = ((Ripple)(filter));
                     }
-                    return filter153;
+                    return ripple;
                 case EffectType.Shift:
-                    if (get && (filter154 == null))
-                        filter154 = new Shift();
+                    if (get && (shift == null))
+                        shift = new Shift();
                     if (!get)
                     {
-                        if ((filter154 != null) && !filter154.Equals(filter))
+                        if ((shift != null) && !shift.Equals(filter))
                         {
-                            filter154.Dispose();
-                            filter154 = null;
+                            shift.Dispose();
+                            shift = null;
                         }
 
-                        filter154 = ((Shift)(filter));
+                        shift = ((Shift)(filter));
                     }
-                    return filter154;
+                    return shift;
                 case EffectType.Skew:
-                    if (get && (filter155 == null))
-                        filter155 = new Skew();
+                    if (get && (skew == null))
+                        skew = new Skew();
                     if (!get)
                     {
-                        if ((filter155 != null) && !filter155.Equals(filter))
+                        if ((skew != null) && !skew.Equals(filter))
                         {
-                            filter155.Dispose();
-                            filter155 = null;
+                            skew.Dispose();
+                            skew = null;
                         }
 
-                        filter155 = ((Skew)(filter));
+                        skew = ((Skew)(filter));
                     }
-                    return filter155;
+                    return skew;
                 case EffectType.Sphere:
-                    if (get && (filter156 == null))
-                        filter156 = new Sphere();
+                    if (get && (sphere == null))
+                        sphere = new Sphere();
                     if (!get)
                     {
-                        if ((filter156 != null) && !filter156.Equals(filter))
+                        if ((sphere != null) && !sphere.Equals(filter))
                         {
-                            filter156.Dispose();
-                            filter156 = null;
+                            sphere.Dispose();
+                            sphere = null;
                         }
 
-                        filter156 = ((Sphere)(filter));
+                        sphere = ((Sphere)(filter));
                     }
-                    return filter156;
+                    return sphere;
                 case EffectType.Swirl:
-                    if (get && (filter157 == null))
-                        filter157 = new Swirl();
+                    if (get && (swirl == null))
+                        swirl = new Swirl();
                     if (!get)
                     {
-                        if ((filter157 != null) && !filter157.Equals(filter))
+                        if ((swirl != null) && !swirl.Equals(filter))
                         {
-                            filter157.Dispose();
-                            filter157 = null;
+                            swirl.Dispose();
+                            swirl = null;
                         }
 
-                        filter157 = ((Swirl)(filter));
+                        swirl = ((Swirl)(filter));
                     }
-                    return filter157;
+                    return swirl;
                 case EffectType.TimeWarp:
-                    if (get && (filter158 == null))
-                        filter158 = new TimeWarp();
+                    if (get && (timeWarp == null))
+                        timeWarp = new TimeWarp();
                     if (!get)
                     {
-                        if ((filter158 != null) && !filter158.Equals(filter))
+                        if ((timeWarp != null) && !timeWarp.Equals(filter))
                         {
-                            filter158.Dispose();
-                            filter158 = null;
+                            timeWarp.Dispose();
+                            timeWarp = null;
                         }
 
-                        filter158 = ((TimeWarp)(filter));
+                        timeWarp = ((TimeWarp)(filter));
                     }
-                    return filter158;
+                    return timeWarp;
                 case EffectType.Twist:
-                    if (get && (filter159 == null))
-                        filter159 = new Twist();
+                    if (get && (twist == null))
+                        twist = new Twist();
                     if (!get)
                     {
-                        if ((filter159 != null) && !filter159.Equals(filter))
+                        if ((twist != null) && !twist.Equals(filter))
                         {
-                            filter159.Dispose();
-                            filter159 = null;
+                            twist.Dispose();
+                            twist = null;
                         }
 
-                        filter159 = ((Twist)(filter));
+                        twist = ((Twist)(filter));
                     }
-                    return filter159;
+                    return twist;
                 case EffectType.Waves:
-                    if (get && (filter160 == null))
-                        filter160 = new Waves();
+                    if (get && (waves == null))
+                        waves = new Waves();
                     if (!get)
                     {
-                        if ((filter160 != null) && !filter160.Equals(filter))
+                        if ((waves != null) && !waves.Equals(filter))
                         {
-                            filter160.Dispose();
-                            filter160 = null;
+                            waves.Dispose();
+                            waves = null;
                         }
 
-                        filter160 = ((Waves)(filter));
+                        waves = ((Waves)(filter));
                     }
-                    return filter160;
+                    return waves;
 
                 // Analysis
                 case EffectType.Canny:
-                    if (get && (filter161 == null))
-                        filter161 = new Canny();
+                    if (get && (canny == null))
+                        canny = new Canny();
                     if (!get)
                     {
-                        if ((filter161 != null) && !filter161.Equals(filter))
+                        if ((canny != null) && !canny.Equals(filter))
                         {
-                            filter161.Dispose();
-                            filter161 = null;
+                            canny.Dispose();
+                            canny = null;
                         }
 
-                        filter161 = ((Canny)(filter));
+                        canny = ((Canny)(filter));
                     }
-                    return filter161;
+                    return canny;
                 case EffectType.Contour:
-                    if (get && (filter162 == null))
-                        filter162 = new Contour();
+                    if (get && (contour == null))
+                        contour = new Contour();
                     if (!get)
                     {
-                        if ((filter162 != null) && !filter162.Equals(filter))
+                        if ((contour != null) && !contour.Equals(filter))
                         {
-                            filter162.Dispose();
-                            filter162 = null;
+                            contour.Dispose();
+                            contour = null;
                         }
 
-                        filter162 = ((Contour)(filter));
+                        contour = ((Contour)(filter));
                     }
-                    return filter162;
+                    return contour;
                 case EffectType.GlowingEdges:
-                    if (get && (filter163 == null))
-                        filter163 = new GlowingEdges();
+                    if (get && (glowingEdges == null))
+                        glowingEdges = new GlowingEdges();
                     if (!get)
                     {
-                        if ((filter163 != null) && !filter163.Equals(filter))
+                        if ((glowingEdges != null) && !glowingEdges.Equals(filter))
                         {
-                            filter163.Dispose();
-                            filter163 = null;
+                            glowingEdges.Dispose();
+                            glowingEdges = null;
                         }
 
-                        filter163 = ((GlowingEdges)(filter));
+                        glowingEdges = ((GlowingEdges)(filter));
                     }
-                    return filter163;
+                    return glowingEdges;
                 case EffectType.Laplace:
-                    if (get && (filter164 == null))
-                        filter164 = new Laplace();
+                    if (get && (laplace == null))
+                        laplace = new Laplace();
                     if (!get)
                     {
-                        if ((filter164 != null) && !filter164.Equals(filter))
+                        if ((laplace != null) && !laplace.Equals(filter))
                         {
-                            filter164.Dispose();
-                            filter164 = null;
+                            laplace.Dispose();
+                            laplace = null;
                         }
 
-                        filter164 = ((Laplace)(filter));
+                        laplace = ((Laplace)(filter));
                     }
-                    return filter164;
+                    return laplace;
                 case EffectType.Outline:
-                    if (get && (filter165 == null))
-                        filter165 = new Outline();
+                    if (get && (outline == null))
+                        outline = new Outline();
                     if (!get)
                     {
-                        if ((filter165 != null) && !filter165.Equals(filter))
+                        if ((outline != null) && !outline.Equals(filter))
                         {
-                            filter165.Dispose();
-                            filter165 = null;
+                            outline.Dispose();
+                            outline = null;
                         }
 
-                        filter165 = ((Outline)(filter));
+                        outline = ((Outline)(filter));
                     }
-                    return filter165;
+                    return outline;
                 case EffectType.Sobel:
-                    if (get && (filter166 == null))
-                        filter166 = new Sobel();
+                    if (get && (sobel == null))
+                        sobel = new Sobel();
                     if (!get)
                     {
-                        if ((filter166 != null) && !filter166.Equals(filter))
+                        if ((sobel != null) && !sobel.Equals(filter))
                         {
-                            filter166.Dispose();
-                            filter166 = null;
+                            sobel.Dispose();
+                            sobel = null;
                         }
 
-                        filter166 = ((Sobel)(filter));
+                        sobel = ((Sobel)(filter));
                     }
-                    return filter166;
+                    return sobel;
 
                 // Frame Effects
                 case EffectType.Flags1:
                     // Flags1 and Flags2 share the Flags class and are told apart by effectType.
-                    if (get && (filter167 == null))
-                        filter167 = new Flags(effectType);
+                    if (get && (flags1 == null))
+                        flags1 = new Flags(effectType);
                     if (!get)
                     {
-                        if ((filter167 != null) && !filter167.Equals(filter))
+                        if ((flags1 != null) && !flags1.Equals(filter))
                         {
-                            filter167.Dispose();
-                            filter167 = null;
+                            flags1.Dispose();
+                            flags1 = null;
                         }
 
-                        filter167 = ((Flags)(filter));
+                        flags1 = ((Flags)(filter));
                     }
-                    return filter167;
+                    return flags1;
                 case EffectType.Flags2:
-                    if (get && (filter168 == null))
-                        filter168 = new Flags(effectType);
+                    if (get && (flags2 == null))
+                        flags2 = new Flags(effectType);
                     if (!get)
                     {
-                        if ((filter168 != null) && !filter168.Equals(filter))
+                        if ((flags2 != null) && !flags2.Equals(filter))
                         {
-                            filter168.Dispose();
-                            filter168 = null;
+                            flags2.Dispose();
+                            flags2 = null;
                         }
 
-                        filter168 = ((Flags)(filter));
+                        flags2 = ((Flags)(filter));
                     }
-                    return filter168;
+                    return flags2;
                 // FrameBrush1, FrameBrush2 and FrameBrush3 share FrameBrush, though their cases
                 // are not adjacent in this group.
                 case EffectType.FrameBrush1:
-                    if (get && (filter169 == null))
-                        filter169 = new FrameBrush(effectType);
+                    if (get && (frameBrush1 == null))
+                        frameBrush1 = new FrameBrush(effectType);
                     if (!get)
                     {
-                        if ((filter169 != null) && !filter169.Equals(filter))
+                        if ((frameBrush1 != null) && !frameBrush1.Equals(filter))
                         {
-                            filter169.Dispose();
-                            filter169 = null;
+                            frameBrush1.Dispose();
+                            frameBrush1 = null;
                         }
 
-                        filter169 = ((FrameBrush)(filter));
+                        frameBrush1 = ((FrameBrush)(filter));
                     }
-                    return filter169;
+                    return frameBrush1;
                 // InsideCircles1 and InsideCircles2 share InsideCircles, each in its own slot.
                 case EffectType.InsideCircles1:
-                    if (get && (filter170 == null))
-                        filter170 = new InsideCircles(effectType);
+                    if (get && (insideCircles1 == null))
+                        insideCircles1 = new InsideCircles(effectType);
                     if (!get)
                     {
-                        if ((filter170 != null) && !filter170.Equals(filter))
+                        if ((insideCircles1 != null) && !insideCircles1.Equals(filter))
                         {
-                            filter170.Dispose();
-                            filter170 = null;
+                            insideCircles1.Dispose();
+                            insideCircles1 = null;
                         }
 
-                        filter170 = ((InsideCircles)(filter));
+                        insideCircles1 = ((InsideCircles)(filter));
                     }
-                    return filter170;
+                    return insideCircles1;
                 case EffectType.FrameBrush2:
-                    if (get && (filter171 == null))
-                        filter171 = new FrameBrush(effectType);
+                    if (get && (frameBrush2 == null))
+                        frameBrush2 = new FrameBrush(effectType);
                     if (!get)
                     {
-                        if ((filter171 != null) && !filter171.Equals(filter))
+                        if ((frameBrush2 != null) && !frameBrush2.Equals(filter))
                         {
-                            filter171.Dispose();
-                            filter171 = null;
+                            frameBrush2.Dispose();
+                            frameBrush2 = null;
                         }
 
-                        filter171 = ((FrameBrush)(filter));
+                        frameBrush2 = ((FrameBrush)(filter));
                     }
-                    return filter171;
+                    return frameBrush2;
                 case EffectType.FrameBrush3:
-                    if (get && (filter172 == null))
-                        filter172 = new FrameBrush(effectType);
+                    if (get && (frameBrush3 == null))
+                        frameBrush3 = new FrameBrush(effectType);
                     if (!get)
                     {
-                        if ((filter172 != null) && !filter172.Equals(filter))
+                        if ((frameBrush3 != null) && !frameBrush3.Equals(filter))
                         {
-                            filter172.Dispose();
-                            filter172 = null;
+                            frameBrush3.Dispose();
+                            frameBrush3 = null;
                         }
 
-                        filter172 = ((FrameBrush)(filter));
+                        frameBrush3 = ((FrameBrush)(filter));
                     }
-                    return filter172;
+                    return frameBrush3;
                 // Meander here is built with effectType. Meander2 under Tessellations is a second,
                 // separate Meander instance.
                 case EffectType.Meander:
-                    if (get && (filter173 == null))
-                        filter173 = new Meander(effectType);
+                    if (get && (meander == null))
+                        meander = new Meander(effectType);
                     if (!get)
                     {
-                        if ((filter173 != null) && !filter173.Equals(filter))
+                        if ((meander != null) && !meander.Equals(filter))
                         {
-                            filter173.Dispose();
-                            filter173 = null;
+                            meander.Dispose();
+                            meander = null;
                         }
 
-                        filter173 = ((Meander)(filter));
+                        meander = ((Meander)(filter));
                     }
-                    return filter173;
+                    return meander;
                 case EffectType.OutsideFrame:
-                    if (get && (filter174 == null))
-                        filter174 = new OutsideFrame();
+                    if (get && (outsideFrame == null))
+                        outsideFrame = new OutsideFrame();
                     if (!get)
                     {
-                        if ((filter174 != null) && !filter174.Equals(filter))
+                        if ((outsideFrame != null) && !outsideFrame.Equals(filter))
                         {
-                            filter174.Dispose();
-                            filter174 = null;
+                            outsideFrame.Dispose();
+                            outsideFrame = null;
                         }
 
-                        filter174 = ((OutsideFrame)(filter));
+                        outsideFrame = ((OutsideFrame)(filter));
                     }
-                    return filter174;
+                    return outsideFrame;
                 case EffectType.PictureFrame:
-                    if (get && (filter175 == null))
-                        filter175 = new PictureFrame();
+                    if (get && (pictureFrame == null))
+                        pictureFrame = new PictureFrame();
                     if (!get)
                     {
-                        if ((filter175 != null) && !filter175.Equals(filter))
+                        if ((pictureFrame != null) && !pictureFrame.Equals(filter))
                         {
-                            filter175.Dispose();
-                            filter175 = null;
+                            pictureFrame.Dispose();
+                            pictureFrame = null;
                         }
 
-                        filter175 = ((PictureFrame)(filter));
+                        pictureFrame = ((PictureFrame)(filter));
                     }
-                    return filter175;
+                    return pictureFrame;
                 // Stripes1 and Stripes2 share the Stripes class and are told apart by effectType.
                 case EffectType.Stripes1:
-                    if (get && (filter176 == null))
-                        filter176 = new Stripes(effectType);
+                    if (get && (stripes1 == null))
+                        stripes1 = new Stripes(effectType);
                     if (!get)
                     {
-                        if ((filter176 != null) && !filter176.Equals(filter))
+                        if ((stripes1 != null) && !stripes1.Equals(filter))
                         {
-                            filter176.Dispose();
-                            filter176 = null;
+                            stripes1.Dispose();
+                            stripes1 = null;
                         }
 
-                        filter176 = ((Stripes)(filter));
+                        stripes1 = ((Stripes)(filter));
                     }
-                    return filter176;
+                    return stripes1;
                 case EffectType.InsideCircles2:
-                    if (get && (filter177 == null))
-                        filter177 = new InsideCircles(effectType);
+                    if (get && (insideCircles2 == null))
+                        insideCircles2 = new InsideCircles(effectType);
                     if (!get)
                     {
-                        if ((filter177 != null) && !filter177.Equals(filter))
+                        if ((insideCircles2 != null) && !insideCircles2.Equals(filter))
                         {
-                            filter177.Dispose();
-                            filter177 = null;
+                            insideCircles2.Dispose();
+                            insideCircles2 = null;
                         }
 
-                        filter177 = ((InsideCircles)(filter));
+                        insideCircles2 = ((InsideCircles)(filter));
                     }
-                    return filter177;
+                    return insideCircles2;
                 case EffectType.Squares:
-                    if (get && (filter178 == null))
-                        filter178 = new Squares();
+                    if (get && (squares == null))
+                        squares = new Squares();
                     if (!get)
                     {
-                        if ((filter178 != null) && !filter178.Equals(filter))
+                        if ((squares != null) && !squares.Equals(filter))
                         {
-                            filter178.Dispose();
-                            filter178 = null;
+                            squares.Dispose();
+                            squares = null;
                         }
 
-                        filter178 = ((Squares)(filter));
+                        squares = ((Squares)(filter));
                     }
-                    return filter178;
+                    return squares;
                 case EffectType.Stripes2:
-                    if (get && (filter179 == null))
-                        filter179 = new Stripes(effectType);
+                    if (get && (stripes2 == null))
+                        stripes2 = new Stripes(effectType);
                     if (!get)
                     {
-                        if ((filter179 != null) && !filter179.Equals(filter))
+                        if ((stripes2 != null) && !stripes2.Equals(filter))
                         {
-                            filter179.Dispose();
-                            filter179 = null;
+                            stripes2.Dispose();
+                            stripes2 = null;
                         }
 
-                        filter179 = ((Stripes)(filter));
+                        stripes2 = ((Stripes)(filter));
                     }
-                    return filter179;
+                    return stripes2;
                 case EffectType.Vignette:
-                    if (get && (filter180 == null))
-                        filter180 = new Vignette();
+                    if (get && (vignette == null))
+                        vignette = new Vignette();
                     if (!get)
                     {
-                        if ((filter180 != null) && !filter180.Equals(filter))
+                        if ((vignette != null) && !vignette.Equals(filter))
                         {
-                            filter180.Dispose();
-                            filter180 = null;
+                            vignette.Dispose();
+                            vignette = null;
                         }
 
-                        filter180 = ((Vignette)(filter));
+                        vignette = ((Vignette)(filter));
                     }
-                    return filter180;
+                    return vignette;
 
                 // Mosaic
                 case EffectType.Lego1:
                     // Lego1 and Lego2 share the Lego class and are told apart by effectType.
-                    if (get && (filter181 == null))
-                        filter181 = new Lego(effectType);
+                    if (get && (lego1 == null))
+                        lego1 = new Lego(effectType);
                     if (!get)
                     {
-                        if ((filter181 != null) && !filter181.Equals(filter))
+                        if ((lego1 != null) && !lego1.Equals(filter))
                         {
-                            filter181.Dispose();
-                            filter181 = null;
+                            lego1.Dispose();
+                            lego1 = null;
                         }
 
-                        filter181 = ((Lego)(filter));
+                        lego1 = ((Lego)(filter));
                     }
-                    return filter181;
+                    return lego1;
                 case EffectType.Lego2:
-                    if (get && (filter182 == null))
-                        filter182 = new Lego(effectType);
+                    if (get && (lego2 == null))
+                        lego2 = new Lego(effectType);
                     if (!get)
                     {
-                        if ((filter182 != null) && !filter182.Equals(filter))
+                        if ((lego2 != null) && !lego2.Equals(filter))
                         {
-                            filter182.Dispose();
-                            filter182 = null;
+                            lego2.Dispose();
+                            lego2 = null;
                         }
 
-                        filter182 = ((Lego)(filter));
+                        lego2 = ((Lego)(filter));
                     }
-                    return filter182;
+                    return lego2;
                 case EffectType.Puzzle:
-                    if (get && (filter183 == null))
-                        filter183 = new Puzzle();
+                    if (get && (puzzle == null))
+                        puzzle = new Puzzle();
                     if (!get)
                     {
-                        if ((filter183 != null) && !filter183.Equals(filter))
+                        if ((puzzle != null) && !puzzle.Equals(filter))
                         {
-                            filter183.Dispose();
-                            filter183 = null;
+                            puzzle.Dispose();
+                            puzzle = null;
                         }
 
-                        filter183 = ((Puzzle)(filter));
+                        puzzle = ((Puzzle)(filter));
                     }
-                    return filter183;
+                    return puzzle;
                 case EffectType.SlidingPuzzle:
-                    if (get && (filter184 == null))
-                        filter184 = new SlidingPuzzle();
+                    if (get && (slidingPuzzle == null))
+                        slidingPuzzle = new SlidingPuzzle();
                     if (!get)
                     {
-                        if ((filter184 != null) && !filter184.Equals(filter))
+                        if ((slidingPuzzle != null) && !slidingPuzzle.Equals(filter))
                         {
-                            filter184.Dispose();
-                            filter184 = null;
+                            slidingPuzzle.Dispose();
+                            slidingPuzzle = null;
                         }
 
-                        filter184 = ((SlidingPuzzle)(filter));
+                        slidingPuzzle = ((SlidingPuzzle)(filter));
                     }
-                    return filter184;
+                    return slidingPuzzle;
                 case EffectType.Tetris:
-                    if (get && (filter185 == null))
-                        filter185 = new Tetris();
+                    if (get && (tetris == null))
+                        tetris = new Tetris();
                     if (!get)
                     {
-                        if ((filter185 != null) && !filter185.Equals(filter))
+                        if ((tetris != null) && !tetris.Equals(filter))
                         {
-                            filter185.Dispose();
-                            filter185 = null;
+                            tetris.Dispose();
+                            tetris = null;
                         }
 
-                        filter185 = ((Tetris)(filter));
+                        tetris = ((Tetris)(filter));
                     }
-                    return filter185;
+                    return tetris;
 
                 // Patterns
                 case EffectType.Kaleidoscope30:
-                    if (get && (filter186 == null))
-                        filter186 = new Kaleidoscope30();
+                    if (get && (kaleidoscope30 == null))
+                        kaleidoscope30 = new Kaleidoscope30();
                     if (!get)
                     {
-                        if ((filter186 != null) && !filter186.Equals(filter))
+                        if ((kaleidoscope30 != null) && !kaleidoscope30.Equals(filter))
                         {
-                            filter186.Dispose();
-                            filter186 = null;
+                            kaleidoscope30.Dispose();
+                            kaleidoscope30 = null;
                         }
 
-                        filter186 = ((Kaleidoscope30)(filter));
+                        kaleidoscope30 = ((Kaleidoscope30)(filter));
                     }
-                    return filter186;
+                    return kaleidoscope30;
                 case EffectType.Kaleidoscope45:
-                    if (get && (filter187 == null))
-                        filter187 = new Kaleidoscope45();
+                    if (get && (kaleidoscope45 == null))
+                        kaleidoscope45 = new Kaleidoscope45();
                     if (!get)
                     {
-                        if ((filter187 != null) && !filter187.Equals(filter))
+                        if ((kaleidoscope45 != null) && !kaleidoscope45.Equals(filter))
                         {
-                            filter187.Dispose();
-                            filter187 = null;
+                            kaleidoscope45.Dispose();
+                            kaleidoscope45 = null;
                         }
 
-                        filter187 = ((Kaleidoscope45)(filter));
+                        kaleidoscope45 = ((Kaleidoscope45)(filter));
                     }
-                    return filter187;
+                    return kaleidoscope45;
                 case EffectType.Kaleidoscope60:
-                    if (get && (filter188 == null))
-                        filter188 = new Kaleidoscope60();
+                    if (get && (kaleidoscope60 == null))
+                        kaleidoscope60 = new Kaleidoscope60();
                     if (!get)
                     {
-                        if ((filter188 != null) && !filter188.Equals(filter))
+                        if ((kaleidoscope60 != null) && !kaleidoscope60.Equals(filter))
                         {
-                            filter188.Dispose();
-                            filter188 = null;
+                            kaleidoscope60.Dispose();
+                            kaleidoscope60 = null;
                         }
 
-                        filter188 = ((Kaleidoscope60)(filter));
+                        kaleidoscope60 = ((Kaleidoscope60)(filter));
                     }
-                    return filter188;
+                    return kaleidoscope60;
                 case EffectType.KaleidoscopeDouble:
-                    if (get && (filter189 == null))
-                        filter189 = new KaleidoscopeDouble();
+                    if (get && (kaleidoscopeDouble == null))
+                        kaleidoscopeDouble = new KaleidoscopeDouble();
                     if (!get)
                     {
-                        if ((filter189 != null) && !filter189.Equals(filter))
+                        if ((kaleidoscopeDouble != null) && !kaleidoscopeDouble.Equals(filter))
                         {
-                            filter189.Dispose();
-                            filter189 = null;
+                            kaleidoscopeDouble.Dispose();
+                            kaleidoscopeDouble = null;
                         }
 
-                        filter189 = ((KaleidoscopeDouble)(filter));
+                        kaleidoscopeDouble = ((KaleidoscopeDouble)(filter));
                     }
-                    return filter189;
+                    return kaleidoscopeDouble;
                 case EffectType.KaleidoscopePattern:
-                    if (get && (filter190 == null))
-                        filter190 = new KaleidoscopePattern();
+                    if (get && (kaleidoscopePattern == null))
+                        kaleidoscopePattern = new KaleidoscopePattern();
                     if (!get)
                     {
-                        if ((filter190 != null) && !filter190.Equals(filter))
+                        if ((kaleidoscopePattern != null) && !kaleidoscopePattern.Equals(filter))
                         {
-                            filter190.Dispose();
-                            filter190 = null;
+                            kaleidoscopePattern.Dispose();
+                            kaleidoscopePattern = null;
                         }
 
-                        filter190 = ((KaleidoscopePattern)(filter));
+                        kaleidoscopePattern = ((KaleidoscopePattern)(filter));
                     }
-                    return filter190;
+                    return kaleidoscopePattern;
                 case EffectType.RandomKaleidoscope:
-                    if (get && (filter191 == null))
-                        filter191 = new RandomKaleidoscope();
+                    if (get && (randomKaleidoscope == null))
+                        randomKaleidoscope = new RandomKaleidoscope();
                     if (!get)
                     {
-                        if ((filter191 != null) && !filter191.Equals(filter))
+                        if ((randomKaleidoscope != null) && !randomKaleidoscope.Equals(filter))
                         {
-                            filter191.Dispose();
-                            filter191 = null;
+                            randomKaleidoscope.Dispose();
+                            randomKaleidoscope = null;
                         }
 
-                        filter191 = ((RandomKaleidoscope)(filter));
+                        randomKaleidoscope = ((RandomKaleidoscope)(filter));
                     }
-                    return filter191;
+                    return randomKaleidoscope;
                 case EffectType.KaleidoscopeSeamlessTile:
-                    if (get && (filter192 == null))
-                        filter192 = new KaleidoscopeSeamlessTile();
+                    if (get && (kaleidoscopeSeamlessTile == null))
+                        kaleidoscopeSeamlessTile = new KaleidoscopeSeamlessTile();
                     if (!get)
                     {
-                        if ((filter192 != null) && !filter192.Equals(filter))
+                        if ((kaleidoscopeSeamlessTile != null) && !kaleidoscopeSeamlessTile.Equals(filter))
                         {
-                            filter192.Dispose();
-                            filter192 = null;
+                            kaleidoscopeSeamlessTile.Dispose();
+                            kaleidoscopeSeamlessTile = null;
                         }
 
-                        filter192 = ((KaleidoscopeSeamlessTile)(filter));
+                        kaleidoscopeSeamlessTile = ((KaleidoscopeSeamlessTile)(filter));
                     }
-                    return filter192;
+                    return kaleidoscopeSeamlessTile;
                 case EffectType.ArcadeStyle:
-                    if (get && (filter193 == null))
-                        filter193 = new ArcadeStyle();
+                    if (get && (arcadeStyle == null))
+                        arcadeStyle = new ArcadeStyle();
                     if (!get)
                     {
-                        if ((filter193 != null) && !filter193.Equals(filter))
+                        if ((arcadeStyle != null) && !arcadeStyle.Equals(filter))
                         {
-                            filter193.Dispose();
-                            filter193 = null;
+                            arcadeStyle.Dispose();
+                            arcadeStyle = null;
                         }
 
-                        filter193 = ((ArcadeStyle)(filter));
+                        arcadeStyle = ((ArcadeStyle)(filter));
                     }
-                    return filter193;
+                    return arcadeStyle;
                 case EffectType.HexagonMaze:
-                    if (get && (filter194 == null))
-                        filter194 = new HexagonMaze();
+                    if (get && (hexagonMaze == null))
+                        hexagonMaze = new HexagonMaze();
                     if (!get)
                     {
-                        if ((filter194 != null) && !filter194.Equals(filter))
+                        if ((hexagonMaze != null) && !hexagonMaze.Equals(filter))
                         {
-                            filter194.Dispose();
-                            filter194 = null;
+                            hexagonMaze.Dispose();
+                            hexagonMaze = null;
                         }
 
-                        filter194 = ((HexagonMaze)(filter));
+                        hexagonMaze = ((HexagonMaze)(filter));
                     }
-                    return filter194;
+                    return hexagonMaze;
                 case EffectType.MazeFromClipArt:
-                    if (get && (filter195 == null))
-                        filter195 = new MazeFromClipArt();
+                    if (get && (mazeFromClipArt == null))
+                        mazeFromClipArt = new MazeFromClipArt();
                     if (!get)
                     {
-                        if ((filter195 != null) && !filter195.Equals(filter))
+                        if ((mazeFromClipArt != null) && !mazeFromClipArt.Equals(filter))
                         {
-                            filter195.Dispose();
-                            filter195 = null;
+                            mazeFromClipArt.Dispose();
+                            mazeFromClipArt = null;
                         }
 
-                        filter195 = ((MazeFromClipArt)(filter));
+                        mazeFromClipArt = ((MazeFromClipArt)(filter));
                     }
-                    return filter195;
+                    return mazeFromClipArt;
                 case EffectType.MazeFromShape:
-                    if (get && (filter196 == null))
-                        filter196 = new MazeFromShape();
+                    if (get && (mazeFromShape == null))
+                        mazeFromShape = new MazeFromShape();
                     if (!get)
                     {
-                        if ((filter196 != null) && !filter196.Equals(filter))
+                        if ((mazeFromShape != null) && !mazeFromShape.Equals(filter))
                         {
-                            filter196.Dispose();
-                            filter196 = null;
+                            mazeFromShape.Dispose();
+                            mazeFromShape = null;
                         }
 
-                        filter196 = ((MazeFromShape)(filter));
+                        mazeFromShape = ((MazeFromShape)(filter));
                     }
-                    return filter196;
+                    return mazeFromShape;
                 case EffectType.MazeGenerator:
-                    if (get && (filter197 == null))
-                        filter197 = new MazeGenerator();
+                    if (get && (mazeGenerator == null))
+                        mazeGenerator = new MazeGenerator();
                     if (!get)
                     {
-                        if ((filter197 != null) && !filter197.Equals(filter))
+                        if ((mazeGenerator != null) && !mazeGenerator.Equals(filter))
                         {
-                            filter197.Dispose();
-                            filter197 = null;
+                            mazeGenerator.Dispose();
+                            mazeGenerator = null;
                         }
 
-                        filter197 = ((MazeGenerator)(filter));
+                        mazeGenerator = ((MazeGenerator)(filter));
                     }
-                    return filter197;
+                    return mazeGenerator;
                 case EffectType.PacMan:
-                    if (get && (filter198 == null))
-                        filter198 = new PacMan();
+                    if (get && (pacMan == null))
+                        pacMan = new PacMan();
                     if (!get)
                     {
-                        if ((filter198 != null) && !filter198.Equals(filter))
+                        if ((pacMan != null) && !pacMan.Equals(filter))
                         {
-                            filter198.Dispose();
-                            filter198 = null;
+                            pacMan.Dispose();
+                            pacMan = null;
                         }
 
-                        filter198 = ((PacMan)(filter));
+                        pacMan = ((PacMan)(filter));
                     }
-                    return filter198;
+                    return pacMan;
                 case EffectType.TankBattalion:
-                    if (get && (filter199 == null))
-                        filter199 = new TankBattalion();
+                    if (get && (tankBattalion == null))
+                        tankBattalion = new TankBattalion();
                     if (!get)
                     {
-                        if ((filter199 != null) && !filter199.Equals(filter))
+                        if ((tankBattalion != null) && !tankBattalion.Equals(filter))
                         {
-                            filter199.Dispose();
-                            filter199 = null;
+                            tankBattalion.Dispose();
+                            tankBattalion = null;
                         }
 
-                        filter199 = ((TankBattalion)(filter));
+                        tankBattalion = ((TankBattalion)(filter));
                     }
-                    return filter199;
+                    return tankBattalion;
 
                 // paintings
                 case EffectType.AboriginalArt:
-                    if (get && (filter200 == null))
-                        filter200 = new AboriginalArt();
+                    if (get && (aboriginalArt == null))
+                        aboriginalArt = new AboriginalArt();
                     if (!get)
                     {
-                        if ((filter200 != null) && !filter200.Equals(filter))
+                        if ((aboriginalArt != null) && !aboriginalArt.Equals(filter))
                         {
-                            filter200.Dispose();
-                            filter200 = null;
+                            aboriginalArt.Dispose();
+                            aboriginalArt = null;
                         }
 
-                        filter200 = ((AboriginalArt)(filter));
+                        aboriginalArt = ((AboriginalArt)(filter));
                     }
-                    return filter200;
+                    return aboriginalArt;
                 case EffectType.Cubism:
-                    if (get && (filter201 == null))
-                        filter201 = new Cubism();
+                    if (get && (cubism == null))
+                        cubism = new Cubism();
                     if (!get)
                     {
-                        if ((filter201 != null) && !filter201.Equals(filter))
+                        if ((cubism != null) && !cubism.Equals(filter))
                         {
-                            filter201.Dispose();
-                            filter201 = null;
+                            cubism.Dispose();
+                            cubism = null;
                         }
 
-                        filter201 = ((Cubism)(filter));
+                        cubism = ((Cubism)(filter));
                     }
-                    return filter201;
+                    return cubism;
                 case EffectType.Impressionism:
-                    if (get && (filter202 == null))
-                        filter202 = new Impressionism();
+                    if (get && (impressionism == null))
+                        impressionism = new Impressionism();
                     if (!get)
                     {
-                        if ((filter202 != null) && !filter202.Equals(filter))
+                        if ((impressionism != null) && !impressionism.Equals(filter))
                         {
-                            filter202.Dispose();
-                            filter202 = null;
+                            impressionism.Dispose();
+                            impressionism = null;
                         }
 
-                        filter202 = ((Impressionism)(filter));
+                        impressionism = ((Impressionism)(filter));
                     }
-                    return filter202;
+                    return impressionism;
                 case EffectType.Klee:
-                    if (get && (filter203 == null))
-                        filter203 = new Klee();
+                    if (get && (klee == null))
+                        klee = new Klee();
                     if (!get)
                     {
-                        if ((filter203 != null) && !filter203.Equals(filter))
+                        if ((klee != null) && !klee.Equals(filter))
                         {
-                            filter203.Dispose();
-                            filter203 = null;
+                            klee.Dispose();
+                            klee = null;
                         }
 
-                        filter203 = ((Klee)(filter));
+                        klee = ((Klee)(filter));
                     }
-                    return filter203;
+                    return klee;
                 case EffectType.Mondriaan:
-                    if (get && (filter204 == null))
-                        filter204 = new Mondriaan();
+                    if (get && (mondriaan == null))
+                        mondriaan = new Mondriaan();
                     if (!get)
                     {
-                        if ((filter204 != null) && !filter204.Equals(filter))
+                        if ((mondriaan != null) && !mondriaan.Equals(filter))
                         {
-                            filter204.Dispose();
-                            filter204 = null;
+                            mondriaan.Dispose();
+                            mondriaan = null;
                         }
 
-                        filter204 = ((Mondriaan)(filter));
+                        mondriaan = ((Mondriaan)(filter));
                     }
-                    return filter204;
+                    return mondriaan;
                 case EffectType.MondriaanMosaic:
-                    if (get && (filter205 == null))
-                        filter205 = new MondriaanMosaic();
+                    if (get && (mondriaanMosaic == null))
+                        mondriaanMosaic = new MondriaanMosaic();
                     if (!get)
                     {
-                        if ((filter205 != null) && !filter205.Equals(filter))
+                        if ((mondriaanMosaic != null) && !mondriaanMosaic.Equals(filter))
                         {
-                            filter205.Dispose();
-                            filter205 = null;
+                            mondriaanMosaic.Dispose();
+                            mondriaanMosaic = null;
                         }
 
-                        filter205 = ((MondriaanMosaic)(filter));
+                        mondriaanMosaic = ((MondriaanMosaic)(filter));
                     }
-                    return filter205;
+                    return mondriaanMosaic;
                 case EffectType.OilPainting:
-                    if (get && (filter206 == null))
-                        filter206 = new OilPainting();
+                    if (get && (oilPainting == null))
+                        oilPainting = new OilPainting();
                     if (!get)
                     {
-                        if ((filter206 != null) && !filter206.Equals(filter))
+                        if ((oilPainting != null) && !oilPainting.Equals(filter))
                         {
-                            filter206.Dispose();
-                            filter206 = null;
+                            oilPainting.Dispose();
+                            oilPainting = null;
                         }
 
-                        filter206 = ((OilPainting)(filter));
+                        oilPainting = ((OilPainting)(filter));
                     }
-                    return filter206;
+                    return oilPainting;
                 case EffectType.Pointillism:
-                    if (get && (filter207 == null))
-                        filter207 = new Pointillism();
+                    if (get && (pointillism == null))
+                        pointillism = new Pointillism();
                     if (!get)
                     {
-                        if ((filter207 != null) && !filter207.Equals(filter))
+                        if ((pointillism != null) && !pointillism.Equals(filter))
                         {
-                            filter207.Dispose();
-                            filter207 = null;
+                            pointillism.Dispose();
+                            pointillism = null;
                         }
 
-                        filter207 = ((Pointillism)(filter));
+                        pointillism = ((Pointillism)(filter));
                     }
-                    return filter207;
+                    return pointillism;
 
                 // Photo Effects
                 case EffectType.FilmStrip:
                     // FilmStrip is served by the Galatea class, so SetFilter for FilmStrip needs a
                     // Galatea.
-                    if (get && (filter208 == null))
-                        filter208 = new Galatea();
+                    if (get && (filmStrip == null))
+                        filmStrip = new Galatea();
                     if (!get)
                     {
-                        if ((filter208 != null) && !filter208.Equals(filter))
+                        if ((filmStrip != null) && !filmStrip.Equals(filter))
                         {
-                            filter208.Dispose();
-                            filter208 = null;
+                            filmStrip.Dispose();
+                            filmStrip = null;
                         }
 
-                        filter208 = ((Galatea)(filter));
+                        filmStrip = ((Galatea)(filter));
                     }
-                    return filter208;
+                    return filmStrip;
                 // Hexagon is served by the TridemK class, so SetFilter for Hexagon needs a
                 // TridemK.
                 case EffectType.Hexagon:
-                    if (get && (filter209 == null))
-                        filter209 = new TridemK();
+                    if (get && (hexagon == null))
+                        hexagon = new TridemK();
                     if (!get)
                     {
-                        if ((filter209 != null) && !filter209.Equals(filter))
+                        if ((hexagon != null) && !hexagon.Equals(filter))
                         {
-                            filter209.Dispose();
-                            filter209 = null;
+                            hexagon.Dispose();
+                            hexagon = null;
                         }
 
-                        filter209 = ((TridemK)(filter));
+                        hexagon = ((TridemK)(filter));
                     }
-                    return filter209;
+                    return hexagon;
                 // Photo1 is a Polaroid built with effectType, not a PolaroidPhoto.
                 case EffectType.Photo1:
-                    if (get && (filter210 == null))
-                        filter210 = new Polaroid(effectType);
+                    if (get && (photo1 == null))
+                        photo1 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter210 != null) && !filter210.Equals(filter))
+                        if ((photo1 != null) && !photo1.Equals(filter))
                         {
-                            filter210.Dispose();
-                            filter210 = null;
+                            photo1.Dispose();
+                            photo1 = null;
                         }
 
-                        filter210 = ((Polaroid)(filter));
+                        photo1 = ((Polaroid)(filter));
                     }
-                    return filter210;
+                    return photo1;
                 case EffectType.Photo2:
-                    if (get && (filter211 == null))
-                        filter211 = new Polaroid(effectType);
+                    if (get && (photo2 == null))
+                        photo2 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter211 != null) && !filter211.Equals(filter))
+                        if ((photo2 != null) && !photo2.Equals(filter))
                         {
-                            filter211.Dispose();
-                            filter211 = null;
+                            photo2.Dispose();
+                            photo2 = null;
                         }
 
-                        filter211 = ((Polaroid)(filter));
+                        photo2 = ((Polaroid)(filter));
                     }
-                    return filter211;
+                    return photo2;
                 case EffectType.Photo3:
-                    if (get && (filter212 == null))
-                        filter212 = new Polaroid(effectType);
+                    if (get && (photo3 == null))
+                        photo3 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter212 != null) && !filter212.Equals(filter))
+                        if ((photo3 != null) && !photo3.Equals(filter))
                         {
-                            filter212.Dispose();
-                            filter212 = null;
+                            photo3.Dispose();
+                            photo3 = null;
                         }
 
-                        filter212 = ((Polaroid)(filter));
+                        photo3 = ((Polaroid)(filter));
                     }
-                    return filter212;
+                    return photo3;
                 case EffectType.Photo4:
-                    if (get && (filter213 == null))
-                        filter213 = new Polaroid(effectType);
+                    if (get && (photo4 == null))
+                        photo4 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter213 != null) && !filter213.Equals(filter))
+                        if ((photo4 != null) && !photo4.Equals(filter))
                         {
-                            filter213.Dispose();
-                            filter213 = null;
+                            photo4.Dispose();
+                            photo4 = null;
                         }
 
-                        filter213 = ((Polaroid)(filter));
+                        photo4 = ((Polaroid)(filter));
                     }
-                    return filter213;
+                    return photo4;
                 case EffectType.Photo5:
-                    if (get && (filter214 == null))
-                        filter214 = new Polaroid(effectType);
+                    if (get && (photo5 == null))
+                        photo5 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter214 != null) && !filter214.Equals(filter))
+                        if ((photo5 != null) && !photo5.Equals(filter))
                         {
-                            filter214.Dispose();
-                            filter214 = null;
+                            photo5.Dispose();
+                            photo5 = null;
                         }
 
-                        filter214 = ((Polaroid)(filter));
+                        photo5 = ((Polaroid)(filter));
                     }
-                    return filter214;
+                    return photo5;
                 // Photo6 is the only Photo case built from the parameterless PolaroidPhoto.
                 // SetFilter for it needs a PolaroidPhoto rather than a Polaroid.
                 case EffectType.Photo6:
-                    if (get && (filter215 == null))
-                        filter215 = new PolaroidPhoto();
+                    if (get && (photo6 == null))
+                        photo6 = new PolaroidPhoto();
                     if (!get)
                     {
-                        if ((filter215 != null) && !filter215.Equals(filter))
+                        if ((photo6 != null) && !photo6.Equals(filter))
                         {
-                            filter215.Dispose();
-                            filter215 = null;
+                            photo6.Dispose();
+                            photo6 = null;
                         }
 
-                        filter215 = ((PolaroidPhoto)(filter));
+                        photo6 = ((PolaroidPhoto)(filter));
                     }
-                    return filter215;
+                    return photo6;
                 case EffectType.Photo7:
-                    if (get && (filter216 == null))
-                        filter216 = new Polaroid(effectType);
+                    if (get && (photo7 == null))
+                        photo7 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter216 != null) && !filter216.Equals(filter))
+                        if ((photo7 != null) && !photo7.Equals(filter))
                         {
-                            filter216.Dispose();
-                            filter216 = null;
+                            photo7.Dispose();
+                            photo7 = null;
                         }
 
-                        filter216 = ((Polaroid)(filter));
+                        photo7 = ((Polaroid)(filter));
                     }
-                    return filter216;
+                    return photo7;
                 case EffectType.Photo8:
-                    if (get && (filter217 == null))
-                        filter217 = new Polaroid(effectType);
+                    if (get && (photo8 == null))
+                        photo8 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter217 != null) && !filter217.Equals(filter))
+                        if ((photo8 != null) && !photo8.Equals(filter))
                         {
-                            filter217.Dispose();
-                            filter217 = null;
+                            photo8.Dispose();
+                            photo8 = null;
                         }
 
-                        filter217 = ((Polaroid)(filter));
+                        photo8 = ((Polaroid)(filter));
                     }
-                    return filter217;
+                    return photo8;
                 case EffectType.Photo9:
-                    if (get && (filter218 == null))
-                        filter218 = new Polaroid(effectType);
+                    if (get && (photo9 == null))
+                        photo9 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter218 != null) && !filter218.Equals(filter))
+                        if ((photo9 != null) && !photo9.Equals(filter))
                         {
-                            filter218.Dispose();
-                            filter218 = null;
+                            photo9.Dispose();
+                            photo9 = null;
                         }
 
-                        filter218 = ((Polaroid)(filter));
+                        photo9 = ((Polaroid)(filter));
                     }
-                    return filter218;
+                    return photo9;
                 case EffectType.Photo10:
-                    if (get && (filter219 == null))
-                        filter219 = new Polaroid(effectType);
+                    if (get && (photo10 == null))
+                        photo10 = new Polaroid(effectType);
                     if (!get)
                     {
-                        if ((filter219 != null) && !filter219.Equals(filter))
+                        if ((photo10 != null) && !photo10.Equals(filter))
                         {
-                            filter219.Dispose();
-                            filter219 = null;
+                            photo10.Dispose();
+                            photo10 = null;
                         }
 
-                        filter219 = ((Polaroid)(filter));
+                        photo10 = ((Polaroid)(filter));
                     }
-                    return filter219;
+                    return photo10;
 
                 // Reflections
                 case EffectType.Mirror:
-                    if (get && (filter220 == null))
-                        filter220 = new Mirror();
+                    if (get && (mirror == null))
+                        mirror = new Mirror();
                     if (!get)
                     {
-                        if ((filter220 != null) && !filter220.Equals(filter))
+                        if ((mirror != null) && !mirror.Equals(filter))
                         {
-                            filter220.Dispose();
-                            filter220 = null;
+                            mirror.Dispose();
+                            mirror = null;
                         }
 
-                        filter220 = ((Mirror)(filter));
+                        mirror = ((Mirror)(filter));
                     }
-                    return filter220;
+                    return mirror;
                 case EffectType.TileReflection:
-                    if (get && (filter221 == null))
-                        filter221 = new TileReflection();
+                    if (get && (tileReflection == null))
+                        tileReflection = new TileReflection();
                     if (!get)
                     {
-                        if ((filter221 != null) && !filter221.Equals(filter))
+                        if ((tileReflection != null) && !tileReflection.Equals(filter))
                         {
-                            filter221.Dispose();
-                            filter221 = null;
+                            tileReflection.Dispose();
+                            tileReflection = null;
                         }
 
-                        filter221 = ((TileReflection)(filter));
+                        tileReflection = ((TileReflection)(filter));
                     }
-                    return filter221;
+                    return tileReflection;
                 case EffectType.WaterReflection:
-                    if (get && (filter222 == null))
-                        filter222 = new WaterReflection();
+                    if (get && (waterReflection == null))
+                        waterReflection = new WaterReflection();
                     if (!get)
                     {
-                        if ((filter222 != null) && !filter222.Equals(filter))
+                        if ((waterReflection != null) && !waterReflection.Equals(filter))
                         {
-                            filter222.Dispose();
-                            filter222 = null;
+                            waterReflection.Dispose();
+                            waterReflection = null;
                         }
 
-                        filter222 = ((WaterReflection)(filter));
+                        waterReflection = ((WaterReflection)(filter));
                     }
-                    return filter222;
+                    return waterReflection;
                 case EffectType.WetFloorReflection:
-                    if (get && (filter223 == null))
-                        filter223 = new WetFloorReflection();
+                    if (get && (wetFloorReflection == null))
+                        wetFloorReflection = new WetFloorReflection();
                     if (!get)
                     {
-                        if ((filter223 != null) && !filter223.Equals(filter))
+                        if ((wetFloorReflection != null) && !wetFloorReflection.Equals(filter))
                         {
-                            filter223.Dispose();
-                            filter223 = null;
+                            wetFloorReflection.Dispose();
+                            wetFloorReflection = null;
                         }
 
-                        filter223 = ((WetFloorReflection)(filter));
+                        wetFloorReflection = ((WetFloorReflection)(filter));
                     }
-                    return filter223;
+                    return wetFloorReflection;
 
                 // Special Effect
                 case EffectType.BloodSplatters:
-                    if (get && (filter224 == null))
-                        filter224 = new BloodSplatters();
+                    if (get && (bloodSplatters == null))
+                        bloodSplatters = new BloodSplatters();
                     if (!get)
                     {
-                        if ((filter224 != null) && !filter224.Equals(filter))
+                        if ((bloodSplatters != null) && !bloodSplatters.Equals(filter))
                         {
-                            filter224.Dispose();
-                            filter224 = null;
+                            bloodSplatters.Dispose();
+                            bloodSplatters = null;
                         }
 
-                        filter224 = ((BloodSplatters)(filter));
+                        bloodSplatters = ((BloodSplatters)(filter));
                     }
-                    return filter224;
+                    return bloodSplatters;
                 case EffectType.Canvas:
-                    if (get && (filter225 == null))
-                        filter225 = new Canvas();
+                    if (get && (canvas == null))
+                        canvas = new Canvas();
                     if (!get)
                     {
-                        if ((filter225 != null) && !filter225.Equals(filter))
+                        if ((canvas != null) && !canvas.Equals(filter))
                         {
-                            filter225.Dispose();
-                            filter225 = null;
+                            canvas.Dispose();
+                            canvas = null;
                         }
 
-                        filter225 = ((Canvas)(filter));
+                        canvas = ((Canvas)(filter));
                     }
-                    return filter225;
+                    return canvas;
                 // Clouds1 and Clouds2 share Clouds. CloudsPortrait is a separate class in its own
                 // slot.
                 case EffectType.Clouds1:
-                    if (get && (filter226 == null))
-                        filter226 = new Clouds(effectType);
+                    if (get && (clouds1 == null))
+                        clouds1 = new Clouds(effectType);
                     if (!get)
                     {
-                        if ((filter226 != null) && !filter226.Equals(filter))
+                        if ((clouds1 != null) && !clouds1.Equals(filter))
                         {
-                            filter226.Dispose();
-                            filter226 = null;
+                            clouds1.Dispose();
+                            clouds1 = null;
                         }
 
-                        filter226 = ((Clouds)(filter));
+                        clouds1 = ((Clouds)(filter));
                     }
-                    return filter226;
+                    return clouds1;
                 case EffectType.Clouds2:
-                    if (get && (filter227 == null))
-                        filter227 = new Clouds(effectType);
+                    if (get && (clouds2 == null))
+                        clouds2 = new Clouds(effectType);
                     if (!get)
                     {
-                        if ((filter227 != null) && !filter227.Equals(filter))
+                        if ((clouds2 != null) && !clouds2.Equals(filter))
                         {
-                            filter227.Dispose();
-                            filter227 = null;
+                            clouds2.Dispose();
+                            clouds2 = null;
                         }
 
-                        filter227 = ((Clouds)(filter));
+                        clouds2 = ((Clouds)(filter));
                     }
-                    return filter227;
+                    return clouds2;
                 case EffectType.Rain:
-                    if (get && (filter228 == null))
-                        filter228 = new Rain();
+                    if (get && (rain == null))
+                        rain = new Rain();
                     if (!get)
                     {
-                        if ((filter228 != null) && !filter228.Equals(filter))
+                        if ((rain != null) && !rain.Equals(filter))
                         {
-                            filter228.Dispose();
-                            filter228 = null;
+                            rain.Dispose();
+                            rain = null;
                         }
 
-                        filter228 = ((Rain)(filter));
+                        rain = ((Rain)(filter));
                     }
-                    return filter228;
+                    return rain;
                 case EffectType.Rainbow:
-                    if (get && (filter229 == null))
-                        filter229 = new Rainbow();
+                    if (get && (rainbow == null))
+                        rainbow = new Rainbow();
                     if (!get)
                     {
-                        if ((filter229 != null) && !filter229.Equals(filter))
+                        if ((rainbow != null) && !rainbow.Equals(filter))
                         {
-                            filter229.Dispose();
-                            filter229 = null;
+                            rainbow.Dispose();
+                            rainbow = null;
                         }
 
-                        filter229 = ((Rainbow)(filter));
+                        rainbow = ((Rainbow)(filter));
                     }
-                    return filter229;
+                    return rainbow;
                 // Sand1 and Sand2 share the Sand class. Sand2 sits further down in this group.
                 case EffectType.Sand1:
-                    if (get && (filter230 == null))
-                        filter230 = new Sand(effectType);
+                    if (get && (sand1 == null))
+                        sand1 = new Sand(effectType);
                     if (!get)
                     {
-                        if ((filter230 != null) && !filter230.Equals(filter))
+                        if ((sand1 != null) && !sand1.Equals(filter))
                         {
-                            filter230.Dispose();
-                            filter230 = null;
+                            sand1.Dispose();
+                            sand1 = null;
                         }
 
-                        filter230 = ((Sand)(filter));
+                        sand1 = ((Sand)(filter));
                     }
-                    return filter230;
+                    return sand1;
                 case EffectType.Snow:
-                    if (get && (filter231 == null))
-                        filter231 = new Snow();
+                    if (get && (snow == null))
+                        snow = new Snow();
                     if (!get)
                     {
-                        if ((filter231 != null) && !filter231.Equals(filter))
+                        if ((snow != null) && !snow.Equals(filter))
                         {
-                            filter231.Dispose();
-                            filter231 = null;
+                            snow.Dispose();
+                            snow = null;
                         }
 
-                        filter231 = ((Snow)(filter));
+                        snow = ((Snow)(filter));
                     }
-                    return filter231;
+                    return snow;
                 case EffectType.Stars:
-                    if (get && (filter232 == null))
-                        filter232 = new Stars();
+                    if (get && (stars == null))
+                        stars = new Stars();
                     if (!get)
                     {
-                        if ((filter232 != null) && !filter232.Equals(filter))
+                        if ((stars != null) && !stars.Equals(filter))
                         {
-                            filter232.Dispose();
-                            filter232 = null;
+                            stars.Dispose();
+                            stars = null;
                         }
 
-                        filter232 = ((Stars)(filter));
+                        stars = ((Stars)(filter));
                     }
-                    return filter232;
+                    return stars;
                 case EffectType.WaterDrop:
-                    if (get && (filter233 == null))
-                        filter233 = new WaterDrop();
+                    if (get && (waterDrop == null))
+                        waterDrop = new WaterDrop();
                     if (!get)
                     {
-                        if ((filter233 != null) && !filter233.Equals(filter))
+                        if ((waterDrop != null) && !waterDrop.Equals(filter))
                         {
-                            filter233.Dispose();
-                            filter233 = null;
+                            waterDrop.Dispose();
+                            waterDrop = null;
                         }
 
-                        filter233 = ((WaterDrop)(filter));
+                        waterDrop = ((WaterDrop)(filter));
                     }
-                    return filter233;
+                    return waterDrop;
                 case EffectType.WaterDrops:
-                    if (get && (filter234 == null))
-                        filter234 = new WaterDrops();
+                    if (get && (waterDrops == null))
+                        waterDrops = new WaterDrops();
                     if (!get)
                     {
-                        if ((filter234 != null) && !filter234.Equals(filter))
+                        if ((waterDrops != null) && !waterDrops.Equals(filter))
                         {
-                            filter234.Dispose();
-                            filter234 = null;
+                            waterDrops.Dispose();
+                            waterDrops = null;
                         }
 
-                        filter234 = ((WaterDrops)(filter));
+                        waterDrops = ((WaterDrops)(filter));
                     }
-                    return filter234;
+                    return waterDrops;
                 case EffectType.BackgroundOfDollarBills:
-                    if (get && (filter235 == null))
-                        filter235 = new BackgroundOfDollarBills();
+                    if (get && (backgroundOfDollarBills == null))
+                        backgroundOfDollarBills = new BackgroundOfDollarBills();
                     if (!get)
                     {
-                        if ((filter235 != null) && !filter235.Equals(filter))
+                        if ((backgroundOfDollarBills != null) && !backgroundOfDollarBills.Equals(filter))
                         {
-                            filter235.Dispose();
-                            filter235 = null;
+                            backgroundOfDollarBills.Dispose();
+                            backgroundOfDollarBills = null;
                         }
 
-                        filter235 = ((BackgroundOfDollarBills)(filter));
+                        backgroundOfDollarBills = ((BackgroundOfDollarBills)(filter));
                     }
-                    return filter235;
+                    return backgroundOfDollarBills;
                 // BlueprintDarkBackground uses the parameterless Blueprint class, so SetFilter
                 // here needs a Blueprint.
                 case EffectType.BlueprintDarkBackground:
-                    if (get && (filter236 == null))
-                        filter236 = new Blueprint();
+                    if (get && (blueprintDarkBackground == null))
+                        blueprintDarkBackground = new Blueprint();
                     if (!get)
                     {
-                        if ((filter236 != null) && !filter236.Equals(filter))
+                        if ((blueprintDarkBackground != null) && !blueprintDarkBackground.Equals(filter))
                         {
-                            filter236.Dispose();
-                            filter236 = null;
+                            blueprintDarkBackground.Dispose();
+                            blueprintDarkBackground = null;
                         }
 
-                        filter236 = ((Blueprint)(filter));
+                        blueprintDarkBackground = ((Blueprint)(filter));
                     }
-                    return filter236;
+                    return blueprintDarkBackground;
                 case EffectType.CloudsPortrait:
-                    if (get && (filter237 == null))
-                        filter237 = new CloudsPortrait();
+                    if (get && (cloudsPortrait == null))
+                        cloudsPortrait = new CloudsPortrait();
                     if (!get)
                     {
-                        if ((filter237 != null) && !filter237.Equals(filter))
+                        if ((cloudsPortrait != null) && !cloudsPortrait.Equals(filter))
                         {
-                            filter237.Dispose();
-                            filter237 = null;
+                            cloudsPortrait.Dispose();
+                            cloudsPortrait = null;
                         }
 
-                        filter237 = ((CloudsPortrait)(filter));
+                        cloudsPortrait = ((CloudsPortrait)(filter));
                     }
-                    return filter237;
+                    return cloudsPortrait;
                 case EffectType.DiscoBall:
-                    if (get && (filter238 == null))
-                        filter238 = new DiscoBall();
+                    if (get && (discoBall == null))
+                        discoBall = new DiscoBall();
                     if (!get)
                     {
-                        if ((filter238 != null) && !filter238.Equals(filter))
+                        if ((discoBall != null) && !discoBall.Equals(filter))
                         {
-                            filter238.Dispose();
-                            filter238 = null;
+                            discoBall.Dispose();
+                            discoBall = null;
                         }
 
-                        filter238 = ((DiscoBall)(filter));
+                        discoBall = ((DiscoBall)(filter));
                     }
-                    return filter238;
+                    return discoBall;
                 case EffectType.DollarBill:
-                    if (get && (filter239 == null))
-                        filter239 = new DollarBill();
+                    if (get && (dollarBill == null))
+                        dollarBill = new DollarBill();
                     if (!get)
                     {
-                        if ((filter239 != null) && !filter239.Equals(filter))
+                        if ((dollarBill != null) && !dollarBill.Equals(filter))
                         {
-                            filter239.Dispose();
-                            filter239 = null;
+                            dollarBill.Dispose();
+                            dollarBill = null;
                         }
 
-                        filter239 = ((DollarBill)(filter));
+                        dollarBill = ((DollarBill)(filter));
                     }
-                    return filter239;
+                    return dollarBill;
                 case EffectType.DollarBillsInACircle:
-                    if (get && (filter240 == null))
-                        filter240 = new DollarBillsInACircle();
+                    if (get && (dollarBillsInACircle == null))
+                        dollarBillsInACircle = new DollarBillsInACircle();
                     if (!get)
                     {
-                        if ((filter240 != null) && !filter240.Equals(filter))
+                        if ((dollarBillsInACircle != null) && !dollarBillsInACircle.Equals(filter))
                         {
-                            filter240.Dispose();
-                            filter240 = null;
+                            dollarBillsInACircle.Dispose();
+                            dollarBillsInACircle = null;
                         }
 
-                        filter240 = ((DollarBillsInACircle)(filter));
+                        dollarBillsInACircle = ((DollarBillsInACircle)(filter));
                     }
-                    return filter240;
+                    return dollarBillsInACircle;
                 case EffectType.DrosteEffect:
-                    if (get && (filter241 == null))
-                        filter241 = new DrosteEffect();
+                    if (get && (drosteEffect == null))
+                        drosteEffect = new DrosteEffect();
                     if (!get)
                     {
-                        if ((filter241 != null) && !filter241.Equals(filter))
+                        if ((drosteEffect != null) && !drosteEffect.Equals(filter))
                         {
-                            filter241.Dispose();
-                            filter241 = null;
+                            drosteEffect.Dispose();
+                            drosteEffect = null;
                         }
 
-                        filter241 = ((DrosteEffect)(filter));
+                        drosteEffect = ((DrosteEffect)(filter));
                     }
-                    return filter241;
+                    return drosteEffect;
                 case EffectType.FadeToEffect:
-                    if (get && (filter242 == null))
-                        filter242 = new FadeToEffect();
+                    if (get && (fadeToEffect == null))
+                        fadeToEffect = new FadeToEffect();
                     if (!get)
                     {
-                        if ((filter242 != null) && !filter242.Equals(filter))
+                        if ((fadeToEffect != null) && !fadeToEffect.Equals(filter))
                         {
-                            filter242.Dispose();
-                            filter242 = null;
+                            fadeToEffect.Dispose();
+                            fadeToEffect = null;
                         }
 
-                        filter242 = ((FadeToEffect)(filter));
+                        fadeToEffect = ((FadeToEffect)(filter));
                     }
-                    return filter242;
+                    return fadeToEffect;
                 case EffectType.MoneySky:
-                    if (get && (filter243 == null))
-                        filter243 = new MoneySky();
+                    if (get && (moneySky == null))
+                        moneySky = new MoneySky();
                     if (!get)
                     {
-                        if ((filter243 != null) && !filter243.Equals(filter))
+                        if ((moneySky != null) && !moneySky.Equals(filter))
                         {
-                            filter243.Dispose();
-                            filter243 = null;
+                            moneySky.Dispose();
+                            moneySky = null;
                         }
 
-                        filter243 = ((MoneySky)(filter));
+                        moneySky = ((MoneySky)(filter));
                     }
-                    return filter243;
+                    return moneySky;
                 case EffectType.Movie:
-                    if (get && (filter244 == null))
-                        filter244 = new Movie();
+                    if (get && (movie == null))
+                        movie = new Movie();
                     if (!get)
                     {
-                        if ((filter244 != null) && !filter244.Equals(filter))
+                        if ((movie != null) && !movie.Equals(filter))
                         {
-                            filter244.Dispose();
-                            filter244 = null;
+                            movie.Dispose();
+                            movie = null;
                         }
 
-                        filter244 = ((Movie)(filter));
+                        movie = ((Movie)(filter));
                     }
-                    return filter244;
+                    return movie;
                 case EffectType.NightVision:
-                    if (get && (filter245 == null))
-                        filter245 = new NightVision();
+                    if (get && (nightVision == null))
+                        nightVision = new NightVision();
                     if (!get)
                     {
-                        if ((filter245 != null) && !filter245.Equals(filter))
+                        if ((nightVision != null) && !nightVision.Equals(filter))
                         {
-                            filter245.Dispose();
-                            filter245 = null;
+                            nightVision.Dispose();
+                            nightVision = null;
                         }
 
-                        filter245 = ((NightVision)(filter));
+                        nightVision = ((NightVision)(filter));
                     }
-                    return filter245;
+                    return nightVision;
                 case EffectType.OldPhoto:
-                    if (get && (filter246 == null))
-                        filter246 = new OldPhoto();
+                    if (get && (oldPhoto == null))
+                        oldPhoto = new OldPhoto();
                     if (!get)
                     {
-                        if ((filter246 != null) && !filter246.Equals(filter))
+                        if ((oldPhoto != null) && !oldPhoto.Equals(filter))
                         {
-                            filter246.Dispose();
-                            filter246 = null;
+                            oldPhoto.Dispose();
+                            oldPhoto = null;
                         }
 
-                        filter246 = ((OldPhoto)(filter));
+                        oldPhoto = ((OldPhoto)(filter));
                     }
-                    return filter246;
+                    return oldPhoto;
                 case EffectType.OutOfBounds:
-                    if (get && (filter247 == null))
-                        filter247 = new OutOfBounds();
+                    if (get && (outOfBounds == null))
+                        outOfBounds = new OutOfBounds();
                     if (!get)
                     {
-                        if ((filter247 != null) && !filter247.Equals(filter))
+                        if ((outOfBounds != null) && !outOfBounds.Equals(filter))
                         {
-                            filter247.Dispose();
-                            filter247 = null;
+                            outOfBounds.Dispose();
+                            outOfBounds = null;
                         }
 
-                        filter247 = ((OutOfBounds)(filter));
+                        outOfBounds = ((OutOfBounds)(filter));
                     }
-                    return filter247;
+                    return outOfBounds;
                 case EffectType.PhotosInTheSky:
-                    if (get && (filter248 == null))
-                        filter248 = new PhotosInTheSky();
+                    if (get && (photosInTheSky == null))
+                        photosInTheSky = new PhotosInTheSky();
                     if (!get)
                     {
-                        if ((filter248 != null) && !filter248.Equals(filter))
+                        if ((photosInTheSky != null) && !photosInTheSky.Equals(filter))
                         {
-                            filter248.Dispose();
-                            filter248 = null;
+                            photosInTheSky.Dispose();
+                            photosInTheSky = null;
                         }
 
-                        filter248 = ((PhotosInTheSky)(filter));
+                        photosInTheSky = ((PhotosInTheSky)(filter));
                     }
-                    return filter248;
+                    return photosInTheSky;
                 case EffectType.Sand2:
-                    if (get && (filter249 == null))
-                        filter249 = new Sand(effectType);
+                    if (get && (sand2 == null))
+                        sand2 = new Sand(effectType);
                     if (!get)
                     {
-                        if ((filter249 != null) && !filter249.Equals(filter))
+                        if ((sand2 != null) && !sand2.Equals(filter))
                         {
-                            filter249.Dispose();
-                            filter249 = null;
+                            sand2.Dispose();
+                            sand2 = null;
                         }
 
-                        filter249 = ((Sand)(filter));
+                        sand2 = ((Sand)(filter));
                     }
-                    return filter249;
+                    return sand2;
                 case EffectType.TheMatrix:
-                    if (get && (filter250 == null))
-                        filter250 = new TheMatrix();
+                    if (get && (theMatrix == null))
+                        theMatrix = new TheMatrix();
                     if (!get)
                     {
-                        if ((filter250 != null) && !filter250.Equals(filter))
+                        if ((theMatrix != null) && !theMatrix.Equals(filter))
                         {
-                            filter250.Dispose();
-                            filter250 = null;
+                            theMatrix.Dispose();
+                            theMatrix = null;
                         }
 
-                        filter250 = ((TheMatrix)(filter));
+                        theMatrix = ((TheMatrix)(filter));
                     }
-                    return filter250;
+                    return theMatrix;
                 case EffectType.TiltShift:
-                    if (get && (filter251 == null))
-                        filter251 = new TiltShift();
+                    if (get && (tiltShift == null))
+                        tiltShift = new TiltShift();
                     if (!get)
                     {
-                        if ((filter251 != null) && !filter251.Equals(filter))
+                        if ((tiltShift != null) && !tiltShift.Equals(filter))
                         {
-                            filter251.Dispose();
-                            filter251 = null;
+                            tiltShift.Dispose();
+                            tiltShift = null;
                         }
 
-                        filter251 = ((TiltShift)(filter));
+                        tiltShift = ((TiltShift)(filter));
                     }
-                    return filter251;
+                    return tiltShift;
 
                 // Stylize
                 case EffectType.BrokenGlass:
-                    if (get && (filter252 == null))
-                        filter252 = new BrokenGlass();
+                    if (get && (brokenGlass == null))
+                        brokenGlass = new BrokenGlass();
                     if (!get)
                     {
-                        if ((filter252 != null) && !filter252.Equals(filter))
+                        if ((brokenGlass != null) && !brokenGlass.Equals(filter))
                         {
-                            filter252.Dispose();
-                            filter252 = null;
+                            brokenGlass.Dispose();
+                            brokenGlass = null;
                         }
 
-                        filter252 = ((BrokenGlass)(filter));
+                        brokenGlass = ((BrokenGlass)(filter));
                     }
-                    return filter252;
+                    return brokenGlass;
                 case EffectType.Extrude:
-                    if (get && (filter253 == null))
-                        filter253 = new Extrude();
+                    if (get && (extrude == null))
+                        extrude = new Extrude();
                     if (!get)
                     {
-                        if ((filter253 != null) && !filter253.Equals(filter))
+                        if ((extrude != null) && !extrude.Equals(filter))
                         {
-                            filter253.Dispose();
-                            filter253 = null;
+                            extrude.Dispose();
+                            extrude = null;
                         }
 
-                        filter253 = ((Extrude)(filter));
+                        extrude = ((Extrude)(filter));
                     }
-                    return filter253;
+                    return extrude;
                 case EffectType.FrostedGlass:
-                    if (get && (filter254 == null))
-                        filter254 = new FrostedGlass();
+                    if (get && (frostedGlass == null))
+                        frostedGlass = new FrostedGlass();
                     if (!get)
                     {
-                        if ((filter254 != null) && !filter254.Equals(filter))
+                        if ((frostedGlass != null) && !frostedGlass.Equals(filter))
                         {
-                            filter254.Dispose();
-                            filter254 = null;
+                            frostedGlass.Dispose();
+                            frostedGlass = null;
                         }
 
-                        filter254 = ((FrostedGlass)(filter));
+                        frostedGlass = ((FrostedGlass)(filter));
                     }
-                    return filter254;
+                    return frostedGlass;
                 case EffectType.ImageOnFire:
-                    if (get && (filter255 == null))
-                        filter255 = new ImageOnFire();
+                    if (get && (imageOnFire == null))
+                        imageOnFire = new ImageOnFire();
                     if (!get)
                     {
-                        if ((filter255 != null) && !filter255.Equals(filter))
+                        if ((imageOnFire != null) && !imageOnFire.Equals(filter))
                         {
-                            filter255.Dispose();
-                            filter255 = null;
+                            imageOnFire.Dispose();
+                            imageOnFire = null;
                         }
 
-                        filter255 = ((ImageOnFire)(filter));
+                        imageOnFire = ((ImageOnFire)(filter));
                     }
-                    return filter255;
+                    return imageOnFire;
                 case EffectType.Shatter:
-                    if (get && (filter256 == null))
-                        filter256 = new Shatter();
+                    if (get && (shatter == null))
+                        shatter = new Shatter();
                     if (!get)
                     {
-                        if ((filter256 != null) && !filter256.Equals(filter))
+                        if ((shatter != null) && !shatter.Equals(filter))
                         {
-                            filter256.Dispose();
-                            filter256 = null;
+                            shatter.Dispose();
+                            shatter = null;
                         }
 
-                        filter256 = ((Shatter)(filter));
+                        shatter = ((Shatter)(filter));
                     }
-                    return filter256;
+                    return shatter;
                 case EffectType.Smooth:
-                    if (get && (filter257 == null))
-                        filter257 = new Smooth();
+                    if (get && (smooth == null))
+                        smooth = new Smooth();
                     if (!get)
                     {
-                        if ((filter257 != null) && !filter257.Equals(filter))
+                        if ((smooth != null) && !smooth.Equals(filter))
                         {
-                            filter257.Dispose();
-                            filter257 = null;
+                            smooth.Dispose();
+                            smooth = null;
                         }
 
-                        filter257 = ((Smooth)(filter));
+                        smooth = ((Smooth)(filter));
                     }
-                    return filter257;
+                    return smooth;
                 case EffectType.StarLens:
-                    if (get && (filter258 == null))
-                        filter258 = new StarLens();
+                    if (get && (starLens == null))
+                        starLens = new StarLens();
                     if (!get)
                     {
-                        if ((filter258 != null) && !filter258.Equals(filter))
+                        if ((starLens != null) && !starLens.Equals(filter))
                         {
-                            filter258.Dispose();
-                            filter258 = null;
+                            starLens.Dispose();
+                            starLens = null;
                         }
 
-                        filter258 = ((StarLens)(filter));
+                        starLens = ((StarLens)(filter));
                     }
-                    return filter258;
+                    return starLens;
                 case EffectType.Wind:
-                    if (get && (filter259 == null))
-                        filter259 = new Wind();
+                    if (get && (wind == null))
+                        wind = new Wind();
                     if (!get)
                     {
-                        if ((filter259 != null) && !filter259.Equals(filter))
+                        if ((wind != null) && !wind.Equals(filter))
                         {
-                            filter259.Dispose();
-                            filter259 = null;
+                            wind.Dispose();
+                            wind = null;
                         }
 
-                        filter259 = ((Wind)(filter));
+                        wind = ((Wind)(filter));
                     }
-                    return filter259;
+                    return wind;
 
                 // Tessellations
                 case EffectType.Tessellation:
                     // Tessellation, Tessellation2 and Tessellation3 share the Tessellation class,
                     // each built with its own effectType.
-                    if (get && (filter260 == null))
-                        filter260 = new Tessellation(effectType);
+                    if (get && (tessellation == null))
+                        tessellation = new Tessellation(effectType);
                     if (!get)
                     {
-                        if ((filter260 != null) && !filter260.Equals(filter))
+                        if ((tessellation != null) && !tessellation.Equals(filter))
                         {
-                            filter260.Dispose();
-                            filter260 = null;
+                            tessellation.Dispose();
+                            tessellation = null;
                         }
 
-                        filter260 = ((Tessellation)(filter));
+                        tessellation = ((Tessellation)(filter));
                     }
-                    return filter260;
+                    return tessellation;
                 case EffectType.MCEscher:
-                    if (get && (filter261 == null))
-                        filter261 = new MCEscher();
+                    if (get && (mcEscher == null))
+                        mcEscher = new MCEscher();
                     if (!get)
                     {
-                        if ((filter261 != null) && !filter261.Equals(filter))
+                        if ((mcEscher != null) && !mcEscher.Equals(filter))
                         {
-                            filter261.Dispose();
-                            filter261 = null;
+                            mcEscher.Dispose();
+                            mcEscher = null;
                         }
 
-                        filter261 = ((MCEscher)(filter));
+                        mcEscher = ((MCEscher)(filter));
                     }
-                    return filter261;
+                    return mcEscher;
                 // Meander2 is a Meander like the Meander effect kind under Frame Effects, but in
                 // its own slot.
                 case EffectType.Meander2:
-                    if (get && (filter262 == null))
-                        filter262 = new Meander(effectType);
+                    if (get && (meander2 == null))
+                        meander2 = new Meander(effectType);
                     if (!get)
                     {
-                        if ((filter262 != null) && !filter262.Equals(filter))
+                        if ((meander2 != null) && !meander2.Equals(filter))
                         {
-                            filter262.Dispose();
-                            filter262 = null;
+                            meander2.Dispose();
+                            meander2 = null;
                         }
 
-                        filter262 = ((Meander)(filter));
+                        meander2 = ((Meander)(filter));
                     }
-                    return filter262;
+                    return meander2;
                 case EffectType.Tessellation2:
-                    if (get && (filter263 == null))
-                        filter263 = new Tessellation(effectType);
+                    if (get && (tessellation2 == null))
+                        tessellation2 = new Tessellation(effectType);
                     if (!get)
                     {
-                        if ((filter263 != null) && !filter263.Equals(filter))
+                        if ((tessellation2 != null) && !tessellation2.Equals(filter))
                         {
-                            filter263.Dispose();
-                            filter263 = null;
+                            tessellation2.Dispose();
+                            tessellation2 = null;
                         }
 
-                        filter263 = ((Tessellation)(filter));
+                        tessellation2 = ((Tessellation)(filter));
                     }
-                    return filter263;
+                    return tessellation2;
                 case EffectType.Tessellation3:
-                    if (get && (filter264 == null))
-                        filter264 = new Tessellation(effectType);
+                    if (get && (tessellation3 == null))
+                        tessellation3 = new Tessellation(effectType);
                     if (!get)
                     {
-                        if ((filter264 != null) && !filter264.Equals(filter))
+                        if ((tessellation3 != null) && !tessellation3.Equals(filter))
                         {
-                            filter264.Dispose();
-                            filter264 = null;
+                            tessellation3.Dispose();
+                            tessellation3 = null;
                         }
 
-                        filter264 = ((Tessellation)(filter));
+                        tessellation3 = ((Tessellation)(filter));
                     }
-                    return filter264;
+                    return tessellation3;
 
                 // Tiles
                 case EffectType.Emboss:
-                    if (get && (filter265 == null))
-                        filter265 = new Emboss();
+                    if (get && (emboss == null))
+                        emboss = new Emboss();
                     if (!get)
                     {
-                        if ((filter265 != null) && !filter265.Equals(filter))
+                        if ((emboss != null) && !emboss.Equals(filter))
                         {
-                            filter265.Dispose();
-                            filter265 = null;
+                            emboss.Dispose();
+                            emboss = null;
                         }
 
-                        filter265 = ((Emboss)(filter));
+                        emboss = ((Emboss)(filter));
                     }
-                    return filter265;
+                    return emboss;
                 // Engraved and Engraved2 share the Engraved class and are told apart by
                 // effectType.
                 case EffectType.Engraved:
-                    if (get && (filter266 == null))
-                        filter266 = new Engraved(effectType);
+                    if (get && (engraved == null))
+                        engraved = new Engraved(effectType);
                     if (!get)
                     {
-                        if ((filter266 != null) && !filter266.Equals(filter))
+                        if ((engraved != null) && !engraved.Equals(filter))
                         {
-                            filter266.Dispose();
-                            filter266 = null;
+                            engraved.Dispose();
+                            engraved = null;
                         }
 
-                        filter266 = ((Engraved)(filter));
+                        engraved = ((Engraved)(filter));
                     }
-                    return filter266;
+                    return engraved;
                 case EffectType.MosaicTiles:
-                    if (get && (filter267 == null))
-                        filter267 = new MosaicTiles();
+                    if (get && (mosaicTiles == null))
+                        mosaicTiles = new MosaicTiles();
                     if (!get)
                     {
-                        if ((filter267 != null) && !filter267.Equals(filter))
+                        if ((mosaicTiles != null) && !mosaicTiles.Equals(filter))
                         {
-                            filter267.Dispose();
-                            filter267 = null;
+                            mosaicTiles.Dispose();
+                            mosaicTiles = null;
                         }
 
-                        filter267 = ((MosaicTiles)(filter));
+                        mosaicTiles = ((MosaicTiles)(filter));
                     }
-                    return filter267;
+                    return mosaicTiles;
                 case EffectType.PaintingOnCrackedWall:
-                    if (get && (filter268 == null))
-                        filter268 = new PaintingOnCrackedWall();
+                    if (get && (paintingOnCrackedWall == null))
+                        paintingOnCrackedWall = new PaintingOnCrackedWall();
                     if (!get)
                     {
-                        if ((filter268 != null) && !filter268.Equals(filter))
+                        if ((paintingOnCrackedWall != null) && !paintingOnCrackedWall.Equals(filter))
                         {
-                            filter268.Dispose();
-                            filter268 = null;
+                            paintingOnCrackedWall.Dispose();
+                            paintingOnCrackedWall = null;
                         }
 
-                        filter268 = ((PaintingOnCrackedWall)(filter));
+                        paintingOnCrackedWall = ((PaintingOnCrackedWall)(filter));
                     }
-                    return filter268;
+                    return paintingOnCrackedWall;
                 case EffectType.ReliefMap:
-                    if (get && (filter269 == null))
-                        filter269 = new ReliefMap();
+                    if (get && (reliefMap == null))
+                        reliefMap = new ReliefMap();
                     if (!get)
                     {
-                        if ((filter269 != null) && !filter269.Equals(filter))
+                        if ((reliefMap != null) && !reliefMap.Equals(filter))
                         {
-                            filter269.Dispose();
-                            filter269 = null;
+                            reliefMap.Dispose();
+                            reliefMap = null;
                         }
 
-                        filter269 = ((ReliefMap)(filter));
+                        reliefMap = ((ReliefMap)(filter));
                     }
-                    return filter269;
+                    return reliefMap;
                 case EffectType.SeamlessBackground:
-                    if (get && (filter270 == null))
-                        filter270 = new SeamlessBackground();
+                    if (get && (seamlessBackground == null))
+                        seamlessBackground = new SeamlessBackground();
                     if (!get)
                     {
-                        if ((filter270 != null) && !filter270.Equals(filter))
+                        if ((seamlessBackground != null) && !seamlessBackground.Equals(filter))
                         {
-                            filter270.Dispose();
-                            filter270 = null;
+                            seamlessBackground.Dispose();
+                            seamlessBackground = null;
                         }
 
-                        filter270 = ((SeamlessBackground)(filter));
+                        seamlessBackground = ((SeamlessBackground)(filter));
                     }
-                    return filter270;
+                    return seamlessBackground;
                 case EffectType.SeamlessTile:
-                    if (get && (filter271 == null))
-                        filter271 = new SeamlessTile();
+                    if (get && (seamlessTile == null))
+                        seamlessTile = new SeamlessTile();
                     if (!get)
                     {
-                        if ((filter271 != null) && !filter271.Equals(filter))
+                        if ((seamlessTile != null) && !seamlessTile.Equals(filter))
                         {
-                            filter271.Dispose();
-                            filter271 = null;
+                            seamlessTile.Dispose();
+                            seamlessTile = null;
                         }
 
-                        filter271 = ((SeamlessTile)(filter));
+                        seamlessTile = ((SeamlessTile)(filter));
                     }
-                    return filter271;
+                    return seamlessTile;
                 case EffectType.Texture:
-                    if (get && (filter272 == null))
-                        filter272 = new Texture();
+                    if (get && (texture == null))
+                        texture = new Texture();
                     if (!get)
                     {
-                        if ((filter272 != null) && !filter272.Equals(filter))
+                        if ((texture != null) && !texture.Equals(filter))
                         {
-                            filter272.Dispose();
-                            filter272 = null;
+                            texture.Dispose();
+                            texture = null;
                         }
 
-                        filter272 = ((Texture)(filter));
+                        texture = ((Texture)(filter));
                     }
-                    return filter272;
+                    return texture;
                 case EffectType.Engraved2:
-                    if (get && (filter273 == null))
-                        filter273 = new Engraved(effectType);
+                    if (get && (engraved2 == null))
+                        engraved2 = new Engraved(effectType);
                     if (!get)
                     {
-                        if ((filter273 != null) && !filter273.Equals(filter))
+                        if ((engraved2 != null) && !engraved2.Equals(filter))
                         {
-                            filter273.Dispose();
-                            filter273 = null;
+                            engraved2.Dispose();
+                            engraved2 = null;
                         }
 
-                        filter273 = ((Engraved)(filter));
+                        engraved2 = ((Engraved)(filter));
                     }
-                    return filter273;
+                    return engraved2;
                 case EffectType.WovenPhoto:
-                    if (get && (filter274 == null))
-                        filter274 = new WovenPhoto();
+                    if (get && (wovenPhoto == null))
+                        wovenPhoto = new WovenPhoto();
                     if (!get)
                     {
-                        if ((filter274 != null) && !filter274.Equals(filter))
+                        if ((wovenPhoto != null) && !wovenPhoto.Equals(filter))
                         {
-                            filter274.Dispose();
-                            filter274 = null;
+                            wovenPhoto.Dispose();
+                            wovenPhoto = null;
                         }
 
-                        filter274 = ((WovenPhoto)(filter));
+                        wovenPhoto = ((WovenPhoto)(filter));
                     }
-                    return filter274;
+                    return wovenPhoto;
 
                 // Arcade Shapes
                 case EffectType.Dithering1:
@@ -4429,963 +4425,963 @@ namespace PopArtLibrary
                     // EffectType.VectorThresholdDithering, not with effectType. The instance
                     // therefore does not receive Dithering1 as its kind. It is still cached in its
                     // own slot, separate from Dithering2's.
-                    if (get && (filter275 == null))
-                        filter275 = new Dithering(EffectType.VectorThresholdDithering);
+                    if (get && (dithering1 == null))
+                        dithering1 = new Dithering(EffectType.VectorThresholdDithering);
                     if (!get)
                     {
-                        if ((filter275 != null) && !filter275.Equals(filter))
+                        if ((dithering1 != null) && !dithering1.Equals(filter))
                         {
-                            filter275.Dispose();
-                            filter275 = null;
+                            dithering1.Dispose();
+                            dithering1 = null;
                         }
 
-                        filter275 = ((Dithering)(filter));
+                        dithering1 = ((Dithering)(filter));
                     }
-                    return filter275;
+                    return dithering1;
                 case EffectType.TechnoDots2:
-                    if (get && (filter276 == null))
-                        filter276 = new TechnoDots(effectType);
+                    if (get && (technoDots2 == null))
+                        technoDots2 = new TechnoDots(effectType);
                     if (!get)
                     {
-                        if ((filter276 != null) && !filter276.Equals(filter))
+                        if ((technoDots2 != null) && !technoDots2.Equals(filter))
                         {
-                            filter276.Dispose();
-                            filter276 = null;
+                            technoDots2.Dispose();
+                            technoDots2 = null;
                         }
 
-                        filter276 = ((TechnoDots)(filter));
+                        technoDots2 = ((TechnoDots)(filter));
                     }
-                    return filter276;
+                    return technoDots2;
                 // Dithering2 passes its own effectType and keeps an instance separate from
                 // Dithering1's.
                 case EffectType.Dithering2:
-                    if (get && (filter277 == null))
-                        filter277 = new Dithering(effectType);
+                    if (get && (dithering2 == null))
+                        dithering2 = new Dithering(effectType);
                     if (!get)
                     {
-                        if ((filter277 != null) && !filter277.Equals(filter))
+                        if ((dithering2 != null) && !dithering2.Equals(filter))
                         {
-                            filter277.Dispose();
-                            filter277 = null;
+                            dithering2.Dispose();
+                            dithering2 = null;
                         }
 
-                        filter277 = ((Dithering)(filter));
+                        dithering2 = ((Dithering)(filter));
                     }
-                    return filter277;
+                    return dithering2;
                 case EffectType.TechnoSquares2:
-                    if (get && (filter278 == null))
-                        filter278 = new TechnoSquares(effectType);
+                    if (get && (technoSquares2 == null))
+                        technoSquares2 = new TechnoSquares(effectType);
                     if (!get)
                     {
-                        if ((filter278 != null) && !filter278.Equals(filter))
+                        if ((technoSquares2 != null) && !technoSquares2.Equals(filter))
                         {
-                            filter278.Dispose();
-                            filter278 = null;
+                            technoSquares2.Dispose();
+                            technoSquares2 = null;
                         }
 
-                        filter278 = ((TechnoSquares)(filter));
+                        technoSquares2 = ((TechnoSquares)(filter));
                     }
-                    return filter278;
+                    return technoSquares2;
                 case EffectType.Threshold:
-                    if (get && (filter279 == null))
-                        filter279 = new Threshold();
+                    if (get && (threshold == null))
+                        threshold = new Threshold();
                     if (!get)
                     {
-                        if ((filter279 != null) && !filter279.Equals(filter))
+                        if ((threshold != null) && !threshold.Equals(filter))
                         {
-                            filter279.Dispose();
-                            filter279 = null;
+                            threshold.Dispose();
+                            threshold = null;
                         }
 
-                        filter279 = ((Threshold)(filter));
+                        threshold = ((Threshold)(filter));
                     }
-                    return filter279;
+                    return threshold;
 
                 // Word Art Effects
                 case EffectType.AsciiArt:
-                    if (get && (filter280 == null))
-                        filter280 = new AsciiArt();
+                    if (get && (asciiArt == null))
+                        asciiArt = new AsciiArt();
                     if (!get)
                     {
-                        if ((filter280 != null) && !filter280.Equals(filter))
+                        if ((asciiArt != null) && !asciiArt.Equals(filter))
                         {
-                            filter280.Dispose();
-                            filter280 = null;
+                            asciiArt.Dispose();
+                            asciiArt = null;
                         }
 
-                        filter280 = ((AsciiArt)(filter));
+                        asciiArt = ((AsciiArt)(filter));
                     }
-                    return filter280;
+                    return asciiArt;
                 case EffectType.BusinessWordArt:
-                    if (get && (filter281 == null))
-                        filter281 = new BusinessWordArt();
+                    if (get && (businessWordArt == null))
+                        businessWordArt = new BusinessWordArt();
                     if (!get)
                     {
-                        if ((filter281 != null) && !filter281.Equals(filter))
+                        if ((businessWordArt != null) && !businessWordArt.Equals(filter))
                         {
-                            filter281.Dispose();
-                            filter281 = null;
+                            businessWordArt.Dispose();
+                            businessWordArt = null;
                         }
 
-                        filter281 = ((BusinessWordArt)(filter));
+                        businessWordArt = ((BusinessWordArt)(filter));
                     }
-                    return filter281;
+                    return businessWordArt;
                 case EffectType.GrammyArt:
-                    if (get && (filter282 == null))
-                        filter282 = new GrammyArt();
+                    if (get && (grammyArt == null))
+                        grammyArt = new GrammyArt();
                     if (!get)
                     {
-                        if ((filter282 != null) && !filter282.Equals(filter))
+                        if ((grammyArt != null) && !grammyArt.Equals(filter))
                         {
-                            filter282.Dispose();
-                            filter282 = null;
+                            grammyArt.Dispose();
+                            grammyArt = null;
                         }
 
-                        filter282 = ((GrammyArt)(filter));
+                        grammyArt = ((GrammyArt)(filter));
                     }
-                    return filter282;
+                    return grammyArt;
                 case EffectType.SkyWriting:
-                    if (get && (filter283 == null))
-                        filter283 = new SkyWriting();
+                    if (get && (skyWriting == null))
+                        skyWriting = new SkyWriting();
                     if (!get)
                     {
-                        if ((filter283 != null) && !filter283.Equals(filter))
+                        if ((skyWriting != null) && !skyWriting.Equals(filter))
                         {
-                            filter283.Dispose();
-                            filter283 = null;
+                            skyWriting.Dispose();
+                            skyWriting = null;
                         }
 
-                        filter283 = ((SkyWriting)(filter));
+                        skyWriting = ((SkyWriting)(filter));
                     }
-                    return filter283;
+                    return skyWriting;
                 case EffectType.TypoEffect:
-                    if (get && (filter284 == null))
-                        filter284 = new TypoEffect();
+                    if (get && (typoEffect == null))
+                        typoEffect = new TypoEffect();
                     if (!get)
                     {
-                        if ((filter284 != null) && !filter284.Equals(filter))
+                        if ((typoEffect != null) && !typoEffect.Equals(filter))
                         {
-                            filter284.Dispose();
-                            filter284 = null;
+                            typoEffect.Dispose();
+                            typoEffect = null;
                         }
 
-                        filter284 = ((TypoEffect)(filter));
+                        typoEffect = ((TypoEffect)(filter));
                     }
-                    return filter284;
+                    return typoEffect;
                 case EffectType.TypographicPortrait:
-                    if (get && (filter285 == null))
-                        filter285 = new TypographicPortrait();
+                    if (get && (typographicPortrait == null))
+                        typographicPortrait = new TypographicPortrait();
                     if (!get)
                     {
-                        if ((filter285 != null) && !filter285.Equals(filter))
+                        if ((typographicPortrait != null) && !typographicPortrait.Equals(filter))
                         {
-                            filter285.Dispose();
-                            filter285 = null;
+                            typographicPortrait.Dispose();
+                            typographicPortrait = null;
                         }
 
-                        filter285 = ((TypographicPortrait)(filter));
+                        typographicPortrait = ((TypographicPortrait)(filter));
                     }
-                    return filter285;
+                    return typographicPortrait;
                 case EffectType.WordArt:
-                    if (get && (filter286 == null))
-                        filter286 = new WordArt();
+                    if (get && (wordArt == null))
+                        wordArt = new WordArt();
                     if (!get)
                     {
-                        if ((filter286 != null) && !filter286.Equals(filter))
+                        if ((wordArt != null) && !wordArt.Equals(filter))
                         {
-                            filter286.Dispose();
-                            filter286 = null;
+                            wordArt.Dispose();
+                            wordArt = null;
                         }
 
-                        filter286 = ((WordArt)(filter));
+                        wordArt = ((WordArt)(filter));
                     }
-                    return filter286;
+                    return wordArt;
                 // Rotates
                 case EffectType.Rotate_180:
                     // Rotate_180, Rotate_270 and Rotate_90 each fix one RotateFlipType without a
                     // flip.
-                    if (get && (filter287 == null))
-                        filter287 = new RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
+                    if (get && (rotate180 == null))
+                        rotate180 = new RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
                     if (!get)
                     {
-                        if ((filter287 != null) && !filter287.Equals(filter))
+                        if ((rotate180 != null) && !rotate180.Equals(filter))
                         {
-                            filter287.Dispose();
-                            filter287 = null;
+                            rotate180.Dispose();
+                            rotate180 = null;
                         }
 
-                        filter287 = ((RotateFlip)(filter));
+                        rotate180 = ((RotateFlip)(filter));
                     }
-                    return filter287;
+                    return rotate180;
                 case EffectType.Rotate_270:
-                    if (get && (filter288 == null))
-                        filter288 = new RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
+                    if (get && (rotate270 == null))
+                        rotate270 = new RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
                     if (!get)
                     {
-                        if ((filter288 != null) && !filter288.Equals(filter))
+                        if ((rotate270 != null) && !rotate270.Equals(filter))
                         {
-                            filter288.Dispose();
-                            filter288 = null;
+                            rotate270.Dispose();
+                            rotate270 = null;
                         }
 
-                        filter288 = ((RotateFlip)(filter));
+                        rotate270 = ((RotateFlip)(filter));
                     }
-                    return filter288;
+                    return rotate270;
                 case EffectType.Rotate_90:
-                    if (get && (filter289 == null))
-                        filter289 = new RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+                    if (get && (rotate90 == null))
+                        rotate90 = new RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
                     if (!get)
                     {
-                        if ((filter289 != null) && !filter289.Equals(filter))
+                        if ((rotate90 != null) && !rotate90.Equals(filter))
                         {
-                            filter289.Dispose();
-                            filter289 = null;
+                            rotate90.Dispose();
+                            rotate90 = null;
                         }
 
-                        filter289 = ((RotateFlip)(filter));
+                        rotate90 = ((RotateFlip)(filter));
                     }
-                    return filter289;
+                    return rotate90;
                 case EffectType.RotateByAngle:
-                    if (get && (filter290 == null))
-                        filter290 = new RotateByAngle();
+                    if (get && (rotateByAngle == null))
+                        rotateByAngle = new RotateByAngle();
                     if (!get)
                     {
-                        if ((filter290 != null) && !filter290.Equals(filter))
+                        if ((rotateByAngle != null) && !rotateByAngle.Equals(filter))
                         {
-                            filter290.Dispose();
-                            filter290 = null;
+                            rotateByAngle.Dispose();
+                            rotateByAngle = null;
                         }
 
-                        filter290 = ((RotateByAngle)(filter));
+                        rotateByAngle = ((RotateByAngle)(filter));
                     }
-                    return filter290;
+                    return rotateByAngle;
 
                 // Comic Book Art Effects
                 case EffectType.Panels1:
                     // Panels1 to Panels7 are seven Panels instances, one per effectType.
-                    if (get && (filter291 == null))
-                        filter291 = new Panels(effectType);
+                    if (get && (panels1 == null))
+                        panels1 = new Panels(effectType);
                     if (!get)
                     {
-                        if ((filter291 != null) && !filter291.Equals(filter))
+                        if ((panels1 != null) && !panels1.Equals(filter))
                         {
-                            filter291.Dispose();
-                            filter291 = null;
+                            panels1.Dispose();
+                            panels1 = null;
                         }
 
-                        filter291 = ((Panels)(filter));
+                        panels1 = ((Panels)(filter));
                     }
-                    return filter291;
+                    return panels1;
                 case EffectType.Panels2:
-                    if (get && (filter292 == null))
-                        filter292 = new Panels(effectType);
+                    if (get && (panels2 == null))
+                        panels2 = new Panels(effectType);
                     if (!get)
                     {
-                        if ((filter292 != null) && !filter292.Equals(filter))
+                        if ((panels2 != null) && !panels2.Equals(filter))
                         {
-                            filter292.Dispose();
-                            filter292 = null;
+                            panels2.Dispose();
+                            panels2 = null;
                         }
 
-                        filter292 = ((Panels)(filter));
+                        panels2 = ((Panels)(filter));
                     }
-                    return filter292;
+                    return panels2;
                 case EffectType.Panels3:
-                    if (get && (filter293 == null))
-                        filter293 = new Panels(effectType);
+                    if (get && (panels3 == null))
+                        panels3 = new Panels(effectType);
                     if (!get)
                     {
-                        if ((filter293 != null) && !filter293.Equals(filter))
+                        if ((panels3 != null) && !panels3.Equals(filter))
                         {
-                            filter293.Dispose();
-                            filter293 = null;
+                            panels3.Dispose();
+                            panels3 = null;
                         }
 
-                        filter293 = ((Panels)(filter));
+                        panels3 = ((Panels)(filter));
                     }
-                    return filter293;
+                    return panels3;
                 case EffectType.Panels4:
-                    if (get && (filter294 == null))
-                        filter294 = new Panels(effectType);
+                    if (get && (panels4 == null))
+                        panels4 = new Panels(effectType);
                     if (!get)
                     {
-                        if ((filter294 != null) && !filter294.Equals(filter))
+                        if ((panels4 != null) && !panels4.Equals(filter))
                         {
-                            filter294.Dispose();
-                            filter294 = null;
+                            panels4.Dispose();
+                            panels4 = null;
                         }
 
-                        filter294 = ((Panels)(filter));
+                        panels4 = ((Panels)(filter));
                     }
-                    return filter294;
+                    return panels4;
                 case EffectType.Panels5:
-                    if (get && (filter295 == null))
-                        filter295 = new Panels(effectType);
+                    if (get && (panels5 == null))
+                        panels5 = new Panels(effectType);
                     if (!get)
                     {
-                        if ((filter295 != null) && !filter295.Equals(filter))
+                        if ((panels5 != null) && !panels5.Equals(filter))
                         {
-                            filter295.Dispose();
-                            filter295 = null;
+                            panels5.Dispose();
+                            panels5 = null;
                         }
 
-                        filter295 = ((Panels)(filter));
+                        panels5 = ((Panels)(filter));
                     }
-                    return filter295;
+                    return panels5;
                 case EffectType.Panels6:
-                    if (get && (filter296 == null))
-                        filter296 = new Panels(effectType);
+                    if (get && (panels6 == null))
+                        panels6 = new Panels(effectType);
                     if (!get)
                     {
-                        if ((filter296 != null) && !filter296.Equals(filter))
+                        if ((panels6 != null) && !panels6.Equals(filter))
                         {
-                            filter296.Dispose();
-                            filter296 = null;
+                            panels6.Dispose();
+                            panels6 = null;
                         }
 
-                        filter296 = ((Panels)(filter));
+                        panels6 = ((Panels)(filter));
                     }
-                    return filter296;
+                    return panels6;
                 case EffectType.Panels7:
-                    if (get && (filter297 == null))
-                        filter297 = new Panels(effectType);
+                    if (get && (panels7 == null))
+                        panels7 = new Panels(effectType);
                     if (!get)
                     {
-                        if ((filter297 != null) && !filter297.Equals(filter))
+                        if ((panels7 != null) && !panels7.Equals(filter))
                         {
-                            filter297.Dispose();
-                            filter297 = null;
+                            panels7.Dispose();
+                            panels7 = null;
                         }
 
-                        filter297 = ((Panels)(filter));
+                        panels7 = ((Panels)(filter));
                     }
-                    return filter297;
+                    return panels7;
                 // PopArtGirls1 to PopArtGirls3 share PopArtGirls, each built with its own
                 // effectType.
                 case EffectType.PopArtGirls1:
-                    if (get && (filter298 == null))
-                        filter298 = new PopArtGirls(effectType);
+                    if (get && (popArtGirls1 == null))
+                        popArtGirls1 = new PopArtGirls(effectType);
                     if (!get)
                     {
-                        if ((filter298 != null) && !filter298.Equals(filter))
+                        if ((popArtGirls1 != null) && !popArtGirls1.Equals(filter))
                         {
-                            filter298.Dispose();
-                            filter298 = null;
+                            popArtGirls1.Dispose();
+                            popArtGirls1 = null;
                         }
 
-                        filter298 = ((PopArtGirls)(filter));
+                        popArtGirls1 = ((PopArtGirls)(filter));
                     }
-                    return filter298;
+                    return popArtGirls1;
                 case EffectType.PopArtGirls2:
-                    if (get && (filter299 == null))
-                        filter299 = new PopArtGirls(effectType);
+                    if (get && (popArtGirls2 == null))
+                        popArtGirls2 = new PopArtGirls(effectType);
                     if (!get)
                     {
-                        if ((filter299 != null) && !filter299.Equals(filter))
+                        if ((popArtGirls2 != null) && !popArtGirls2.Equals(filter))
                         {
-                            filter299.Dispose();
-                            filter299 = null;
+                            popArtGirls2.Dispose();
+                            popArtGirls2 = null;
                         }
 
-                        filter299 = ((PopArtGirls)(filter));
+                        popArtGirls2 = ((PopArtGirls)(filter));
                     }
-                    return filter299;
+                    return popArtGirls2;
                 case EffectType.PopArtGirls3:
-                    if (get && (filter300 == null))
-                        filter300 = new PopArtGirls(effectType);
+                    if (get && (popArtGirls3 == null))
+                        popArtGirls3 = new PopArtGirls(effectType);
                     if (!get)
                     {
-                        if ((filter300 != null) && !filter300.Equals(filter))
+                        if ((popArtGirls3 != null) && !popArtGirls3.Equals(filter))
                         {
-                            filter300.Dispose();
-                            filter300 = null;
+                            popArtGirls3.Dispose();
+                            popArtGirls3 = null;
                         }
 
-                        filter300 = ((PopArtGirls)(filter));
+                        popArtGirls3 = ((PopArtGirls)(filter));
                     }
-                    return filter300;
+                    return popArtGirls3;
                 // Rumination1 to Rumination3 use the Ruminations class, each built with its own
                 // effectType.
                 case EffectType.Rumination1:
-                    if (get && (filter301 == null))
-                        filter301 = new Ruminations(effectType);
+                    if (get && (rumination1 == null))
+                        rumination1 = new Ruminations(effectType);
                     if (!get)
                     {
-                        if ((filter301 != null) && !filter301.Equals(filter))
+                        if ((rumination1 != null) && !rumination1.Equals(filter))
                         {
-                            filter301.Dispose();
-                            filter301 = null;
+                            rumination1.Dispose();
+                            rumination1 = null;
                         }
 
-                        filter301 = ((Ruminations)(filter));
+                        rumination1 = ((Ruminations)(filter));
                     }
-                    return filter301;
+                    return rumination1;
                 case EffectType.Rumination2:
-                    if (get && (filter302 == null))
-                        filter302 = new Ruminations(effectType);
+                    if (get && (rumination2 == null))
+                        rumination2 = new Ruminations(effectType);
                     if (!get)
                     {
-                        if ((filter302 != null) && !filter302.Equals(filter))
+                        if ((rumination2 != null) && !rumination2.Equals(filter))
                         {
-                            filter302.Dispose();
-                            filter302 = null;
+                            rumination2.Dispose();
+                            rumination2 = null;
                         }
 
-                        filter302 = ((Ruminations)(filter));
+                        rumination2 = ((Ruminations)(filter));
                     }
-                    return filter302;
+                    return rumination2;
                 case EffectType.Rumination3:
-                    if (get && (filter303 == null))
-                        filter303 = new Ruminations(effectType);
+                    if (get && (rumination3 == null))
+                        rumination3 = new Ruminations(effectType);
                     if (!get)
                     {
-                        if ((filter303 != null) && !filter303.Equals(filter))
+                        if ((rumination3 != null) && !rumination3.Equals(filter))
                         {
-                            filter303.Dispose();
-                            filter303 = null;
+                            rumination3.Dispose();
+                            rumination3 = null;
                         }
 
-                        filter303 = ((Ruminations)(filter));
+                        rumination3 = ((Ruminations)(filter));
                     }
-                    return filter303;
+                    return rumination3;
                 // TomSlaughter1 to TomSlaughter5 use TomSlaughter, the same class that serves
                 // PopArt_Morphology1 and PopArt_Morphology2.
                 case EffectType.TomSlaughter1:
-                    if (get && (filter304 == null))
-                        filter304 = new TomSlaughter(effectType);
+                    if (get && (tomSlaughter1 == null))
+                        tomSlaughter1 = new TomSlaughter(effectType);
                     if (!get)
                     {
-                        if ((filter304 != null) && !filter304.Equals(filter))
+                        if ((tomSlaughter1 != null) && !tomSlaughter1.Equals(filter))
                         {
-                            filter304.Dispose();
-                            filter304 = null;
+                            tomSlaughter1.Dispose();
+                            tomSlaughter1 = null;
                         }
 
-                        filter304 = ((TomSlaughter)(filter));
+                        tomSlaughter1 = ((TomSlaughter)(filter));
                     }
-                    return filter304;
+                    return tomSlaughter1;
                 case EffectType.TomSlaughter2:
-                    if (get && (filter305 == null))
-                        filter305 = new TomSlaughter(effectType);
+                    if (get && (tomSlaughter2 == null))
+                        tomSlaughter2 = new TomSlaughter(effectType);
                     if (!get)
                     {
-                        if ((filter305 != null) && !filter305.Equals(filter))
+                        if ((tomSlaughter2 != null) && !tomSlaughter2.Equals(filter))
                         {
-                            filter305.Dispose();
-                            filter305 = null;
+                            tomSlaughter2.Dispose();
+                            tomSlaughter2 = null;
                         }
 
-                        filter305 = ((TomSlaughter)(filter));
+                        tomSlaughter2 = ((TomSlaughter)(filter));
                     }
-                    return filter305;
+                    return tomSlaughter2;
                 case EffectType.TomSlaughter3:
-                    if (get && (filter306 == null))
-                        filter306 = new TomSlaughter(effectType);
+                    if (get && (tomSlaughter3 == null))
+                        tomSlaughter3 = new TomSlaughter(effectType);
                     if (!get)
                     {
-                        if ((filter306 != null) && !filter306.Equals(filter))
+                        if ((tomSlaughter3 != null) && !tomSlaughter3.Equals(filter))
                         {
-                            filter306.Dispose();
-                            filter306 = null;
+                            tomSlaughter3.Dispose();
+                            tomSlaughter3 = null;
                         }
 
-                        filter306 = ((TomSlaughter)(filter));
+                        tomSlaughter3 = ((TomSlaughter)(filter));
                     }
-                    return filter306;
+                    return tomSlaughter3;
                 case EffectType.TomSlaughter4:
-                    if (get && (filter307 == null))
-                        filter307 = new TomSlaughter(effectType);
+                    if (get && (tomSlaughter4 == null))
+                        tomSlaughter4 = new TomSlaughter(effectType);
                     if (!get)
                     {
-                        if ((filter307 != null) && !filter307.Equals(filter))
+                        if ((tomSlaughter4 != null) && !tomSlaughter4.Equals(filter))
                         {
-                            filter307.Dispose();
-                            filter307 = null;
+                            tomSlaughter4.Dispose();
+                            tomSlaughter4 = null;
                         }
 
-                        filter307 = ((TomSlaughter)(filter));
+                        tomSlaughter4 = ((TomSlaughter)(filter));
                     }
-                    return filter307;
+                    return tomSlaughter4;
                 case EffectType.TomSlaughter5:
-                    if (get && (filter308 == null))
-                        filter308 = new TomSlaughter(effectType);
+                    if (get && (tomSlaughter5 == null))
+                        tomSlaughter5 = new TomSlaughter(effectType);
                     if (!get)
                     {
-                        if ((filter308 != null) && !filter308.Equals(filter))
+                        if ((tomSlaughter5 != null) && !tomSlaughter5.Equals(filter))
                         {
-                            filter308.Dispose();
-                            filter308 = null;
+                            tomSlaughter5.Dispose();
+                            tomSlaughter5 = null;
                         }
 
-                        filter308 = ((TomSlaughter)(filter));
+                        tomSlaughter5 = ((TomSlaughter)(filter));
                     }
-                    return filter308;
+                    return tomSlaughter5;
 
                 // Envelope
                 case EffectType.CornerPin:
-                    if (get && (filter309 == null))
-                        filter309 = new CornerPin();
+                    if (get && (cornerPin == null))
+                        cornerPin = new CornerPin();
                     if (!get)
                     {
-                        if ((filter309 != null) && !filter309.Equals(filter))
+                        if ((cornerPin != null) && !cornerPin.Equals(filter))
                         {
-                            filter309.Dispose();
-                            filter309 = null;
+                            cornerPin.Dispose();
+                            cornerPin = null;
                         }
 
-                        filter309 = ((CornerPin)(filter));
+                        cornerPin = ((CornerPin)(filter));
                     }
-                    return filter309;
+                    return cornerPin;
                 case EffectType.MeshWarp:
-                    if (get && (filter310 == null))
-                        filter310 = new MeshWarp();
+                    if (get && (meshWarp == null))
+                        meshWarp = new MeshWarp();
                     if (!get)
                     {
-                        if ((filter310 != null) && !filter310.Equals(filter))
+                        if ((meshWarp != null) && !meshWarp.Equals(filter))
                         {
-                            filter310.Dispose();
-                            filter310 = null;
+                            meshWarp.Dispose();
+                            meshWarp = null;
                         }
 
-                        filter310 = ((MeshWarp)(filter));
+                        meshWarp = ((MeshWarp)(filter));
                     }
-                    return filter310;
+                    return meshWarp;
 
                 // Gradients
                 case EffectType.FourColorGradient:
                     // FourColorGradient takes effectType even though it has a single case.
-                    if (get && (filter311 == null))
-                        filter311 = new FourColorGradient(effectType);
+                    if (get && (fourColorGradient == null))
+                        fourColorGradient = new FourColorGradient(effectType);
                     if (!get)
                     {
-                        if ((filter311 != null) && !filter311.Equals(filter))
+                        if ((fourColorGradient != null) && !fourColorGradient.Equals(filter))
                         {
-                            filter311.Dispose();
-                            filter311 = null;
+                            fourColorGradient.Dispose();
+                            fourColorGradient = null;
                         }
 
-                        filter311 = ((FourColorGradient)(filter));
+                        fourColorGradient = ((FourColorGradient)(filter));
                     }
-                    return filter311;
+                    return fourColorGradient;
                 case EffectType.SolidColor:
-                    if (get && (filter312 == null))
-                        filter312 = new SolidColor();
+                    if (get && (solidColor == null))
+                        solidColor = new SolidColor();
                     if (!get)
                     {
-                        if ((filter312 != null) && !filter312.Equals(filter))
+                        if ((solidColor != null) && !solidColor.Equals(filter))
                         {
-                            filter312.Dispose();
-                            filter312 = null;
+                            solidColor.Dispose();
+                            solidColor = null;
                         }
 
-                        filter312 = ((SolidColor)(filter));
+                        solidColor = ((SolidColor)(filter));
                     }
-                    return filter312;
+                    return solidColor;
                 case EffectType.ConicalGradient:
-                    if (get && (filter313 == null))
-                        filter313 = new ConicalGradient();
+                    if (get && (conicalGradient == null))
+                        conicalGradient = new ConicalGradient();
                     if (!get)
                     {
-                        if ((filter313 != null) && !filter313.Equals(filter))
+                        if ((conicalGradient != null) && !conicalGradient.Equals(filter))
                         {
-                            filter313.Dispose();
-                            filter313 = null;
+                            conicalGradient.Dispose();
+                            conicalGradient = null;
                         }
 
-                        filter313 = ((ConicalGradient)(filter));
+                        conicalGradient = ((ConicalGradient)(filter));
                     }
-                    return filter313;
+                    return conicalGradient;
                 // Gradient and ReflectedGradient share the Gradient class, and effectType tells
                 // them apart.
                 case EffectType.Gradient:
-                    if (get && (filter314 == null))
-                        filter314 = new Gradient(effectType);
+                    if (get && (gradient == null))
+                        gradient = new Gradient(effectType);
                     if (!get)
                     {
-                        if ((filter314 != null) && !filter314.Equals(filter))
+                        if ((gradient != null) && !gradient.Equals(filter))
                         {
-                            filter314.Dispose();
-                            filter314 = null;
+                            gradient.Dispose();
+                            gradient = null;
                         }
 
-                        filter314 = ((Gradient)(filter));
+                        gradient = ((Gradient)(filter));
                     }
-                    return filter314;
+                    return gradient;
                 case EffectType.ReflectedGradient:
-                    if (get && (filter315 == null))
-                        filter315 = new Gradient(effectType);
+                    if (get && (reflectedGradient == null))
+                        reflectedGradient = new Gradient(effectType);
                     if (!get)
                     {
-                        if ((filter315 != null) && !filter315.Equals(filter))
+                        if ((reflectedGradient != null) && !reflectedGradient.Equals(filter))
                         {
-                            filter315.Dispose();
-                            filter315 = null;
+                            reflectedGradient.Dispose();
+                            reflectedGradient = null;
                         }
 
-                        filter315 = ((Gradient)(filter));
+                        reflectedGradient = ((Gradient)(filter));
                     }
-                    return filter315;
+                    return reflectedGradient;
                 // ULM4CG is the third MCGradient, next to Afterglow and PopArt_ArrangementYellow.
                 case EffectType.ULM4CG:
-                    if (get && (filter316 == null))
-                        filter316 = new MCGradient(effectType);
+                    if (get && (ulm4cg == null))
+                        ulm4cg = new MCGradient(effectType);
                     if (!get)
                     {
-                        if ((filter316 != null) && !filter316.Equals(filter))
+                        if ((ulm4cg != null) && !ulm4cg.Equals(filter))
                         {
-                            filter316.Dispose();
-                            filter316 = null;
+                            ulm4cg.Dispose();
+                            ulm4cg = null;
                         }
 
-                        filter316 = ((MCGradient)(filter));
+                        ulm4cg = ((MCGradient)(filter));
                     }
-                    return filter316;
+                    return ulm4cg;
 
                 // 8-bit Arts
                 case EffectType.RetroPen:
-                    if (get && (filter317 == null))
-                        filter317 = new RetroPen();
+                    if (get && (retroPen == null))
+                        retroPen = new RetroPen();
                     if (!get)
                     {
-                        if ((filter317 != null) && !filter317.Equals(filter))
+                        if ((retroPen != null) && !retroPen.Equals(filter))
                         {
-                            filter317.Dispose();
-                            filter317 = null;
+                            retroPen.Dispose();
+                            retroPen = null;
                         }
 
-                        filter317 = ((RetroPen)(filter));
+                        retroPen = ((RetroPen)(filter));
                     }
-                    return filter317;
+                    return retroPen;
                 case EffectType.TetrisPen:
-                    if (get && (filter318 == null))
-                        filter318 = new TetrisPen();
+                    if (get && (tetrisPen == null))
+                        tetrisPen = new TetrisPen();
                     if (!get)
                     {
-                        if ((filter318 != null) && !filter318.Equals(filter))
+                        if ((tetrisPen != null) && !tetrisPen.Equals(filter))
                         {
-                            filter318.Dispose();
-                            filter318 = null;
+                            tetrisPen.Dispose();
+                            tetrisPen = null;
                         }
 
-                        filter318 = ((TetrisPen)(filter));
+                        tetrisPen = ((TetrisPen)(filter));
                     }
-                    return filter318;
+                    return tetrisPen;
 
                 // Photoshop CS5 Features
                 case EffectType.ContentAwareFill:
-                    if (get && (filter319 == null))
-                        filter319 = new ContentAwareFill();
+                    if (get && (contentAwareFill == null))
+                        contentAwareFill = new ContentAwareFill();
                     if (!get)
                     {
-                        if ((filter319 != null) && !filter319.Equals(filter))
+                        if ((contentAwareFill != null) && !contentAwareFill.Equals(filter))
                         {
-                            filter319.Dispose();
-                            filter319 = null;
+                            contentAwareFill.Dispose();
+                            contentAwareFill = null;
                         }
 
-                        filter319 = ((ContentAwareFill)(filter));
+                        contentAwareFill = ((ContentAwareFill)(filter));
                     }
-                    return filter319;
+                    return contentAwareFill;
 
                 // Shapes
                 case EffectType.GridLines:
-                    if (get && (filter320 == null))
-                        filter320 = new GridLines();
+                    if (get && (gridLines == null))
+                        gridLines = new GridLines();
                     if (!get)
                     {
-                        if ((filter320 != null) && !filter320.Equals(filter))
+                        if ((gridLines != null) && !gridLines.Equals(filter))
                         {
-                            filter320.Dispose();
-                            filter320 = null;
+                            gridLines.Dispose();
+                            gridLines = null;
                         }
 
-                        filter320 = ((GridLines)(filter));
+                        gridLines = ((GridLines)(filter));
                     }
-                    return filter320;
+                    return gridLines;
                 // ULM4Shape uses the parameterless MCShape class, so SetFilter here needs an
                 // MCShape rather than a Shape.
                 case EffectType.ULM4Shape:
-                    if (get && (filter321 == null))
-                        filter321 = new MCShape();
+                    if (get && (ulm4Shape == null))
+                        ulm4Shape = new MCShape();
                     if (!get)
                     {
-                        if ((filter321 != null) && !filter321.Equals(filter))
+                        if ((ulm4Shape != null) && !ulm4Shape.Equals(filter))
                         {
-                            filter321.Dispose();
-                            filter321 = null;
+                            ulm4Shape.Dispose();
+                            ulm4Shape = null;
                         }
 
-                        filter321 = ((MCShape)(filter));
+                        ulm4Shape = ((MCShape)(filter));
                     }
-                    return filter321;
+                    return ulm4Shape;
                 // Shape1 and Shape2 share the Shape class and are told apart by effectType.
                 case EffectType.Shape1:
-                    if (get && (filter322 == null))
-                        filter322 = new Shape(effectType);
+                    if (get && (shape1 == null))
+                        shape1 = new Shape(effectType);
                     if (!get)
                     {
-                        if ((filter322 != null) && !filter322.Equals(filter))
+                        if ((shape1 != null) && !shape1.Equals(filter))
                         {
-                            filter322.Dispose();
-                            filter322 = null;
+                            shape1.Dispose();
+                            shape1 = null;
                         }
 
-                        filter322 = ((Shape)(filter));
+                        shape1 = ((Shape)(filter));
                     }
-                    return filter322;
+                    return shape1;
                 case EffectType.Shape2:
-                    if (get && (filter323 == null))
-                        filter323 = new Shape(effectType);
+                    if (get && (shape2 == null))
+                        shape2 = new Shape(effectType);
                     if (!get)
                     {
-                        if ((filter323 != null) && !filter323.Equals(filter))
+                        if ((shape2 != null) && !shape2.Equals(filter))
                         {
-                            filter323.Dispose();
-                            filter323 = null;
+                            shape2.Dispose();
+                            shape2 = null;
                         }
 
-                        filter323 = ((Shape)(filter));
+                        shape2 = ((Shape)(filter));
                     }
-                    return filter323;
+                    return shape2;
 
                 // Popart Effects
                 case EffectType.Whisky1:
                     // Each Whisky case has its own parameterless class.
-                    if (get && (filter324 == null))
-                        filter324 = new Whisky1();
+                    if (get && (whisky1 == null))
+                        whisky1 = new Whisky1();
                     if (!get)
                     {
-                        if ((filter324 != null) && !filter324.Equals(filter))
+                        if ((whisky1 != null) && !whisky1.Equals(filter))
                         {
-                            filter324.Dispose();
-                            filter324 = null;
+                            whisky1.Dispose();
+                            whisky1 = null;
                         }
 
-                        filter324 = ((Whisky1)(filter));
+                        whisky1 = ((Whisky1)(filter));
                     }
-                    return filter324;
+                    return whisky1;
                 case EffectType.Whisky4:
-                    if (get && (filter325 == null))
-                        filter325 = new Whisky4();
+                    if (get && (whisky4 == null))
+                        whisky4 = new Whisky4();
                     if (!get)
                     {
-                        if ((filter325 != null) && !filter325.Equals(filter))
+                        if ((whisky4 != null) && !whisky4.Equals(filter))
                         {
-                            filter325.Dispose();
-                            filter325 = null;
+                            whisky4.Dispose();
+                            whisky4 = null;
                         }
 
-                        filter325 = ((Whisky4)(filter));
+                        whisky4 = ((Whisky4)(filter));
                     }
-                    return filter325;
+                    return whisky4;
                 case EffectType.Whisky3:
-                    if (get && (filter326 == null))
-                        filter326 = new Whisky3();
+                    if (get && (whisky3 == null))
+                        whisky3 = new Whisky3();
                     if (!get)
                     {
-                        if ((filter326 != null) && !filter326.Equals(filter))
+                        if ((whisky3 != null) && !whisky3.Equals(filter))
                         {
-                            filter326.Dispose();
-                            filter326 = null;
+                            whisky3.Dispose();
+                            whisky3 = null;
                         }
 
-                        filter326 = ((Whisky3)(filter));
+                        whisky3 = ((Whisky3)(filter));
                     }
-                    return filter326;
+                    return whisky3;
                 case EffectType.Whisky6:
-                    if (get && (filter327 == null))
-                        filter327 = new Whisky6();
+                    if (get && (whisky6 == null))
+                        whisky6 = new Whisky6();
                     if (!get)
                     {
-                        if ((filter327 != null) && !filter327.Equals(filter))
+                        if ((whisky6 != null) && !whisky6.Equals(filter))
                         {
-                            filter327.Dispose();
-                            filter327 = null;
+                            whisky6.Dispose();
+                            whisky6 = null;
                         }
 
-                        filter327 = ((Whisky6)(filter));
+                        whisky6 = ((Whisky6)(filter));
                     }
-                    return filter327;
+                    return whisky6;
                 case EffectType.Whisky2:
-                    if (get && (filter328 == null))
-                        filter328 = new Whisky2();
+                    if (get && (whisky2 == null))
+                        whisky2 = new Whisky2();
                     if (!get)
                     {
-                        if ((filter328 != null) && !filter328.Equals(filter))
+                        if ((whisky2 != null) && !whisky2.Equals(filter))
                         {
-                            filter328.Dispose();
-                            filter328 = null;
+                            whisky2.Dispose();
+                            whisky2 = null;
                         }
 
-                        filter328 = ((Whisky2)(filter));
+                        whisky2 = ((Whisky2)(filter));
                     }
-                    return filter328;
+                    return whisky2;
                 case EffectType.Whisky5:
-                    if (get && (filter329 == null))
-                        filter329 = new Whisky5();
+                    if (get && (whisky5 == null))
+                        whisky5 = new Whisky5();
                     if (!get)
                     {
-                        if ((filter329 != null) && !filter329.Equals(filter))
+                        if ((whisky5 != null) && !whisky5.Equals(filter))
                         {
-                            filter329.Dispose();
-                            filter329 = null;
+                            whisky5.Dispose();
+                            whisky5 = null;
                         }
 
-                        filter329 = ((Whisky5)(filter));
+                        whisky5 = ((Whisky5)(filter));
                     }
-                    return filter329;
+                    return whisky5;
 
                 // Picture FrameParty Effects
                 case EffectType.FrameParty1:
                     // FrameParty1 to FrameParty3 share FrameParty, each built with its own
                     // effectType.
-                    if (get && (filter330 == null))
-                        filter330 = new FrameParty(effectType);
+                    if (get && (frameParty1 == null))
+                        frameParty1 = new FrameParty(effectType);
                     if (!get)
                     {
-                        if ((filter330 != null) && !filter330.Equals(filter))
+                        if ((frameParty1 != null) && !frameParty1.Equals(filter))
                         {
-                            filter330.Dispose();
-                            filter330 = null;
+                            frameParty1.Dispose();
+                            frameParty1 = null;
                         }
 
-                        filter330 = ((FrameParty)(filter));
+                        frameParty1 = ((FrameParty)(filter));
                     }
-                    return filter330;
+                    return frameParty1;
                 case EffectType.FrameParty2:
-                    if (get && (filter331 == null))
-                        filter331 = new FrameParty(effectType);
+                    if (get && (frameParty2 == null))
+                        frameParty2 = new FrameParty(effectType);
                     if (!get)
                     {
-                        if ((filter331 != null) && !filter331.Equals(filter))
+                        if ((frameParty2 != null) && !frameParty2.Equals(filter))
                         {
-                            filter331.Dispose();
-                            filter331 = null;
+                            frameParty2.Dispose();
+                            frameParty2 = null;
                         }
 
-                        filter331 = ((FrameParty)(filter));
+                        frameParty2 = ((FrameParty)(filter));
                     }
-                    return filter331;
+                    return frameParty2;
                 case EffectType.FrameParty3:
-                    if (get && (filter332 == null))
-                        filter332 = new FrameParty(effectType);
+                    if (get && (frameParty3 == null))
+                        frameParty3 = new FrameParty(effectType);
                     if (!get)
                     {
-                        if ((filter332 != null) && !filter332.Equals(filter))
+                        if ((frameParty3 != null) && !frameParty3.Equals(filter))
                         {
-                            filter332.Dispose();
-                            filter332 = null;
+                            frameParty3.Dispose();
+                            frameParty3 = null;
                         }
 
-                        filter332 = ((FrameParty)(filter));
+                        frameParty3 = ((FrameParty)(filter));
                     }
-                    return filter332;
+                    return frameParty3;
                 // Photo Styles
                 case EffectType.Blue:
                     // Blue, BlueGreen, BlueMagenta, BlueOrange and BlueYellow are five
                     // RotateChannels instances built with their own effectType. They are separate
                     // from the instance kept for the RotateChannels effect kind.
-                    if (get && (filter333 == null))
-                        filter333 = new RotateChannels(effectType);
+                    if (get && (blue == null))
+                        blue = new RotateChannels(effectType);
                     if (!get)
                     {
-                        if ((filter333 != null) && !filter333.Equals(filter))
+                        if ((blue != null) && !blue.Equals(filter))
                         {
-                            filter333.Dispose();
-                            filter333 = null;
+                            blue.Dispose();
+                            blue = null;
                         }
 
-                        filter333 = ((RotateChannels)(filter));
+                        blue = ((RotateChannels)(filter));
                     }
-                    return filter333;
+                    return blue;
                 case EffectType.BlueGreen:
-                    if (get && (filter334 == null))
-                        filter334 = new RotateChannels(effectType);
+                    if (get && (blueGreen == null))
+                        blueGreen = new RotateChannels(effectType);
                     if (!get)
                     {
-                        if ((filter334 != null) && !filter334.Equals(filter))
+                        if ((blueGreen != null) && !blueGreen.Equals(filter))
                         {
-                            filter334.Dispose();
-                            filter334 = null;
+                            blueGreen.Dispose();
+                            blueGreen = null;
                         }
 
-                        filter334 = ((RotateChannels)(filter));
+                        blueGreen = ((RotateChannels)(filter));
                     }
-                    return filter334;
+                    return blueGreen;
                 case EffectType.BlueMagenta:
-                    if (get && (filter335 == null))
-                        filter335 = new RotateChannels(effectType);
+                    if (get && (blueMagenta == null))
+                        blueMagenta = new RotateChannels(effectType);
                     if (!get)
                     {
-                        if ((filter335 != null) && !filter335.Equals(filter))
+                        if ((blueMagenta != null) && !blueMagenta.Equals(filter))
                         {
-                            filter335.Dispose();
-                            filter335 = null;
+                            blueMagenta.Dispose();
+                            blueMagenta = null;
                         }
 
-                        filter335 = ((RotateChannels)(filter));
+                        blueMagenta = ((RotateChannels)(filter));
                     }
-                    return filter335;
+                    return blueMagenta;
                 case EffectType.BlueOrange:
-                    if (get && (filter336 == null))
-                        filter336 = new RotateChannels(effectType);
+                    if (get && (blueOrange == null))
+                        blueOrange = new RotateChannels(effectType);
                     if (!get)
                     {
-                        if ((filter336 != null) && !filter336.Equals(filter))
+                        if ((blueOrange != null) && !blueOrange.Equals(filter))
                         {
-                            filter336.Dispose();
-                            filter336 = null;
+                            blueOrange.Dispose();
+                            blueOrange = null;
                         }
 
-                        filter336 = ((RotateChannels)(filter));
+                        blueOrange = ((RotateChannels)(filter));
                     }
-                    return filter336;
+                    return blueOrange;
                 case EffectType.BlueYellow:
-                    if (get && (filter337 == null))
-                        filter337 = new RotateChannels(effectType);
+                    if (get && (blueYellow == null))
+                        blueYellow = new RotateChannels(effectType);
                     if (!get)
                     {
-                        if ((filter337 != null) && !filter337.Equals(filter))
+                        if ((blueYellow != null) && !blueYellow.Equals(filter))
                         {
-                            filter337.Dispose();
-                            filter337 = null;
+                            blueYellow.Dispose();
+                            blueYellow = null;
                         }
 
-                        filter337 = ((RotateChannels)(filter));
+                        blueYellow = ((RotateChannels)(filter));
                     }
-                    return filter337;
+                    return blueYellow;
 
                 // Silhouette Effect
                 case EffectType.BlackMask:
-                    if (get && (filter338 == null))
-                        filter338 = new BlackMask();
+                    if (get && (blackMask == null))
+                        blackMask = new BlackMask();
                     if (!get)
                     {
-                        if ((filter338 != null) && !filter338.Equals(filter))
+                        if ((blackMask != null) && !blackMask.Equals(filter))
                         {
-                            filter338.Dispose();
-                            filter338 = null;
+                            blackMask.Dispose();
+                            blackMask = null;
                         }
 
-                        filter338 = ((BlackMask)(filter));
+                        blackMask = ((BlackMask)(filter));
                     }
-                    return filter338;
+                    return blackMask;
 
                 // Holiday Scrapbook
                 case EffectType.Collage:
-                    if (get && (filter339 == null))
-                        filter339 = new Collage();
+                    if (get && (collage == null))
+                        collage = new Collage();
                     if (!get)
                     {
-                        if ((filter339 != null) && !filter339.Equals(filter))
+                        if ((collage != null) && !collage.Equals(filter))
                         {
-                            filter339.Dispose();
-                            filter339 = null;
+                            collage.Dispose();
+                            collage = null;
                         }
 
-                        filter339 = ((Collage)(filter));
+                        collage = ((Collage)(filter));
                     }
-                    return filter339;
+                    return collage;
 
                 // An EffectType with no case lands here in both modes. GetFilter returns null, and
                 // SetFilter stores nothing and leaves the passed filter undisposed, so releasing
