@@ -1400,7 +1400,7 @@ namespace RenleZa
 
 			if (IntToGradientType(info.List1) == GradientType.Polygon)
 			{
-				SmoothingMode oldsmooting = g.SmoothingMode;
+				SmoothingMode oldSmoothing = g.SmoothingMode;
 				g.SmoothingMode = SmoothingMode.AntiAlias;
 				// The brush and the fill use the same shape path for the same rectangle, so the
 				// gradient lines up with the outline drawn.
@@ -1408,7 +1408,7 @@ namespace RenleZa
 				{
 					g.FillPath(gradientBrush, gp);
 				}
-				g.SmoothingMode = oldsmooting;
+				g.SmoothingMode = oldSmoothing;
 			}
 			else if (layoutGraphicsPath == null)
 			{

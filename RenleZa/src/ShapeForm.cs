@@ -73,8 +73,8 @@ namespace RenleZa {
         private System.Windows.Forms.TextBox txtImage1;
         private System.Windows.Forms.Button btnExpand;
         private System.Windows.Forms.TabPage tabPageFlip;
-        private System.Windows.Forms.CheckBox chkFilpVertical;
-        private System.Windows.Forms.CheckBox chkFilpHorizontal;
+        private System.Windows.Forms.CheckBox chkFlipVertical;
+        private System.Windows.Forms.CheckBox chkFlipHorizontal;
         private System.Windows.Forms.Label lblRandom;
         private RenleZa.Controls.ButtonRandom btnRandom;
         private RenleZa.Controls.ButtonClipArt btnClipArt;
@@ -148,8 +148,8 @@ namespace RenleZa {
             this.chkAlternating = new System.Windows.Forms.CheckBox();
             this.chkFillOut = new System.Windows.Forms.CheckBox();
             this.tabPageFlip = new System.Windows.Forms.TabPage();
-            this.chkFilpVertical = new System.Windows.Forms.CheckBox();
-            this.chkFilpHorizontal = new System.Windows.Forms.CheckBox();
+            this.chkFlipVertical = new System.Windows.Forms.CheckBox();
+            this.chkFlipHorizontal = new System.Windows.Forms.CheckBox();
             this.tabPageOutlineTool = new System.Windows.Forms.TabPage();
             this.tabPageD3Effect = new System.Windows.Forms.TabPage();
             this.chkD3Effect = new System.Windows.Forms.CheckBox();
@@ -417,8 +417,8 @@ namespace RenleZa {
             // 
             // tabPageFlip
             // 
-            this.tabPageFlip.Controls.Add(this.chkFilpVertical);
-            this.tabPageFlip.Controls.Add(this.chkFilpHorizontal);
+            this.tabPageFlip.Controls.Add(this.chkFlipVertical);
+            this.tabPageFlip.Controls.Add(this.chkFlipHorizontal);
             this.tabPageFlip.Location = new System.Drawing.Point(4, 25);
             this.tabPageFlip.Name = "tabPageFlip";
             this.tabPageFlip.Padding = new System.Windows.Forms.Padding(3);
@@ -427,25 +427,25 @@ namespace RenleZa {
             this.tabPageFlip.Text = "Flip";
             this.tabPageFlip.UseVisualStyleBackColor = true;
             // 
-            // chkFilpVertical
+            // chkFlipVertical
             // 
-            this.chkFilpVertical.AutoSize = true;
-            this.chkFilpVertical.Location = new System.Drawing.Point(8, 40);
-            this.chkFilpVertical.Name = "chkFilpVertical";
-            this.chkFilpVertical.Size = new System.Drawing.Size(107, 24);
-            this.chkFilpVertical.TabIndex = 105;
-            this.chkFilpVertical.Text = "Flip vertical";
-            this.chkFilpVertical.CheckedChanged += new System.EventHandler(this.chkFilpVertical_CheckedChanged);
+            this.chkFlipVertical.AutoSize = true;
+            this.chkFlipVertical.Location = new System.Drawing.Point(8, 40);
+            this.chkFlipVertical.Name = "chkFlipVertical";
+            this.chkFlipVertical.Size = new System.Drawing.Size(107, 24);
+            this.chkFlipVertical.TabIndex = 105;
+            this.chkFlipVertical.Text = "Flip vertical";
+            this.chkFlipVertical.CheckedChanged += new System.EventHandler(this.chkFlipVertical_CheckedChanged);
             // 
-            // chkFilpHorizontal
+            // chkFlipHorizontal
             // 
-            this.chkFilpHorizontal.AutoSize = true;
-            this.chkFilpHorizontal.Location = new System.Drawing.Point(8, 12);
-            this.chkFilpHorizontal.Name = "chkFilpHorizontal";
-            this.chkFilpHorizontal.Size = new System.Drawing.Size(126, 24);
-            this.chkFilpHorizontal.TabIndex = 104;
-            this.chkFilpHorizontal.Text = "Flip horizontal";
-            this.chkFilpHorizontal.CheckedChanged += new System.EventHandler(this.chkFilpHorizontal_CheckedChanged);
+            this.chkFlipHorizontal.AutoSize = true;
+            this.chkFlipHorizontal.Location = new System.Drawing.Point(8, 12);
+            this.chkFlipHorizontal.Name = "chkFlipHorizontal";
+            this.chkFlipHorizontal.Size = new System.Drawing.Size(126, 24);
+            this.chkFlipHorizontal.TabIndex = 104;
+            this.chkFlipHorizontal.Text = "Flip horizontal";
+            this.chkFlipHorizontal.CheckedChanged += new System.EventHandler(this.chkFlipHorizontal_CheckedChanged);
             // 
             // tabPageOutlineTool
             // 
@@ -1273,8 +1273,8 @@ namespace RenleZa {
                 chkAlternating.Text = LP.Text(language, LanguageItem.Alternating);
                 chkFillOut.Text = LP.Text(language, LanguageItem.FillOut);
 
-                chkFilpVertical.Text = LP.Name(language, EffectType.FlipVertical);
-                chkFilpHorizontal.Text = LP.Name(language, EffectType.FlipHorizontal);
+                chkFlipVertical.Text = LP.Name(language, EffectType.FlipVertical);
+                chkFlipHorizontal.Text = LP.Name(language, EffectType.FlipHorizontal);
                 chkD3Effect.Text = LP.Text(language, LanguageItem.D3Effect);
                 lblShadowColor.Text = LP.Text(language, LanguageItem.Color);
                 lblAddClipArt.Text = LP.Name(language, EffectType.OrganizeClipArt);
@@ -1363,8 +1363,8 @@ namespace RenleZa {
                         tabControlEffects.TabPages.Add(tabPageOutlineTool);
                         tabControlEffects.TabPages.Add(tabPageShadow);
 
-                        chkFilpHorizontal.Checked = filter.FlipX;
-                        chkFilpVertical.Checked = filter.FlipY;
+                        chkFlipHorizontal.Checked = filter.FlipX;
+                        chkFlipVertical.Checked = filter.FlipY;
                         chkCurve.Visible = false;
                         filter.D3Effect = false;
                     } else {
@@ -2512,22 +2512,22 @@ namespace RenleZa {
             updating = false;
         }
 
-        private void chkFilpHorizontal_CheckedChanged(object sender, EventArgs e) {
+        private void chkFlipHorizontal_CheckedChanged(object sender, EventArgs e) {
             if (updating) return;
 
             try {
-                filter.FlipX = chkFilpHorizontal.Checked;
+                filter.FlipX = chkFlipHorizontal.Checked;
                 RefreshFilter();
             } catch (Exception ex) {
                 MyMsgBox.ErrorBoxDev(this, ex);
             }
         }
 
-        private void chkFilpVertical_CheckedChanged(object sender, EventArgs e) {
+        private void chkFlipVertical_CheckedChanged(object sender, EventArgs e) {
             if (updating) return;
 
             try {
-                filter.FlipY = chkFilpVertical.Checked;
+                filter.FlipY = chkFlipVertical.Checked;
                 RefreshFilter();
             } catch (Exception ex) {
                 MyMsgBox.ErrorBoxDev(this, ex);
