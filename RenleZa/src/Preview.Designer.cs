@@ -430,17 +430,17 @@ namespace RenleZa
 			this.listHistory.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.listHistory_DrawItem);
 			this.listHistory.SelectedIndexChanged += new System.EventHandler(this.listHistory_SelectedIndexChanged);
 			// 
-			// PreviewControl
+			// Preview
 			// 
 			this.Controls.Add(this.panelImg);
 			this.Controls.Add(this.tabControlFavorites);
 			this.Controls.Add(this.toolStripMain);
 			this.Margin = new System.Windows.Forms.Padding(4);
-			this.Name = "PreviewControl";
+			this.Name = "Preview";
 			this.Size = new System.Drawing.Size(889, 575);
-			this.Load += new System.EventHandler(this.PreviewControl_Load);
-			this.Layout += new System.Windows.Forms.LayoutEventHandler(this.PreviewControl_Layout);
-			this.Resize += new System.EventHandler(this.PreviewControl_Resize);
+			this.Load += new System.EventHandler(this.Preview_Load);
+			this.Layout += new System.Windows.Forms.LayoutEventHandler(this.Preview_Layout);
+			this.Resize += new System.EventHandler(this.Preview_Resize);
 			this.toolStripMain.ResumeLayout( false);
 			this.toolStripMain.PerformLayout();
 			this.panelImg.ResumeLayout(false);

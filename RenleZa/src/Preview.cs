@@ -240,7 +240,7 @@ namespace RenleZa
 				btnOpen.Visible = btnSave.Visible = seperatorOpenSave.Visible =
 					btnReload.Visible = seperatorReload.Visible =
 					btnRandom.Visible = btnRandomColors.Visible = true;
-				// The files combo box is shown only when allowed and when PreviewControl_Load
+				// The files combo box is shown only when allowed and when Preview_Load
 				// filled it.
 				cmbFiles.Visible = filesEnabled && cmbFiles.Items.Count > 0;
 
@@ -427,7 +427,7 @@ namespace RenleZa
 			catch (Exception ex) { MyMsgBox.ErrorBoxDev(this, ex); }
 		}
 
-		private void PreviewControl_Resize(object sender, EventArgs e)
+		private void Preview_Resize(object sender, EventArgs e)
 		{
 			FitPicture(true);
 		}
@@ -968,7 +968,7 @@ namespace RenleZa
 			this.Cursor = Cursors.Default;
 		}
 
-		private void PreviewControl_Load(object sender, EventArgs e)
+		private void Preview_Load(object sender, EventArgs e)
 		{
 			try
 			{
@@ -1188,7 +1188,7 @@ namespace RenleZa
 				ref orgImgScaled, previewPicture.Image);
 		}
 
-		private void PreviewControl_Layout(object sender, LayoutEventArgs e)
+		private void Preview_Layout(object sender, LayoutEventArgs e)
 		{
 			// While the favorites button is hidden, no toggle triggers a refit, so the image is
 			// refitted on each layout pass instead.
