@@ -57,7 +57,7 @@ namespace PopArtLibrary
             }
         }
 
-        public override IFilter Clone() { return new MapImage(effectType); }
+        public override IFilter Clone() { return Clone(new MapImage(effectType)); }
 
         /// <summary>
         /// The number of entries in et, so list indexes run from 0 to Length - 1.
