@@ -43,51 +43,51 @@ namespace PopArtLibrary
         {
             int width = srcImg.Width;
             int height = srcImg.Height;
-            double num3;
-            double num4;
-            double num5 = width / 2.0;
-            double num6 = (double)height / 2.0;
+            double srcX;
+            double srcY;
+            double centerX = width / 2.0;
+            double centerY = (double)height / 2.0;
             // Only the inscribed circle is turned inside out; pixels outside stay transparent.
-            double v = Math.Min(num5, num6);
+            double radius = Math.Min(centerX, centerY);
             Bitmap image = MyImage.NewImage(srcImg);
             BitmapData dstData = Utility.LockBits(image, width, height);
             BitmapData srcData = Utility.LockBits(srcImg, width, height, ImageLockMode.ReadOnly);
-            int num9 = srcData.Stride - (width * 4);
-            byte* numPtr = (byte*)srcData.Scan0.ToPointer();
-            byte* numPtr2 = numPtr;
-            byte* numPtr3 = (byte*)dstData.Scan0.ToPointer();
+            int rowPadding = srcData.Stride - (width * 4);
+            byte* srcPtr = (byte*)srcData.Scan0.ToPointer();
+            byte* srcPixelPtr = srcPtr;
+            byte* dstPtr = (byte*)dstData.Scan0.ToPointer();
             for (int i = 0; i < height; i++)
             {
-                double num11 = i - num6;
+                double dy = i - centerY;
                 int j = 0;
                 while (j < width)
                 {
-                    double x = j - num5;
-                    double num13 = MyMath.Pythagoras(x, num11);
-                    if (num13 <= v)
+                    double x = j - centerX;
+                    double distance = MyMath.Pythagoras(x, dy);
+                    if (distance <= radius)
                     {
-                        double num14 = Math.Atan2(num11, x);
+                        double angle = Math.Atan2(dy, x);
                         // Radius is mirrored: the centre samples the rim and the rim samples the
                         // centre, along the same angle.
-                        double num15 = v - num13;
-                        num3 = num5 + (num15 * Math.Cos(num14));
-                        num4 = num6 + (num15 * Math.Sin(num14));
-                        Filter.ClampBicubic(width, height, num3, num4, numPtr3, numPtr, srcData.Stride);
+                        double mirroredRadius = radius - distance;
+                        srcX = centerX + (mirroredRadius * Math.Cos(angle));
+                        srcY = centerY + (mirroredRadius * Math.Sin(angle));
+                        Filter.ClampBicubic(width, height, srcX, srcY, dstPtr, srcPtr, srcData.Stride);
                         // The outermost pixel ring gets alpha scaled by its remaining distance for
                         // a soft circular edge.
-                        if (num13 >= (v - 1.0))
+                        if (distance >= (radius - 1.0))
                         {
-                            double num16 = v - num13;
-                            numPtr3[3] = (byte)(num16 * numPtr3[3]);
+                            double edgeFraction = radius - distance;
+                            dstPtr[3] = (byte)(edgeFraction * dstPtr[3]);
                         }
                     }
                     // Row padding is added every pixel, so this stepping assumes Stride equals
                     // width times 4, which holds for 32-bit pixels.
-                    numPtr2 += num9;
-                    numPtr3 += num9;
+                    srcPixelPtr += rowPadding;
+                    dstPtr += rowPadding;
                     j++;
-                    numPtr2 += 4;
-                    numPtr3 += 4;
+                    srcPixelPtr += 4;
+                    dstPtr += 4;
                 }
             }
             Utility.UnlockBits(image, dstData);
@@ -97,25 +97,25 @@ namespace PopArtLibrary
             if (this.info.Bool1 || !this.info.Bool2)
             {
                 Bitmap bitmap;
-                int num18 = width;
-                int num19 = height;
+                int newWidth = width;
+                int newHeight = height;
                 if (this.info.Bool1)
                 {
-                    num18 = Math.Min(width, height);
-                    num19 = num18;
+                    newWidth = Math.Min(width, height);
+                    newHeight = newWidth;
                 }
                 if (this.info.Bool2)
                 {
-                    bitmap = MyImage.NewImage(image, num18, num19);
+                    bitmap = MyImage.NewImage(image, newWidth, newHeight);
                 }
                 else
                 {
-                    bitmap = MyImage.NewImage(image, num18, num19, this.info.Color1);
+                    bitmap = MyImage.NewImage(image, newWidth, newHeight, this.info.Color1);
                 }
                 Graphics graphics = Graphics.FromImage(bitmap);
                 graphics.SmoothingMode = SmoothingMode.None;
                 // Negative offsets centre the old image on the smaller square.
-                graphics.DrawImage(image, (int)((num18 - width) / 2), (int)((num19 - height) / 2));
+                graphics.DrawImage(image, (newWidth - width) / 2, (newHeight - height) / 2);
                 graphics.Dispose();
                 Utility.DisposeImage(ref image);
                 image = bitmap;

@@ -72,20 +72,20 @@ namespace PopArtLibrary
         {
             int width = srcImg.Width;
             int height = srcImg.Height;
-            double num3;
-            double num4;
-            double num5 = width / 2.0;
-            double num6 = height / 2.0;
-            double v = Math.Min(num5, num6);
+            double srcX;
+            double srcY;
+            double centerX = width / 2.0;
+            double centerY = height / 2.0;
+            double radius = Math.Min(centerX, centerY);
             // Angle setting in radians, added to every polar angle to rotate the unwrap.
-            double num8 = (info.Int1 * 3.1415926535897931) / 180.0;
+            double angleOffset = (info.Int1 * 3.1415926535897931) / 180.0;
             Bitmap image = MyImage.NewImage(srcImg);
             BitmapData dstData = Utility.LockBits(image, width, height);
             BitmapData srcData = Utility.LockBits(srcImg, width, height, ImageLockMode.ReadOnly);
-            int num9 = srcData.Stride - (width * 4);
-            byte* numPtr = (byte*)srcData.Scan0.ToPointer();
-            byte* numPtr2 = numPtr;
-            byte* numPtr3 = (byte*)dstData.Scan0.ToPointer();
+            int rowPadding = srcData.Stride - (width * 4);
+            byte* srcPtr = (byte*)srcData.Scan0.ToPointer();
+            byte* srcPixelPtr = srcPtr;
+            byte* dstPtr = (byte*)dstData.Scan0.ToPointer();
             // Bool1 maps rectangle to polar: rows become radius up to the inscribed circle,
             // columns a full turn of angle.
             if (this.info.Bool1)
@@ -96,18 +96,18 @@ namespace PopArtLibrary
                     while (j < width)
                     {
                         // Row 0 samples the centre, the last row nearly the inscribed radius.
-                        double y = (i * v) / ((double)height);
-                        double num14 = (j * 2 * 3.1415926535897931) / ((double)width);
-                        num3 = num5 + (y * Math.Sin(num14));
-                        num4 = num6 + (y * Math.Cos(num14));
-                        Filter.ClampBicubic(width, height, num3, num4, numPtr3, numPtr, srcData.Stride);
+                        double y = (i * radius) / ((double)height);
+                        double angle = (j * 2 * 3.1415926535897931) / ((double)width);
+                        srcX = centerX + (y * Math.Sin(angle));
+                        srcY = centerY + (y * Math.Cos(angle));
+                        Filter.ClampBicubic(width, height, srcX, srcY, dstPtr, srcPtr, srcData.Stride);
                         // Row padding is added per pixel, valid only because 32-bit rows carry no
                         // padding.
-                        numPtr2 += num9;
-                        numPtr3 += num9;
+                        srcPixelPtr += rowPadding;
+                        dstPtr += rowPadding;
                         j++;
-                        numPtr2 += 4;
-                        numPtr3 += 4;
+                        srcPixelPtr += 4;
+                        dstPtr += 4;
                     }
                 }
             }
@@ -115,43 +115,43 @@ namespace PopArtLibrary
             {
                 for (int k = 0; k < height; k++)
                 {
-                    double num15 = k - num6;
+                    double dy = k - centerY;
                     int m = 0;
                     while (m < width)
                     {
-                        double num16;
-                        double x = m - num5;
-                        double num18 = MyMath.Pythagoras(x, num15);
-                        if (num18 <= v)
+                        double angle;
+                        double x = m - centerX;
+                        double distance = MyMath.Pythagoras(x, dy);
+                        if (distance <= radius)
                         {
                             // Polar to rectangle: angle picks the source column and radius the
                             // source row.
-                            num16 = num8 + Math.Atan2(num15, x);
+                            angle = angleOffset + Math.Atan2(dy, x);
                             // Atan2 returns -pi to pi; shifting negatives by 2pi keeps the column
                             // in range. An angle offset past 2pi is wrapped back by 2pi.
-                            if (num16 < 0.0)
+                            if (angle < 0.0)
                             {
-                                num16 += 6.2831853071795862;
+                                angle += 6.2831853071795862;
                             }
-                            else if (num16 > 6.2831853071795862)
+                            else if (angle > 6.2831853071795862)
                             {
-                                num16 -= 6.2831853071795862;
+                                angle -= 6.2831853071795862;
                             }
-                            num3 = (num16 * (width - 1)) / 6.2831853071795862;
-                            num4 = (num18 * (height - 1)) / v;
-                            Filter.ClampBicubic(width, height, num3, num4, numPtr3, numPtr, srcData.Stride);
+                            srcX = (angle * (width - 1)) / 6.2831853071795862;
+                            srcY = (distance * (height - 1)) / radius;
+                            Filter.ClampBicubic(width, height, srcX, srcY, dstPtr, srcPtr, srcData.Stride);
                             // Soft alpha edge over the last pixel of the circle, as in InsideOut.
-                            if (num18 >= (v - 1.0))
+                            if (distance >= (radius - 1.0))
                             {
-                                double num19 = v - num18;
-                                numPtr3[3] = (byte)(num19 * numPtr3[3]);
+                                double edgeFraction = radius - distance;
+                                dstPtr[3] = (byte)(edgeFraction * dstPtr[3]);
                             }
                         }
-                        numPtr2 += num9;
-                        numPtr3 += num9;
+                        srcPixelPtr += rowPadding;
+                        dstPtr += rowPadding;
                         m++;
-                        numPtr2 += 4;
-                        numPtr3 += 4;
+                        srcPixelPtr += 4;
+                        dstPtr += 4;
                     }
                 }
             }
@@ -162,24 +162,24 @@ namespace PopArtLibrary
             if (this.info.Bool2 || !this.info.Bool3)
             {
                 Bitmap bitmap;
-                int num21 = width;
-                int num22 = height;
+                int newWidth = width;
+                int newHeight = height;
                 if (this.info.Bool2)
                 {
-                    num21 = Math.Min(width, height);
-                    num22 = num21;
+                    newWidth = Math.Min(width, height);
+                    newHeight = newWidth;
                 }
                 if (this.info.Bool3)
                 {
-                    bitmap = MyImage.NewImage(image, num21, num22);
+                    bitmap = MyImage.NewImage(image, newWidth, newHeight);
                 }
                 else
                 {
-                    bitmap = MyImage.NewImage(image, num21, num22, this.info.Color1);
+                    bitmap = MyImage.NewImage(image, newWidth, newHeight, this.info.Color1);
                 }
                 Graphics graphics = Graphics.FromImage(bitmap);
                 graphics.SmoothingMode = SmoothingMode.None;
-                graphics.DrawImage(image, (int)((num21 - width) / 2), (int)((num22 - height) / 2));
+                graphics.DrawImage(image, (newWidth - width) / 2, (newHeight - height) / 2);
                 graphics.Dispose();
                 Utility.DisposeImage(ref image);
                 image = bitmap;
