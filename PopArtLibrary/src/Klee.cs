@@ -44,12 +44,10 @@ namespace PopArtLibrary
 		public override Bitmap Apply(Bitmap srcImg)
 		{
 			Bitmap bitmap = (Bitmap)srcImg.Clone();
-			int num = this.info.Int1;
-			int num2 = this.info.Int2;
-			int num3 = num;
-			int num4 = num3;
-			int num5 = bitmap.Width / num3;
-			int num6 = bitmap.Height / num4;
+			int cellSize = this.info.Int1;
+			int colorJitter = this.info.Int2;
+			int columns = bitmap.Width / cellSize;
+			int rows = bitmap.Height / cellSize;
 			Graphics graphics = Graphics.FromImage(bitmap);
 			graphics.SmoothingMode = SmoothingMode.AntiAlias;
 			SolidBrush solidBrush = new SolidBrush(Color.White);
@@ -60,29 +58,29 @@ namespace PopArtLibrary
 			{
 				// The loops run one cell past the whole number of cells so the partial cells on
 				// the right and bottom edges are covered.
-				for (int j = 0; j < num5 + 1; j++)
+				for (int j = 0; j < columns + 1; j++)
 				{
-					for (int k = 0; k < num6 + 1; k++)
+					for (int k = 0; k < rows + 1; k++)
 					{
 						if (i == 0 || Utility.Rand(this.rand, 100) < 10)
 						{
-							Color pixel = Utility.GetPixel(srcImg, j * num3, k * num4);
-							solidBrush.Color = Color.FromArgb(Math.Min(255, Math.Max(0, pixel.R - num2 + Utility.Rand(this.rand, 2 * num2 + 1))), Math.Min(255, Math.Max(0, pixel.G - num2 + Utility.Rand(this.rand, 2 * num2 + 1))), Math.Min(255, Math.Max(0, pixel.B - num2 + Utility.Rand(this.rand, 2 * num2 + 1))));
+							Color pixel = Utility.GetPixel(srcImg, j * cellSize, k * cellSize);
+							solidBrush.Color = Color.FromArgb(Math.Min(255, Math.Max(0, pixel.R - colorJitter + Utility.Rand(this.rand, 2 * colorJitter + 1))), Math.Min(255, Math.Max(0, pixel.G - colorJitter + Utility.Rand(this.rand, 2 * colorJitter + 1))), Math.Min(255, Math.Max(0, pixel.B - colorJitter + Utility.Rand(this.rand, 2 * colorJitter + 1))));
 							// Rectangles grow past their cell by a random amount, so neighbouring
-							// cells overlap. Rand with num/2 relies on Int1 being at least 2, as
+							// cells overlap. Rand with cellSize/2 relies on Int1 being at least 2, as
 							// the range minimum of 5 gives.
-							int num7 = (i == 0) ? Utility.Rand(this.rand, num) : Utility.Rand(this.rand, num / 2);
-							int num8 = num + num7 + Utility.Rand(this.rand, num / 2);
-							int num9 = num + num7 + Utility.Rand(this.rand, num / 2);
-							graphics.FillRectangle(solidBrush, j * num3, k * num4, num8, num9);
+							int grow = (i == 0) ? Utility.Rand(this.rand, cellSize) : Utility.Rand(this.rand, cellSize / 2);
+							int rectWidth = cellSize + grow + Utility.Rand(this.rand, cellSize / 2);
+							int rectHeight = cellSize + grow + Utility.Rand(this.rand, cellSize / 2);
+							graphics.FillRectangle(solidBrush, j * cellSize, k * cellSize, rectWidth, rectHeight);
 							if (Utility.Rand(this.rand, 2) == 0)
 							{
 								// The outline colour varies from the fill by at most 20 per
 								// channel.
-								int num10 = Math.Min(num2, 20);
-								pen.Width = (float)Utility.Rand(this.rand, 1, num / 2);
-								pen.Color = Color.FromArgb(Math.Min(255, Math.Max(0, solidBrush.Color.R - num10 + Utility.Rand(this.rand, 2 * num10 + 1))), Math.Min(255, Math.Max(0, solidBrush.Color.G - num10 + Utility.Rand(this.rand, 2 * num10 + 1))), Math.Min(255, Math.Max(0, solidBrush.Color.B - num10 + Utility.Rand(this.rand, 2 * num10 + 1))));
-								graphics.DrawRectangle(pen, j * num3, k * num4, num8, num9);
+								int outlineJitter = Math.Min(colorJitter, 20);
+								pen.Width = (float)Utility.Rand(this.rand, 1, cellSize / 2);
+								pen.Color = Color.FromArgb(Math.Min(255, Math.Max(0, solidBrush.Color.R - outlineJitter + Utility.Rand(this.rand, 2 * outlineJitter + 1))), Math.Min(255, Math.Max(0, solidBrush.Color.G - outlineJitter + Utility.Rand(this.rand, 2 * outlineJitter + 1))), Math.Min(255, Math.Max(0, solidBrush.Color.B - outlineJitter + Utility.Rand(this.rand, 2 * outlineJitter + 1))));
+								graphics.DrawRectangle(pen, j * cellSize, k * cellSize, rectWidth, rectHeight);
 							}
 						}
 					}
