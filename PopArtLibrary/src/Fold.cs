@@ -99,11 +99,11 @@ namespace PopArtLibrary
             int height = srcImg.Height;
             // Fold depth in pixels; the canvas gets this extra height so shifted columns are not
             // cut off.
-            double num3 = height * info.Int2 / 100.0;
+            double foldDepth = height * info.Int2 / 100.0;
             // Width of one fold panel, at least one pixel so the modulo below never divides by
             // zero.
-            int num4 = Math.Max(1, width / info.Int1);
-            Bitmap img = MyImage.NewImage(srcImg, width, height + (int)num3);
+            int panelWidth = Math.Max(1, width / info.Int1);
+            Bitmap img = MyImage.NewImage(srcImg, width, height + (int)foldDepth);
             Graphics graphics = Graphics.FromImage(img);
             graphics.DrawImage(srcImg, new Rectangle(0, 0, width, height), 0, 0, width, height, GraphicsUnit.Pixel);
             graphics.Dispose();
@@ -115,17 +115,17 @@ namespace PopArtLibrary
                 for (int k = 0; k < height; k++)
                 {
                     offset[i, k, 0] = i;
-                    int num7 = i % num4;
+                    int panelX = i % panelWidth;
                     // Alternating panels shift in opposite slopes, so neighbouring panels meet in
                     // ridges and valleys. Example: panel 100, depth 50, column 25 of an odd panel
                     // samples 12.5 pixels higher.
-                    if ((i / num4) % 2 == 1)
+                    if ((i / panelWidth) % 2 == 1)
                     {
-                        offset[i, k, 1] = k - ((num7 * num3) / num4);
+                        offset[i, k, 1] = k - ((panelX * foldDepth) / panelWidth);
                     }
                     else
                     {
-                        offset[i, k, 1] = k - (((num4 - num7) * num3) / num4);
+                        offset[i, k, 1] = k - (((panelWidth - panelX) * foldDepth) / panelWidth);
                     }
                 }
             }
@@ -134,31 +134,31 @@ namespace PopArtLibrary
             if (info.Bool2)
             {
                 BitmapData dstData = Utility.LockBits(image, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
-                int num8 = dstData.Stride - (width * 4);
-                byte* numPtr = (byte*)dstData.Scan0.ToPointer();
+                int rowPadding = dstData.Stride - (width * 4);
+                byte* dstPtr = (byte*)dstData.Scan0.ToPointer();
                 for (int j = 0; j < height; j++)
                 {
                     for (int m = 0; m < width; m++)
                     {
-                        int num10 = m % num4;
-                        double num11 = 0.0;
-                        if (((m / num4) % 2) == 0)
+                        int panelX = m % panelWidth;
+                        double shade = 0.0;
+                        if (((m / panelWidth) % 2) == 0)
                         {
-                            num11 = ((double)num10) / ((double)num4);
+                            shade = ((double)panelX) / ((double)panelWidth);
                         }
                         else
                         {
-                            num11 = ((double)(num4 - num10)) / ((double)num4);
+                            shade = ((double)(panelWidth - panelX)) / ((double)panelWidth);
                         }
                         // Shading factor ranges 0.5 to 1 so no panel goes fully dark; only RGB is
                         // changed, alpha stays.
-                        num11 = (1.0 + num11) / 2.0;
-                        numPtr[2] = (byte)(num11 * (numPtr[2]));
-                        numPtr[1] = (byte)(num11 * (numPtr[1]));
-                        *numPtr = (byte)(num11 * (*numPtr));
-                        numPtr += 4;
+                        shade = (1.0 + shade) / 2.0;
+                        dstPtr[2] = (byte)(shade * (dstPtr[2]));
+                        dstPtr[1] = (byte)(shade * (dstPtr[1]));
+                        *dstPtr = (byte)(shade * (*dstPtr));
+                        dstPtr += 4;
                     }
-                    numPtr += num8;
+                    dstPtr += rowPadding;
                 }
                 Utility.UnlockBits(image, dstData);
             }
@@ -166,9 +166,9 @@ namespace PopArtLibrary
             if (!info.Bool1)
             {
                 img = MyImage.NewImage(image, info.Color1);
-                Graphics graphics2 = Graphics.FromImage(img);
-                graphics2.DrawImage(image, new Rectangle(0, 0, img.Width, img.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel);
-                graphics2.Dispose();
+                Graphics flatGraphics = Graphics.FromImage(img);
+                flatGraphics.DrawImage(image, new Rectangle(0, 0, img.Width, img.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel);
+                flatGraphics.Dispose();
                 Utility.DisposeImage(ref image);
                 image = img;
             }
