@@ -40,29 +40,29 @@ namespace RenleZa
     {
       try
       {
-        int int1 = this.info.Int1;
+        int squareSize = this.info.Int1;
         // The caller's clip is saved and restored so that the drawing stays within clientRect.
-        Region clip1 = g.Clip;
+        Region savedClip = g.Clip;
         Region region = new Region(clientRect);
-        g.Clip = (Region) region;
+        g.Clip = region;
         g.Clear(this.info.Color1);
         SolidBrush solidBrush = new SolidBrush(this.info.Color2);
-        int num1 = (int) ((double) clientRect.Width / (double) int1);
-        int num2 = (int) ((double) clientRect.Height / (double) int1);
+        int columns = (int) ((double) clientRect.Width / (double) squareSize);
+        int rows = (int) ((double) clientRect.Height / (double) squareSize);
         // One extra row and column cover the partial square at the edge; the clip trims the
         // overflow.
-        for (int index1 = 0; index1 < num1 + 1; ++index1)
+        for (int column = 0; column < columns + 1; ++column)
         {
-          for (int index2 = 0; index2 < num2 + 1; ++index2)
+          for (int row = 0; row < rows + 1; ++row)
           {
-            if ((index1 + index2) % 2 == 0)
+            if ((column + row) % 2 == 0)
             {
-              g.FillRectangle((Brush) solidBrush, clientRect.X + (float) (index1 * int1), clientRect.Y + (float) (index2 * int1), (float) int1, (float) int1);
+              g.FillRectangle((Brush) solidBrush, clientRect.X + (float) (column * squareSize), clientRect.Y + (float) (row * squareSize), (float) squareSize, (float) squareSize);
             }
           }
         }
         solidBrush.Dispose();
-        g.Clip = clip1;
+        g.Clip = savedClip;
         region.Dispose();
       }
       catch (System.Exception ex)

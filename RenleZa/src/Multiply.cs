@@ -43,24 +43,24 @@ namespace RenleZa
 
     public override Bitmap Apply(Bitmap srcImg)
     {
-      int int1 = this.info.Int1;
-      int int2 = this.info.Int2;
+      int columns = this.info.Int1;
+      int rows = this.info.Int2;
       // Spacing is a percentage of the mean side, e.g. 10% of a 400x200 image gives 30 px.
-      int num1 = this.info.Int3 == 0 ? 0 : this.info.Int3 * (srcImg.Width + srcImg.Height) / 200;
+      int spacing = this.info.Int3 == 0 ? 0 : this.info.Int3 * (srcImg.Width + srcImg.Height) / 200;
       // Output size is n tiles plus n+1 gaps, since a gap also surrounds the outer edge.
-      int num2 = int1 * srcImg.Width + (int1 + 1) * num1;
-      int num3 = int2 * srcImg.Height + (int2 + 1) * num1;
+      int fullWidth = columns * srcImg.Width + (columns + 1) * spacing;
+      int fullHeight = rows * srcImg.Height + (rows + 1) * spacing;
       Bitmap bitmap;
       // Caps the output at 100 million pixels by shrinking the source by the square root of the
       // excess; long avoids int overflow.
-      if ((long) num2 * (long) num3 > 100000000L)
+      if ((long) fullWidth * (long) fullHeight > 100000000L)
       {
-        double num4 = (double) (float) System.Math.Sqrt(1.0E+08 / ((double) num2 * (double) num3));
-        bitmap = new Resize((int) (num4 * (double) srcImg.Width), (int) (num4 * (double) srcImg.Height), System.Drawing.Drawing2D.InterpolationMode.Bilinear).Apply(srcImg);
-        if (num1 > 0)
+        double scale = (double) (float) System.Math.Sqrt(1.0E+08 / ((double) fullWidth * (double) fullHeight));
+        bitmap = new Resize((int) (scale * (double) srcImg.Width), (int) (scale * (double) srcImg.Height), System.Drawing.Drawing2D.InterpolationMode.Bilinear).Apply(srcImg);
+        if (spacing > 0)
         {
           // The gap is scaled by the same factor so the proportions hold.
-          num1 = (int) (num4 * (double) num1);
+          spacing = (int) (scale * (double) spacing);
         }
       }
       else
@@ -68,15 +68,15 @@ namespace RenleZa
         bitmap = (Bitmap) srcImg.Clone();
       }
       // Recomputed from the resized tile, since truncation can differ from the scaled estimate.
-      int num5 = int1 * bitmap.Width + (int1 + 1) * num1;
-      int num6 = int2 * bitmap.Height + (int2 + 1) * num1;
-      Bitmap img = this.info.Bool1 ? MyImage.NewImage(bitmap, num5, num6) : MyImage.NewImage(bitmap, num5, num6, this.info.Color1);
+      int outWidth = columns * bitmap.Width + (columns + 1) * spacing;
+      int outHeight = rows * bitmap.Height + (rows + 1) * spacing;
+      Bitmap img = this.info.Bool1 ? MyImage.NewImage(bitmap, outWidth, outHeight) : MyImage.NewImage(bitmap, outWidth, outHeight, this.info.Color1);
       Graphics graphics = Graphics.FromImage((System.Drawing.Image) img);
-      for (int index1 = 0; index1 < int1; ++index1)
+      for (int column = 0; column < columns; ++column)
       {
-        for (int index2 = 0; index2 < int2; ++index2)
+        for (int row = 0; row < rows; ++row)
         {
-          graphics.DrawImage((System.Drawing.Image) bitmap, index1 * bitmap.Width + (index1 + 1) * num1, index2 * bitmap.Height + (index2 + 1) * num1);
+          graphics.DrawImage((System.Drawing.Image) bitmap, column * bitmap.Width + (column + 1) * spacing, row * bitmap.Height + (row + 1) * spacing);
         }
       }
       graphics.Dispose();
