@@ -152,10 +152,10 @@ namespace RenleZa
                     // gets 30 more. Text that is already longer gets none, because the loop count
                     // is negative. The length includes the leading "&nbsp;" (6 characters).
                     string text = "&nbsp;" + (items[i].effectType == EffectType.HowDoIEditPSDFiles ? lp.Text(LanguageItem.web_psd_format) : this.items[i].Name);
-                    int num2 = 0;
+                    int padCount = 0;
                     if (menulevel > 0)
-                        num2 = 2 * (35 - text.Length);
-                    for (int index2 = 0; index2 < num2; ++index2)
+                        padCount = 2 * (35 - text.Length);
+                    for (int pad = 0; pad < padCount; ++pad)
                         text += "&nbsp;";
 
                     // Every menu item opens the help page for its effect name in the "main" frame,
@@ -1724,7 +1724,7 @@ namespace RenleZa
         {
             // A top-level call starts at -1, so the first child becomes cell 0. A nested call
             // continues from the caller's count.
-            int num = isTopLevel ? -1 : k;
+            int cell = isTopLevel ? -1 : k;
             int columns = 7;
 
             try
@@ -1747,8 +1747,8 @@ namespace RenleZa
                         // Art children are pulled into the same grid as the Effects children.
                         if ((parent == effectType) || (isEffects && ((parent == image) || (parent == adjust) || (parent == andyWarhol) || (parent == popArt))))
                         {
-                            ++num;
-                            if (isTopLevel && num == 0)
+                            ++cell;
+                            if (isTopLevel && cell == 0)
                             {
                                 html.AppendLine("<tr><td colspan=\"2\">" + TableString(1, 2));
                             }
@@ -1768,38 +1768,38 @@ namespace RenleZa
                             else
                             {
                                 iconPath = "Effects/Icons/";
-                                if (num == 0 && !IsGroup(i))
+                                if (cell == 0 && !IsGroup(i))
                                     html.AppendLine("<tr><td colspan=\"" + columns.ToString() + "\"><img alt=\"\" height=\"5\" src=\"" + imagePath + "transgif1x1.gif\" width=\"5\" border=\"0\"></td></tr>");
                                 // A new table row opens whenever the cell count is a multiple of
                                 // the column count, for example at cells 0, 7 and 14.
-                                if ((num % columns) == 0)
+                                if ((cell % columns) == 0)
                                     html.Append("<tr>");
                                 if (IsGroup(i))
                                 {
                                     // A subgroup takes no cell itself. The count is stepped back
                                     // before recursing so its first child lands on the cell the
                                     // subgroup would have used.
-                                    --num;
-                                    Children(i, html, false, ref num);
+                                    --cell;
+                                    Children(i, html, false, ref cell);
                                 }
                                 else
-                                    AddShadowImage(html, i, num, items[i].effectType.ToString().ToLower() + ".png");
+                                    AddShadowImage(html, i, cell, items[i].effectType.ToString().ToLower() + ".png");
                                 // After the last cell of a row, for example cell 6 or 13, a filler
                                 // cell is added and the row is closed.
-                                if ((((num + 1) % columns) == 0) && (!IsGroup(i)))
+                                if ((((cell + 1) % columns) == 0) && (!IsGroup(i)))
                                     html.Append("<td width=\"100%\">&nbsp;</td></tr>");
                             }
                         }
                     }
                 }
-                if (isTopLevel && (num != -1))
+                if (isTopLevel && (cell != -1))
                 {
-                    if ((!isHelp) && ((num + 1) % columns != 0))
+                    if ((!isHelp) && ((cell + 1) % columns != 0))
                     {
                         // Pads the last, partly filled row to the full width. For example, with
-                        // num = 9 the row holds 3 cells, so cells 3 to 5 are added empty and the
+                        // cell = 9 the row holds 3 cells, so cells 3 to 5 are added empty and the
                         // closing cell takes the rest.
-                        for (int i = (num + 1) % columns; i < columns - 1; ++i)
+                        for (int i = (cell + 1) % columns; i < columns - 1; ++i)
                             html.Append("<td></td>");
                         html.Append("<td width=\"100%\"></td>");
                         html.Append("</tr>");
@@ -1809,7 +1809,7 @@ namespace RenleZa
                 }
                 // The caller's counter is updated so a parent grid continues after the cells this
                 // subgroup added.
-                k = num;
+                k = cell;
 
                 // iconPath was switched to the effect thumbnails for the grid and is restored
                 // here. Help mode never changes it.
