@@ -141,7 +141,7 @@ namespace RenleZa
                 len1 = height / size + (height % size != 0 ? 1 : 0);
 
                 mean = new float[len0, len1, 3];
-                int[,] num = new int[len0, len1];
+                int[,] pixelCount = new int[len0, len1];
 
                 // This local shadows the 1.8 constant inside this method only.
                 int f = 0;
@@ -160,7 +160,7 @@ namespace RenleZa
                         mean[f, v, 1] += src[1];
                         mean[f, v, 2] += src[0];
 
-                        num[f, v]++;
+                        pixelCount[f, v]++;
 
                         src += 4;
                     }
@@ -175,12 +175,12 @@ namespace RenleZa
                     {
                         // Every cell holds at least one pixel by construction. The guard only
                         // prevents division by zero.
-                        if (num[f, v] > 0)
+                        if (pixelCount[f, v] > 0)
                         {
                             // Means are truncated to whole values but stored as float.
-                            mean[f, v, 0] = (int)(mean[f, v, 0] / num[f, v]);
-                            mean[f, v, 1] = (int)(mean[f, v, 1] / num[f, v]);
-                            mean[f, v, 2] = (int)(mean[f, v, 2] / num[f, v]);
+                            mean[f, v, 0] = (int)(mean[f, v, 0] / pixelCount[f, v]);
+                            mean[f, v, 1] = (int)(mean[f, v, 1] / pixelCount[f, v]);
+                            mean[f, v, 2] = (int)(mean[f, v, 2] / pixelCount[f, v]);
                         }
                     }
                 }
