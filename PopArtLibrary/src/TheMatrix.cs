@@ -77,8 +77,7 @@ namespace PopArtLibrary
         public override string GetParamName(int language, int index)
         {
             SetParam(index);
-            string s = info.TextInt1(language, 1) + (info.Bool2 ? ", " + LP.Text(language, LanguageItem.Image) : "");
-            return s;
+            return info.TextInt1(language, 1) + (info.Bool2 ? ", " + LP.Text(language, LanguageItem.Image) : "");
         }
 
         #endregion
@@ -213,7 +212,7 @@ namespace PopArtLibrary
 
             string[] friends = new string[] { "Neo AnAgent", "Trinity", "HeIs The One", "ItIsThere When You Watch Television", "The Matrix Is AllAround Us" };
             string friends2 = "";
-            bool flag = false;
+            bool inPhrase = false;
             int index = 0;
 
             for (int w = 0; w <= h; w++)
@@ -240,18 +239,18 @@ namespace PopArtLibrary
 
                     // While a phrase is in progress, its letters run down the column one per cell.
                     // Phrases only start when letters are used instead of digits.
-                    if (flag)
+                    if (inPhrase)
                     {
                         Draw.DrawString(friends2.Substring(index, 1), fontTemp, brushBackground, new PointF(x1 + wletter4, y1 + hletter4), format);
                         index++;
-                        if (index >= friends2.Length) flag = false;
+                        if (index >= friends2.Length) inPhrase = false;
                     }
                     else
                     {
                         Draw.DrawString(s.Substring(Utility.Rand(rand, s.Length), 1), fontTemp, brushBackground, new PointF(x1 + wletter4, y1 + hletter4), format);
                         if (!info.Bool1 && Utility.Rand(rand, 2) == 0)
                         {
-                            flag = true;
+                            inPhrase = true;
                             friends2 = friends[Utility.Rand(rand, friends.Length)];
                             index = 0;
                         }
@@ -259,7 +258,7 @@ namespace PopArtLibrary
                 }
                 // A phrase never continues into the next column; whatever is left of it is
                 // dropped.
-                flag = false;
+                inPhrase = false;
             }
 
             Draw.Dispose();
