@@ -107,9 +107,9 @@ namespace PopArtLibrary
 					
 					int x = Utility.Rand(rand, w);
 					int y = Utility.Rand(rand, h);
-					int num = Utility.Rand(rand, 1, 6);
+					int speckCount = Utility.Rand(rand, 1, 6);
 					// One to five specks scattered within 3 px of the chosen point.
-					for (int j = 0; j < num; j++)
+					for (int j = 0; j < speckCount; j++)
 						g.FillEllipse(b, x - 3 + Utility.Rand(rand, 7), y - 3 + Utility.Rand(rand, 7), 1 + Utility.Rand(rand, 3 + d), 1 + Utility.Rand(rand, 3 + d));
 				}
 
