@@ -1634,7 +1634,7 @@ namespace PopArtLibrary {
 							}
 							else if ((i > f1) && (i < f2))
 							{
-								float f3 = (float) (i - f1) / (float) d;
+								float f3 = (i - f1) / d;
 								float f4 = 1 - f3;
 								ptrd[3] = (byte) Math.Min(255, f4 * ptrd[3] + f3 * ptr2[3]);
 								ptrd[2] = (byte) Math.Min(255, f4 * ptrd[2] + f3 * ptr2[2]);
