@@ -67,8 +67,7 @@ namespace PopArtLibrary
                 kaleidoscopeImg = ApplySeamlessTile(srcImg);
             else 
                 kaleidoscopeImg = ApplySingle(srcImg);
-            Bitmap dstImg2 = ApplyBrush(srcImg, kaleidoscopeImg);
-            return dstImg2;
+            return ApplyBrush(srcImg, kaleidoscopeImg);
         }
 
         public Bitmap ApplySeamlessTile(Bitmap srcImg)
