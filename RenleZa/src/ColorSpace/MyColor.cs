@@ -14,11 +14,10 @@ namespace ColorSpace
         /// </summary>
         public static Color MultiplyColor(Color color,int mul,int div)
         {
-            Color result = Color.FromArgb(
+            return Color.FromArgb(
                     (int)Utility.ClampToByte(color.R * mul / div),
                     (int)Utility.ClampToByte(color.G * mul / div),
                     (int)Utility.ClampToByte(color.B * mul / div));
-            return result;
         }
 
         public static Color MultiplyColor(Color color,int mul)
