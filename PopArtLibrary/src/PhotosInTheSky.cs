@@ -93,7 +93,7 @@ namespace PopArtLibrary
         /// <param name="index">Index to use</param>
         public override void SetParam(int index)
         {
-            info.Int1 = (int)(10 + index);
+            info.Int1 = 10 + index;
             info.Bool1 = false;
         }
 
@@ -156,7 +156,7 @@ namespace PopArtLibrary
             Bitmap mainChild = srcImg;
             if (info.Bool3) {//double frame
                 // Frame is about 2% of the mean side, at least 2 px.
-                int borderSize = (int)Math.Max(2, (srcImg.Width + srcImg.Height) / 50);
+                int borderSize = Math.Max(2, (srcImg.Width + srcImg.Height) / 50);
                 fromSrc = new OutsideFrame(borderSize, borderSize, info.Color4).Apply(srcImg);
                 mainChild = fromSrc;
             }
@@ -165,9 +165,9 @@ namespace PopArtLibrary
             bendImage.info.Int1 = 12;//2 4 6 8 10 12
             // Bend direction follows orientation so landscape and portrait photos curl the same
             // way.
-            bendImage.info.List1 = mainChild.Width >= mainChild.Height ? (int)0 : 3;//topLeft
+            bendImage.info.List1 = mainChild.Width >= mainChild.Height ? 0 : 3;//topLeft
             Bitmap img_0 = bendImage.Apply(mainChild);
-            bendImage.info.List1 =mainChild.Width >= mainChild.Height ? (int)1 : 2;//topRight
+            bendImage.info.List1 =mainChild.Width >= mainChild.Height ? 1 : 2;//topRight
             Bitmap img_1 = bendImage.Apply(mainChild);
             //flag
             distortFlag.info.Int1 = 2;//2 4 6
