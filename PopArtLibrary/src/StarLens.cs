@@ -77,8 +77,7 @@ namespace PopArtLibrary
         public override string GetParamName(int language, int index)
         {
             SetParam(index);
-            string s = info.TextInt1(language, 3) + ", " + info.listPar[1].Text(language);
-            return s;
+            return info.TextInt1(language, 3) + ", " + info.listPar[1].Text(language);
         }
 
         #endregion
