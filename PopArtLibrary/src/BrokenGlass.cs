@@ -91,57 +91,57 @@ namespace PopArtLibrary
         public override unsafe Bitmap Apply(Bitmap srcImg, LanguageType language)
         {
             this.layerInfo.Clear();
-            int num = this.info.Int1;
-            int num2 = this.info.Int2;
-            // Cell size of the num-by-num grid each shard is taken from.
-            float num3 = ((float)srcImg.Width) / ((float)num);
-            float num4 = ((float)srcImg.Height) / ((float)num);
+            int gridSize = this.info.Int1;
+            int distance = this.info.Int2;
+            // Cell size of the gridSize-by-gridSize grid each shard is taken from.
+            float cellWidth = ((float)srcImg.Width) / ((float)gridSize);
+            float cellHeight = ((float)srcImg.Height) / ((float)gridSize);
             // Shard size scales with Int2: Distance 0 gives one sixth of a cell, 100 gives a full
             // cell. Example: cell 120 and Int2 60 gives 80.
-            float num5 = (num3 * (20 + num2)) / 120f;
-            float num6 = (num4 * (20 + num2)) / 120f;
+            float baseWidth = (cellWidth * (20 + distance)) / 120f;
+            float baseHeight = (cellHeight * (20 + distance)) / 120f;
             // Shadow offset, a tenth of the smaller shard side but at least 4 pixels; the border
             // pen is a third of it, at least 1.
-            int num7 = (int)Math.Max((float)4f, (Math.Min(num5, num6) / 10f));
+            int shadowOffset = (int)Math.Max(4f, (Math.Min(baseWidth, baseHeight) / 10f));
             Bitmap image = info.Bool3 ? MyImage.NewImage(srcImg) : MyImage.NewImage(srcImg, info.Color1);
             Graphics graphics = Graphics.FromImage(image);
             graphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
             graphics.PixelOffsetMode = PixelOffsetMode.Half;
             float x = 0f;
             float y = 0f;
-            float num12 = 0f;
+            float centredX = 0f;
             // Margin that centres a shard inside its cell before the random jitter.
-            float num13 = (num3 - num5) / 2f;
-            float num14 = (num4 - num6) / 2f;
+            float marginX = (cellWidth - baseWidth) / 2f;
+            float marginY = (cellHeight - baseHeight) / 2f;
             SolidBrush brush = new SolidBrush(Color.FromArgb(50, Color.Black));
-            Pen pen = new Pen(this.info.Color2, (float)Math.Max(1, (int)(num7 / 3)));
+            Pen pen = new Pen(this.info.Color2, (float)Math.Max(1, shadowOffset / 3));
             Matrix matrix = new Matrix();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < gridSize; i++)
             {
-                x = i * num3;
-                num12 = (i * num3) + num13;
-                for (int j = 0; j < num; j++)
+                x = i * cellWidth;
+                centredX = (i * cellWidth) + marginX;
+                for (int j = 0; j < gridSize; j++)
                 {
                     try
                     {
-                        y = j * num4;
-                        float num16 = (j * num4) + num14;
+                        y = j * cellHeight;
+                        float centredY = (j * cellHeight) + marginY;
                         // Distance of this cell from the grid centre, in cells; it drives both
                         // enlargement and rotation.
-                        float num17 = Math.Abs((int)(num / 2) - i);
-                        float num18 = Math.Abs((int)(num / 2) - j);
-                        // Normaliser equal to (num/2)^4, so a corner cell at most doubles the base
+                        float cellDistX = Math.Abs(gridSize / 2 - i);
+                        float cellDistY = Math.Abs(gridSize / 2 - j);
+                        // Normaliser equal to (gridSize/2)^4, so a corner cell at most doubles the base
                         // size before the random part.
-                        float num19 = (num * num) * num * num / 16f;
+                        float normaliser = (gridSize * gridSize) * gridSize * gridSize / 16f;
                         // Shards grow towards the corners plus a random amount up to the base
                         // size; height keeps the cell aspect ratio.
-                        float num20 = num5 + ((((num5 * num17) * num17) * num18) * num18 / num19) + Utility.Rand(this.rand, (int)num5);
-                        float num21 = (num20 * num6) / num5;
-                        int num22 = (int)((num12 - (num20 / 4f)) + Utility.Rand(this.rand, (int)(num20 / 2f)));
-                        int num23 = (int)((num16 - (num21 / 2f)) + Utility.Rand(this.rand, (int)(num21 / 2f)));
+                        float shardWidth = baseWidth + ((((baseWidth * cellDistX) * cellDistX) * cellDistY) * cellDistY / normaliser) + Utility.Rand(this.rand, (int)baseWidth);
+                        float shardHeight = (shardWidth * baseHeight) / baseWidth;
+                        int shardX = (int)((centredX - (shardWidth / 4f)) + Utility.Rand(this.rand, (int)(shardWidth / 2f)));
+                        int shardY = (int)((centredY - (shardHeight / 2f)) + Utility.Rand(this.rand, (int)(shardHeight / 2f)));
                         // Rotation in degrees is random within plus or minus the product of the
                         // two distances, so centre row and column never rotate.
-                        float num24 = ((-num17 * num18) + Utility.Rand(this.rand, (int)((2f * num17) * num18)));
+                        float angle = ((-cellDistX * cellDistY) + Utility.Rand(this.rand, (int)((2f * cellDistX) * cellDistY)));
                         // When exporting, each shard becomes its own layer with position and
                         // angle, and nothing is drawn into the flattened image.
                         if (this.info.ExportAsLayers && (exportLayers && !isPreview))
@@ -151,27 +151,25 @@ namespace PopArtLibrary
                             {
                                 // With shadow on, the layer is enlarged by the shadow offset so
                                 // the shadow has room.
-                                bitmap = MyImage.NewImage(srcImg, (int)((num20 + (2f * pen.Width)) + num7), (int)((num21 + (2f * pen.Width)) + num7));
+                                bitmap = MyImage.NewImage(srcImg, (int)((shardWidth + (2f * pen.Width)) + shadowOffset), (int)((shardHeight + (2f * pen.Width)) + shadowOffset));
                             }
                             else
                             {
-                                bitmap = MyImage.NewImage(srcImg, (int)(num20 + (2f * pen.Width)), (int)(num21 + (2f * pen.Width)), this.info.Color2);
+                                bitmap = MyImage.NewImage(srcImg, (int)(shardWidth + (2f * pen.Width)), (int)(shardHeight + (2f * pen.Width)), this.info.Color2);
                             }
-                            Graphics graphics2 = Graphics.FromImage(bitmap);
+                            Graphics layerGraphics = Graphics.FromImage(bitmap);
                             if (this.info.Bool2)
                             {
                                 brush.Color = Color.FromArgb(50, Color.Black);
-                                graphics2.Clear(brush.Color);
+                                layerGraphics.Clear(brush.Color);
                                 brush.Color = this.info.Color2;
-                                graphics2.FillRectangle(brush, 0.0f, 0.0f, num20 + (2f * pen.Width), num21 + (2f * pen.Width));
+                                layerGraphics.FillRectangle(brush, 0.0f, 0.0f, shardWidth + (2f * pen.Width), shardHeight + (2f * pen.Width));
                             }
-                            graphics2.DrawImage(srcImg, new Rectangle((int)pen.Width, (int)pen.Width, (int)num20, (int)num21), x, y, num3, num4, GraphicsUnit.Pixel);
-                            graphics2.Dispose();
-                            graphics2 = null;
-                            List<LayerInfo> list = this.layerInfo;
-                            Bitmap img = bitmap;
+                            layerGraphics.DrawImage(srcImg, new Rectangle((int)pen.Width, (int)pen.Width, (int)shardWidth, (int)shardHeight), x, y, cellWidth, cellHeight, GraphicsUnit.Pixel);
+                            layerGraphics.Dispose();
+                            layerGraphics = null;
                             string name = LP.Text((int)language, LanguageItem.Shard) + (this.layerInfo.Count + 1);
-                            list.Add(new LayerInfo(img, name, num22, num23, num24, 100));
+                            this.layerInfo.Add(new LayerInfo(bitmap, name, shardX, shardY, angle, 100));
                         }
                         else
                         {
@@ -180,7 +178,7 @@ namespace PopArtLibrary
                             if (this.info.Bool1 && (Utility.Rand(this.rand, 2) == 0))
                             {
                                 matrix.Reset();
-                                matrix.RotateAt(num24, new PointF(num22 + (num20 / 2f), num23 + (num21 / 2f)));
+                                matrix.RotateAt(angle, new PointF(shardX + (shardWidth / 2f), shardY + (shardHeight / 2f)));
                                 graphics.Transform = matrix;
                                 graphics.SmoothingMode = SmoothingMode.AntiAlias;
                             }
@@ -192,10 +190,10 @@ namespace PopArtLibrary
                             {
                                 // Shadow is drawn first, offset down and right, so the shard
                                 // covers most of it.
-                                graphics.FillRectangle(brush, new Rectangle(num22 + num7, num23 + num7, (int)num20, (int)num21));
+                                graphics.FillRectangle(brush, new Rectangle(shardX + shadowOffset, shardY + shadowOffset, (int)shardWidth, (int)shardHeight));
                             }
-                            graphics.DrawImage(srcImg, new Rectangle(num22, num23, (int)num20, (int)num21), x, y, num3, num4, GraphicsUnit.Pixel);
-                            graphics.DrawRectangle(pen, new Rectangle(num22, num23, (int)num20, (int)num21));
+                            graphics.DrawImage(srcImg, new Rectangle(shardX, shardY, (int)shardWidth, (int)shardHeight), x, y, cellWidth, cellHeight, GraphicsUnit.Pixel);
+                            graphics.DrawRectangle(pen, new Rectangle(shardX, shardY, (int)shardWidth, (int)shardHeight));
                             if (this.info.Bool1)
                             {
                                 graphics.ResetTransform();
@@ -216,30 +214,30 @@ namespace PopArtLibrary
             matrix = null;
             graphics.Dispose();
             graphics = null;
-            int num25 = srcImg.Width;
-            int num26 = srcImg.Height;
-            BitmapData dstData = Utility.LockBits(image, num25, num26);
-            BitmapData srcData = Utility.LockBits(srcImg, num25, num26, ImageLockMode.ReadOnly);
-            int num27 = srcData.Stride - (num25 * 4);
-            byte* numPtr = (byte*)srcData.Scan0.ToPointer();
-            byte* numPtr2 = (byte*)dstData.Scan0.ToPointer();
+            int width = srcImg.Width;
+            int height = srcImg.Height;
+            BitmapData dstData = Utility.LockBits(image, width, height);
+            BitmapData srcData = Utility.LockBits(srcImg, width, height, ImageLockMode.ReadOnly);
+            int rowPadding = srcData.Stride - (width * 4);
+            byte* srcPtr = (byte*)srcData.Scan0.ToPointer();
+            byte* dstPtr = (byte*)dstData.Scan0.ToPointer();
             // Where the result is mostly opaque, restore the source alpha so transparent areas of
             // the original stay transparent in the shards.
-            for (int k = 0; k < num26; k++)
+            for (int k = 0; k < height; k++)
             {
-                for (int m = 0; m < num25; m++)
+                for (int m = 0; m < width; m++)
                 {
-                    if (numPtr2[3] > 0x80)
+                    if (dstPtr[3] > 0x80)
                     {
-                        numPtr2[3] = numPtr[3];
+                        dstPtr[3] = srcPtr[3];
                     }
-                    numPtr += 4;
-                    numPtr2 += 4;
+                    srcPtr += 4;
+                    dstPtr += 4;
                 }
-                numPtr += num27;
+                srcPtr += rowPadding;
                 // Both bitmaps share size and 32-bit format, so the source row padding is used for
                 // the destination too.
-                numPtr2 += num27;
+                dstPtr += rowPadding;
             }
             Utility.UnlockBits(image, dstData);
             Utility.UnlockBits(srcImg, srcData);
