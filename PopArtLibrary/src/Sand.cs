@@ -111,10 +111,10 @@ namespace PopArtLibrary
 		}
 		public unsafe override Bitmap Apply(Bitmap srcImg)
 		{
-			Bitmap bitmap2;
+			Bitmap dstImg;
 			if (base.info.Int1 == 1)
 			{
-				bitmap2 = this.ApplySand(srcImg);
+				dstImg = this.ApplySand(srcImg);
 			}
 			else
 			{
@@ -122,85 +122,85 @@ namespace PopArtLibrary
 				// with nearest-neighbour so grains become blocks; Noise passes then break up the
 				// block edges.
 				Bitmap bitmap = MyImage.NewImage(srcImg, Math.Max(1, srcImg.Width / base.info.Int1), Math.Max(1, srcImg.Height / base.info.Int1), Color.White);
-				Bitmap bitmap3 = this.ApplySand(bitmap);
-				new Resize(srcImg.Width, srcImg.Height, InterpolationMode.NearestNeighbor).Apply(ref bitmap3);
-				bitmap2 = this.ApplyNoise(bitmap3);
+				Bitmap sandImg = this.ApplySand(bitmap);
+				new Resize(srcImg.Width, srcImg.Height, InterpolationMode.NearestNeighbor).Apply(ref sandImg);
+				dstImg = this.ApplyNoise(sandImg);
 				// Extra noise passes: Int1 / 2 of them, so size 5 runs three passes in total. Each
 				// returns a new image, so the previous one is disposed.
 				for (int i = 0; i < base.info.Int1 / 2; i++)
 				{
-					Bitmap bitmap4 = this.ApplyNoise(bitmap2);
-					Utility.DisposeImage(ref bitmap2);
-					bitmap2 = bitmap4;
+					Bitmap noisyImg = this.ApplyNoise(dstImg);
+					Utility.DisposeImage(ref dstImg);
+					dstImg = noisyImg;
 				}
 				this.gaussianBlur.info.Int1 = 8;
-				this.gaussianBlur.Apply(ref bitmap2);
-				this.sharpen.Apply(ref bitmap2);
+				this.gaussianBlur.Apply(ref dstImg);
+				this.sharpen.Apply(ref dstImg);
 				Utility.DisposeImage(ref bitmap);
-				Utility.DisposeImage(ref bitmap3);
+				Utility.DisposeImage(ref sandImg);
 			}
 			if (base.effectType == EffectType.砂絵)
 			{
-				Bitmap bitmap5 = new Threshold(base.info.Int2).Apply(srcImg);
+				Bitmap maskImg = new Threshold(base.info.Int2).Apply(srcImg);
 				this.gaussianBlur.info.Int1 = 10;
-				this.gaussianBlur.Apply(ref bitmap5);
-				Bitmap bitmap6 = new Emboss().Apply(srcImg);
+				this.gaussianBlur.Apply(ref maskImg);
+				Bitmap embossImg = new Emboss().Apply(srcImg);
 				this.gaussianBlur.info.Int1 = 15;
-				this.gaussianBlur.Apply(ref bitmap6);
+				this.gaussianBlur.Apply(ref embossImg);
 				// Every buffer shares the source dimensions, so the source's row padding is used
 				// for all four pointers.
-				int width = bitmap2.Width;
-				int height = bitmap2.Height;
-				BitmapData bitmapData = Utility.LockBits(srcImg, width, height, ImageLockMode.ReadOnly);
-				BitmapData bitmapData2 = bitmap5.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-				BitmapData bitmapData3 = bitmap6.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-				BitmapData bitmapData4 = Utility.LockBits(bitmap2, width, height);
-				int stride = bitmapData.Stride - width * 4;
-				byte* ptr = (byte*)((void*)bitmapData.Scan0);
-				byte* ptr2 = (byte*)((void*)bitmapData2.Scan0);
-				byte* ptr3 = (byte*)((void*)bitmapData3.Scan0);
-				byte* ptr4 = (byte*)((void*)bitmapData4.Scan0);
+				int width = dstImg.Width;
+				int height = dstImg.Height;
+				BitmapData srcData = Utility.LockBits(srcImg, width, height, ImageLockMode.ReadOnly);
+				BitmapData maskData = maskImg.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+				BitmapData embossData = embossImg.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+				BitmapData dstData = Utility.LockBits(dstImg, width, height);
+				int rowPadding = srcData.Stride - width * 4;
+				byte* srcPtr = (byte*)((void*)srcData.Scan0);
+				byte* maskPtr = (byte*)((void*)maskData.Scan0);
+				byte* embossPtr = (byte*)((void*)embossData.Scan0);
+				byte* dstPtr = (byte*)((void*)dstData.Scan0);
 				for (int j = 0; j < height; j++)
 				{
 					for (int k = 0; k < width; k++)
 					{
-						ColorSpace.HSL hSL = ColorSpaceConverter.RGB2HSL(ptr4[2], ptr4[1], *ptr4);
+						ColorSpace.HSL hSL = ColorSpaceConverter.RGB2HSL(dstPtr[2], dstPtr[1], *dstPtr);
 						// Lightness is scaled by the blurred emboss; the / 75 brightens overall,
 						// and HSL2RGB receives whatever value results.
-						hSL.L = (hSL.L * (double)(100 - base.info.Int3) + hSL.L * (double)base.info.Int3 * (double)ptr3[2] / 255.0) / 75.0;
+						hSL.L = (hSL.L * (double)(100 - base.info.Int3) + hSL.L * (double)base.info.Int3 * (double)embossPtr[2] / 255.0) / 75.0;
 						RenleZa.RGB rGB = ColorSpaceConverter.HSL2RGB(hSL);
 						// The threshold mask chooses per channel between the original pixel and
 						// the sand colour; the flag swaps which one light mask areas take.
 						if (base.info.Bool1)
 						{
-							ptr4[2] = (byte)(((255 - (int)ptr2[2]) * (int)ptr[2] + (int)ptr2[2] * (int)rGB.Red) / 255);
-							ptr4[1] = (byte)(((255 - (int)ptr2[1]) * (int)ptr[1] + (int)ptr2[1] * (int)rGB.Green) / 255);
-							*ptr4 = (byte)(((255 - (int)(*ptr2)) * (int)(*ptr) + (int)(*ptr2) * (int)rGB.Blue) / 255);
+							dstPtr[2] = (byte)(((255 - (int)maskPtr[2]) * (int)srcPtr[2] + (int)maskPtr[2] * (int)rGB.Red) / 255);
+							dstPtr[1] = (byte)(((255 - (int)maskPtr[1]) * (int)srcPtr[1] + (int)maskPtr[1] * (int)rGB.Green) / 255);
+							*dstPtr = (byte)(((255 - (int)(*maskPtr)) * (int)(*srcPtr) + (int)(*maskPtr) * (int)rGB.Blue) / 255);
 						}
 						else
 						{
-							ptr4[2] = (byte)(((int)ptr2[2] * (int)ptr[2] + (255 - (int)ptr2[2]) * (int)rGB.Red) / 255);
-							ptr4[1] = (byte)(((int)ptr2[1] * (int)ptr[1] + (255 - (int)ptr2[1]) * (int)rGB.Green) / 255);
-							*ptr4 = (byte)(((int)(*ptr2) * (int)(*ptr) + (255 - (int)(*ptr2)) * (int)rGB.Blue) / 255);
+							dstPtr[2] = (byte)(((int)maskPtr[2] * (int)srcPtr[2] + (255 - (int)maskPtr[2]) * (int)rGB.Red) / 255);
+							dstPtr[1] = (byte)(((int)maskPtr[1] * (int)srcPtr[1] + (255 - (int)maskPtr[1]) * (int)rGB.Green) / 255);
+							*dstPtr = (byte)(((int)(*maskPtr) * (int)(*srcPtr) + (255 - (int)(*maskPtr)) * (int)rGB.Blue) / 255);
 						}
-						ptr += 4;
-						ptr2 += 4;
-						ptr3 += 4;
-						ptr4 += 4;
+						srcPtr += 4;
+						maskPtr += 4;
+						embossPtr += 4;
+						dstPtr += 4;
 					}
-					ptr += stride;
-					ptr2 += stride;
-					ptr3 += stride;
-					ptr4 += stride;
+					srcPtr += rowPadding;
+					maskPtr += rowPadding;
+					embossPtr += rowPadding;
+					dstPtr += rowPadding;
 				}
-				Utility.UnlockBits(srcImg, bitmapData);
-				bitmap5.UnlockBits(bitmapData2);
-				bitmap6.UnlockBits(bitmapData3);
-				Utility.UnlockBits(bitmap2, bitmapData4);
-				Utility.DisposeImage(ref bitmap5);
-				Utility.DisposeImage(ref bitmap6);
+				Utility.UnlockBits(srcImg, srcData);
+				maskImg.UnlockBits(maskData);
+				embossImg.UnlockBits(embossData);
+				Utility.UnlockBits(dstImg, dstData);
+				Utility.DisposeImage(ref maskImg);
+				Utility.DisposeImage(ref embossImg);
 			}
-			return base.ApplyBrush(srcImg, bitmap2);
+			return base.ApplyBrush(srcImg, dstImg);
 		}
 		private unsafe Bitmap ApplySand(Bitmap srcImg)
 		{
@@ -208,9 +208,9 @@ namespace PopArtLibrary
 			int width = bitmap.Width;
 			int height = bitmap.Height;
 			BitmapData bitmapData = Utility.LockBits(bitmap, width, height);
-			int num = bitmapData.Stride - width * 4;
+			int rowPadding = bitmapData.Stride - width * 4;
 			ColorSpace.HSL hSL = ColorSpaceConverter.RGB2HSL(base.info.Color1);
-			ColorSpace.HSL hSL2 = new ColorSpace.HSL();
+			ColorSpace.HSL grainHsl = new ColorSpace.HSL();
 			RenleZa.RGB rGB = new RenleZa.RGB();
 			byte* ptr = (byte*)((void*)bitmapData.Scan0);
 			for (int i = 0; i < height; i++)
@@ -219,40 +219,40 @@ namespace PopArtLibrary
 				{
 					// Each grain gets hue within ±5 and saturation within ±6 points of the chosen
 					// colour.
-					hSL2.H = hSL.H - 5.0 + (double)Utility.Rand(this.rand, 11);
-					hSL2.S = (hSL.S * 100.0 - 6.0 + (double)Utility.Rand(this.rand, 13)) / 100.0;
+					grainHsl.H = hSL.H - 5.0 + (double)Utility.Rand(this.rand, 11);
+					grainHsl.S = (hSL.S * 100.0 - 6.0 + (double)Utility.Rand(this.rand, 13)) / 100.0;
 					// Lightness spread: 1% of grains lighten and 1% darken by up to half the base
 					// lightness, 48% shift by -5..+3, the rest by -11..+7.
-					int num2 = Utility.Rand(this.rand, 200);
-					if (num2 < 2)
+					int roll = Utility.Rand(this.rand, 200);
+					if (roll < 2)
 					{
-						hSL2.L = (hSL.L * 100.0 + (double)Utility.Rand(this.rand, (int)(hSL.L * 50.0))) / 100.0;
+						grainHsl.L = (hSL.L * 100.0 + (double)Utility.Rand(this.rand, (int)(hSL.L * 50.0))) / 100.0;
 					}
 					else
 					{
-						if (num2 < 4)
+						if (roll < 4)
 						{
-							hSL2.L = (hSL.L * 100.0 - (double)Utility.Rand(this.rand, (int)(hSL.L * 50.0))) / 100.0;
+							grainHsl.L = (hSL.L * 100.0 - (double)Utility.Rand(this.rand, (int)(hSL.L * 50.0))) / 100.0;
 						}
 						else
 						{
-							if (num2 < 100)
+							if (roll < 100)
 							{
-								hSL2.L = (hSL.L * 100.0 - 5.0 + (double)Utility.Rand(this.rand, 9)) / 100.0;
+								grainHsl.L = (hSL.L * 100.0 - 5.0 + (double)Utility.Rand(this.rand, 9)) / 100.0;
 							}
 							else
 							{
-								hSL2.L = (hSL.L * 100.0 - 11.0 + (double)Utility.Rand(this.rand, 19)) / 100.0;
+								grainHsl.L = (hSL.L * 100.0 - 11.0 + (double)Utility.Rand(this.rand, 19)) / 100.0;
 							}
 						}
 					}
-					ColorSpaceConverter.HSL2RGB(hSL2, rGB);
+					ColorSpaceConverter.HSL2RGB(grainHsl, rGB);
 					ptr[2] = rGB.Red;
 					ptr[1] = rGB.Green;
 					*ptr = rGB.Blue;
 					ptr += 4;
 				}
-				ptr += num;
+				ptr += rowPadding;
 			}
 			Utility.UnlockBits(bitmap, bitmapData);
 			return bitmap;
@@ -264,7 +264,7 @@ namespace PopArtLibrary
 			int width = bitmap.Width;
 			int height = bitmap.Height;
 			BitmapData bitmapData = Utility.LockBits(bitmap, width, height);
-			int num = bitmapData.Stride - width * 4;
+			int rowPadding = bitmapData.Stride - width * 4;
 			byte* ptr = (byte*)((void*)bitmapData.Scan0);
 			for (int i = 0; i < height; i++)
 			{
@@ -274,27 +274,27 @@ namespace PopArtLibrary
 					// right neighbour, mixing colours that this pass has already changed.
 					if (Utility.Rand(this.rand, 100) > 50 && i > 0)
 					{
-						byte* ptr2 = ptr - bitmapData.Stride;
-						ptr[2] = ptr2[2];
-						ptr[1] = ptr2[1];
-						*ptr = *ptr2;
+						byte* abovePtr = ptr - bitmapData.Stride;
+						ptr[2] = abovePtr[2];
+						ptr[1] = abovePtr[1];
+						*ptr = *abovePtr;
 					}
 					else
 					{
 						if (Utility.Rand(this.rand, 100) > 50 && i < height - 1)
 						{
-							byte* ptr3 = ptr + bitmapData.Stride;
-							ptr[2] = ptr3[2];
-							ptr[1] = ptr3[1];
-							*ptr = *ptr3;
+							byte* belowPtr = ptr + bitmapData.Stride;
+							ptr[2] = belowPtr[2];
+							ptr[1] = belowPtr[1];
+							*ptr = *belowPtr;
 						}
 					}
 					if (Utility.Rand(this.rand, 100) > 50 && j < width - 1)
 					{
-						byte* ptr4 = ptr + 4;
-						ptr[2] = ptr4[2];
-						ptr[1] = ptr4[1];
-						*ptr = *ptr4;
+						byte* rightPtr = ptr + 4;
+						ptr[2] = rightPtr[2];
+						ptr[1] = rightPtr[1];
+						*ptr = *rightPtr;
 					}
 					if (Utility.Rand(this.rand, 100) > 30)
 					{
@@ -318,7 +318,7 @@ namespace PopArtLibrary
 					}
 					ptr += 4;
 				}
-				ptr += num;
+				ptr += rowPadding;
 			}
 			Utility.UnlockBits(bitmap, bitmapData);
 			return bitmap;
