@@ -84,58 +84,58 @@ namespace PopArtLibrary
             int width = srcImg.Width;
             int height = srcImg.Height;
             double[,,] offset = new double[width, height, 2];
-            double num3 = ((double)width) / 2.0;
-            double num4 = ((double)height) / 2.0;
+            double centreX = ((double)width) / 2.0;
+            double centreY = ((double)height) / 2.0;
             // Effect radius is the inscribed circle; pixels outside it map to themselves.
-            double v = Math.Min(num3, num4);
+            double radius = Math.Min(centreX, centreY);
             // Scale runs from -200 to 100 percent, so the factor is -2 to 1; positive values pull
             // samples from the centre to bulge, negative values push out to pinch.
-            double num6 = info.Int1 / 100.0;
+            double factor = info.Int1 / 100.0;
             for (int i = 0; i < width; i++)
             {
-                double num8 = i - num3;
+                double dx = i - centreX;
                 for (int j = 0; j < height; j++)
                 {
-                    double num10;
-                    double num11;
-                    double num12 = j - num4;
-                    double a = MyMath.Pythagoras(num8, num12);
+                    double srcX;
+                    double srcY;
+                    double dy = j - centreY;
+                    double distance = MyMath.Pythagoras(dx, dy);
                     // One at the centre, zero at the radius; squared below so the distortion fades
                     // smoothly to nothing at the edge.
-                    double num14 = 1.0 - (a / v);
-                    if (num14 > 0.0)
+                    double falloff = 1.0 - (distance / radius);
+                    if (falloff > 0.0)
                     {
                         // Example: factor 0.5 at the centre samples at half distance, doubling the
                         // centre.
-                        double num15 = 1.0 - ((num6 * num14) * num14);
-                        num10 = num3 + (num8 * num15);
-                        num11 = num4 + (num12 * num15);
+                        double scale = 1.0 - ((factor * falloff) * falloff);
+                        srcX = centreX + (dx * scale);
+                        srcY = centreY + (dy * scale);
                     }
                     else
                     {
-                        num10 = i;
-                        num11 = j;
+                        srcX = i;
+                        srcY = j;
                     }
                     // Source coordinates are clamped into the image, since a strong pinch can
                     // reach outside it.
-                    if (num10 < 0.0)
+                    if (srcX < 0.0)
                     {
-                        num10 = 0.0;
+                        srcX = 0.0;
                     }
-                    if (num11 < 0.0)
+                    if (srcY < 0.0)
                     {
-                        num11 = 0.0;
+                        srcY = 0.0;
                     }
-                    if (num10 >= width)
+                    if (srcX >= width)
                     {
-                        num10 = width - 1;
+                        srcX = width - 1;
                     }
-                    if (num11 >= height)
+                    if (srcY >= height)
                     {
-                        num11 = height - 1;
+                        srcY = height - 1;
                     }
-                    offset[i, j, 0] = num10;
-                    offset[i, j, 1] = num11;
+                    offset[i, j, 0] = srcX;
+                    offset[i, j, 1] = srcY;
                 }
             }
             return base.ApplyBrush(srcImg, Deform.OffsetFilterAntiAlias(srcImg, offset, InterpolationMode.Bicubic, false));
