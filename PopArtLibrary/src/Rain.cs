@@ -33,8 +33,8 @@ namespace PopArtLibrary
 			base.info.Int3 = 60 + Utility.Rand(this.rand, 61);
 			base.info.Int4 = Utility.Rand(this.rand, 51);
 			// Grey level 192..223 keeps the random rain colour light and neutral.
-			int num = 192 + Utility.Rand(this.rand, 32);
-			base.info.Color1 = Color.FromArgb(num, num, num);
+			int grey = 192 + Utility.Rand(this.rand, 32);
+			base.info.Color1 = Color.FromArgb(grey, grey, grey);
 		}
 		public override IFilter Clone()
 		{
@@ -92,9 +92,9 @@ namespace PopArtLibrary
 			{
 				return base.ApplyBrush(srcImg, bitmap);
 			}
-			Bitmap bitmap2 = this.ApplyRain(bitmap, base.info.Int1 - 1, 0);
+			Bitmap finerImg = this.ApplyRain(bitmap, base.info.Int1 - 1, 0);
 			Utility.DisposeImage(ref bitmap);
-			return base.ApplyBrush(srcImg, bitmap2);
+			return base.ApplyBrush(srcImg, finerImg);
 		}
 		public unsafe Bitmap ApplyRain(Bitmap srcImg, int size, int grayScale)
 		{
@@ -111,31 +111,31 @@ namespace PopArtLibrary
 				Resize resize = new Resize(width, height, InterpolationMode.Bilinear);
 				resize.Apply(ref bitmap);
 			}
-			Filter filter2 = new MotionBlur(base.info.Int1 * 10, base.info.Int3);
-			filter2.Apply(ref bitmap);
+			Filter motionBlur = new MotionBlur(base.info.Int1 * 10, base.info.Int3);
+			motionBlur.Apply(ref bitmap);
 			// Higher density lowers the cut-off, so more blurred noise survives as streaks:
 			// density 12 gives threshold 56.
 			Threshold threshold = new Threshold(68 - base.info.Int2);
 			threshold.Apply(ref bitmap);
 			// A second blur with the same angle softens the hard edges the threshold left.
-			filter2.info.Int2 = 8;
-			filter2.Apply(ref bitmap);
-			Bitmap bitmap2;
+			motionBlur.info.Int2 = 8;
+			motionBlur.Apply(ref bitmap);
+			Bitmap dstImg;
 			if (grayScale == 0)
 			{
-				bitmap2 = (Bitmap)srcImg.Clone();
+				dstImg = (Bitmap)srcImg.Clone();
 			}
 			else
 			{
-				bitmap2 = new Grayscale(grayScale).Apply(srcImg);
+				dstImg = new Grayscale(grayScale).Apply(srcImg);
 			}
-			BitmapData bitmapData = Utility.LockBits(bitmap2, width, height);
+			BitmapData dstData = Utility.LockBits(dstImg, width, height);
 			// Both buffers are full-size 32bpp here, so one row padding value serves both
 			// pointers.
-			BitmapData bitmapData2 = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-			int num = bitmapData2.Stride - width * 4;
-			byte* ptr = (byte*)((void*)bitmapData2.Scan0);
-			byte* ptr2 = (byte*)((void*)bitmapData.Scan0);
+			BitmapData streakData = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+			int rowPadding = streakData.Stride - width * 4;
+			byte* streakPtr = (byte*)((void*)streakData.Scan0);
+			byte* dstPtr = (byte*)((void*)dstData.Scan0);
 			int red = base.info.Color1.R;
 			int green = base.info.Color1.G;
 			int blue = base.info.Color1.B;
@@ -146,21 +146,21 @@ namespace PopArtLibrary
 					// The streak mask's red channel sets the blend weight; the +16 floor means
 					// every pixel takes at least 16/255 of the rain colour, even where there is no
 					// streak.
-					int num2 = Math.Min(255, 16 + (int)ptr[2] / 3);
-					int num3 = 255 - num2;
-					ptr2[2] = Utility.ClampToByte((num3 * (int)ptr2[2] + num2 * red) / 255);
-					ptr2[1] = Utility.ClampToByte((num3 * (int)ptr2[1] + num2 * green) / 255);
-					*ptr2 = Utility.ClampToByte((num3 * (int)(*ptr2) + num2 * blue) / 255);
-					ptr += 4;
-					ptr2 += 4;
+					int rainWeight = Math.Min(255, 16 + (int)streakPtr[2] / 3);
+					int srcWeight = 255 - rainWeight;
+					dstPtr[2] = Utility.ClampToByte((srcWeight * (int)dstPtr[2] + rainWeight * red) / 255);
+					dstPtr[1] = Utility.ClampToByte((srcWeight * (int)dstPtr[1] + rainWeight * green) / 255);
+					*dstPtr = Utility.ClampToByte((srcWeight * (int)(*dstPtr) + rainWeight * blue) / 255);
+					streakPtr += 4;
+					dstPtr += 4;
 				}
-				ptr += num;
-				ptr2 += num;
+				streakPtr += rowPadding;
+				dstPtr += rowPadding;
 			}
-			Utility.UnlockBits(bitmap2, bitmapData);
-			bitmap.UnlockBits(bitmapData2);
+			Utility.UnlockBits(dstImg, dstData);
+			bitmap.UnlockBits(streakData);
 			Utility.DisposeImage(ref bitmap);
-			return bitmap2;
+			return dstImg;
 		}
 	}
 }
