@@ -64,30 +64,28 @@ public class MosaicTiles : Filter
 			Bitmap resultImg = MyImage.NewImage(srcImg);
 			
 			var size = info.Int1;
-			var width2 = size;
-			var height2 = width2;
 			// The extra row and column in the loops cover the partial tile at the right and bottom
 			// edges when the size does not divide the image.
-			var num1 = width /width2;
-			var num2 = height/height2;
+			var columns = width /size;
+			var rows = height/size;
 			Graphics gr = Graphics.FromImage(resultImg);
 			gr.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
 			// The background is filled with the spacing colour only when spacing is non-zero. With
 			// zero spacing, tiles touch and nothing shows between them.
 			if (info.Int3 != 0) gr.Clear(info.Color1);
-			SolidBrush brush1 = new SolidBrush(info.Color1);
+			SolidBrush tileBrush = new SolidBrush(info.Color1);
 			Pen pen = new Pen(Color.Black, 1f);
 			
-			int width3, height3;
-			var num3 = 10;
-			var num4 = info.Int3;
+			int tileWidth, tileHeight;
+			var shadeStep = 10;
+			var spacing = info.Int3;
 			int randomization = info.Int2;
 			
-			for (var x = 0; x < num1 + 1; ++x)
+			for (var x = 0; x < columns + 1; ++x)
 			{
-				for (var y = 0; y < num2 + 1; ++y)
+				for (var y = 0; y < rows + 1; ++y)
 				{
-					Color pixel = Utility.GetPixel(srcImg, x*width2, y*height2);
+					Color pixel = Utility.GetPixel(srcImg, x*size, y*size);
 					if (pixel.A >= 16)
 					{
 						// Each channel is jittered by up to ±randomization and then clamped.
@@ -95,39 +93,39 @@ public class MosaicTiles : Filter
 						var rndR = Utility.ClampToByte( pixel.R  - randomization + Utility.Rand(rand, 2*randomization + 1) );
 						var rndG = Utility.ClampToByte( pixel.G  - randomization + Utility.Rand(rand, 2*randomization + 1) );
 						var rndB = Utility.ClampToByte( pixel.B  - randomization + Utility.Rand(rand, 2*randomization + 1) );
-						brush1.Color = Color.FromArgb((int) rndR, (int) rndG, (int) rndB);
+						tileBrush.Color = Color.FromArgb((int) rndR, (int) rndG, (int) rndB);
 						
 						// Tile side shrinks by the spacing plus one pixel. Example: size 20 and
 						// spacing 3 give a 16-pixel square drawn at an offset of 3.
-						width3 = size-num4-1;
-						height3 = size-num4-1;
-						gr.FillRectangle(brush1, x * width2 + num4, y * height2 + num4, width3, height3);
+						tileWidth = size-spacing-1;
+						tileHeight = size-spacing-1;
+						gr.FillRectangle(tileBrush, x * size + spacing, y * size + spacing, tileWidth, tileHeight);
 						// Three nested outlines, each one step of 10 darker than the last, going
 						// outward from the face by 10, 20 and 30. The lines below lighten the left
 						// and bottom edges by the same steps, which gives the bevel look.
-						pen.Color = Color.FromArgb((int)Utility.ClampToByte(brush1.Color.R-3*num3), (int)Utility.ClampToByte(brush1.Color.G-3*num3), (int)Utility.ClampToByte(brush1.Color.B-3*num3));
-						gr.DrawRectangle(pen, x*width2 + num4, y*height2 + num4, width3, height3);
-						pen.Color = Color.FromArgb((int)Utility.ClampToByte(brush1.Color.R-2*num3), (int)Utility.ClampToByte(brush1.Color.G-2*num3), (int)Utility.ClampToByte(brush1.Color.B-2*num3));
-						gr.DrawRectangle(pen, x*width2 + num4+1, y*height2 + num4+1, width3-2, height3-2);
-						pen.Color = Color.FromArgb((int)Utility.ClampToByte(brush1.Color.R-num3), (int)Utility.ClampToByte(brush1.Color.G-num3), (int)Utility.ClampToByte(brush1.Color.B-num3));
-						gr.DrawRectangle(pen, x*width2 + num4+2, y*height2 + num4+2, width3-4, height3-4);
+						pen.Color = Color.FromArgb((int)Utility.ClampToByte(tileBrush.Color.R-3*shadeStep), (int)Utility.ClampToByte(tileBrush.Color.G-3*shadeStep), (int)Utility.ClampToByte(tileBrush.Color.B-3*shadeStep));
+						gr.DrawRectangle(pen, x*size + spacing, y*size + spacing, tileWidth, tileHeight);
+						pen.Color = Color.FromArgb((int)Utility.ClampToByte(tileBrush.Color.R-2*shadeStep), (int)Utility.ClampToByte(tileBrush.Color.G-2*shadeStep), (int)Utility.ClampToByte(tileBrush.Color.B-2*shadeStep));
+						gr.DrawRectangle(pen, x*size + spacing+1, y*size + spacing+1, tileWidth-2, tileHeight-2);
+						pen.Color = Color.FromArgb((int)Utility.ClampToByte(tileBrush.Color.R-shadeStep), (int)Utility.ClampToByte(tileBrush.Color.G-shadeStep), (int)Utility.ClampToByte(tileBrush.Color.B-shadeStep));
+						gr.DrawRectangle(pen, x*size + spacing+2, y*size + spacing+2, tileWidth-4, tileHeight-4);
 						
-						pen.Color = Color.FromArgb((int)Utility.ClampToByte(brush1.Color.R+3*num3), (int)Utility.ClampToByte(brush1.Color.G+3*num3), (int)Utility.ClampToByte(brush1.Color.B+3*num3));
-						gr.DrawLine(pen, x*width2 + num4, y*height2 + num4, x*width2 + num4, y*height2 + num4 + height3);
-						gr.DrawLine(pen, x*width2 + num4, y*height2 + num4 + height3, x*width2 + num4 + width3, y*height2 + num4 + height3);
-						pen.Color = Color.FromArgb((int)Utility.ClampToByte(brush1.Color.R+2*num3), (int)Utility.ClampToByte(brush1.Color.G+2*num3), (int)Utility.ClampToByte(brush1.Color.B+2*num3));
-						gr.DrawLine(pen, x*width2 + num4+1, y*height2 + num4+1, x*width2 + num4+1, y*height2 + num4 + height3-1);
-						gr.DrawLine(pen, x*width2 + num4+1, y*height2 + num4 + height3-1, x*width2 + num4 + width3-1, y*height2 + num4 + height3-1);
-						pen.Color = Color.FromArgb((int)Utility.ClampToByte(brush1.Color.R+num3), (int)Utility.ClampToByte(brush1.Color.G+num3), (int)Utility.ClampToByte(brush1.Color.B+num3));
-						gr.DrawLine(pen, x*width2 + num4+2, y*height2 + num4+2, x*width2 + num4+2, y*height2 + num4 + height3-2);
-						gr.DrawLine(pen, x*width2 + num4+2, y*height2 + num4 + height3-2, x*width2 + num4 + width3-2, y*height2 + num4 + height3-2);
+						pen.Color = Color.FromArgb((int)Utility.ClampToByte(tileBrush.Color.R+3*shadeStep), (int)Utility.ClampToByte(tileBrush.Color.G+3*shadeStep), (int)Utility.ClampToByte(tileBrush.Color.B+3*shadeStep));
+						gr.DrawLine(pen, x*size + spacing, y*size + spacing, x*size + spacing, y*size + spacing + tileHeight);
+						gr.DrawLine(pen, x*size + spacing, y*size + spacing + tileHeight, x*size + spacing + tileWidth, y*size + spacing + tileHeight);
+						pen.Color = Color.FromArgb((int)Utility.ClampToByte(tileBrush.Color.R+2*shadeStep), (int)Utility.ClampToByte(tileBrush.Color.G+2*shadeStep), (int)Utility.ClampToByte(tileBrush.Color.B+2*shadeStep));
+						gr.DrawLine(pen, x*size + spacing+1, y*size + spacing+1, x*size + spacing+1, y*size + spacing + tileHeight-1);
+						gr.DrawLine(pen, x*size + spacing+1, y*size + spacing + tileHeight-1, x*size + spacing + tileWidth-1, y*size + spacing + tileHeight-1);
+						pen.Color = Color.FromArgb((int)Utility.ClampToByte(tileBrush.Color.R+shadeStep), (int)Utility.ClampToByte(tileBrush.Color.G+shadeStep), (int)Utility.ClampToByte(tileBrush.Color.B+shadeStep));
+						gr.DrawLine(pen, x*size + spacing+2, y*size + spacing+2, x*size + spacing+2, y*size + spacing + tileHeight-2);
+						gr.DrawLine(pen, x*size + spacing+2, y*size + spacing + tileHeight-2, x*size + spacing + tileWidth-2, y*size + spacing + tileHeight-2);
 					}
 				}
 			}
 			gr.Dispose();
 			gr = null;
-			brush1.Dispose();
-			brush1 = null;
+			tileBrush.Dispose();
+			tileBrush = null;
 			pen.Dispose();
 			pen = null;
 			return ApplyBrush(srcImg, resultImg);
