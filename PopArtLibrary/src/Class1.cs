@@ -128,7 +128,7 @@ namespace PopArtLibrary
             while (y < dstImg.Height)
             {
                 layer++;
-                bool flag = true;
+                bool wholeBrick = true;
                 x = 0;
                 width = cellWidth;
 
@@ -221,13 +221,13 @@ namespace PopArtLibrary
                     if (direction == 5)
                     {
                         // Whole and half bricks alternate within each row.
-                        width = flag ? cellWidth : cellWidth / 2;
+                        width = wholeBrick ? cellWidth : cellWidth / 2;
                     }
                     else if (direction == 6)
                     {
                         // On the first and then every other row, whole and half bricks alternate;
                         // the other rows use only half bricks.
-                        width = first ? (flag ? cellWidth : (cellWidth - spacing) / 2) : (cellWidth - spacing) / 2;
+                        width = first ? (wholeBrick ? cellWidth : (cellWidth - spacing) / 2) : (cellWidth - spacing) / 2;
                     }
 
                     // draw one cell
@@ -294,7 +294,7 @@ namespace PopArtLibrary
                     // The column advances by the width actually drawn, so the mixed widths in
                     // directions 5 and 6 still leave even joints.
                     x += width + spacing;
-                    flag = !flag;
+                    wholeBrick = !wholeBrick;
                 }
                 y += cellHeight + spacing;
                 first = !first;
@@ -578,8 +578,8 @@ namespace PopArtLibrary
                 SolidBrush brush1 = new SolidBrush(Color.White);
                 // Sprinkle count rises with Int4: at 80 the divisor is 11, so a 400x400 image with
                 // 20 px tiles gets 400/11+1 = 37 tiles per pass.
-                int num = (int)((float)width * (float)height / (info.Int1 * info.Int1) / (51f - info.Int4 / 2f)) + 1;
-                for (int i = 0; i < num; i++)
+                int sprinkleCount = (int)((float)width * (float)height / (info.Int1 * info.Int1) / (51f - info.Int4 / 2f)) + 1;
+                for (int i = 0; i < sprinkleCount; i++)
                 {
                     brush1.Color = Color.FromArgb(240 + Utility.Rand(rand, 16), 240 + Utility.Rand(rand, 16), 240 + Utility.Rand(rand, 16), 255);
                     // Tiles are placed on the tile grid offset by 1 px to match the outline lines
@@ -587,7 +587,7 @@ namespace PopArtLibrary
                     g.FillRectangle(brush1, info.Int1 * Utility.Rand(rand, width / info.Int1) + 1,
                         info.Int1 * Utility.Rand(rand, height / info.Int1) + 1, info.Int1, info.Int1);
                 }
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < sprinkleCount; i++)
                 {
                     brush1.Color = Color.FromArgb(240 + Utility.Rand(rand, 16), srcImg.GetPixel(Utility.Rand(rand, width), Utility.Rand(rand, height)));
                     g.FillRectangle(brush1, info.Int1 * Utility.Rand(rand, width / info.Int1) + 1,
@@ -770,7 +770,7 @@ namespace PopArtLibrary
                 // Engraving strength grows with width: 80 at width 0, 140 at 500, 200 from 1000
                 // up.
                 engraved.info.Int5 = 200 - 120 * Math.Max(0, 1000 - srcImg.Width) / 1000;
-                tmpImg2 = (Bitmap)engraved.Apply(srcImg);
+                tmpImg2 = engraved.Apply(srcImg);
             }
             else
             {
@@ -789,7 +789,7 @@ namespace PopArtLibrary
 
                 tempImg = MyImage.Clone(srcImg, rect);
                 engraved.info.Int5 = 200 - 120 * Math.Max(0, 1000 - tempImg.Width) / 1000;
-                tmpImg2 = (Bitmap)engraved.Apply(tempImg);
+                tmpImg2 = engraved.Apply(tempImg);
             }
 			
             Utility.DisposeImage(ref tempImg);
