@@ -833,18 +833,16 @@ namespace RenleZa.Controls
 
 										textTool.Outline = this.chkOutline.Checked = true;
 
-                    TextTool textTool2 = this.textTool;
                     // Half the time there are 1 to 4 layers and otherwise 1 to 8, assuming Rand(r,
                     // n) returns 0..n-1. The value goes to the picker, the slider and the object
                     // together.
                     int x = this.colorPicker.W = this.trackOutlineCount.Value = 1 + (Utility.Rand(random, 100) % 2 == 0 ? Utility.Rand(random, 4) : Utility.Rand(random, 8));
-                    textTool2.OutlineCount = x;
+                    this.textTool.OutlineCount = x;
 
-                    TextTool textTool3 = this.textTool;
                     // The width grows with the square root of the text size, for example size 100
                     // gives 1 to 10, clamped to the range 1..Maximum.
                     x = this.trackOutlineSize.Value = Math.Min(trackOutlineSize.Maximum, Math.Max(1, 1 + Utility.Rand(random, (int)Math.Sqrt(this.textTool.TextSize))));
-                    textTool3.OutlineSize = x;
+                    this.textTool.OutlineSize = x;
 
                     // Autosize is on in about one draw in three.
                     this.textTool.OutlineAutosize = this.chkOutlineAutosize.Checked = Utility.Rand(random, 100) % 3 == 0;
