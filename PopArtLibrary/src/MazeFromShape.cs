@@ -25,27 +25,27 @@ namespace PopArtLibrary
             this.info.Bool2 = Utility.Rand(this.rand, 100) < 75;
             // Picks light-on-dark, dark-on-light, a random palette or darker copies of Color3,
             // with about 20/20/20/40 odds.
-            int num = Utility.Rand(this.rand, 100);
-            if (num > 80)
+            int roll = Utility.Rand(this.rand, 100);
+            if (roll > 80)
             {
                 this.info.Color2 = ColorSpace.PMS.GetLightColor(this.rand);
                 this.info.Color3 = ColorSpace.PMS.GetLightColor(this.rand);
                 this.info.Color4 = ColorSpace.PMS.GetDarkColor(this.rand);
                 this.info.Color5 = ColorSpace.PMS.GetDarkColor(this.rand);
             }
-            else if (num > 60)
+            else if (roll > 60)
             {
                 this.info.Color2 = ColorSpace.PMS.GetDarkColor(this.rand);
                 this.info.Color3 = ColorSpace.PMS.GetDarkColor(this.rand);
                 this.info.Color4 = ColorSpace.PMS.GetLightColor(this.rand);
                 this.info.Color5 = ColorSpace.PMS.GetLightColor(this.rand);
             }
-            else if (num > 40)
+            else if (roll > 40)
             {
-                Color[] array = ColorSpace.MyPaletteList.RandomPalette(this.rand, 5);
+                Color[] palette = ColorSpace.MyPaletteList.RandomPalette(this.rand, 5);
                 for (int i = 0; i < 5; i++)
                 {
-                    this.info.colorPar[i].Value = array[i];
+                    this.info.colorPar[i].Value = palette[i];
                 }
             }
             else
