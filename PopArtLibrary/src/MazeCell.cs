@@ -70,16 +70,16 @@ namespace PopArtLibrary
         {
             this.x = x;
             this.y = y;
-            int num = hexagon ? 6 : 4;
-            int[] source = new int[num];
-            for (int i = 0; i < num; i++)
+            int directionCount = hexagon ? 6 : 4;
+            int[] source = new int[directionCount];
+            for (int i = 0; i < directionCount; i++)
             {
                 source[i] = i;
             }
             // Shuffling before pushing gives each cell a random order of directions to pop, so
             // each maze comes out different.
             MyMath.Shuffle(source, rand);
-            for (int j = 0; j < num; j++)
+            for (int j = 0; j < directionCount; j++)
             {
                 neighbors.Push(source[j]);
             }

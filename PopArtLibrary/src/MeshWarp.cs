@@ -287,15 +287,15 @@ namespace PopArtLibrary {
             PointF[,] vertical = new PointF[len0, height + 1];//vertical splines (increasing in y)
             RectangleF rect = new RectangleF(0, 0, width, height);
             for (int i = 0; i < len0; i++) {
-                PointF[] array = GetSpline(points, rect, false, i, height + 1);
+                PointF[] spline = GetSpline(points, rect, false, i, height + 1);
                 for (int j = 0; j < height + 1; j++) {
-                    vertical[i, j] = array[j];
+                    vertical[i, j] = spline[j];
                 }
             }
             for (int j = 0; j < len1; j++) {
-                PointF[] array = GetSpline(points, rect, true, j, width + 1);
+                PointF[] spline = GetSpline(points, rect, true, j, width + 1);
                 for (int i = 0; i < width + 1; i++) {
-                    horizontal[j, i] = array[i];
+                    horizontal[j, i] = spline[i];
                 }
             }
             double c0 = (double)width / (len0 - 1);

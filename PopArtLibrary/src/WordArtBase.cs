@@ -203,9 +203,9 @@ namespace PopArtLibrary
             List<string> strArr2 = new List<string>();
             try
             {
-                foreach (string text1 in strArr)
-                    if (!string.IsNullOrEmpty(text1.Trim()))
-                        strArr2.Add(text1);
+                foreach (string entry in strArr)
+                    if (!string.IsNullOrEmpty(entry.Trim()))
+                        strArr2.Add(entry);
             }
             catch { }
 
@@ -224,11 +224,11 @@ namespace PopArtLibrary
                 try
                 {
                     string strTemp = "";
-                    foreach (string text1 in value)
+                    foreach (string entry in value)
                     {
-                        if (!string.IsNullOrEmpty(text1.Trim()))
+                        if (!string.IsNullOrEmpty(entry.Trim()))
                         {
-                            strTemp = strTemp + ((strTemp == "") ? "" : "|") + text1;
+                            strTemp = strTemp + ((strTemp == "") ? "" : "|") + entry;
                         }
                     }
                     info.String1 = strTemp;
