@@ -1129,7 +1129,7 @@ namespace PopArtLibrary
         {
             // All stars start as a single white filled star in a 90 by 90 box, with no background,
             // border, fill-out or shadow. Callers change only the fields they need.
-            Shape s = new Shape
+            return new Shape
             {
                 shapeType = ShapeType.Star,
                 Count = 1,
@@ -1141,7 +1141,6 @@ namespace PopArtLibrary
                 FillOut = false,
                 Shadow = false,
             };
-            return s;
         }
     }
 }
