@@ -415,9 +415,8 @@ namespace PopArtLibrary
                             // widens from the tip to the base. theta * r0 places the column within
                             // that slice.
                             double mx = width / 2d - (double)width * i / 2d / (height0 - 1) + theta * r0;
-                            double my = eta;
 
-                            ClampBilinear(width, height, mx, my, dst, src, srcData.Stride);
+                            ClampBilinear(width, height, mx, eta, dst, src, srcData.Stride);
 
                             double c = System.Math.Abs(r - j)/r0;
                             c = 1 - c * c * c;
@@ -437,7 +436,7 @@ namespace PopArtLibrary
                             }
                             else if (eta > height - 1)
                             {
-                                a = (double)(height - eta);
+                                a = height - eta;
                             }
                               
                             if (a >= 0 && a < 1)
