@@ -24,8 +24,7 @@ namespace PopArtLibrary
 		/// <returns>Return a clone of this filter.</returns>
 		public override RenleZa.IFilter Clone()
 		{
-			Airbrush result = new Airbrush(this.BrushTip, this.Hardness, this.FillSize, this.BrushColor, this.brushFactors);
-			return result;
+			return new Airbrush(this.BrushTip, this.Hardness, this.FillSize, this.BrushColor, this.brushFactors);
 		}
 
 		/// <summary>

@@ -26,8 +26,7 @@ namespace PopArtLibrary
 		/// <returns>Return a clone of this filter.</returns>
 		public override RenleZa.IFilter Clone()
 		{
-			BlackMask result = new BlackMask();
-			return result;
+			return new BlackMask();
 		}
 
 		/// <summary>
