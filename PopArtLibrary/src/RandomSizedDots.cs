@@ -138,7 +138,7 @@ namespace PopArtLibrary
                 g.SmoothingMode = SmoothingMode.None;
                 // Square dots use a bigger inset than round ones. Line 463 halves it, giving a gap
                 // of a quarter cell for squares and an eighth for circles on each side.
-                sizeMin = (float)sizeUnit / 2;
+                sizeMin = sizeUnit / 2;
             }
             else
                 g.SmoothingMode = SmoothingMode.AntiAlias;
