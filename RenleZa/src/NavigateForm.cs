@@ -132,11 +132,11 @@ namespace RenleZa {
 			// The longer image side is scaled to maxForm. A 3000x2000 image gives a 300x200 form.
 			if(w >= h) {
 				this.Width = maxForm;
-				this.Height = (int) (h*maxForm/w);
+				this.Height = h*maxForm/w;
 				maxImage = w;
 			} else {
 				this.Height = maxForm;
-				this.Width = (int) (w*maxForm/h);
+				this.Width = w*maxForm/h;
 				maxImage = h;
 			}
 			// Places the form so the current visible area's centre lies under the cursor; the
@@ -144,12 +144,12 @@ namespace RenleZa {
 			this.Location = new Point(
 				Cursor.Position.X
 					- x*this.Width/w
-					- (int) (maxForm*cw/2/maxImage),
+					- maxForm*cw/2/maxImage,
 				Cursor.Position.Y
 					- y*this.Height/h
-					- (int) (maxForm*ch/2/maxImage) );
-			prevX = x*this.Width/w + (int) (maxForm*cw/2/maxImage);
-			prevY = y*this.Height/h + (int) (maxForm*ch/2/maxImage);
+					- maxForm*ch/2/maxImage );
+			prevX = x*this.Width/w + maxForm*cw/2/maxImage;
+			prevY = y*this.Height/h + maxForm*ch/2/maxImage;
 		}
 
 		private void NavigateForm_Paint( object sender, PaintEventArgs e ) {
@@ -177,14 +177,14 @@ namespace RenleZa {
 			try {
 				// Half the frame size in form pixels: the client size scaled down by
 				// maxForm/maxImage.
-				int rw2 = (int) (maxForm*cw/2/maxImage);
-				int rh2 = (int) (maxForm*ch/2/maxImage);
+				int rw2 = maxForm*cw/2/maxImage;
+				int rh2 = maxForm*ch/2/maxImage;
 				// When the client area is as large as the image, the frame stays centred;
 				// otherwise it is clamped inside the form.
-				if(cw >= w) x = (int) this.Width/2;
+				if(cw >= w) x = this.Width/2;
 				else if(x-rw2 < 1) x = rw2;
 				else if(x+rw2 > this.Width-1) x = this.Width-rw2;
-				if(ch >= h) y = (int) this.Height/2;
+				if(ch >= h) y = this.Height/2;
 				else if(y-rh2 < 1) y = rh2;
 				else if(y+rh2 > this.Height-1) y = this.Height-rh2;
 				Point ciO;
