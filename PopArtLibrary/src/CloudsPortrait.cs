@@ -107,7 +107,7 @@ namespace PopArtLibrary
 
 			Utility.UnlockBits(result, bmp);
 
-			Bitmap img1 = (Bitmap)threshold.Apply(srcImg);
+			Bitmap img1 = threshold.Apply(srcImg);
 			if (!info.Bool1)
 			{
 				// Without the invert option the threshold mask is inverted so the subject and
