@@ -1104,9 +1104,9 @@ namespace RenleZa
                     // GetPixel returns a COLORREF, which stores red in the low byte and blue in
                     // the third byte, the reverse of ARGB order. For example 0x00336699 gives
                     // r=0x99, g=0x66, b=0x33.
-                    int b = (colorref & (int)0x00FF0000) >> 16;
-                    int g = (colorref & (int)0x0000FF00) >> 8;
-                    int r = (colorref & (int)0x000000FF) >> 0;
+                    int b = (colorref & 0x00FF0000) >> 16;
+                    int g = (colorref & 0x0000FF00) >> 8;
+                    int r = (colorref & 0x000000FF) >> 0;
                     var color = Color.FromArgb(r, g, b);
 
                     if (pickColor1) {
