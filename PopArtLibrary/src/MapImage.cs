@@ -321,9 +321,8 @@ namespace PopArtLibrary
                     if (eta >= 0 && eta < height)
                     {
                         double mx = theta * r;
-                        double my = eta;
 
-                        ClampBilinear(width, height, mx, my, dst, src, srcData.Stride);
+                        ClampBilinear(width, height, mx, eta, dst, src, srcData.Stride);
 
                         double c = System.Math.Abs(r - j)/r;
                         // Shading follows the cube of the distance from the centre line, then
