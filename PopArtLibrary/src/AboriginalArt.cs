@@ -63,62 +63,62 @@ namespace PopArtLibrary
             this.canny.info.Int1 = 15;
             Bitmap bitmap = this.canny.Apply(srcImg);
             List<Point> list = new List<Point>();
-            int num2 = this.info.Int1;
-            int num3 = num2 / 2;
+            int dotSize = this.info.Int1;
+            int halfSize = dotSize / 2;
             // Squared minimum distance between dot centres, a little under the size squared, e.g.
             // size 12 gives 144 - 3 = 141.
-            int num4 = num2 * num2 - num2 / 4;
-            Rectangle clipRect = new Rectangle(0, 0, num2, num2);
+            int minDistSq = dotSize * dotSize - dotSize / 4;
+            Rectangle clipRect = new Rectangle(0, 0, dotSize, dotSize);
             // The mask ellipse is 2 px larger than the dot, so each masked area slightly exceeds
             // the painted dot.
-            Rectangle clipRect2 = new Rectangle(0, 0, num2 + 2, num2 + 2);
+            Rectangle maskRect = new Rectangle(0, 0, dotSize + 2, dotSize + 2);
             ReduceColors reduceColors = new ReduceColors();
-            Bitmap bitmap2 = this.info.Bool1 ? MyImage.NewImage(srcImg) : MyImage.NewImage(srcImg, this.info.Color3);
+            Bitmap dstImg = this.info.Bool1 ? MyImage.NewImage(srcImg) : MyImage.NewImage(srcImg, this.info.Color3);
             Bitmap image = reduceColors.Apply(srcImg);
-            Graphics graphics = Graphics.FromImage(bitmap2);
+            Graphics graphics = Graphics.FromImage(dstImg);
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            // bitmap3 is an occupancy mask: white is free and black is already covered by a dot.
-            Bitmap bitmap3 = MyImage.NewImage(srcImg, Color.White);
-            Graphics graphics2 = Graphics.FromImage(bitmap3);
-            graphics2.SmoothingMode = SmoothingMode.AntiAlias;
+            // maskImg is an occupancy mask: white is free and black is already covered by a dot.
+            Bitmap maskImg = MyImage.NewImage(srcImg, Color.White);
+            Graphics maskGraphics = Graphics.FromImage(maskImg);
+            maskGraphics.SmoothingMode = SmoothingMode.AntiAlias;
             int width = bitmap.Width;
             int height = bitmap.Height;
             BitmapData bitmapData = Utility.LockBits(bitmap, width, height);
             // Bytes at the end of each row beyond width*4; skipping them keeps ptr aligned with
             // row i.
-            int num5 = bitmapData.Stride - width * 4;
+            int rowPadding = bitmapData.Stride - width * 4;
             SolidBrush solidBrush = new SolidBrush(this.info.Color1);
-            SolidBrush solidBrush2 = new SolidBrush(this.info.Color2);
+            SolidBrush innerBrush = new SolidBrush(this.info.Color2);
             byte* ptr = (byte*)(void*)bitmapData.Scan0;
             for (int i = 0; i < height; i++)
             {
                 int j = 0;
                 while (j < width)
                 {
-                    Color pixel = bitmap3.GetPixel(j, i);
+                    Color pixel = maskImg.GetPixel(j, i);
                     // First pass: only free pixels where the edge image's red byte is 255 get a
                     // dot.
                     if (pixel.R == 255 && ptr[2] == 255)
                     {
-                        bool flag = false;
+                        bool tooClose = false;
                         // Checks every dot placed so far, so the cost grows with the number of
                         // dots.
                         foreach (Point item in list)
                         {
-                            int num6 = item.X - j;
-                            int num7 = item.Y - i;
-                            if (num6 * num6 + num7 * num7 < num4)
+                            int dx = item.X - j;
+                            int dy = item.Y - i;
+                            if (dx * dx + dy * dy < minDistSq)
                             {
-                                flag = true;
+                                tooClose = true;
                                 break;
                             }
                         }
-                        if (!flag)
+                        if (!tooClose)
                         {
-                            clipRect.X = j - num3;
-                            clipRect.Y = i - num3;
-                            clipRect2.X = j - num3 - 1;
-                            clipRect2.Y = i - num3 - 1;
+                            clipRect.X = j - halfSize;
+                            clipRect.Y = i - halfSize;
+                            maskRect.X = j - halfSize - 1;
+                            maskRect.Y = i - halfSize - 1;
                             graphics.FillEllipse(solidBrush, clipRect);
                             if (this.info.Bool2)
                             {
@@ -126,87 +126,87 @@ namespace PopArtLibrary
                                 // for a hand-made look.
                                 if (Utility.Rand(this.rand, 100) < 50)
                                 {
-                                    graphics.FillEllipse(solidBrush2, new Rectangle(clipRect.X + num2 / 4, clipRect.Y + num2 / 4, num3, num3));
+                                    graphics.FillEllipse(innerBrush, new Rectangle(clipRect.X + dotSize / 4, clipRect.Y + dotSize / 4, halfSize, halfSize));
                                 }
                                 else
                                 {
-                                    graphics.FillEllipse(solidBrush2, new Rectangle(clipRect.X + num2 / 4 - 1 + this.rand.Next(3), clipRect.Y + num2 / 4 - 1 + this.rand.Next(3), num3, num3));
+                                    graphics.FillEllipse(innerBrush, new Rectangle(clipRect.X + dotSize / 4 - 1 + this.rand.Next(3), clipRect.Y + dotSize / 4 - 1 + this.rand.Next(3), halfSize, halfSize));
                                 }
                             }
-                            graphics2.FillEllipse(Brushes.Black, clipRect2);
+                            maskGraphics.FillEllipse(Brushes.Black, maskRect);
                             list.Add(new Point(j, i));
                         }
                     }
                     j++;
                     ptr += 4;
                 }
-                ptr += num5;
+                ptr += rowPadding;
             }
             // Second pass: fills the non-edge area with dots coloured from the reduced-colour
             // image.
             ptr = (byte*)(void*)bitmapData.Scan0;
             for (int k = 0; k < height; k++)
             {
-                int num8 = 0;
-                while (num8 < width)
+                int j = 0;
+                while (j < width)
                 {
                     // Randomly skipping one column staggers the dots; the last column is never
                     // skipped, so GetPixel stays in range.
-                    if (num8 < width - 1 && this.rand.Next(2) == 1)
+                    if (j < width - 1 && this.rand.Next(2) == 1)
                     {
-                        num8++;
+                        j++;
                         ptr += 4;
                     }
-                    Color pixel2 = bitmap3.GetPixel(num8, k);
+                    Color pixel = maskImg.GetPixel(j, k);
                     // ptr advances one pixel per loop and also moves with the skip, so this edge
-                    // test reads the same pixel as num8.
-                    if (pixel2.R == 255 && ptr[2] != 255)
+                    // test reads the same pixel as j.
+                    if (pixel.R == 255 && ptr[2] != 255)
                     {
-                        bool flag2 = false;
-                        foreach (Point item2 in list)
+                        bool tooClose = false;
+                        foreach (Point item in list)
                         {
-                            int num9 = item2.X - num8;
-                            int num10 = item2.Y - k;
-                            if (num9 * num9 + num10 * num10 < num4)
+                            int dx = item.X - j;
+                            int dy = item.Y - k;
+                            if (dx * dx + dy * dy < minDistSq)
                             {
-                                flag2 = true;
+                                tooClose = true;
                                 break;
                             }
                         }
-                        if (!flag2)
+                        if (!tooClose)
                         {
                             // The inner brush is reused here and takes on the sampled colour for
                             // each fill dot.
-                            solidBrush2.Color = image.GetPixel(num8, k);
-                            clipRect.X = num8 - num3;
-                            clipRect.Y = k - num3;
-                            clipRect2.X = num8 - num3 - 1;
-                            clipRect2.Y = k - num3 - 1;
-                            graphics.FillEllipse(solidBrush2, clipRect);
-                            graphics2.FillEllipse(Brushes.Black, clipRect2);
-                            list.Add(new Point(num8, k));
+                            innerBrush.Color = image.GetPixel(j, k);
+                            clipRect.X = j - halfSize;
+                            clipRect.Y = k - halfSize;
+                            maskRect.X = j - halfSize - 1;
+                            maskRect.Y = k - halfSize - 1;
+                            graphics.FillEllipse(innerBrush, clipRect);
+                            maskGraphics.FillEllipse(Brushes.Black, maskRect);
+                            list.Add(new Point(j, k));
                         }
                     }
-                    num8++;
+                    j++;
                     ptr += 4;
                 }
-                ptr += num5;
+                ptr += rowPadding;
             }
             // The edge bitmap must be unlocked before it is disposed.
             Utility.UnlockBits(bitmap, bitmapData);
             Utility.DisposeImage(ref bitmap);
-            Utility.DisposeImage(ref bitmap3);
+            Utility.DisposeImage(ref maskImg);
             Utility.DisposeImage(ref image);
             graphics.Dispose();
             graphics = null;
-            graphics2.Dispose();
-            graphics2 = null;
+            maskGraphics.Dispose();
+            maskGraphics = null;
             solidBrush.Dispose();
             solidBrush = null;
-            solidBrush2.Dispose();
-            solidBrush2 = null;
+            innerBrush.Dispose();
+            innerBrush = null;
             // Blends the painted result with the source through the base filter's brush step.
-            return base.ApplyBrush(srcImg, bitmap2);
+            return base.ApplyBrush(srcImg, dstImg);
         }
     }
 }
