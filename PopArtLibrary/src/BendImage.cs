@@ -92,48 +92,47 @@ namespace PopArtLibrary
             int width = img.Width;
             int height = img.Height;
             // Half the width; the curve's horizontal offset is measured from this centre column.
-            double num3 = ((double)width) / 2.0;
+            double halfWidth = ((double)width) / 2.0;
             // Bend radius grows with Int1 but never falls below half the width, so the square root
             // below stays real. Example: width 400, height 200, Int1 2 gives 2*600/2/4 = 150,
             // raised to 200.
-            double num4 = Math.Max(num3, (double)((((this.info.Int1 * (width + height)) / 2) / 4)));
+            double bendRadius = Math.Max(halfWidth, (double)((((this.info.Int1 * (width + height)) / 2) / 4)));
             // Sag depth of the arc at the edges, added to the output height. With radius 200 and
             // half width 200 this is 200; with radius 300 it is about 76.
-            int num5 = (int)(num4 - Math.Sqrt((num4 * num4) - (num3 * num3)));
-            int num6 = width;
-            int num7 = height + num5;
-            Bitmap image = info.Bool1 ? MyImage.NewImage(srcImg, num6, num7, Color.FromArgb(0, info.Color1)) : MyImage.NewImage(srcImg, num6, num7, info.Color1);
-            BitmapData dstData = Utility.LockBits(image, num6, num7, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+            int sag = (int)(bendRadius - Math.Sqrt((bendRadius * bendRadius) - (halfWidth * halfWidth)));
+            int dstHeight = height + sag;
+            Bitmap image = info.Bool1 ? MyImage.NewImage(srcImg, width, dstHeight, Color.FromArgb(0, info.Color1)) : MyImage.NewImage(srcImg, width, dstHeight, info.Color1);
+            BitmapData dstData = Utility.LockBits(image, width, dstHeight, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
             BitmapData srcData = Utility.LockBits(img, width, height, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-            int num8 = dstData.Stride - (num6 * 4);
-            byte* numPtr = (byte*)dstData.Scan0.ToPointer();
-            byte* numPtr2 = (byte*)srcData.Scan0.ToPointer();
-            for (int i = 0; i < num7; i++)
+            int dstPadding = dstData.Stride - (width * 4);
+            byte* dstPtr = (byte*)dstData.Scan0.ToPointer();
+            byte* srcPtr = (byte*)srcData.Scan0.ToPointer();
+            for (int i = 0; i < dstHeight; i++)
             {
-                for (int j = 0; j < num6; j++)
+                for (int j = 0; j < width; j++)
                 {
-                    double x = Math.Abs((double)(j - num3));
-                    double num13 = num4 - Math.Sqrt((num4 * num4) - (x * x));
+                    double x = Math.Abs(j - halfWidth);
+                    double colSag = bendRadius - Math.Sqrt((bendRadius * bendRadius) - (x * x));
                     // Directions 0 and 2 shift each column down by its sag, the others shift it up
                     // from the bottom, giving the opposite curvature.
-                    double num14 = ((this.info.List1 != 0) && (this.info.List1 != 2)) ? ((i - num5) + num13) : (i - num13);
-                    if ((num14 >= 0.0) && (num14 < height))
+                    double srcY = ((this.info.List1 != 0) && (this.info.List1 != 2)) ? ((i - sag) + colSag) : (i - colSag);
+                    if ((srcY >= 0.0) && (srcY < height))
                     {
-                        ClampBilinear(width, height, (double)j, num14, numPtr, numPtr2, srcData.Stride);
+                        ClampBilinear(width, height, (double)j, srcY, dstPtr, srcPtr, srcData.Stride);
                         // Fade alpha over the first and last source row so the bent edges are
                         // antialiased instead of cut hard.
-                        if (num14 < 1.0)
+                        if (srcY < 1.0)
                         {
-                            numPtr[3] = (byte)(num14 * numPtr[3]);
+                            dstPtr[3] = (byte)(srcY * dstPtr[3]);
                         }
-                        else if ((num14 > (height - 1.0)) && (num14 < height))
+                        else if ((srcY > (height - 1.0)) && (srcY < height))
                         {
-                            numPtr[3] = (byte)((height - num14) * numPtr[3]);
+                            dstPtr[3] = (byte)((height - srcY) * dstPtr[3]);
                         }
                     }
-                    numPtr += 4;
+                    dstPtr += 4;
                 }
-                numPtr += num8;
+                dstPtr += dstPadding;
             }
             Utility.UnlockBits(image, dstData);
             Utility.UnlockBits(img, srcData);
