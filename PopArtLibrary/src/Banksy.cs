@@ -115,12 +115,12 @@ namespace PopArtLibrary
 			layerInfo.Clear();
 			Bitmap bitmap = MyImage.NewImage(thresholdImg, Color.White);
 			// The wall index is clamped, so an out-of-range List1 still picks a valid wall.
-			int num = Utility.Clamp(info.List1, 0, MySettings.WALL_COUNT - 1);
-			if (wallImg[num] == null)
+			int wallIndex = Utility.Clamp(info.List1, 0, MySettings.WALL_COUNT - 1);
+			if (wallImg[wallIndex] == null)
 			{
-				wallImg[num] = MyImage.FromFile(FullPath(MySettings.WALL_PATH + MySettings.WALL_FILES[num]));
+				wallImg[wallIndex] = MyImage.FromFile(FullPath(MySettings.WALL_PATH + MySettings.WALL_FILES[wallIndex]));
 			}
-			Bitmap bitmap2 = wallImg[num];
+			Bitmap wall = wallImg[wallIndex];
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			{
 				graphics.InterpolationMode = InterpolationMode.Bicubic;
@@ -128,13 +128,13 @@ namespace PopArtLibrary
 				// stretched to at least the output width and centred. For example, a 1200x800 wall
 				// on 600x400 becomes 600 wide with x=0, and on 900x400 it becomes 900 wide with
 				// x=0.
-				int num2 = bitmap2.Width * bitmap.Height / bitmap2.Height;
-				if (num2 < bitmap.Width)
+				int wallWidth = wall.Width * bitmap.Height / wall.Height;
+				if (wallWidth < bitmap.Width)
 				{
-					num2 = bitmap.Width;
+					wallWidth = bitmap.Width;
 				}
-				int x = (bitmap.Width - num2) / 2;
-				graphics.DrawImage(bitmap2, new Rectangle(x, 0, num2, bitmap.Height), 0, 0, bitmap2.Width, bitmap2.Height, GraphicsUnit.Pixel);
+				int x = (bitmap.Width - wallWidth) / 2;
+				graphics.DrawImage(wall, new Rectangle(x, 0, wallWidth, bitmap.Height), 0, 0, wall.Width, wall.Height, GraphicsUnit.Pixel);
 				if (exportLayers && !isPreview)
 				{
 					// The wall layer is added only when exporting outside preview. In that case
@@ -145,14 +145,14 @@ namespace PopArtLibrary
 				if (!info.Bool3)
 				{
 					// The stencil is drawn at 90% opacity.
-					int num3 = 90;
+					int opacity = 90;
 					if (exportLayers && !isPreview)
 					{
-						layerInfo.Add(new LayerInfo((Bitmap)thresholdImg.Clone(), LP.Text(language, (LanguageItem)352), 0, 0, 0f, num3));
+						layerInfo.Add(new LayerInfo((Bitmap)thresholdImg.Clone(), LP.Text(language, (LanguageItem)352), 0, 0, 0f, opacity));
 					}
 					else
 					{
-						using (ImageAttributes imageAttributes = MyGraphics.GetImageAttributes(num3))
+						using (ImageAttributes imageAttributes = MyGraphics.GetImageAttributes(opacity))
 						{
 							graphics.DrawImage(thresholdImg, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, thresholdImg.Width, thresholdImg.Height, GraphicsUnit.Pixel, imageAttributes);
 						}
@@ -160,39 +160,39 @@ namespace PopArtLibrary
 				}
 				else
 				{
-					int num4 = 95;
-					// The texture source is the wall laid out with the same placement (x, num2) as
+					int opacity = 95;
+					// The texture source is the wall laid out with the same placement (x, wallWidth) as
 					// the visible wall. It is rebuilt when the image size changes, so the stencil
 					// texture matches the background.
-					if (textureImg[num] == null || textureImg[num].Size != thresholdImg.Size)
+					if (textureImg[wallIndex] == null || textureImg[wallIndex].Size != thresholdImg.Size)
 					{
-						if (textureImg[num] != null)
+						if (textureImg[wallIndex] != null)
 						{
-							textureImg[num].Dispose();
+							textureImg[wallIndex].Dispose();
 						}
-						textureImg[num] = MyImage.NewImage(thresholdImg, Color.White);
-						using (Graphics graphics2 = Graphics.FromImage(textureImg[num]))
+						textureImg[wallIndex] = MyImage.NewImage(thresholdImg, Color.White);
+						using (Graphics textureGraphics = Graphics.FromImage(textureImg[wallIndex]))
 						{
-							graphics2.InterpolationMode = InterpolationMode.Bicubic;
-							graphics2.DrawImage(bitmap2, new Rectangle(x, 0, num2, bitmap.Height), 0, 0, bitmap2.Width, bitmap2.Height, GraphicsUnit.Pixel);
+							textureGraphics.InterpolationMode = InterpolationMode.Bicubic;
+							textureGraphics.DrawImage(wall, new Rectangle(x, 0, wallWidth, bitmap.Height), 0, 0, wall.Width, wall.Height, GraphicsUnit.Pixel);
 						}
 					}
-					texture.Image = textureImg[num];
-					using (Bitmap bitmap3 = texture.Apply(thresholdImg))
+					texture.Image = textureImg[wallIndex];
+					using (Bitmap texturedImg = texture.Apply(thresholdImg))
 					{
 						// When the texture result is null, no stencil is drawn and no stencil
 						// layer is added.
-						if (bitmap3 != null)
+						if (texturedImg != null)
 						{
 							if (exportLayers && !isPreview)
 							{
-								layerInfo.Add(new LayerInfo((Bitmap)bitmap3.Clone(), LP.Text(language, (LanguageItem)352), 0, 0, 0f, num4));
+								layerInfo.Add(new LayerInfo((Bitmap)texturedImg.Clone(), LP.Text(language, (LanguageItem)352), 0, 0, 0f, opacity));
 							}
 							else
 							{
-								using (ImageAttributes imageAttributes2 = MyGraphics.GetImageAttributes(num4))
+								using (ImageAttributes imageAttributes = MyGraphics.GetImageAttributes(opacity))
 								{
-									graphics.DrawImage(bitmap3, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, bitmap3.Width, bitmap3.Height, GraphicsUnit.Pixel, imageAttributes2);
+									graphics.DrawImage(texturedImg, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, texturedImg.Width, texturedImg.Height, GraphicsUnit.Pixel, imageAttributes);
 								}
 							}
 						}
