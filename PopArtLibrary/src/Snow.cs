@@ -69,19 +69,19 @@ namespace PopArtLibrary
 			}
 			// Here density is the threshold itself, and colours are set so surviving noise turns
 			// white on black.
-			Filter filter2 = new Threshold(base.info.Int2);
-			filter2.Color1 = Color.White;
-			filter2.Color2 = Color.Black;
-			filter2.Apply(ref bitmap);
+			Filter threshold = new Threshold(base.info.Int2);
+			threshold.Color1 = Color.White;
+			threshold.Color2 = Color.Black;
+			threshold.Apply(ref bitmap);
 			// Blur radius grows with size so larger flakes get softer edges.
 			GaussianBlur gaussianBlur = new GaussianBlur(6 + size);
 			gaussianBlur.Apply(ref bitmap);
-			Bitmap bitmap2 = (Bitmap)srcImg.Clone();
-			BitmapData bitmapData = Utility.LockBits(bitmap2, width, height);
-			BitmapData bitmapData2 = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-			int num = bitmapData2.Stride - width * 4;
-			byte* ptr = (byte*)((void*)bitmapData2.Scan0);
-			byte* ptr2 = (byte*)((void*)bitmapData.Scan0);
+			Bitmap dstImg = (Bitmap)srcImg.Clone();
+			BitmapData dstData = Utility.LockBits(dstImg, width, height);
+			BitmapData maskData = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+			int rowPadding = maskData.Stride - width * 4;
+			byte* maskPtr = (byte*)((void*)maskData.Scan0);
+			byte* dstPtr = (byte*)((void*)dstData.Scan0);
 			int red = base.info.Color1.R;
 			int green = base.info.Color1.G;
 			int blue = base.info.Color1.B;
@@ -91,21 +91,21 @@ namespace PopArtLibrary
 				{
 					// Mask brightness is the blend weight: black leaves the photo unchanged and
 					// white fully replaces it with the snow colour.
-					int num2 = (int)ptr[2];
-					int num3 = 255 - num2;
-					ptr2[2] = Utility.ClampToByte((num3 * (int)ptr2[2] + num2 * red) / 255);
-					ptr2[1] = Utility.ClampToByte((num3 * (int)ptr2[1] + num2 * green) / 255);
-					*ptr2 = Utility.ClampToByte((num3 * (int)(*ptr2) + num2 * blue) / 255);
-					ptr += 4;
-					ptr2 += 4;
+					int snowWeight = (int)maskPtr[2];
+					int photoWeight = 255 - snowWeight;
+					dstPtr[2] = Utility.ClampToByte((photoWeight * (int)dstPtr[2] + snowWeight * red) / 255);
+					dstPtr[1] = Utility.ClampToByte((photoWeight * (int)dstPtr[1] + snowWeight * green) / 255);
+					*dstPtr = Utility.ClampToByte((photoWeight * (int)(*dstPtr) + snowWeight * blue) / 255);
+					maskPtr += 4;
+					dstPtr += 4;
 				}
-				ptr += num;
-				ptr2 += num;
+				maskPtr += rowPadding;
+				dstPtr += rowPadding;
 			}
-			Utility.UnlockBits(bitmap2, bitmapData);
-			Utility.UnlockBits(bitmap, bitmapData2);
+			Utility.UnlockBits(dstImg, dstData);
+			Utility.UnlockBits(bitmap, maskData);
 			Utility.DisposeImage(ref bitmap);
-			return base.ApplyBrush(srcImg, bitmap2);
+			return base.ApplyBrush(srcImg, dstImg);
 		}
 	}
 }
