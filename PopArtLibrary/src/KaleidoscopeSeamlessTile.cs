@@ -50,7 +50,7 @@ namespace PopArtLibrary
 		}
 		public override Bitmap Apply(Bitmap srcImg)
 		{
-			Bitmap bitmap2;
+			Bitmap patternImg;
 			if (this.info.Bool2)
 			{
 				this.kaleidoscopeDouble.info.Int1 = this.info.Int1;
@@ -58,7 +58,7 @@ namespace PopArtLibrary
 				this.kaleidoscopeDouble.info.Bool1 = this.info.Bool1;
 				this.kaleidoscopeDouble.info.Bool2 = false;
 				this.kaleidoscopeDouble.info.Bool3 = true;
-				bitmap2 = this.kaleidoscopeDouble.ApplySeamlessTile(srcImg);
+				patternImg = this.kaleidoscopeDouble.ApplySeamlessTile(srcImg);
 			}
 			else
 			{
@@ -66,28 +66,28 @@ namespace PopArtLibrary
 				this.kaleidoscope60.info.Bool1 = this.info.Bool1;
 				this.kaleidoscope60.info.Bool2 = false;
 				this.kaleidoscope60.info.Bool3 = true;
-				bitmap2 = this.kaleidoscope60.ApplySeamlessTile(srcImg);
+				patternImg = this.kaleidoscope60.ApplySeamlessTile(srcImg);
 			}
 			// Two pixels are trimmed from each side length, so the copies overlap instead of
 			// leaving seams; Math.Max keeps the size at least 1 for tiny inputs.
-			int num2 = Math.Max(1, bitmap2.Width - 2);
-			int num4 = Math.Max(1, bitmap2.Height - 2);
-			// The tile is one and a half kaleidoscope widths wide, e.g. num2 = 200 gives num3 =
-			// 300.
-			int num3 = num2 + num2 / 2;
-		    Bitmap bitmap = MyImage.NewImage(srcImg, num3, num4, bitmap2.GetPixel(num2 / 4, num4 / 4));
+			int patternWidth = Math.Max(1, patternImg.Width - 2);
+			int patternHeight = Math.Max(1, patternImg.Height - 2);
+			// The tile is one and a half kaleidoscope widths wide, e.g. patternWidth = 200 gives
+			// tileWidth = 300.
+			int tileWidth = patternWidth + patternWidth / 2;
+		    Bitmap bitmap = MyImage.NewImage(srcImg, tileWidth, patternHeight, patternImg.GetPixel(patternWidth / 4, patternHeight / 4));
 			Graphics graphics = Graphics.FromImage(bitmap);
 			graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
 		    // Four copies offset by half a width and half a height cover the corners, and the last
-		    // copy drawn at num2 / 4 fills the middle; it is drawn last so it stays on top.
-		    graphics.DrawImage(bitmap2, (-num2 / 2), (-num4 / 2)); 
-			graphics.DrawImage(bitmap2, (num2), (-num4 / 2));
-				graphics.DrawImage(bitmap2, (-num2 / 2), (num4 / 2));
-				graphics.DrawImage(bitmap2, num2, num4 / 2); 
-			graphics.DrawImage(bitmap2, num2 / 4, 0);
+		    // copy drawn at patternWidth / 4 fills the middle; it is drawn last so it stays on top.
+		    graphics.DrawImage(patternImg, (-patternWidth / 2), (-patternHeight / 2)); 
+			graphics.DrawImage(patternImg, (patternWidth), (-patternHeight / 2));
+				graphics.DrawImage(patternImg, (-patternWidth / 2), (patternHeight / 2));
+				graphics.DrawImage(patternImg, patternWidth, patternHeight / 2); 
+			graphics.DrawImage(patternImg, patternWidth / 4, 0);
 			graphics.Dispose();
 			graphics = null;
-			Utility.DisposeImage(ref bitmap2);
+			Utility.DisposeImage(ref patternImg);
 			return base.ApplyBrush(srcImg, bitmap);
 		}
 	}
