@@ -76,8 +76,8 @@ namespace PopArtLibrary
 
         #region member variables
 
-        private GammaCorrection gammaCorrection1 = new GammaCorrection(120);
-        private GammaCorrection gammaCorrection2 = new GammaCorrection(60);
+        private GammaCorrection lighten = new GammaCorrection(120);
+        private GammaCorrection darken = new GammaCorrection(60);
 
         private Cube cube = new Cube();
 
@@ -100,13 +100,13 @@ namespace PopArtLibrary
             // bottom. List1 values 0..3 are handled; any other value leaves result null.
             if (info.List1 == 0)
             {
-                Filter filter1 = new RotateFlip(RotateFlipType.RotateNoneFlipX);
-                result_rotated = filter1.Apply(srcImg);
+                Filter rotate = new RotateFlip(RotateFlipType.RotateNoneFlipX);
+                result_rotated = rotate.Apply(srcImg);
 
                 result_rotated2 = ApplyEffect(result_rotated, language);
 
-                Filter filter2 = new RotateFlip(RotateFlipType.RotateNoneFlipX);
-                result = filter2.Apply(result_rotated2);
+                Filter rotateBack = new RotateFlip(RotateFlipType.RotateNoneFlipX);
+                result = rotateBack.Apply(result_rotated2);
             }
             else if (info.List1 == 1)
             {
@@ -114,23 +114,23 @@ namespace PopArtLibrary
             }
             else if (info.List1 == 2)
             {
-                Filter filter1 = new RotateFlip(RotateFlipType.Rotate90FlipNone);
-                result_rotated = filter1.Apply(srcImg);
+                Filter rotate = new RotateFlip(RotateFlipType.Rotate90FlipNone);
+                result_rotated = rotate.Apply(srcImg);
 
                 result_rotated2 = ApplyEffect(result_rotated, language);
 
-                Filter filter2 = new RotateFlip(RotateFlipType.Rotate270FlipNone);
-                result = filter2.Apply(result_rotated2);
+                Filter rotateBack = new RotateFlip(RotateFlipType.Rotate270FlipNone);
+                result = rotateBack.Apply(result_rotated2);
             }
             else if (info.List1 == 3)
             {
-                Filter filter1 = new RotateFlip(RotateFlipType.Rotate270FlipNone);
-                result_rotated = filter1.Apply(srcImg);
+                Filter rotate = new RotateFlip(RotateFlipType.Rotate270FlipNone);
+                result_rotated = rotate.Apply(srcImg);
 
                 result_rotated2 = ApplyEffect(result_rotated, language);
 
-                Filter filter2 = new RotateFlip(RotateFlipType.Rotate90FlipNone);
-                result = filter2.Apply(result_rotated2);
+                Filter rotateBack = new RotateFlip(RotateFlipType.Rotate90FlipNone);
+                result = rotateBack.Apply(result_rotated2);
             }
 
             // Only the intermediate images are disposed here. With List1 == 1 both stay null and
@@ -166,11 +166,11 @@ namespace PopArtLibrary
             int blockCountY = 1 + (int)(srcHeight / t);
             blockCountX++;
 
-            Bitmap gammaCorrectionBitmap1 = gammaCorrection1.Apply(srcImg);
-            Bitmap gammaCorrectionBitmap2 = gammaCorrection2.Apply(srcImg);
+            Bitmap lightImg = lighten.Apply(srcImg);
+            Bitmap darkImg = darken.Apply(srcImg);
 
             // edge color algorithm
-            TextureBrush textureBrush = new TextureBrush(gammaCorrectionBitmap1);
+            TextureBrush textureBrush = new TextureBrush(lightImg);
             SolidBrush solidBrush = new SolidBrush(info.Color1);
 
             for (int xx = 0; xx < Math.Max(blockCountX, blockCountY); xx++)
@@ -185,7 +185,7 @@ namespace PopArtLibrary
             textureBrush.Dispose();
             // From here the brush paints the darker (gamma 60) copy, which is used for the shaded
             // tiles in the intact region.
-            textureBrush = new TextureBrush(gammaCorrectionBitmap2);
+            textureBrush = new TextureBrush(darkImg);
 
             bool[,] blockReveal = new bool[blockCountX, blockCountY];
             bool[,] removeBlock = new bool[blockCountX, blockCountY];
@@ -346,17 +346,17 @@ namespace PopArtLibrary
                         {
                             try
                             {
-                                float t2 = t;
+                                float pieceSize = t;
                                 if (Utility.Rand(rand, 100) > 25)
-                                    t2 = t / (1.0f + (rand.Next(34) / 100.0f));
+                                    pieceSize = t / (1.0f + (rand.Next(34) / 100.0f));
                                 else if (Utility.Rand(rand, 100) > 50)
-                                    t2 = t * (1.0f + (rand.Next(20) / 100.0f));
+                                    pieceSize = t * (1.0f + (rand.Next(20) / 100.0f));
                                 else
-                                    t2 = t * (1.0f + (rand.Next(40) / 100.0f));
+                                    pieceSize = t * (1.0f + (rand.Next(40) / 100.0f));
 
                                 // The crop takes pixels from the unmodified source, not from
                                 // result, so pieces show the original picture without grid lines.
-                                Bitmap imgCopy = MyImage.Clone(srcImg, new Rectangle((int)(x * t), (int)(y * t), (int)t2, (int)t2));
+                                Bitmap imgCopy = MyImage.Clone(srcImg, new Rectangle((int)(x * t), (int)(y * t), (int)pieceSize, (int)pieceSize));
                                 if (imgCopy == null)
                                     continue;                    
                 #region move aside pieces of images
@@ -430,8 +430,8 @@ namespace PopArtLibrary
             solidBrush.Dispose();
             g.Dispose();
 
-            Utility.DisposeImage(ref gammaCorrectionBitmap1);
-            Utility.DisposeImage(ref gammaCorrectionBitmap2);
+            Utility.DisposeImage(ref lightImg);
+            Utility.DisposeImage(ref darkImg);
 
             // The source is passed along with the result so the base class can combine them
             // through the brush.
