@@ -246,7 +246,7 @@ namespace ColorSpace {
 			try {
 				int			maxSize	= 100;
 				Bitmap		temp	= null;
-				bool		flag	= false;
+				bool		resized	= false;
 				// Shrinks only when both sides exceed 100. The shorter side becomes 100, so
 				// 400x300 becomes 133x100. Nearest-neighbour sampling keeps existing pixel colours
 				// and adds no blended ones.
@@ -259,7 +259,7 @@ namespace ColorSpace {
 						size	= new Size( maxSize * bm.Width / bm.Height, maxSize );
 					}
 					temp	= new Resize( size, InterpolationMode.NearestNeighbor ).Apply( bm );
-					flag	= true;
+					resized	= true;
 				}
 				else {
 					temp	= bm;
@@ -274,28 +274,28 @@ namespace ColorSpace {
 
 				// try making palette
 				Quantize.OctreeQuantizer	quantizer	= new Quantize.OctreeQuantizer( maxColors, 8 );
-				Bitmap						temp2		= quantizer.Quantize( temp );
-				List<Color>					result		= GetPaletteEntries( temp2.Palette.Entries );
+				Bitmap						quantized		= quantizer.Quantize( temp );
+				List<Color>					result		= GetPaletteEntries( quantized.Palette.Entries );
 
 				// increase number of colors
 				if ( result.Count < maxColors ) {
 					int	tempColors	= MyColor.ColorCount( temp );
 					if ( result.Count < tempColors ) {
-						int	num			= maxColors;
+						int	tryColors			= maxColors;
 						while ( result.Count < maxColors && result.Count < tempColors ) {
-							Utility.DisposeImage( ref temp2 );
-							++num;
-							Quantize.OctreeQuantizer	quantizer2	= new Quantize.OctreeQuantizer( num, 8 );
-							temp2		= quantizer2.Quantize( temp );
-							result	= GetPaletteEntries( temp2.Palette.Entries );
+							Utility.DisposeImage( ref quantized );
+							++tryColors;
+							Quantize.OctreeQuantizer	quantizer2	= new Quantize.OctreeQuantizer( tryColors, 8 );
+							quantized		= quantizer2.Quantize( temp );
+							result	= GetPaletteEntries( quantized.Palette.Entries );
 						}
 					}
 				}
 
 				// decrease number of colors
 				if ( result.Count > maxColors  ) {
-					int	num	= result.Count - maxColors;
-					for ( int i = 0; i < num; ++i ) {
+					int	excess	= result.Count - maxColors;
+					for ( int i = 0; i < excess; ++i ) {
 						// Each pass removes the entry three quarters of the way through. With 10
 						// entries and a target of 8, index 7 is removed, then index 6 of the
 						// remaining 9.
@@ -303,10 +303,10 @@ namespace ColorSpace {
 					}
 				}
 				
-				Utility.DisposeImage( ref temp2 );
-				// The flag is set only for the resized copy, so the caller's bitmap is never
+				Utility.DisposeImage( ref quantized );
+				// resized is set only for the shrunk copy, so the caller's bitmap is never
 				// disposed here.
-				if ( flag ) { Utility.DisposeImage( ref temp ); }
+				if ( resized ) { Utility.DisposeImage( ref temp ); }
 				return result.ToArray();
 			}
 			catch {}
