@@ -671,21 +671,21 @@ namespace PopArtLibrary
                                 // A path of a single point with no wrap extension draws nothing.
                                 if (points.Count > 1)
                                 {
-                                    Point[] array = points.ToArray();
-                                    for (int k = 0; k < array.Length; k++)
+                                    Point[] pixelPoints = points.ToArray();
+                                    for (int k = 0; k < pixelPoints.Length; k++)
                                     {
-                                        array[k].X = array[k].X * s;
-                                        array[k].Y = array[k].Y * s;
+                                        pixelPoints[k].X = pixelPoints[k].X * s;
+                                        pixelPoints[k].Y = pixelPoints[k].Y * s;
                                     }
                                     if (lines)
                                     {
-                                        g.DrawLines(pen2, array);
-                                        g.DrawLines(pen1, array);
+                                        g.DrawLines(pen2, pixelPoints);
+                                        g.DrawLines(pen1, pixelPoints);
                                     }
                                     else
                                     {
-                                        g.DrawPolygon(pen2, array);
-                                        g.DrawPolygon(pen1, array);
+                                        g.DrawPolygon(pen2, pixelPoints);
+                                        g.DrawPolygon(pen1, pixelPoints);
                                     }
                                 }
                             }
