@@ -73,18 +73,18 @@ namespace RenleZa.Controls
         {
             get
             {
-                return p1;
+                return selectedIndex;
             }
             set
             {
                 // Clamped to 0..Count-1. This setter neither repaints nor raises IndexChanged.
-                p1 = Utility.Clamp(value, 0, Count - 1);
+                selectedIndex = Utility.Clamp(value, 0, Count - 1);
             }
         }
 
         public float GetPosition()
         {
-            return GetPosition(p1);
+            return GetPosition(selectedIndex);
         }
 
         public float GetPosition(int index)
@@ -163,10 +163,10 @@ namespace RenleZa.Controls
                 Rectangle rect = ClientRectangle;
                 // Height left for the gradient after the handle band above and the scale band
                 // below.
-                float h2 = rect.Height - 2 * ah;
+                float gradientHeight = rect.Height - 2 * ah;
 
-                layerBackGround.Draw(G, new RectangleF(rect.X + 1, rect.Y + ah + 1, rect.Width - 1, h2), null, 0);
-                G.FillRectangle(Brushes.White, rect.X, rect.Y + ah + h2, rect.Width - 1, ah);
+                layerBackGround.Draw(G, new RectangleF(rect.X + 1, rect.Y + ah + 1, rect.Width - 1, gradientHeight), null, 0);
+                G.FillRectangle(Brushes.White, rect.X, rect.Y + ah + gradientHeight, rect.Width - 1, ah);
 
                 if (mcGradient == null)
                 {
@@ -179,15 +179,15 @@ namespace RenleZa.Controls
                 // which are put back right after drawing.
                 mcGradient.GradientType = GradientType.Linear;
                 mcGradient.Angle = 0;
-                mcGradient.Draw(G, new RectangleF(rect.X + 1, rect.Y + ah + 1, rect.Width - 1, h2));
+                mcGradient.Draw(G, new RectangleF(rect.X + 1, rect.Y + ah + 1, rect.Width - 1, gradientHeight));
                 mcGradient.GradientType = gradientType;
                 mcGradient.Angle = lgAngle;
 
                 SolidBrush sb = new SolidBrush(Color.White);
 
                 //3. Paint position
-                G.DrawString("0", font8, Brushes.Black, rect.X + 1, rect.Bottom - ah + 1);
-                G.DrawString("100", font8, Brushes.Black, rect.Right - 20, rect.Bottom - ah + 1);
+                G.DrawString("0", scaleFont, Brushes.Black, rect.X + 1, rect.Bottom - ah + 1);
+                G.DrawString("100", scaleFont, Brushes.Black, rect.Right - 20, rect.Bottom - ah + 1);
 
                 for (int i = 0; i <= 20; i++)
                 {
@@ -201,7 +201,7 @@ namespace RenleZa.Controls
                         if (i == 10)
                         {
                             G.DrawLine(Pens.Black, posX, rect.Bottom - ah, posX, rect.Bottom);
-                            G.DrawString("50", font8, Brushes.Black, posX + 1, rect.Bottom - ah + 1);
+                            G.DrawString("50", scaleFont, Brushes.Black, posX + 1, rect.Bottom - ah + 1);
                         }
                         else
                         {
@@ -214,27 +214,27 @@ namespace RenleZa.Controls
                     }
                 }
 
-                G.DrawRectangle(bluePen, rect.X, ah, rect.Width - 1, h2);
+                G.DrawRectangle(bluePen, rect.X, ah, rect.Width - 1, gradientHeight);
                 G.DrawRectangle(bluePen, rect.X, ah, rect.Width - 1, rect.Height - ah - 1);
 
                 sb.Color = mcGradient.GetColor(0);
-                G.FillRectangle(sb, rect.X, rect.Y + ah, aw, h2);
-                G.DrawRectangle(p1 == 0 ? hlPen : bluePen, rect.X, rect.Y + ah, aw, h2);
+                G.FillRectangle(sb, rect.X, rect.Y + ah, aw, gradientHeight);
+                G.DrawRectangle(selectedIndex == 0 ? hlPen : bluePen, rect.X, rect.Y + ah, aw, gradientHeight);
 
                 sb.Color = mcGradient.GetColor(Count - 1);
-                G.FillRectangle(sb, rect.Right - aw, rect.Y + ah, aw, h2);
-                G.DrawRectangle(Count - 1 == p1 ? hlPen : bluePen, rect.Right - aw, rect.Y + ah, aw, h2);
+                G.FillRectangle(sb, rect.Right - aw, rect.Y + ah, aw, gradientHeight);
+                G.DrawRectangle(Count - 1 == selectedIndex ? hlPen : bluePen, rect.Right - aw, rect.Y + ah, aw, gradientHeight);
 
                 for (int i = 1; i < Count - 1; i++)
                 {
                     // Inner stop centre = aw + span × position. GetIndex and MouseMove use the
                     // same mapping, so change all three together.
                     int posX = (int)(rect.X + aw + (rect.Width - 2 * aw) * GetPosition(i));
-                    G.DrawLine(i == p1 ? hlPen : Pens.OrangeRed, posX, rect.Bottom - ah, posX, rect.Bottom);
+                    G.DrawLine(i == selectedIndex ? hlPen : Pens.OrangeRed, posX, rect.Bottom - ah, posX, rect.Bottom);
 
                     sb.Color = mcGradient.GetColor(i);
-                    G.FillRectangle(sb, posX - aw2, rect.Y + ah, aw - 1, h2);
-                    G.DrawRectangle(i == p1 ? hlPen : bluePen, posX - aw2, rect.Y + ah, aw - 1, h2);
+                    G.FillRectangle(sb, posX - aw2, rect.Y + ah, aw - 1, gradientHeight);
+                    G.DrawRectangle(i == selectedIndex ? hlPen : bluePen, posX - aw2, rect.Y + ah, aw - 1, gradientHeight);
                     G.DrawImage(arrow, posX - aw2, rect.Y, aw, ah);
                 }
                 sb.Dispose();
@@ -299,24 +299,24 @@ namespace RenleZa.Controls
                 return;
             }
 
-            while (p1 > 1 && pos < GetPosition(p1 - 1))
+            while (selectedIndex > 1 && pos < GetPosition(selectedIndex - 1))
             {
-                mcGradient.SetPosition(p1, GetPosition(p1 - 1));
-                p1--;
-                mcGradient.SwapColors(p1, p1 + 1);
+                mcGradient.SetPosition(selectedIndex, GetPosition(selectedIndex - 1));
+                selectedIndex--;
+                mcGradient.SwapColors(selectedIndex, selectedIndex + 1);
             }
-            while (p1 < Count - 2 && pos > GetPosition(p1 + 1))
+            while (selectedIndex < Count - 2 && pos > GetPosition(selectedIndex + 1))
             {
-                mcGradient.SetPosition(p1, GetPosition(p1 + 1));
-                p1++;
-                mcGradient.SwapColors(p1, p1 - 1);
+                mcGradient.SetPosition(selectedIndex, GetPosition(selectedIndex + 1));
+                selectedIndex++;
+                mcGradient.SwapColors(selectedIndex, selectedIndex - 1);
             }
             // During a drag the tracked index follows the selection across swaps.
             if (trackMode != -1)
             {
-                trackMode = p1;
+                trackMode = selectedIndex;
             }
-            mcGradient.SetPosition(p1, pos);
+            mcGradient.SetPosition(selectedIndex, pos);
         }
 
         private void ColorBlendPicker_MouseUp(object sender, MouseEventArgs e)
@@ -326,7 +326,7 @@ namespace RenleZa.Controls
             panel1.Visible = false;
         }
 
-        private int p1;
+        private int selectedIndex;
         private int trackX;
         private Bitmap arrow;
         private int aw;
@@ -361,7 +361,7 @@ namespace RenleZa.Controls
 
                         // The pixel delta becomes a fraction of the span: with a 372 px span,
                         // moving 37 px adds about 0.0995. The result is clamped to 0..1.
-                        float f = Utility.Clamp(GetPosition(p1) + spaceX / (rect.Width - 2 * aw), 0, 1);
+                        float f = Utility.Clamp(GetPosition(selectedIndex) + spaceX / (rect.Width - 2 * aw), 0, 1);
 
                         SetPosition(f);
 
@@ -405,14 +405,14 @@ namespace RenleZa.Controls
 
                 // A second click on the already selected stop, inside the gradient band, opens the
                 // colour dialog instead of starting a drag.
-                if (index == p1 && e.Y > ah && e.Y < (ClientRectangle.Bottom - ah))
+                if (index == selectedIndex && e.Y > ah && e.Y < (ClientRectangle.Bottom - ah))
                 {
                     try
                     {
-                        colorPickerForm.Init(staticVariables, mcGradient.GetColor(p1));
+                        colorPickerForm.Init(staticVariables, mcGradient.GetColor(selectedIndex));
                         if (colorPickerForm.ShowDialog() == DialogResult.OK)
                         {
-                            mcGradient.SetColor(p1, colorPickerForm.PrimaryColor);
+                            mcGradient.SetColor(selectedIndex, colorPickerForm.PrimaryColor);
                             // ColorChanged is raised only when the dialog returns OK.
                             Utility.RaiseEvent(this, ColorChanged);
                         }
@@ -429,9 +429,9 @@ namespace RenleZa.Controls
                 {
                     trackMode = -1;
                     panel1.Visible = false;
-                    if (p1 != index)
+                    if (selectedIndex != index)
                     {
-                        p1 = index;
+                        selectedIndex = index;
                         Utility.RaiseEvent(this, IndexChanged);
                         Invalidate();
                     }
@@ -443,9 +443,9 @@ namespace RenleZa.Controls
                 trackMode = index;
                 trackX = e.X;
                 Capture = true;
-                if (p1 != index)
+                if (selectedIndex != index)
                 {
-                    p1 = index;
+                    selectedIndex = index;
                     Utility.RaiseEvent(this, IndexChanged);
                     Invalidate();
                 }
@@ -462,7 +462,7 @@ namespace RenleZa.Controls
         /// </summary>
         private int trackMode = -1;
         private LayerBackGround layerBackGround = new LayerBackGround(4);
-        private System.Drawing.Font font8 = Fonts.GetSegoeUI(7.8f);
+        private System.Drawing.Font scaleFont = Fonts.GetSegoeUI(7.8f);
         private System.Drawing.Pen bluePen = new System.Drawing.Pen(Color.FromArgb(127, 157, 185));
         private System.Drawing.Pen hlPen = new System.Drawing.Pen(Color.FromArgb(0, 0, 192));
         /// <summary>
