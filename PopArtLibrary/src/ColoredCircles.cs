@@ -117,13 +117,13 @@ namespace PopArtLibrary
 			// The grid cell is a sixth of Int1, so a diameter of 100 gives 16 px cells. A shape
 			// covers up to 4x4 cells.
 			int size = Math.Max(1, Int1 / 6);
-			float w2 = size / 3f;
+			float gap = size / 3f;
 			
-			int n1 = Math.Max(1, w / size);
-			int n2 = Math.Max(1, n1 * h / w);
+			int cols = Math.Max(1, w / size);
+			int rows = Math.Max(1, cols * h / w);
 			
 			Graphics g = Graphics.FromImage(dstImg);
-			float w3 = w2 / 2f;
+			float halfGap = gap / 2f;
 			Color[] colors = new Color[5];
 			colors[0] = info.Color2;
 			colors[1] = info.Color3;
@@ -132,10 +132,10 @@ namespace PopArtLibrary
 			colors[4] = info.Color6;
 			
 			
-			bool[,] area = new bool[n1, n2];
+			bool[,] area = new bool[cols, rows];
 			
-			for(int x1 = 0; x1 < n1; x1++){
-				for(int y1 = 0; y1 < n2; y1++){
+			for(int x1 = 0; x1 < cols; x1++){
+				for(int y1 = 0; y1 < rows; y1++){
 					if(!area[x1, y1]){
 						// With skip set, about three in four free cells are left empty. This keeps
 						// the overlay passes from covering the layers below.
@@ -146,36 +146,36 @@ namespace PopArtLibrary
 						// then shrinks until every cell it covers is still free. A single cell is
 						// never checked, and it is known to be free already.
 						int max = Utility.Rand(rand, 3, 4);
-						if(x1 + max > n1){
-							max = n1 - x1;
+						if(x1 + max > cols){
+							max = cols - x1;
 						}
-						if(y1 + max > n2){
-							max = n2 - y1;
+						if(y1 + max > rows){
+							max = rows - y1;
 						}
-						bool flag = true;
-						while(max > 1 && flag != false){
-							flag = false;
+						bool occupied = true;
+						while(max > 1 && occupied != false){
+							occupied = false;
 							for(int x2 = x1; x2 < x1 + max; x2++){
 								for(int y2 = y1; y2 < y1 + max; y2++){
 									if(area[x2, y2]){
-										flag = true;
+										occupied = true;
 										break;
 									}
 								}
 							}
-							if(flag){
+							if(occupied){
 								max--;
 							}
 						}
-						if(max == 1) flag = false;
-						if(!flag){
+						if(max == 1) occupied = false;
+						if(!occupied){
 							// The shape is inset by a sixth of a cell on each side, which leaves a
-							// gap of w2 between neighbours.
-							DrawShape(g, colors, x1 * size + w3, y1 * size + w3, max * size - w2);
+							// gap of a third of a cell between neighbours.
+							DrawShape(g, colors, x1 * size + halfGap, y1 * size + halfGap, max * size - gap);
 							
 							for(int x2 = x1; x2 < x1 + max; x2++){
 								for(int y2 = y1; y2 < y1 + max; y2++){
-									if(x2 < 0 || x2 >= n1 || y2 < 0 || y2 >= n2) {
+									if(x2 < 0 || x2 >= cols || y2 < 0 || y2 >= rows) {
 										continue;
 									}
 									area[x2, y2] = true;
@@ -202,7 +202,7 @@ namespace PopArtLibrary
 				int col = Utility.Rand(rand, colors.Length);
 				br1.Color = colors[col];
 				
-				float dia2 = dia / 2f;
+				float radius = dia / 2f;
 				RectangleF rect = new RectangleF(x, y, dia, dia);
 				if(info.Bool2){
 					Utility.FillClearRectangle(g, br1, rect);
@@ -210,8 +210,8 @@ namespace PopArtLibrary
 					g.FillEllipse(br1, rect);
 				}
 				
-				float xx = rect.X + dia2;
-				float yy = rect.Y + dia2;
+				float xx = rect.X + radius;
+				float yy = rect.Y + radius;
 				int n = 6;
 				Color tmpColor = colors[Utility.Rand(rand, colors.Length)];
 				for(int i = 0; i < n; i++){
