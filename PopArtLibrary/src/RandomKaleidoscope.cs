@@ -72,14 +72,14 @@ namespace PopArtLibrary
 		public override Bitmap Apply(Bitmap srcImg)
 		{
 			Bitmap bitmap;
-			bool flag = false;
+			bool doubled = false;
 			// Outside preview, the image is rendered at double size and scaled back down with
 			// bicubic filtering to smooth edges. The limit 4*w*h < 100000000 skips doubling for
 			// large images to bound memory. The int product can overflow for very large images.
 			if (!this.isPreview && 4 * srcImg.Width * srcImg.Height < 100000000)
 			{
 				bitmap = MyImage.NewImage(srcImg, 2 * srcImg.Width, 2 * srcImg.Height, Color.White);
-				flag = true;
+				doubled = true;
 			}
 			else
 			{
@@ -92,7 +92,7 @@ namespace PopArtLibrary
 			this.kaleidoscopePattern.info.Int2 = this.info.Int1;
 			this.kaleidoscopePattern.info.Bool2 = this.info.Bool1;
 			this.kaleidoscopePattern.Apply(ref bitmap);
-			if (flag)
+			if (doubled)
 			{
 				Bitmap image = new Resize(bitmap.Width / 2, bitmap.Height / 2, InterpolationMode.Bicubic).Apply(bitmap);
 				Utility.DisposeImage(ref bitmap);
