@@ -924,10 +924,10 @@ namespace AdobeColorPicker
 
                 if (paletteList != null && index >= 0 && index < listPalettes.Items.Count)
                 {
-                    ColorSpace.MyPalette m = paletteList.GetPalette(index);
-                    if (m != null)
+                    ColorSpace.MyPalette palette = paletteList.GetPalette(index);
+                    if (palette != null)
                     {
-                        int colorCount = m.Count;
+                        int colorCount = palette.Count;
                         if (colorCount > 0)
                         {
                             // A new generator on each click, shared by every colour in this run.
@@ -936,14 +936,14 @@ namespace AdobeColorPicker
                             {
                                 // In monochromatic mode, only one random base colour is drawn, and
                                 // the shades are derived from it.
-                                SetMonochromaticPalette(m, ColorSpace.PMS.RandomColor(r, false));
+                                SetMonochromaticPalette(palette, ColorSpace.PMS.RandomColor(r, false));
                             }
                             else
                             {
                                 for (int i = 0; i < colorCount; i++)
                                 {
                                     // Each colour is replaced independently. The names are kept.
-                                    m.AllColors[i] = ColorSpace.PMS.RandomColor(r, false);
+                                    palette.AllColors[i] = ColorSpace.PMS.RandomColor(r, false);
                                 }
                             }
                             UpdateColorsAndNames();
@@ -1072,11 +1072,11 @@ namespace AdobeColorPicker
                         }
                         else
                         {
-                            Color st = ColorSpace.ColorSpaceConverter.HEX2Color(newValue);
+                            Color color = ColorSpace.ColorSpaceConverter.HEX2Color(newValue);
                             // A result of pure black is taken as a failed conversion and ignored.
-                            if (st.R != 0 || st.G != 0 || st.B != 0)
+                            if (color.R != 0 || color.G != 0 || color.B != 0)
                             {
-                                SetColor(st, e.RowIndex);
+                                SetColor(color, e.RowIndex);
                             }
                         }
                     }
@@ -1095,11 +1095,11 @@ namespace AdobeColorPicker
                             // cell. Non-numeric text makes Int32.Parse throw, and a value outside
                             // 0–255 makes Color.FromArgb throw. Both are caught below, and the
                             // palette colour is kept.
-                            Color st = Color.FromArgb(
+                            Color color = Color.FromArgb(
                                 Int32.Parse((string)dataGridColors.Rows[e.RowIndex].Cells[2].Value),
                                 Int32.Parse((string)dataGridColors.Rows[e.RowIndex].Cells[3].Value),
                                 Int32.Parse((string)dataGridColors.Rows[e.RowIndex].Cells[4].Value));
-                            SetColor(st, e.RowIndex);
+                            SetColor(color, e.RowIndex);
                         }
                         catch (Exception ex)
                         {
@@ -1110,8 +1110,7 @@ namespace AdobeColorPicker
                 else if (e.ColumnIndex == 5)
                 {
                     // A name edit changes only the name and does not mark the list as updated.
-                    string name = newValue;
-                    currentPalette.SetColorName(e.RowIndex, name);
+                    currentPalette.SetColorName(e.RowIndex, newValue);
                 }
             }
             catch (Exception ex)
