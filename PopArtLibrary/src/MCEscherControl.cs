@@ -315,15 +315,13 @@ namespace PopArtLibrary
 
 				float f = ((gridCount-2f*origin)*s)/(w);
 
-				float rr = eyeSize;
-
 				{
 					PointF cp = GetControlPoint(mcEscher.Eye1, s, f);
 					float dx = cp.X - x, dy = cp.Y - y;
 
 					// The hit radius is always eyeSize, even while the eye is drawn at
 					// eyeSizeSelected.
-					if (dx*dx + dy*dy < rr*rr) return 1;
+					if (dx*dx + dy*dy < eyeSize*eyeSize) return 1;
 				}
 
 				if (DrawEye2())
@@ -331,7 +329,7 @@ namespace PopArtLibrary
 					PointF cp = GetControlPoint(mcEscher.Eye2, s, f);
 					float dx = cp.X - x, dy = cp.Y - y;
 
-					if (dx*dx + dy*dy < rr*rr) return 2;
+					if (dx*dx + dy*dy < eyeSize*eyeSize) return 2;
 				}
 
 				return -1;
