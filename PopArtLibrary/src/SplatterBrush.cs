@@ -443,25 +443,25 @@ namespace PopArtLibrary
         smallEllipsesCount += smallEllipsesCount * size.Width / 100;
         for (int i = 0; i < smallEllipsesCount; i++)
         {
-          float ellipseRadioX = wh * 9.0f / 10.0f + Random(wh * hardness / 200);
+          float ellipseRadius = wh * 9.0f / 10.0f + Random(wh * hardness / 200);
           float ellipseWidth = Random(wh * hardness / 200);
           float ellipseHeight = Random(wh * hardness / 200);
           if (Utility.Rand(rand, 2) == 0)
             ellipseHeight = ellipseWidth;
           if (Utility.Rand(rand, 4) == 0)
           {
-            ellipseRadioX = ellipseRadioX + Utility.Rand(rand, (int)ellipseRadioX);
+            ellipseRadius = ellipseRadius + Utility.Rand(rand, (int)ellipseRadius);
             ellipseWidth = ellipseWidth / Utility.Rand(rand, 1, 4);
             ellipseHeight = ellipseHeight / Utility.Rand(rand, 1, 4);
           }
           else if (Utility.Rand(rand, 4) == 0)
           {
-            ellipseRadioX += Utility.Rand(rand, (int)ellipseRadioX);
+            ellipseRadius += Utility.Rand(rand, (int)ellipseRadius);
             ellipseWidth /= (6 + Utility.Rand(rand, 11));
           }
           else
           {
-            ellipseRadioX += Utility.Rand(rand, (int)ellipseRadioX);
+            ellipseRadius += Utility.Rand(rand, (int)ellipseRadius);
             float ellipseScale = Utility.Rand(rand, 6, 11);
             ellipseWidth /= ellipseScale;
             ellipseHeight /= ellipseScale;
@@ -474,8 +474,8 @@ namespace PopArtLibrary
             else
               angle = Utility.Rand(rand, 360);
           }
-          x = rect.X + rect.Width / 2.0f + (float)((float)ellipseRadioX * Math.Cos(2 * Math.PI * angle / 360.0));
-          y = rect.Y + rect.Height / 2.0f + (float)((float)ellipseRadioX * Math.Sin(2 * Math.PI * angle / 360.0));
+          x = rect.X + rect.Width / 2.0f + (float)(ellipseRadius * Math.Cos(2 * Math.PI * angle / 360.0));
+          y = rect.Y + rect.Height / 2.0f + (float)(ellipseRadius * Math.Sin(2 * Math.PI * angle / 360.0));
           // Keeps width no larger than height so the long side follows the rotated radial
           // direction.
           if (ellipseWidth > ellipseHeight)
