@@ -74,9 +74,8 @@ namespace PopArtLibrary
 			// output is 1092 wide and height + 116 tall.
 			int w = (int)((width * 10) / 215F);
 			int h = (int)((width * 30) / 255F);
-			int h2 = h;
 
-			Bitmap dstImg = MyImage.NewImage(srcImg, width + w + w, height + h / 2 + h2 / 2, Color.White);
+			Bitmap dstImg = MyImage.NewImage(srcImg, width + w + w, height + h / 2 + h / 2, Color.White);
 
 			Bitmap background;
 
@@ -88,8 +87,8 @@ namespace PopArtLibrary
 				Point[] points = new Point[4];
 				points[0] = new Point(h, h / 2);
 				points[1] = new Point(dstImg.Width - w, h);
-				points[2] = new Point(dstImg.Width - w, dstImg.Height - h2 / 2 - w);
-				points[3] = new Point(2 * w, dstImg.Height - h2 + w);
+				points[2] = new Point(dstImg.Width - w, dstImg.Height - h / 2 - w);
+				points[3] = new Point(2 * w, dstImg.Height - h + w);
 
 				using (SolidBrush brush = new SolidBrush(Color.White))
 				{
@@ -98,8 +97,8 @@ namespace PopArtLibrary
 
 					points[0] = new Point(w, h);
 					points[1] = new Point(dstImg.Width - w, h / 2);
-					points[2] = new Point(dstImg.Width - w, dstImg.Height - h2 - h / 2);
-					points[3] = new Point(w, dstImg.Height - h2);
+					points[2] = new Point(dstImg.Width - w, dstImg.Height - h - h / 2);
+					points[3] = new Point(w, dstImg.Height - h);
 
 					// Alpha 200 lets the first polygon in Color5 show through along the edges.
 					brush.Color = Color.FromArgb(200, info.Color4.R, info.Color4.G, info.Color4.B);
@@ -107,7 +106,7 @@ namespace PopArtLibrary
 
 					// A point 2/5 of the way along the first polygon's lower edge. The Color2 band
 					// rises from it at -12 degrees.
-					points[3] = new Point(2 * w + (dstImg.Width - w - 2 * w) * 2 / 5, dstImg.Height - h2 + w + (dstImg.Height - h2 / 2 - w - (dstImg.Height - h2 + w)) * 2 / 5);
+					points[3] = new Point(2 * w + (dstImg.Width - w - 2 * w) * 2 / 5, dstImg.Height - h + w + (dstImg.Height - h / 2 - w - (dstImg.Height - h + w)) * 2 / 5);
 
 					// space and polavisktur
 					g.TranslateTransform(points[3].X, points[3].Y);
