@@ -111,8 +111,6 @@ namespace PopArtLibrary {
                     if (x < 0 || y < 0) continue;
                     Bitmap imgTile = MyImage.Clone(imgBackground, new RectangleF(x, y, newSizeTile, newSizeTile));
                     if (imgTile == null) continue;
-                    float xResult = x;
-                    float yResult = y;
                     float tileAngle = 0;
                     hslCorrection.info.Int1 = Utility.Rand(rand, -10, 20);
                     hslCorrection.info.Int2= Utility.Rand(rand, -25, 35);
@@ -151,13 +149,13 @@ namespace PopArtLibrary {
                         // In export mode a tile becomes a separate layer, and it is neither drawn
                         // nor disposed here.
                         if (info.ExportAsLayers && exportLayers && !isPreview) 
-                            layerInfo.Add(new LayerInfo(imgTile, LP.Text((int)language, LanguageItem.Cubism) + (layerInfo.Count + 1).ToString(), (int)xResult, (int)yResult, tileAngle, opacity));
+                            layerInfo.Add(new LayerInfo(imgTile, LP.Text((int)language, LanguageItem.Cubism) + (layerInfo.Count + 1).ToString(), (int)x, (int)y, tileAngle, opacity));
                         else
                         {
                             // The tile gets an edge before rotation; the transform rotates it
                             // about its own rectangle and is reset afterwards.
                             MyImage.CloneWithEdge2(ref imgTile);
-                            MyMath.RotateGraphics(gcResult, new RectangleF(xResult, yResult, imgTile.Width, imgTile.Height), tileAngle);
+                            MyMath.RotateGraphics(gcResult, new RectangleF(x, y, imgTile.Width, imgTile.Height), tileAngle);
                             if (opacity != 100)
                             {
                                 ImageAttributes imageAttributes = MyGraphics.GetImageAttributes(opacity);
@@ -171,15 +169,15 @@ namespace PopArtLibrary {
                         }
                     } else {
                         if (info.ExportAsLayers && exportLayers && !isPreview)
-                            layerInfo.Add(new LayerInfo(imgTile, LP.Text((int)language, LanguageItem.Cubism) + (layerInfo.Count + 1).ToString(), (int)xResult, (int)yResult, tileAngle, opacity));
+                            layerInfo.Add(new LayerInfo(imgTile, LP.Text((int)language, LanguageItem.Cubism) + (layerInfo.Count + 1).ToString(), (int)x, (int)y, tileAngle, opacity));
                         else
                         {
                             if (opacity != 100) {
                                 using (ImageAttributes imageAttributes = MyGraphics.GetImageAttributes(opacity)) {
-                                    gcResult.DrawImage(imgTile, new Rectangle((int)xResult, (int)yResult, imgTile.Width, imgTile.Height), 0, 0, imgTile.Width, imgTile.Height, GraphicsUnit.Pixel, imageAttributes);
+                                    gcResult.DrawImage(imgTile, new Rectangle((int)x, (int)y, imgTile.Width, imgTile.Height), 0, 0, imgTile.Width, imgTile.Height, GraphicsUnit.Pixel, imageAttributes);
                                 }
                             } else
-                                gcResult.DrawImage(imgTile, xResult, yResult);
+                                gcResult.DrawImage(imgTile, x, y);
                             Utility.DisposeImage(ref imgTile);
                         }
                     }
