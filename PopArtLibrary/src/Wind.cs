@@ -56,8 +56,7 @@ namespace PopArtLibrary
         public override string GetParamName(int language, int index)
         {
             SetParam(index);
-            string s = info.listPar[0].GetName(language) + " = " + Utility.GetDirection(language, info.List1) + ", " + info.TextInt1(language, 1);
-            return s;
+            return info.listPar[0].GetName(language) + " = " + Utility.GetDirection(language, info.List1) + ", " + info.TextInt1(language, 1);
         }
 
         #endregion
@@ -113,14 +112,14 @@ namespace PopArtLibrary
 
                                 // The weight of the source pixel drops in a straight line from
                                 // nearly 1 beside the start to 1/a at the tip of the streak.
-                                float f = (float)(a - loopB) / (float)a;
-                                float f2 = 1.0f - f;
+                                float srcWeight = (float)(a - loopB) / (float)a;
+                                float dstWeight = 1.0f - srcWeight;
                                 // Later pixels can blend into streaks that earlier pixels already
                                 // wrote, so the results stack along the direction of travel.
-                                ptr[3] = (byte)(f2 * ptr[3] + f * pSrc[3]);
-                                ptr[2] = (byte)(f2 * ptr[2] + f * pSrc[2]);
-                                ptr[1] = (byte)(f2 * ptr[1] + f * pSrc[1]);
-                                ptr[0] = (byte)(f2 * ptr[0] + f * pSrc[0]);
+                                ptr[3] = (byte)(dstWeight * ptr[3] + srcWeight * pSrc[3]);
+                                ptr[2] = (byte)(dstWeight * ptr[2] + srcWeight * pSrc[2]);
+                                ptr[1] = (byte)(dstWeight * ptr[1] + srcWeight * pSrc[1]);
+                                ptr[0] = (byte)(dstWeight * ptr[0] + srcWeight * pSrc[0]);
                             }
                         }
                     }
