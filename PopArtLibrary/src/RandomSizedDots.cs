@@ -136,7 +136,7 @@ namespace PopArtLibrary
             if (info.Bool2)
             {
                 g.SmoothingMode = SmoothingMode.None;
-                // Square dots use a bigger inset than round ones. Line 463 halves it, giving a gap
+                // Square dots use a bigger inset than round ones. It is halved below, giving a gap
                 // of a quarter cell for squares and an eighth for circles on each side.
                 sizeMin = sizeUnit / 2;
             }
