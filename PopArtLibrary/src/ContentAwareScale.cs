@@ -53,157 +53,157 @@ namespace PopArtLibrary
             int width = srcImg.Width;
             int height = srcImg.Height;
             int left = (int) ((this.X1 * width) / 100f);
-            int num3 = (int) ((this.X2 * width) / 100f);
-            int num4 = (int) ((this.Y1 * height) / 100f);
-            int num5 = (int) ((this.Y2 * height) / 100f);
+            int right = (int) ((this.X2 * width) / 100f);
+            int top = (int) ((this.Y1 * height) / 100f);
+            int bottom = (int) ((this.Y2 * height) / 100f);
             // Canvas equal to the source means nothing moves, so a copy is returned without
             // resampling.
-            if (((left == 0) && (num3 == width)) && ((num4 == 0) && (num5 == height)))
+            if (((left == 0) && (right == width)) && ((top == 0) && (bottom == height)))
             {
                 return (Bitmap) srcImg.Clone();
             }
             RectangleF redRect = this.RedRect;
-            float num6 = (redRect.Width * width) / 100f;
-            float num7 = (redRect.Height * height) / 100f;
-            float num8 = (redRect.X * width) / 100f;
-            float num9 = num8 + num6;
-            float num10 = (redRect.Y * height) / 100f;
-            float num11 = num10 + num7;
+            float rectWidth = (redRect.Width * width) / 100f;
+            float rectHeight = (redRect.Height * height) / 100f;
+            float rectLeft = (redRect.X * width) / 100f;
+            float rectRight = rectLeft + rectWidth;
+            float rectTop = (redRect.Y * height) / 100f;
+            float rectBottom = rectTop + rectHeight;
             int unscaledWidth = width;
             int unscaledHeight = height;
-            int num14 = 0;
-            int num15 = 0;
+            int offsetX = 0;
+            int offsetY = 0;
             // Negative or past-edge bounds enlarge the working bitmap. Example: width 200, X1 =
             // -10 gives left = -20, so the working width becomes 220 and the source is drawn
-            // offset by num14 = 20.
-            if (((left < 0) || (num3 > width)) || ((num4 < 0) || (num5 > height)))
+            // offset by offsetX = 20.
+            if (((left < 0) || (right > width)) || ((top < 0) || (bottom > height)))
             {
                 if (left < 0)
                 {
                     unscaledWidth -= left;
                 }
-                if (num4 < 0)
+                if (top < 0)
                 {
-                    unscaledHeight -= num4;
+                    unscaledHeight -= top;
                 }
-                if (num3 > width)
+                if (right > width)
                 {
-                    unscaledWidth += num3 - width;
+                    unscaledWidth += right - width;
                 }
-                if (num5 > height)
+                if (bottom > height)
                 {
-                    unscaledHeight += num5 - height;
+                    unscaledHeight += bottom - height;
                 }
                 // Shifts the protected rectangle and right/bottom bounds by the same offset so
                 // everything is measured in working-bitmap coordinates with the canvas starting at
                 // 0.
                 if (left < 0)
                 {
-                    num14 = -left;
-                    num8 -= left;
-                    num9 = num8 + num6;
-                    num3 -= left;
+                    offsetX = -left;
+                    rectLeft -= left;
+                    rectRight = rectLeft + rectWidth;
+                    right -= left;
                     left = 0;
                 }
-                if (num4 < 0)
+                if (top < 0)
                 {
-                    num15 = -num4;
-                    num10 -= num4;
-                    num11 = num10 + num7;
-                    num5 -= num4;
-                    num4 = 0;
+                    offsetY = -top;
+                    rectTop -= top;
+                    rectBottom = rectTop + rectHeight;
+                    bottom -= top;
+                    top = 0;
                 }
-                if (num3 > unscaledWidth)
+                if (right > unscaledWidth)
                 {
-                    num3 = unscaledWidth;
+                    right = unscaledWidth;
                 }
-                if (num5 > unscaledHeight)
+                if (bottom > unscaledHeight)
                 {
-                    num5 = unscaledHeight;
+                    bottom = unscaledHeight;
                 }
             }
             // Scale factors for each band: source span outside the rectangle divided by
             // destination span. Example: rectangle starts at 70 px, source origin at 0, canvas
             // left at 0 after a 20 px shift gives (90 - 20) / 90 ≈ 0.78, so the left band is
             // squeezed into more pixels. A band of zero destination width makes the divisor zero.
-            float num16 = (num8 - num14) / ((float) (num8 - left));
-            float num17 = (num10 - num15) / ((float) (num10 - num4));
-            // Right band maps destination [num9, num3] back to source [num9 - num14, width]; the
+            float leftScale = (rectLeft - offsetX) / (rectLeft - left);
+            float topScale = (rectTop - offsetY) / (rectTop - top);
+            // Right band maps destination [rectRight, right] back to source [rectRight - offsetX, width]; the
             // bottom band does the same with heights.
-            float num18 = ((width + num14) - num9) / ((float) (num3 - num9));
-            float num19 = ((height + num15) - num11) / ((float) (num5 - num11));
+            float rightScale = ((width + offsetX) - rectRight) / (right - rectRight);
+            float bottomScale = ((height + offsetY) - rectBottom) / (bottom - rectBottom);
             Bitmap bitmap = MyImage.NewImage(srcImg, unscaledWidth, unscaledHeight);
             BitmapData srcData = Utility.LockBits(srcImg, width, height, ImageLockMode.ReadOnly);
             BitmapData dstData = bitmap.LockBits(new Rectangle(0, 0, unscaledWidth, unscaledHeight), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
             // Padding bytes at the end of each destination row, skipped after the inner loop; 4
             // bytes per pixel because the destination is locked as 32bpp ARGB.
-            int num20 = dstData.Stride - (unscaledWidth * 4);
+            int dstPadding = dstData.Stride - (unscaledWidth * 4);
             unsafe
             {
-                byte* numPtr = (byte*) srcData.Scan0.ToPointer();
-                byte* numPtr2 = (byte*) dstData.Scan0.ToPointer();
+                byte* srcPtr = (byte*) srcData.Scan0.ToPointer();
+                byte* dstPtr = (byte*) dstData.Scan0.ToPointer();
                 for (int i = 0; i < unscaledHeight; i++)
                 {
                     for (int j = 0; j < unscaledWidth; j++)
                     {
                         // Pixels outside the canvas are left untouched; in preview mode they stay
                         // visible in the enlarged bitmap.
-                        if (((j >= left) && (j <= num3)) && ((i >= num4) && (i <= num5)))
+                        if (((j >= left) && (j <= right)) && ((i >= top) && (i <= bottom)))
                         {
                             // Outside the protected rectangle on either axis: that axis is
                             // resampled while the other axis keeps the unscaled offset when it
                             // falls within the rectangle's span.
-                            if (((j < num8) || (j > num9)) || ((i < num10) || (i > num11)))
+                            if (((j < rectLeft) || (j > rectRight)) || ((i < rectTop) || (i > rectBottom)))
                             {
-                                float x = j - num14;
-                                float y = i - num15;
-                                if (j < num8)
+                                float x = j - offsetX;
+                                float y = i - offsetY;
+                                if (j < rectLeft)
                                 {
-                                    x = (j - left) * num16;
+                                    x = (j - left) * leftScale;
                                 }
-                                else if (j > num9)
+                                else if (j > rectRight)
                                 {
                                     // Right band starts at the rectangle's right edge in source
                                     // coordinates, so the rectangle and band meet without a seam.
-                                    x = (num9 - num14) + ((j - num9) * num18);
+                                    x = (rectRight - offsetX) + ((j - rectRight) * rightScale);
                                 }
-                                if (i < num10)
+                                if (i < rectTop)
                                 {
-                                    y = (i - num4) * num17;
+                                    y = (i - top) * topScale;
                                 }
-                                else if (i > num11)
+                                else if (i > rectBottom)
                                 {
-                                    y = (num11 - num15) + ((i - num11) * num19);
+                                    y = (rectBottom - offsetY) + ((i - rectBottom) * bottomScale);
                                 }
-                                ClampBicubic(width, height, x, y, numPtr2, numPtr, srcData.Stride);
+                                ClampBicubic(width, height, x, y, dstPtr, srcPtr, srcData.Stride);
                             }
-                            else if (((j >= num14) && (i >= num15)) && (((j - num14) < width) && ((i - num15) < height)))
+                            else if (((j >= offsetX) && (i >= offsetY)) && (((j - offsetX) < width) && ((i - offsetY) < height)))
                             {
                                 // Source is read as 4 bytes per pixel, which relies on
                                 // Utility.LockBits yielding a 32-bit layout.
-                                byte* numPtr3 = (numPtr + ((i - num15) * srcData.Stride)) + ((j - num14) * 4);
-                                numPtr2[3] = numPtr3[3];
-                                numPtr2[2] = numPtr3[2];
-                                numPtr2[1] = numPtr3[1];
-                                numPtr2[0] = numPtr3[0];
+                                byte* srcPixel = (srcPtr + ((i - offsetY) * srcData.Stride)) + ((j - offsetX) * 4);
+                                dstPtr[3] = srcPixel[3];
+                                dstPtr[2] = srcPixel[2];
+                                dstPtr[1] = srcPixel[1];
+                                dstPtr[0] = srcPixel[0];
                             }
                         }
-                        numPtr2 += 4;
+                        dstPtr += 4;
                     }
-                    numPtr2 += num20;
+                    dstPtr += dstPadding;
                 }
             }
             Utility.UnlockBits(srcImg, srcData);
             Utility.UnlockBits(bitmap, dstData);
             // Preview keeps the full working bitmap; the final result is cropped to the canvas
-            // from (left, num4) to (num3, num5).
+            // from (left, top) to (right, bottom).
             if (!base.isPreview)
             {
-                width = num3 - left;
-                height = num5 - num4;
+                width = right - left;
+                height = bottom - top;
                 Bitmap image = MyImage.NewImage(srcImg, width, height);
                 Graphics graphics = Graphics.FromImage(image);
-                graphics.DrawImage(bitmap, -left, -num4);
+                graphics.DrawImage(bitmap, -left, -top);
                 graphics.Dispose();
                 Utility.DisposeImage(ref bitmap);
                 bitmap = image;
@@ -231,9 +231,9 @@ namespace PopArtLibrary
                 case 8:
                 case 10:
                 {
-                    float num2 = Math.Max((float) 0f, this.X1);
-                    float num3 = Math.Min((float) 100f, this.X2);
-                    tothis.X = Utility.Clamp(x, num2, num3);
+                    float minX = Math.Max(0f, this.X1);
+                    float maxX = Math.Min(100f, this.X2);
+                    tothis.X = Utility.Clamp(x, minX, maxX);
                     tothis.Width = Math.Max(this.minSize, redRect.Width - (tothis.X - redRect.X));
                     break;
                 }
@@ -252,9 +252,9 @@ namespace PopArtLibrary
                 case 8:
                 case 9:
                 {
-                    float num4 = Math.Max((float) 0f, this.Y1);
-                    float num5 = Math.Min((float) 100f, this.Y2);
-                    tothis.Y = Utility.Clamp(y, num4, num5);
+                    float minY = Math.Max(0f, this.Y1);
+                    float maxY = Math.Min(100f, this.Y2);
+                    tothis.Y = Utility.Clamp(y, minY, maxY);
                     tothis.Height = Math.Max(this.minSize, redRect.Height - (tothis.Y - redRect.Y));
                     break;
                 }
@@ -305,24 +305,24 @@ namespace PopArtLibrary
             set
             {
                 RectangleF tof = value;
-                float num = Math.Max((float) 0f, this.X1);
-                float num2 = Math.Max((float) 0f, this.Y1);
-                float num3 = Math.Min((float) 100f, this.X2);
-                float num4 = Math.Min((float) 100f, this.Y2);
-                if (((tof.X + tof.Width) <= num) || (tof.X >= num3))
+                float minX = Math.Max(0f, this.X1);
+                float minY = Math.Max(0f, this.Y1);
+                float maxX = Math.Min(100f, this.X2);
+                float maxY = Math.Min(100f, this.Y2);
+                if (((tof.X + tof.Width) <= minX) || (tof.X >= maxX))
                 {
                     return;
                 }
-                if (((tof.Y + tof.Height) <= num2) || (tof.Y >= num4))
+                if (((tof.Y + tof.Height) <= minY) || (tof.Y >= maxY))
                 {
                     return;
                 }
-                RectangleF rect = new RectangleF(num, num2, num3 - num, num4 - num2);
+                RectangleF rect = new RectangleF(minX, minY, maxX - minX, maxY - minY);
                 tof.Intersect(rect);
                 base.info.points[2, 0].X = tof.X;
                 base.info.points[2, 0].Y = tof.Y;
-                base.info.points[3, 0].X = Math.Max((float) this.minSize, tof.Width);
-                base.info.points[3, 0].Y = Math.Max((float) this.minSize, tof.Height);
+                base.info.points[3, 0].X = Math.Max(this.minSize, tof.Width);
+                base.info.points[3, 0].Y = Math.Max(this.minSize, tof.Height);
             }
         }
 
@@ -366,15 +366,15 @@ namespace PopArtLibrary
         /// </summary>
         public Size GetSize(Bitmap srcImg)
         {
-            int num = srcImg.Width;
-            int num2 = srcImg.Height;
-            int num3 = (int) ((this.X1 * num) / 100f);
-            int num4 = (int) ((this.X2 * num) / 100f);
-            int num5 = (int) ((this.Y1 * num2) / 100f);
-            int num6 = (int) ((this.Y2 * num2) / 100f);
-            num = num4 - num3;
-            num2 = num6 - num5;
-            return new Size(num, num2);
+            int width = srcImg.Width;
+            int height = srcImg.Height;
+            int left = (int) ((this.X1 * width) / 100f);
+            int right = (int) ((this.X2 * width) / 100f);
+            int top = (int) ((this.Y1 * height) / 100f);
+            int bottom = (int) ((this.Y2 * height) / 100f);
+            width = right - left;
+            height = bottom - top;
+            return new Size(width, height);
         }
     }
 }
