@@ -80,14 +80,14 @@ namespace PopArtLibrary
 			{
 				if (Utility.ValidString(file))
 				{
-					string[] array = this.filterIO.Split(file);
-					int num = 0;
-					this.Background = (RenleZa.BackgroundType)int.Parse(array[num++]);
-					this.DaliStyle = bool.Parse(array[num++]);
-					this.Cubes = bool.Parse(array[num++]);
-					this.Color1 = (FilterIO.StringToColor(array[num++]));
-					this.Color2 = (FilterIO.StringToColor(array[num++]));
-					this.info.filter1.OpenCSV(array[num++]);
+					string[] values = this.filterIO.Split(file);
+					int index = 0;
+					this.Background = (RenleZa.BackgroundType)int.Parse(values[index++]);
+					this.DaliStyle = bool.Parse(values[index++]);
+					this.Cubes = bool.Parse(values[index++]);
+					this.Color1 = (FilterIO.StringToColor(values[index++]));
+					this.Color2 = (FilterIO.StringToColor(values[index++]));
+					this.info.filter1.OpenCSV(values[index++]);
 				}
 			}
 			catch (Exception ex)
@@ -110,26 +110,26 @@ namespace PopArtLibrary
 			base.RandomValues();
 			this.info.Bool1 = (Utility.Rand(this.rand, 100) > 50);
 			this.info.Bool2 = (Utility.Rand(this.rand, 100) > 66);
-			int num = Utility.Rand(this.rand, 100);
-			if (num > 80)
+			int roll = Utility.Rand(this.rand, 100);
+			if (roll > 80)
 			{
 				this.Background = RenleZa.BackgroundType.Color;
 			}
 			else
 			{
-			if (num > 60)
+			if (roll > 60)
 			{
 				this.Background = RenleZa.BackgroundType.TwoColor;
 			}
 			else
 			{
-			if (num > 40)
+			if (roll > 40)
 			{
 				this.Background = RenleZa.BackgroundType.Gradient;
 			}
 			else
 			{
-			if (num > 20)
+			if (roll > 20)
 			{
 				this.Background = RenleZa.BackgroundType.Blue;
 			}}}}
@@ -206,9 +206,9 @@ namespace PopArtLibrary
 		public override Bitmap Apply(Bitmap srcImg, LanguageType language)
 		{
 			this.layerInfo.Clear();
-			int num = srcImg.Width;
-			int num2 = srcImg.Height;
-			Bitmap srcImg2;
+			int width = srcImg.Width;
+			int height = srcImg.Height;
+			Bitmap dstImg;
 			// The Blue background is a vertical three-stop gradient, with a colour-shifted copy of
 			// the source blended over it at opacity 40.
 			if (this.Background == RenleZa.BackgroundType.Blue)
@@ -219,12 +219,12 @@ namespace PopArtLibrary
 				mCGradient.SetColor(0, Color.SteelBlue);
 				mCGradient.SetColor(1, Color.FromArgb(99, 184, 255));// SkyBlue1
 				mCGradient.SetColor(2, Color.White);
-				srcImg2 = mCGradient.Apply(srcImg);
+				dstImg = mCGradient.Apply(srcImg);
 				mCGradient.Dispose();
-				Graphics graphics = Graphics.FromImage(srcImg2);
+				Graphics graphics = Graphics.FromImage(dstImg);
 				Bitmap image = new RedGreenBlue(-25, 0, 25, 0).Apply(srcImg);
 				ImageAttributes imageAttr = MyGraphics.GetImageAttributes(40);
-				graphics.DrawImage(image, new Rectangle(0, 0, num, num2), 0, 0, num, num2, GraphicsUnit.Pixel, imageAttr);
+				graphics.DrawImage(image, new Rectangle(0, 0, width, height), 0, 0, width, height, GraphicsUnit.Pixel, imageAttr);
 				Utility.DisposeImage(ref image);
 				imageAttr.Dispose();
 				imageAttr = null;
@@ -233,71 +233,71 @@ namespace PopArtLibrary
 			}
 			else
 			{
-				srcImg2 = Utility.GetBackGroundImage(srcImg, srcImg.Width, srcImg.Height, this.Background, this.info.Color2, this.MCGradient, this.textureBrush);
+				dstImg = Utility.GetBackGroundImage(srcImg, srcImg.Width, srcImg.Height, this.Background, this.info.Color2, this.MCGradient, this.textureBrush);
 			}
 			// A fallback in case GetBackGroundImage returns no image, so a white canvas is always
 			// drawn on.
-			if (srcImg2 == null)
+			if (dstImg == null)
 			{
-				srcImg2 = MyImage.NewImage(srcImg, Color.White);
+				dstImg = MyImage.NewImage(srcImg, Color.White);
 			}
-			Graphics graphics2 = Graphics.FromImage(srcImg2);
-			graphics2.SmoothingMode = SmoothingMode.AntiAlias;
-			graphics2.InterpolationMode = InterpolationMode.HighQualityBilinear;
-			graphics2.PixelOffsetMode = PixelOffsetMode.Half;
+			Graphics dstGraphics = Graphics.FromImage(dstImg);
+			dstGraphics.SmoothingMode = SmoothingMode.AntiAlias;
+			dstGraphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
+			dstGraphics.PixelOffsetMode = PixelOffsetMode.Half;
 			MapImage mapImage = new MapImage(this.Cubes ? EffectType.Kaleidoscope : EffectType.Mandala);
 			// Sets the number of columns: 5 for portrait images, otherwise 6*width/height, capped
 			// at 8. For example, 1200x800 gives 9, which is capped to 8.
-			int num3 = 5;
-			int num4;
-			if (num > 5 * num2 / 6)
+			int columns = 5;
+			int baseSize;
+			if (width > 5 * height / 6)
 			{
-				num3 = Math.Min(8, num * 6 / num2);
+				columns = Math.Min(8, width * 6 / height);
 			}
-			num4 = Math.Min(num, num2) / 5;
+			baseSize = Math.Min(width, height) / 5;
 			Bitmap img = null;
 			// The non-Dali style maps the centred square crop only once and reuses that single
 			// image for every tile.
 			if (!this.DaliStyle)
 			{
-				int num5 = Math.Min(num, num2);
-				Bitmap srcImg3 = MyImage.Clone(srcImg, new Rectangle((num - num5) / 2, (num2 - num5) / 2, num5, num5));
-				img = mapImage.Apply(srcImg3);
-				Utility.DisposeImage(ref srcImg3);
+				int cropSize = Math.Min(width, height);
+				Bitmap squareImg = MyImage.Clone(srcImg, new Rectangle((width - cropSize) / 2, (height - cropSize) / 2, cropSize, cropSize));
+				img = mapImage.Apply(squareImg);
+				Utility.DisposeImage(ref squareImg);
 			}
 			// Tiles are drawn from the smallest (i = 12) to the largest (i = 1), so larger tiles
 			// end up on top. The first three rows are skipped while i > 8, and rows stop once
-			// k*num4 passes the height.
+			// k*baseSize passes the height.
 			int i = 12;
 			while (i >= 1)
 			{
 				int j = 0;
-				while (j < num3)
+				while (j < columns)
 				{
 					int k = 0;
 					while (k < 100)
 					{
 						if (k >= 3 || i <= 8)
 						{	
-							if (k * num4 > num2)
+							if (k * baseSize > height)
 							{
 								break;
 							}
-							// The tile size shrinks as i grows, e.g. num4 = 100 gives 100 at i = 1
+							// The tile size shrinks as i grows, e.g. baseSize = 100 gives 100 at i = 1
 							// and 15 at i = 12. Rows from k >= 3 onward are shifted left by
-							// num4/3.
-							int num6 = num4 * 2 / (i + 1);
-							int num7 = Math.Max(0, (num - num3 * num6) / 2);
-							int num8 = num7 + j * num6;
-							int num9 = num7 + k * num6;
+							// baseSize/3.
+							int tileSize = baseSize * 2 / (i + 1);
+							int margin = Math.Max(0, (width - columns * tileSize) / 2);
+							int tileX = margin + j * tileSize;
+							int tileY = margin + k * tileSize;
 							if (this.DaliStyle)
 							{
 								// The crop is clamped so it stays inside the source, but it only
-								// works when num6 is no larger than the width and height.
-								Bitmap bitmap = MyImage.Clone(srcImg, new Rectangle(Math.Min(num - num6, num8), Math.Min(num2 - num6, num9), num6, num6));
+								// works when tileSize is no larger than the width and height.
+								Bitmap bitmap = MyImage.Clone(srcImg, new Rectangle(Math.Min(width - tileSize, tileX), Math.Min(height - tileSize, tileY), tileSize, tileSize));
 								mapImage.Apply(ref bitmap);
-								int x = num8 - ((k >= 3) ? (num4 / 3) : 0) + (num6 - bitmap.Width) / 2;
-								int y = num9 + (num6 - bitmap.Height) / 2;
+								int x = tileX - ((k >= 3) ? (baseSize / 3) : 0) + (tileSize - bitmap.Width) / 2;
+								int y = tileY + (tileSize - bitmap.Height) / 2;
 								// When exporting layers, each tile bitmap is handed to layerInfo
 								// and is not disposed here.
 								if (this.info.ExportAsLayers && this.exportLayers && !this.isPreview)
@@ -306,27 +306,26 @@ namespace PopArtLibrary
 								}
 								else
 								{
-									graphics2.DrawImage(bitmap, x, y);
+									dstGraphics.DrawImage(bitmap, x, y);
 									Utility.DisposeImage(ref bitmap);
 								}
 							}
 							else
 							{
-								int height2;
-								int num10 = height2 = num6;
+								int scaledSize = tileSize;
 								// Each tile is scaled to 63.7% of its cell and centred in that
 								// cell.
-								num10 = (num10 * 637) / 1000;
-								int x2 = num8 - ((k >= 3) ? (num4 / 3) : 0) + (height2 - num10) / 2;
-								int y2 = num9 + (height2 - num10) / 2;
+								scaledSize = (scaledSize * 637) / 1000;
+								int x2 = tileX - ((k >= 3) ? (baseSize / 3) : 0) + (tileSize - scaledSize) / 2;
+								int y2 = tileY + (tileSize - scaledSize) / 2;
 								if (this.info.ExportAsLayers && this.exportLayers && !this.isPreview)
 								{
-									Bitmap bitmap2 = new Resize(num10, num10, InterpolationMode.Bicubic).Apply(img);
-									this.layerInfo.Add(new LayerInfo(bitmap2, LP.Text((int)language, this.Cubes ? LanguageItem.Cube : LanguageItem.Star) + (layerInfo.Count + 1).ToString(), x2, y2, 0f, 100));
+									Bitmap tileImage = new Resize(scaledSize, scaledSize, InterpolationMode.Bicubic).Apply(img);
+									this.layerInfo.Add(new LayerInfo(tileImage, LP.Text((int)language, this.Cubes ? LanguageItem.Cube : LanguageItem.Star) + (layerInfo.Count + 1).ToString(), x2, y2, 0f, 100));
 								}
 								else
 								{
-									graphics2.DrawImage(img, new Rectangle(x2, y2, num10, num10), 0, 0, img.Width, img.Height, GraphicsUnit.Pixel);
+									dstGraphics.DrawImage(img, new Rectangle(x2, y2, scaledSize, scaledSize), 0, 0, img.Width, img.Height, GraphicsUnit.Pixel);
 								}
 							}
 						}
@@ -336,17 +335,17 @@ namespace PopArtLibrary
 				}
 			i--;
 			}
-			graphics2.Dispose();
-			graphics2 = null;
+			dstGraphics.Dispose();
+			dstGraphics = null;
 			Utility.DisposeImage(ref img);
 			// When exporting, the background is kept in bgImg as well as being returned, and the
 			// previous bgImg is disposed first.
 			if (this.info.ExportAsLayers && this.exportLayers && !this.isPreview)
 			{
 				Utility.DisposeImage(ref this.bgImg);
-				this.bgImg = srcImg2;
+				this.bgImg = dstImg;
 			}
-			return srcImg2;
+			return dstImg;
 		}
 	}
 }
