@@ -36,7 +36,7 @@ namespace RenleZa
 
     public override IFilter Clone()
     {
-      return this.Clone((IFilter) new DropShadow());
+      return this.Clone(new DropShadow());
     }
 
     public override int GetParamCount()
@@ -72,15 +72,15 @@ namespace RenleZa
     /// </summary>
     public Point OrgImagePosition(Bitmap srcImg)
     {
-      int int1 = this.info.Int1;
-      int int2 = this.info.Int2;
-      int int3 = info.Int3;
-      int num1 = Math.Abs(int1) + 2 * int3;
-      int num2 = Math.Abs(int2) + 2 * int3;
-      int width = num1 / 2;
-      int height = num2 / 2;
-      int x = width - int1 / 2 - 3 * int3 / 4;
-      int y = height - int2 / 2 - 3 * int3 / 4;
+      int shadowX = this.info.Int1;
+      int shadowY = this.info.Int2;
+      int blurRadius = info.Int3;
+      int extraWidth = Math.Abs(shadowX) + 2 * blurRadius;
+      int extraHeight = Math.Abs(shadowY) + 2 * blurRadius;
+      int marginX = extraWidth / 2;
+      int marginY = extraHeight / 2;
+      int x = marginX - shadowX / 2 - 3 * blurRadius / 4;
+      int y = marginY - shadowY / 2 - 3 * blurRadius / 4;
       return new Point(x, y);
     }
 
@@ -92,89 +92,89 @@ namespace RenleZa
     {
       int width = srcImg.Width;
       int height = srcImg.Height;
-      Bitmap bitmap = (Bitmap) srcImg.Clone();
-      BitmapData bitmapdata = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+      Bitmap shadow = (Bitmap) srcImg.Clone();
+      BitmapData bitmapdata = shadow.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
       // Padding bytes at the end of each row, skipped after the inner loop.
-      int num1 = bitmapdata.Stride - width * 4;
+      int padding = bitmapdata.Stride - width * 4;
       // Transparent mode scales alpha by (strength+50)/100, e.g. 50% gives 1.0 and 100% gives 1.5.
       // Opaque mode scales the colour by 64*(100-strength)/50/255, so 50% gives about 0.25 and
       // 100% gives 0.
-      float num2 = info.Bool1 ? (float) (this.info.Int4 + 50) / 100f : 64f * ((float) (100 - this.info.Int4) / 50f) / byte.MaxValue;
+      float factor = info.Bool1 ? (float) (this.info.Int4 + 50) / 100f : 64f * ((float) (100 - this.info.Int4) / 50f) / byte.MaxValue;
       byte* scan0 = (byte*) bitmapdata.Scan0.ToPointer();
-      for (int index1 = 0; index1 < height; ++index1)
+      for (int y = 0; y < height; ++y)
       {
-        for (int index2 = 0; index2 < width; ++index2)
+        for (int x = 0; x < width; ++x)
         {
           if (this.info.Bool1)
           {
             // Clamped to 255 because the factor can exceed 1 and the byte cast would otherwise
             // wrap.
-            scan0[3] = (byte) Math.Min((float) scan0[3] * num2, (float) byte.MaxValue);
+            scan0[3] = (byte) Math.Min((float) scan0[3] * factor, (float) byte.MaxValue);
             scan0[2] = (byte) 0;
             scan0[1] = (byte) 0;
             *scan0 = (byte) 0;
           }
           else
           {
-            scan0[2] = (byte) ((double) this.info.Color1.R * (double) num2);
-            scan0[1] = (byte) ((double) this.info.Color1.G * (double) num2);
-            *scan0 = (byte) ((double) this.info.Color1.B * (double) num2);
+            scan0[2] = (byte) ((double) this.info.Color1.R * (double) factor);
+            scan0[1] = (byte) ((double) this.info.Color1.G * (double) factor);
+            *scan0 = (byte) ((double) this.info.Color1.B * (double) factor);
           }
           scan0 += 4;
         }
-        scan0 += num1;
+        scan0 += padding;
       }
-      Utility.UnlockBits(bitmap, bitmapdata);
-      Bitmap bitmap1 = (Bitmap) null;
-      int integer = info.Int3;
-      this.gaussianBlur.info.Int1 = integer;
+      Utility.UnlockBits(shadow, bitmapdata);
+      Bitmap result = null;
+      int blurRadius = info.Int3;
+      this.gaussianBlur.info.Int1 = blurRadius;
       // Keep-canvas mode: the shadow is offset inside the original bounds, so any part shifted
       // past the edge is lost.
       if (this.info.Bool2)
       {
-        bitmap1 = this.info.Bool1 ? MyImage.NewImage(srcImg) : MyImage.NewImage(srcImg, this.info.Color1);
-        Graphics graphics = Graphics.FromImage((Image) bitmap1);
-        graphics.DrawImage((Image) bitmap, info.Int1, info.Int2);
+        result = this.info.Bool1 ? MyImage.NewImage(srcImg) : MyImage.NewImage(srcImg, this.info.Color1);
+        Graphics graphics = Graphics.FromImage(result);
+        graphics.DrawImage(shadow, info.Int1, info.Int2);
         graphics.Dispose();
         // Blur runs before the source is drawn on top, so only the shadow is softened.
-        this.gaussianBlur.Apply(ref bitmap1);
-        Graphics g = Graphics.FromImage((Image) bitmap1);
-        g.DrawImage((Image) srcImg, 0, 0);
+        this.gaussianBlur.Apply(ref result);
+        Graphics g = Graphics.FromImage(result);
+        g.DrawImage(srcImg, 0, 0);
         g.Dispose();
       }
       else
       {
-        int num3 = info.Int1;
-        int num4 = info.Int2;
+        int shadowX = info.Int1;
+        int shadowY = info.Int2;
         // The canvas grows by the offset plus twice the blur radius on each axis, e.g. offset 5
         // and blur 60 adds 125 px.
-        int num5 = Math.Abs(num3) + 2 * integer;
-        int num6 = Math.Abs(num4) + 2 * integer;
-        int num7 = num5 / 2;
-        int num8 = num6 / 2;
-        bitmap1 = this.info.Bool1 ? MyImage.NewImage(srcImg, width + num5, height + num6) : MyImage.NewImage(srcImg, width + num5, height + num6, this.info.Color1);
-        Graphics graphics = Graphics.FromImage((Image) bitmap1);
-        graphics.DrawImage((Image) bitmap, num7 + num3 / 2, num8 + num4 / 2, width, height);
+        int extraWidth = Math.Abs(shadowX) + 2 * blurRadius;
+        int extraHeight = Math.Abs(shadowY) + 2 * blurRadius;
+        int marginX = extraWidth / 2;
+        int marginY = extraHeight / 2;
+        result = this.info.Bool1 ? MyImage.NewImage(srcImg, width + extraWidth, height + extraHeight) : MyImage.NewImage(srcImg, width + extraWidth, height + extraHeight, this.info.Color1);
+        Graphics graphics = Graphics.FromImage(result);
+        graphics.DrawImage(shadow, marginX + shadowX / 2, marginY + shadowY / 2, width, height);
         graphics.Dispose();
-        this.gaussianBlur.Apply(ref bitmap1);
-        Graphics g = Graphics.FromImage((Image) bitmap1);
-        g.DrawImage((Image) srcImg, num7 - num3 / 2, num8 - num4 / 2);
+        this.gaussianBlur.Apply(ref result);
+        Graphics g = Graphics.FromImage(result);
+        g.DrawImage(srcImg, marginX - shadowX / 2, marginY - shadowY / 2);
         g.Dispose();
         try
         {
           // Crops 3/4 of the blur radius from each side, e.g. blur 60 trims 45 px per edge; this
           // must stay in step with OrgImagePosition.
-          Bitmap image = MyImage.Clone(bitmap1, new Rectangle(3 * integer / 4, 3 * integer / 4, bitmap1.Width - 3 * integer / 2, bitmap1.Height - 3 * integer / 2));
-          Utility.DisposeImage(ref bitmap1);
-          bitmap1 = image;
+          Bitmap image = MyImage.Clone(result, new Rectangle(3 * blurRadius / 4, 3 * blurRadius / 4, result.Width - 3 * blurRadius / 2, result.Height - 3 * blurRadius / 2));
+          Utility.DisposeImage(ref result);
+          result = image;
         }
         catch (Exception ex)
         {
           MyMsgBox.ErrorBoxDev(ex);
         }
       }
-      Utility.DisposeImage(ref bitmap);
-      return bitmap1;
+      Utility.DisposeImage(ref shadow);
+      return result;
     }
   }
 }
