@@ -73,38 +73,38 @@ namespace PopArtLibrary
             int width = srcImg.Width;
             int height = srcImg.Height;
             double[,,] offset = new double[width, height, 2];
-            Point point = default(Point);
-            point.X = width / 2;
-            point.Y = height / 2;
+            Point center = default(Point);
+            center.X = width / 2;
+            center.Y = height / 2;
             for (int i = 0; i < width; i++)
             {
                 for (int j = 0; j < height; j++)
                 {
-                    int num3 = i - point.X;
-                    int num4 = j - point.Y;
-                    double num5 = Math.Atan2(num4, num3);
-                    double a = MyMath.Pythagoras(num3, num4);
+                    int dx = i - center.X;
+                    int dy = j - center.Y;
+                    double angle = Math.Atan2(dy, dx);
+                    double distance = MyMath.Pythagoras(dx, dy);
                     // Distortion is strongest along the 45-degree diagonal and zero at right
                     // angles to it, curling one corner pair.
-                    double num7 = Math.Cos(num5 - 0.78539816339744828);
+                    double weight = Math.Cos(angle - 0.78539816339744828);
                     // Radius grows by up to Int1 percent. Example: size 50 on the diagonal samples
                     // at 1.5 times the distance.
-                    double num8 = a + (((info.Int1 * a) * num7) * num7 / 100.0);
-                    double num9 = point.X + (num8 * Math.Cos(num5));
+                    double radius = distance + (((info.Int1 * distance) * weight) * weight / 100.0);
+                    double srcX = center.X + (radius * Math.Cos(angle));
                     // Samples outside the image map to the top-left pixel for both coordinates, so
                     // curled-away areas take that colour.
-                    if ((num9 >= 0.0) && (num9 < width))
+                    if ((srcX >= 0.0) && (srcX < width))
                     {
-                        offset[i, j, 0] = num9;
+                        offset[i, j, 0] = srcX;
                     }
                     else
                     {
                         offset[i, j, 0] = offset[i, j, 1] = 0.0;
                     }
-                    double num10 = point.Y + (num8 * Math.Sin(num5));
-                    if (((num10 >= 0.0) && (num10 < height)) && ((num9 >= 0.0) && (num9 < width)))
+                    double srcY = center.Y + (radius * Math.Sin(angle));
+                    if (((srcY >= 0.0) && (srcY < height)) && ((srcX >= 0.0) && (srcX < width)))
                     {
-                        offset[i, j, 1] = num10;
+                        offset[i, j, 1] = srcY;
                     }
                     else
                     {
