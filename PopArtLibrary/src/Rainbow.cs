@@ -67,13 +67,13 @@ namespace PopArtLibrary
 			int height = srcImg.Height;
 			// Horizon row as a share of height: position 60 on a 1000-pixel image puts it at row
 			// 600.
-			float num = height;
-			num *= (float)base.info.Int2;
-			num /= 100f;
-			float num2 = base.info.Int3 / 100f;
+			float horizonY = height;
+			horizonY *= (float)base.info.Int2;
+			horizonY /= 100f;
+			float scale = base.info.Int3 / 100f;
 			// Drawing square sized from the larger side, so the arc spans the picture in either
 			// orientation: size 200 on 800x600 gives 1600.
-			float num3 = Math.Max(num2 * width, num2 * height);
+			float squareSize = Math.Max(scale * width, scale * height);
 			Bitmap bitmap = MyImage.NewImage(srcImg);
 			Graphics graphics = Graphics.FromImage(bitmap);
 			// With mirroring on, the placement is measured from the right edge and the square
@@ -82,16 +82,16 @@ namespace PopArtLibrary
 			{
 				// The square's top sits 0.4 of its size above the horizon, so only the upper part
 				// of the arc lies above the cut.
-				this.mcGradient.Draw(graphics, new RectangleF((float)width * (float)(100 - base.info.Int1) / 100f - num3, num - 0.4f * num3, num3, num3));
+				this.mcGradient.Draw(graphics, new RectangleF((float)width * (float)(100 - base.info.Int1) / 100f - squareSize, horizonY - 0.4f * squareSize, squareSize, squareSize));
 			}
 			else
 			{
-				this.mcGradient.Draw(graphics, new RectangleF((float)width * (float)base.info.Int1 / 100f, num - 0.4f * num3, num3, num3));
+				this.mcGradient.Draw(graphics, new RectangleF((float)width * (float)base.info.Int1 / 100f, horizonY - 0.4f * squareSize, squareSize, squareSize));
 			}
 			graphics.Dispose();
 			graphics = null;
 			BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
-			int num4 = bitmapData.Stride - width * 4;
+			int padding = bitmapData.Stride - width * 4;
 			byte* ptr = (byte*)((void*)bitmapData.Scan0);
 			int i = 0;
 			while (i < height)
@@ -101,22 +101,22 @@ namespace PopArtLibrary
 				{
 					// Everything below the horizon is made fully transparent so the arc ends at
 					// that line.
-					if ((float)i > num)
+					if ((float)i > horizonY)
 					{
 						ptr[3] = 0;
 					}
 					j++;
 					ptr += 4;
 				}
-				ptr += num4;
+				ptr += padding;
 				i++;
 			}
 			Utility.UnlockBits(bitmap, bitmapData);
 			// The heavy blur spreads the colour bands and also fades the hard cut at the horizon.
 			GaussianBlur gaussianBlur = new GaussianBlur(75);
 			gaussianBlur.Apply(ref bitmap);
-			Bitmap bitmap2 = (Bitmap)srcImg.Clone();
-			graphics = Graphics.FromImage(bitmap2);
+			Bitmap result = (Bitmap)srcImg.Clone();
+			graphics = Graphics.FromImage(result);
 			// At 100 the overlay is drawn directly; any other value goes through image attributes
 			// built from Int4.
 			if (base.info.Int4 == 100)
@@ -133,7 +133,7 @@ namespace PopArtLibrary
 			graphics.Dispose();
 			graphics = null;
 			Utility.DisposeImage(ref bitmap);
-			return base.ApplyBrush(srcImg, bitmap2);
+			return base.ApplyBrush(srcImg, result);
 		}
 	}
 }
