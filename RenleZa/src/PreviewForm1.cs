@@ -833,31 +833,31 @@ namespace RenleZa
 
             try
             {
-                string text1 = "";
-                string text2 = "";
+                string firstLabel = "";
+                string secondLabel = "";
                 int lang = staticVariables.language;
 
                 // Indexes 2 and 3 share labels. Any other index, including -1 when nothing is
                 // selected, leaves both texts empty, and the labels are cleared.
                 if (cmbList1.SelectedIndex == 0)
                 {
-                    text1 = LP.Text(lang, LanguageItem.Left);
-                    text2 = LP.Text(lang, LanguageItem.Right);
+                    firstLabel = LP.Text(lang, LanguageItem.Left);
+                    secondLabel = LP.Text(lang, LanguageItem.Right);
                 }
                 else if (cmbList1.SelectedIndex == 1)
                 {
-                    text1 = LP.Text(lang, LanguageItem.RightLeft);
-                    text2 = LP.Text(lang, LanguageItem.Middle);
+                    firstLabel = LP.Text(lang, LanguageItem.RightLeft);
+                    secondLabel = LP.Text(lang, LanguageItem.Middle);
                 }
                 else if (cmbList1.SelectedIndex == 2)
                 {
-                    text1 = LP.Text(lang, LanguageItem.Surround);
-                    text2 = LP.Text(lang, LanguageItem.Center);
+                    firstLabel = LP.Text(lang, LanguageItem.Surround);
+                    secondLabel = LP.Text(lang, LanguageItem.Center);
                 }
                 else if (cmbList1.SelectedIndex == 3)
                 {
-                    text1 = LP.Text(lang, LanguageItem.Surround);
-                    text2 = LP.Text(lang, LanguageItem.Center);
+                    firstLabel = LP.Text(lang, LanguageItem.Surround);
+                    secondLabel = LP.Text(lang, LanguageItem.Center);
                 }
 
 
@@ -865,13 +865,13 @@ namespace RenleZa
                 // lists 2 and 3 instead.
                 if (effect == EffectType.Gradient)
                 {
-                    lblColor1.Text = text1;
-                    lblColor2.Text = text2;
+                    lblColor1.Text = firstLabel;
+                    lblColor2.Text = secondLabel;
                 }
                 else if (effect == EffectType.TransparencyGradient)
                 {
-                    lblList2.Text = text1;
-                    lblList3.Text = text2;
+                    lblList2.Text = firstLabel;
+                    lblList3.Text = secondLabel;
                 }
             }
             catch (Exception ex)
