@@ -28,28 +28,28 @@ namespace PopArtLibrary
             this.info.Bool2 = Utility.Rand(this.rand, 100) < 75;
             // The roll picks one colour scheme: above 80 light walls on dark, above 60 the
             // reverse, above 40 a five-colour palette, otherwise darker copies of Color3.
-            int num = Utility.Rand(this.rand, 100);
-            if (num > 80)
+            int roll = Utility.Rand(this.rand, 100);
+            if (roll > 80)
             {
                 this.info.Color2 = ColorSpace.PMS.GetLightColor(this.rand);
                 this.info.Color3 = ColorSpace.PMS.GetLightColor(this.rand);
                 this.info.Color4 = ColorSpace.PMS.GetDarkColor(this.rand);
                 this.info.Color5 = ColorSpace.PMS.GetDarkColor(this.rand);
             }
-            else if (num > 60)
+            else if (roll > 60)
             {
                 this.info.Color2 = ColorSpace.PMS.GetDarkColor(this.rand);
                 this.info.Color3 = ColorSpace.PMS.GetDarkColor(this.rand);
                 this.info.Color4 = ColorSpace.PMS.GetLightColor(this.rand);
                 this.info.Color5 = ColorSpace.PMS.GetLightColor(this.rand);
             }
-            else if (num > 40)
+            else if (roll > 40)
             {
-                Color[] array = ColorSpace.MyPaletteList.RandomPalette(this.rand, 5);
+                Color[] palette = ColorSpace.MyPaletteList.RandomPalette(this.rand, 5);
                 for (int i = 0; i < 5; i++)
                 {
                     // This fills colorPar[0..4], so it needs at least five colour parameters.
-                    this.info.colorPar[i].Value = array[i];
+                    this.info.colorPar[i].Value = palette[i];
                 }
             }
             else
