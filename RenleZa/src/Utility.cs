@@ -592,8 +592,7 @@ public static int ColorDifferenceSquared(ColorBgra a, ColorBgra b)
         {
             float scalingFactor = GetScalingFactor();
             Size size = SystemInformation.PrimaryMonitorMaximizedWindowSize;
-            SizeF monitorSize = new SizeF(size.Width / scalingFactor, size.Height / scalingFactor);
-            return monitorSize;
+            return new SizeF(size.Width / scalingFactor, size.Height / scalingFactor);
         }
     }
     #endregion
@@ -779,7 +778,7 @@ public static int ColorDifferenceSquared(ColorBgra a, ColorBgra b)
     {
         try
         {
-            GetIcon(form, BitmapToIcon((Bitmap)bitmap));
+            GetIcon(form, BitmapToIcon(bitmap));
         }
         catch
         { }
@@ -849,7 +848,7 @@ public static int ColorDifferenceSquared(ColorBgra a, ColorBgra b)
             {
                 Bitmap bm = MyImage.FromFile(img);
                 if (bm != null)
-                    icon = BitmapToIcon((Bitmap)bm);
+                    icon = BitmapToIcon(bm);
             }
         }
         catch (Exception exc)
@@ -870,7 +869,7 @@ public static int ColorDifferenceSquared(ColorBgra a, ColorBgra b)
         {
             Bitmap bm = MyImage.FromResource(Assembly.GetExecutingAssembly(), resource);
             if (bm != null)
-                icon = BitmapToIcon((Bitmap)bm);
+                icon = BitmapToIcon(bm);
         }
         catch (Exception exc)
         {
@@ -1059,18 +1058,18 @@ public static int ColorDifferenceSquared(ColorBgra a, ColorBgra b)
     /// </summary>
     private static long GetAvailableMemory()
     {
-        PerformanceCounter performanceCounter1 = null;
-        long num = 1048576;
+        PerformanceCounter performanceCounter = null;
+        long availableBytes = 1048576;
         try
         {
-            performanceCounter1 = new PerformanceCounter("Memory", "Available Bytes");
-            num = Convert.ToInt64(performanceCounter1.NextValue());
+            performanceCounter = new PerformanceCounter("Memory", "Available Bytes");
+            availableBytes = Convert.ToInt64(performanceCounter.NextValue());
         }
         finally
         {
-            performanceCounter1?.Dispose();
+            performanceCounter?.Dispose();
         }
-        return num;
+        return availableBytes;
     }
     #endregion
     #region OpenFile
