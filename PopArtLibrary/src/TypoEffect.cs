@@ -212,11 +212,11 @@ namespace PopArtLibrary
                 g3.SmoothingMode = SmoothingMode.AntiAlias;
                 g3.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
 
-                string text2 = text.ToUpper();
+                string upperText = text.ToUpper();
                 int T = 0;
-                for (int i = 0; i < text2.Length; i++)
+                for (int i = 0; i < upperText.Length; i++)
                 {
-                    string s = text2.Substring(i, 1);
+                    string s = upperText.Substring(i, 1);
                     T = T + GetUnits(s) + ((s != " ") ? 1 : 0);
                 }
 
@@ -233,9 +233,9 @@ namespace PopArtLibrary
                 //adjust row size
                 int n = 0;
                 int l = 0;
-                for (int i = 0; i < text2.Length; i++)
+                for (int i = 0; i < upperText.Length; i++)
                 {
-                    string s = text2.Substring(i, 1);
+                    string s = upperText.Substring(i, 1);
                     int units = GetUnits(s);
                     // Wrap to the next row when the next letter would cross the right edge, but
                     // never past the last row; extra text then runs off the right side.
@@ -247,7 +247,7 @@ namespace PopArtLibrary
                         l++;
                         n = 0;
                     }
-                    if (i == text2.Length - 1)
+                    if (i == upperText.Length - 1)
                     {
                         n = n + units;
                         // The last row is sized after its last letter is counted, with no trailing
@@ -267,9 +267,9 @@ namespace PopArtLibrary
                 l = 0;
                 float X = 0;
                 float Y = 0;
-                for (int i = 0; i < text2.Length; i++)
+                for (int i = 0; i < upperText.Length; i++)
                 {
-                    string s = text2.Substring(i, 1);
+                    string s = upperText.Substring(i, 1);
                     int units = GetUnits(s);
                     // This wrap test must match the one in the row-sizing loop above, or letters
                     // would use the ww entry of the wrong row.
