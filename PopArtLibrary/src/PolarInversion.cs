@@ -69,21 +69,21 @@ namespace PopArtLibrary
             // negative values push the result past the identity.
             float amount = info.Int1 / 100F;
 
-            int num = 3;
+            int gridSize = 3;
             // Ten sub-samples per pixel: a 3x3 spread plus one more, averaged at the end for
             // anti-aliasing.
-            int subPixels = num * num + 1;
+            int subPixels = gridSize * gridSize + 1;
             PointF[] subPixel = new PointF[subPixels];
 
             //  Get the sub-pixel sampling offsets
-            for (int subPixel1 = 0; subPixel1 < subPixels; subPixel1++)
+            for (int i = 0; i < subPixels; i++)
             {
                 // The X offset is the fractional part of i*3/10 and the Y offset is i/10, so for i
                 // = 4 the offset is (0.2, 0.4).
-                double dX = (subPixel1 * num) / (double)subPixels;
-                double dY = subPixel1 / (double)subPixels;
+                double dX = (i * gridSize) / (double)subPixels;
+                double dY = i / (double)subPixels;
                 dX = dX - (int)dX;
-                subPixel[subPixel1] = new PointF((float)dX, (float)dY);
+                subPixel[i] = new PointF((float)dX, (float)dY);
             }
 
             //  Lock the output bitmap data
