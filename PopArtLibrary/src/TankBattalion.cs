@@ -51,11 +51,11 @@ namespace PopArtLibrary
         {
             // Presets come in pairs: even indices use size 5 and odd ones size 9, while index / 2
             // picks the variant, e.g. 7 gives size 9 and variant 3.
-            int num = 2;
+            int sizesPerVariant = 2;
             this.info.Int1 = ((index % 2 == 0) ? 5 : 9);
             this.info.Int2 = this.info.Int1;
             this.info.Bool1 = true;
-            this.info.List1 = index / num;
+            this.info.List1 = index / sizesPerVariant;
         }
 
         public override string GetParamName(int language, int index)
