@@ -435,7 +435,7 @@ namespace GraphingLibrary
                 try
                 {
                     // Missing setting: language defaults to 0.
-                    staticVariables.language = (int)settings.GetInt32("Language", (int)0);
+                    staticVariables.language = settings.GetInt32("Language", 0);
 
                     // Writes the value straight back so that the key exists in the store after the
                     // first run.
