@@ -492,8 +492,7 @@ namespace RenleZa
         {
             get
             {
-                RectangleF rect = new RectangleF(pcenter.X - r, pcenter.Y - r, 2 * r, 2 * r);
-                return rect;
+                return new RectangleF(pcenter.X - r, pcenter.Y - r, 2 * r, 2 * r);
             }
         }
 
