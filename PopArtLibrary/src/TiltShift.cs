@@ -56,13 +56,12 @@ namespace PopArtLibrary
 		        for (int i=0; i<kernels.GetLength(1); i++) {
                     kernels[row, i] = 0;
                 }
-		        int distance = row;
 		        //divide the distance by 2 to see the peak
-		        double distance2 = 32 * distance * distance;
+		        double spread = 32 * row * row;
 		        //*100 to make it near to 1
-		        double distance3 = Math.Exp(100*((double)(distance*distance))/distance2);
-		        for (int x=0; x<distance; x++) {
-		            int kernelValue = Math.Max(1, (int)(distance3*Math.Exp(-100 * x * x / distance2)));
+		        double peak = Math.Exp(100*((double)(row*row))/spread);
+		        for (int x=0; x<row; x++) {
+		            int kernelValue = Math.Max(1, (int)(peak*Math.Exp(-100 * x * x / spread)));
 		            kernels[row, x] = kernelValue;
 		        }
 	        }
@@ -118,7 +117,7 @@ namespace PopArtLibrary
         public override void SetParam(int index)
         {
             // Presets set blur strength to 10..65 in steps of 5.
-            info.Int3 = (int)(10 + 5 * index);
+            info.Int3 = 10 + 5 * index;
         }
 
         /// <summary>
@@ -148,16 +147,16 @@ namespace PopArtLibrary
                 img = curves.Apply(srcImg);
                 releaseImg = true;
             }
-            // Two copies: dest holds the horizontal pass, dest1 the vertical pass and the result;
+            // Two copies: horizontalImg holds the horizontal pass, dstImg the vertical pass and the result;
             // rows inside the sharp band keep their cloned pixels.
-            Bitmap dest1 = (Bitmap)img.Clone();
+            Bitmap dstImg = (Bitmap)img.Clone();
             
-            Bitmap dest = (Bitmap)img.Clone();
-            BitmapData data = Utility.LockBits(dest, width, height, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
-            BitmapData data2 = Utility.LockBits(dest1, width, height);
-            BitmapData data1 = Utility.LockBits(img, width, height, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            Bitmap horizontalImg = (Bitmap)img.Clone();
+            BitmapData horizontalData = Utility.LockBits(horizontalImg, width, height, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+            BitmapData dstData = Utility.LockBits(dstImg, width, height);
+            BitmapData srcData = Utility.LockBits(img, width, height, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 
-                int stride = data1.Stride;
+                int stride = srcData.Stride;
                 // The sharp band is centred at Int1 percent of the height and spans Int2 percent,
                 // e.g. 50 and 10 on 1000 px gives rows 450..550.
                 int mid = info.Int1 * height / 100;
@@ -165,9 +164,9 @@ namespace PopArtLibrary
                 int bottomBorder = Math.Min(height, mid + info.Int2 * height / 200);
                 int[] xs = new int[height];
                 int b = 1, weight, sum, red, green, blue, alpha;
-                byte* sp = (byte*)data.Scan0.ToPointer();
-                byte* sp1= (byte*)data1.Scan0.ToPointer();
-                byte* sp2 = (byte*)data2.Scan0.ToPointer();
+                byte* horizontalPtr = (byte*)horizontalData.Scan0.ToPointer();
+                byte* srcPtr= (byte*)srcData.Scan0.ToPointer();
+                byte* dstPtr = (byte*)dstData.Scan0.ToPointer();
                 for (int y = 0; y < height; y++) {
                     if (y <= topBorder || y >= bottomBorder) {
                         double xValue = 1d;
@@ -195,7 +194,7 @@ namespace PopArtLibrary
                                 if (x + i >= 0 && x + i < width) {
                                     weight = kernels[b, i < 0 ? -i : i];
                                     sum += weight;
-                                    byte* src = sp1 + stride * y + (x + i) * 4;
+                                    byte* src = srcPtr + stride * y + (x + i) * 4;
                                     // Fully transparent pixels add weight but no colour, which
                                     // darkens and thins the edge toward them.
                                     if (src[3] > 0) {
@@ -212,7 +211,7 @@ namespace PopArtLibrary
                                 blue /= sum;
                                 alpha /= sum;
                             }
-                            byte* dst = sp + y * data.Stride + 4 * x;
+                            byte* dst = horizontalPtr + y * horizontalData.Stride + 4 * x;
                             dst[2] = Utility.ClampToByte(red);
                             dst[1] = Utility.ClampToByte(green);
                             dst[0] = Utility.ClampToByte(blue);
@@ -233,7 +232,7 @@ namespace PopArtLibrary
                                 if (y + i >= 0 && y + i < height) {
                                     weight = kernels[b, i < 0 ? -i : i];
                                     sum += weight;
-                                    byte* src = sp + data.Stride * (y + i) + x * 4;
+                                    byte* src = horizontalPtr + horizontalData.Stride * (y + i) + x * 4;
                                     if (src[3] > 0) {
                                         red += weight * src[2];
                                         green += weight * src[1];
@@ -248,7 +247,7 @@ namespace PopArtLibrary
                                 blue /= sum;
                                 alpha /= sum;
                             }
-                            byte* dst = sp2 + y * data2.Stride + 4 * x;
+                            byte* dst = dstPtr + y * dstData.Stride + 4 * x;
                             dst[2] = Utility.ClampToByte(red);
                             dst[1] = Utility.ClampToByte(green);
                             dst[0] = Utility.ClampToByte(blue);
@@ -257,14 +256,14 @@ namespace PopArtLibrary
                     }
                 }
 
-            Utility.UnlockBits(dest, data);
-            Utility.UnlockBits(dest1, data2);
-            img.UnlockBits(data1);
-            Utility.DisposeImage(ref dest);
+            Utility.UnlockBits(horizontalImg, horizontalData);
+            Utility.UnlockBits(dstImg, dstData);
+            img.UnlockBits(srcData);
+            Utility.DisposeImage(ref horizontalImg);
             if (releaseImg) {
                 Utility.DisposeImage(ref img);
             }
-            return dest1;
+            return dstImg;
         }
     }
 }
