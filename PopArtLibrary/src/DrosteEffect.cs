@@ -104,7 +104,7 @@ namespace PopArtLibrary
             info.Int1 = 18;
             info.Int2 = 18;
             info.Int3 = 60;
-            info.Int4 = (int)(4 * index);
+            info.Int4 = 4 * index;
             info.Bool1 = true;
         }
 
