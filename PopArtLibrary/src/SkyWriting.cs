@@ -85,8 +85,7 @@ namespace PopArtLibrary
         public override string GetParamName(int language, int index)
         {
             SetParam(index);
-            string s = info.listPar[0].GetName(language) + " = " + info.List1.ToString() + " " + info.listPar[0].Unit;
-            return s;
+            return info.listPar[0].GetName(language) + " = " + info.List1.ToString() + " " + info.listPar[0].Unit;
         }
 
         #endregion
