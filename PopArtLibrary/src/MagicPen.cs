@@ -100,11 +100,10 @@ namespace PopArtLibrary
 			bool draw=true;
 
 			int width=GetSize();
-			int space=spacing;
 			// Walks the whole path so the spacing rule matches Apply(Bitmap), then stamps only the
 			// newest point if it qualifies.
 			for (int i=0;i<p.Length;++i)
-				if (i==0 || MyMath.Pythagoras(p[i].X-p[lastSet].X,p[i].Y-p[lastSet].Y)>=info.Int1+space)
+				if (i==0 || MyMath.Pythagoras(p[i].X-p[lastSet].X,p[i].Y-p[lastSet].Y)>=info.Int1+spacing)
 				{
 					lastSet=i;
 					draw=true;
