@@ -1506,8 +1506,8 @@ public static Bitmap FitPicture(Panel panel, PreviewPicture pic, Bitmap bm)
 
     public static bool IsTrueOrFalse(string s)
     {
-        string s2 = s.Trim().ToLowerInvariant();
-        return (s2 == "false" || s2 == "true");
+        string lower = s.Trim().ToLowerInvariant();
+        return (lower == "false" || lower == "true");
     }
 
     /// <summary>
