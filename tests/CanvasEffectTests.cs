@@ -6,7 +6,7 @@ using Xunit;
 
 public class CanvasEffectTests
 {
-    private static Bitmap Filled(int w, int h, Color color)
+    internal static Bitmap Filled(int w, int h, Color color)
     {
         Bitmap bm = new Bitmap(w, h);
         using (Graphics g = Graphics.FromImage(bm)) g.Clear(color);

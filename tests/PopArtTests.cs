@@ -259,9 +259,8 @@ public class PopArtTests
             Favorites.GetThumb(collection.GetFilter(EffectType.Invert), null, src).Dispose();
             Assert.True(FilterTests.SamePixels(before, src));
         }
-        using (Bitmap src = new Bitmap(160, 120))
+        using (Bitmap src = CanvasEffectTests.Filled(160, 120, Color.Red))
         {
-            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.Red);
             using (Bitmap dst = collection.GetFilter(EffectType.PictureFrame).Apply(src))
             {
                 Assert.True(dst.Width > src.Width && dst.Height > src.Height);
@@ -304,9 +303,8 @@ public class PopArtTests
         info.Bool1 = true;
         info.Bool2 = false;
         info.Bool3 = false;
-        using (Bitmap src = new Bitmap(60, 60))
+        using (Bitmap src = CanvasEffectTests.Filled(60, 60, Color.White))
         {
-            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.White);
             using (Bitmap dst = filter.Apply(src))
                 Assert.Equal(Colours(src), Colours(dst));
         }
@@ -316,14 +314,12 @@ public class PopArtTests
     [Fact]
     public void SoftBrushesPaintTheirWholeTipAfterADabOverTheEdge()
     {
-        Bitmap pattern = new Bitmap(100, 100);
-        using (Graphics g = Graphics.FromImage(pattern)) g.Clear(Color.Red);
+        Bitmap pattern = CanvasEffectTests.Filled(100, 100, Color.Red);
         BasicBrush[] brushes = { new Effectbrush(EffectType.PatternBrush, BrushTipType.CircleBrush, 50, new Rectangle(-10, -10, 20, 20), pattern, null, null),
             new Airbrush(BrushTipType.Circle, 50, new Rectangle(-10, -10, 20, 20), Color.Red, null) };
         foreach (BasicBrush brush in brushes)
-            using (Bitmap canvas = new Bitmap(100, 100))
+            using (Bitmap canvas = CanvasEffectTests.Filled(100, 100, Color.White))
             {
-                using (Graphics g = Graphics.FromImage(canvas)) g.Clear(Color.White);
                 brush.Start = true;
                 brush.Apply(canvas, canvas);
                 brush.FillSize = new Rectangle(40, 40, 20, 20);
@@ -338,9 +334,8 @@ public class PopArtTests
     [Fact]
     public void OnePixelEraserAtFullHardnessClears()
     {
-        using (Bitmap canvas = new Bitmap(10, 10))
+        using (Bitmap canvas = CanvasEffectTests.Filled(10, 10, Color.Blue))
         {
-            using (Graphics g = Graphics.FromImage(canvas)) g.Clear(Color.Blue);
             Eraser eraser = new Eraser(EffectType.Eraser, BrushTipType.CircleBrush, 100, 0, Color.White, new Rectangle(5, 5, 1, 1), null);
             eraser.Start = true;
             eraser.Apply(canvas, canvas);
@@ -406,9 +401,8 @@ public class PopArtTests
         filter.GetFilterInfo().Int1 = 50;   // box starts half way across
         filter.GetFilterInfo().Int2 = 0;
         filter.GetFilterInfo().List1 = 30;  // font size
-        using (Bitmap src = new Bitmap(300, 100))
+        using (Bitmap src = CanvasEffectTests.Filled(300, 100, Color.Black))
         {
-            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.Black);
             using (Bitmap dst = filter.Apply(src))
             {
                 int changed = 0, changedLeft = 0;
@@ -431,9 +425,8 @@ public class PopArtTests
         FilterInfo info = filter.GetFilterInfo();
         // Two columns of 32 px, all columns kept (100%), breaking from the left, no scattered pieces.
         info.Int1 = 2; info.Int2 = 100; info.List1 = 1; info.Bool2 = false;
-        using (Bitmap src = new Bitmap(64, 400))
+        using (Bitmap src = CanvasEffectTests.Filled(64, 400, Color.FromArgb(100, 100, 100)))
         {
-            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.FromArgb(100, 100, 100));
             using (Bitmap dst = filter.Apply(src))
             {
                 // The line at row 10 (y = 320) is lightened like the one at row 1 (y = 32).
@@ -451,9 +444,8 @@ public class PopArtTests
         FilterInfo info = filter.GetFilterInfo();
         // A 215 px wide photo gets side margins of 10 px and a top margin of 12 px.
         Rectangle photo = new Rectangle(10, 12, 215, 150);
-        using (Bitmap src = new Bitmap(photo.Width, photo.Height))
+        using (Bitmap src = CanvasEffectTests.Filled(photo.Width, photo.Height, Color.White))
         {
-            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.White);
             using (Bitmap dst = filter.Apply(src))
                 for (int y = 0; y < dst.Height; y++)
                     for (int x = 0; x < dst.Width; x++)
@@ -536,11 +528,9 @@ public class PopArtTests
     public void SepiaPolaroidFramesTheCurrentPhoto()
     {
         Polaroid polaroid = new Polaroid(EffectType.SepiaPolaroid);
-        using (Bitmap white = new Bitmap(200, 150))
-        using (Bitmap black = new Bitmap(200, 150))
+        using (Bitmap white = CanvasEffectTests.Filled(200, 150, Color.White))
+        using (Bitmap black = CanvasEffectTests.Filled(200, 150, Color.Black))
         {
-            using (Graphics g = Graphics.FromImage(white)) g.Clear(Color.White);
-            using (Graphics g = Graphics.FromImage(black)) g.Clear(Color.Black);
             polaroid.Apply(white).Dispose();
             using (Bitmap dst = polaroid.Apply(black))
                 Assert.True(dst.GetPixel(dst.Width / 2, dst.Height / 2).GetBrightness() < 0.3f);
@@ -589,9 +579,8 @@ public class PopArtTests
     {
         CornerPin filter = (CornerPin)new FilterCollection().GetFilter(EffectType.CornerPin);
         filter.GetFilterInfo().points[3, 0] = new PointF(BasicDistort.Max / 2, BasicDistort.Max / 2);
-        using (Bitmap src = new Bitmap(40, 30))
+        using (Bitmap src = CanvasEffectTests.Filled(40, 30, Color.SaddleBrown))
         {
-            using (Graphics g = Graphics.FromImage(src)) g.Clear(Color.SaddleBrown);
             using (Bitmap all = filter.Apply(src))
             using (Bitmap one = filter.Apply(src, 1, 0))
                 Assert.True(FilterTests.SamePixels(all, one));
