@@ -1468,16 +1468,10 @@ namespace PopArtLibrary
 			if (effectType == EffectType.SepiaPolaroid || effectType == EffectType.CornerPinPolaroidP)
 			{
 				// The sepia copy is rebuilt from the current source on every run.
-				if (sepiaImg != null)
-				{
-					Utility.DisposeImage(ref sepiaImg);
-				}
-				if (sepiaImg == null)
-				{
-					sepiaImg = new Sepia().Apply(srcImg);
-					new RedGreenBlue(-10, 5, -10, 0).Apply(ref sepiaImg);
-					new Grayscale(20).Apply(ref sepiaImg);
-				}
+				Utility.DisposeImage(ref sepiaImg);
+				sepiaImg = new Sepia().Apply(srcImg);
+				new RedGreenBlue(-10, 5, -10, 0).Apply(ref sepiaImg);
+				new Grayscale(20).Apply(ref sepiaImg);
 			}
 
             if (effectType == EffectType.PolaroidPushPinP || effectType == EffectType.CornerPinPolaroidFrameP)
@@ -1793,53 +1787,47 @@ namespace PopArtLibrary
 				if (effectType == EffectType.CornerPinPolaroidP || effectType == EffectType.CornerPinPolaroidFrameP)
 				{
 					// The blur is rebuilt on every run, so it always follows the current shape.
-					if (blurImg != null)
-					{
-						Utility.DisposeImage(ref blurImg);
-					}
-					if (blurImg == null)
-					{
-						PointF[] pts0 = new PointF[4];
-						float max = BasicDistort.Max;
-						pts0[0] = new PointF(d + pts[shapeIndex, 0].X * w / max, d + pts[shapeIndex, 0].Y * h / max);
-						pts0[1] = new PointF(d + pts[shapeIndex, 1].X * w / max, d + pts[shapeIndex, 1].Y * h / max);
-						// Points 2 and 3 are swapped so that the polygon follows the outline
-						// instead of crossing itself.
-						pts0[2] = new PointF(d + pts[shapeIndex, 3].X * w / max, d + pts[shapeIndex, 3].Y * h / max);
-						pts0[3] = new PointF(d + pts[shapeIndex, 2].X * w / max, d + pts[shapeIndex, 2].Y * h / max);
-						Bitmap img = MyImage.NewImage(polaroidImg, w2, h2);
-						Graphics g2 = Graphics.FromImage(img);
-						shadowBrush.Color = Color.FromArgb(128, 0, 0, 0);
-						g2.FillPolygon(shadowBrush, pts0);
-						g2.Dispose();
+					Utility.DisposeImage(ref blurImg);
+					PointF[] pts0 = new PointF[4];
+					float max = BasicDistort.Max;
+					pts0[0] = new PointF(d + pts[shapeIndex, 0].X * w / max, d + pts[shapeIndex, 0].Y * h / max);
+					pts0[1] = new PointF(d + pts[shapeIndex, 1].X * w / max, d + pts[shapeIndex, 1].Y * h / max);
+					// Points 2 and 3 are swapped so that the polygon follows the outline
+					// instead of crossing itself.
+					pts0[2] = new PointF(d + pts[shapeIndex, 3].X * w / max, d + pts[shapeIndex, 3].Y * h / max);
+					pts0[3] = new PointF(d + pts[shapeIndex, 2].X * w / max, d + pts[shapeIndex, 2].Y * h / max);
+					Bitmap img = MyImage.NewImage(polaroidImg, w2, h2);
+					Graphics g2 = Graphics.FromImage(img);
+					shadowBrush.Color = Color.FromArgb(128, 0, 0, 0);
+					g2.FillPolygon(shadowBrush, pts0);
+					g2.Dispose();
 
-						if (info.Bool5)
+					if (info.Bool5)
+					{
+						BendImage bi = new BendImage();
+						// The shadow is bent 1.5 times as much as the print, and in a matching
+						// direction.
+						bi.info.Int1 = 3 * this.bendImage.info.Int1 / 2;
+						if (this.bendImage.info.List1 == 0)
 						{
-							BendImage bi = new BendImage();
-							// The shadow is bent 1.5 times as much as the print, and in a matching
-							// direction.
-							bi.info.Int1 = 3 * this.bendImage.info.Int1 / 2;
-							if (this.bendImage.info.List1 == 0)
-							{
-								bi.info.List1 = 0;
-							}
-							else if (this.bendImage.info.List1 == 1)
-							{
-								bi.info.List1 = 0;
-							}
-							else if (this.bendImage.info.List1 == 2)
-							{
-								bi.info.List1 = 2;
-							}
-							else if (this.bendImage.info.List1 == 3)
-							{
-								bi.info.List1 = 3;
-							}
-							bi.Apply(ref img);
+							bi.info.List1 = 0;
 						}
-						blurImg = new GaussianBlur(d).Apply(img);
-						Utility.DisposeImage(ref img);
+						else if (this.bendImage.info.List1 == 1)
+						{
+							bi.info.List1 = 0;
+						}
+						else if (this.bendImage.info.List1 == 2)
+						{
+							bi.info.List1 = 2;
+						}
+						else if (this.bendImage.info.List1 == 3)
+						{
+							bi.info.List1 = 3;
+						}
+						bi.Apply(ref img);
 					}
+					blurImg = new GaussianBlur(d).Apply(img);
+					Utility.DisposeImage(ref img);
 				}
 				else
 				{
