@@ -210,7 +210,6 @@ namespace PopArtLibrary
                 // Soft edge strength: hardness 50 gives 50 * 7.07 / 1000, about 0.35, at the
                 // centre, falling to 0 at the rim.
                 double quot = hardness * Math.Sqrt(hardness) / 1000.0;
-                bool computeFactor = false;
                 if (brushTip == BrushTipType.CalligraphySquareBrush && brushFactors != null)
                 {
                     // The calligraphy factor grid is twice the brush size, so the region is
@@ -236,7 +235,6 @@ namespace PopArtLibrary
                                 factors[i, j] = double.NaN;
                             }
                         }
-                        computeFactor = true;
                     }
                 }
                 Rectangle r1 = r;
@@ -479,7 +477,7 @@ namespace PopArtLibrary
                                 double factor = 1.0;
                                 if (hardness < 100)
                                 {
-                                    if (computeFactor || double.IsNaN(factors[x, y]))
+                                    if (double.IsNaN(factors[x, y]))
                                     {
                                         double factor0 = quot - quot * tempx / diffRadiusSquare;
                                         factor = Math.Min(1.0, factor0);
@@ -516,7 +514,7 @@ namespace PopArtLibrary
                                 double factor = 1.0;
                                 if (hardness < 100)
                                 {
-                                    if (computeFactor || double.IsNaN(factors[x, y]))
+                                    if (double.IsNaN(factors[x, y]))
                                     {
                                         // Square falloff uses Chebyshev distance from the centre,
                                         // so the edges soften as squares.
