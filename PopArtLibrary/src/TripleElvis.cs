@@ -215,14 +215,8 @@ namespace PopArtLibrary
 			Utility.DisposeImage(ref t1);
 			Utility.DisposeImage(ref t2);
 			Utility.DisposeImage(ref t3);
-			if (t4 != null)
-			{
-				Utility.DisposeImage(ref t4);
-			}
-			if (t5 != null)
-			{
-				Utility.DisposeImage(ref t5);
-			}
+			Utility.DisposeImage(ref t4);
+			Utility.DisposeImage(ref t5);
 			return dstImg;
 		}
 	}
