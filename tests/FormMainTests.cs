@@ -152,6 +152,25 @@ public class FormMainTests : IDisposable
         Assert.True(Plotter.EndX < 10);
         Click("btnRedo");
         Assert.Equal(new[] { "x", "x^3" }, List.Items.Cast<string>());
+        // The menu's Redo stays enabled at the newest step, where it must do nothing.
+        Click("menuRedo");
+        Click("btnUndo");
+        Assert.Equal(new[] { "x" }, List.Items.Cast<string>());
+    }
+
+    [Fact]
+    public void CopyPutsTheImageOnTheClipboardAndACancelledSizeCopiesNothing()
+    {
+        Type("x");
+        Func<string> size = AnswerDialog(DialogResult.OK);
+        Click("menuCopy");
+        Assert.NotNull(size());
+        Assert.True(Clipboard.ContainsImage());
+        Clipboard.SetText("kept");
+        size = AnswerDialog(DialogResult.Cancel);
+        Click("btnCopy");
+        Assert.NotNull(size());
+        Assert.Equal("kept", Clipboard.GetText());
     }
 
     [Fact]

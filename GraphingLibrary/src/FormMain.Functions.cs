@@ -192,14 +192,14 @@ namespace GraphingLibrary
 
 				newImageForm.Init();
 
+				// The previous export bitmap is disposed before the dialog, so a cancelled dialog
+				// leaves no image for SaveImage to save or copy.
+				Utility.DisposeImage(ref saveImg);
+
                 if (newImageForm.ShowDialog() != DialogResult.OK)
 				{
 					return;
 				}
-
-				// The previous export bitmap is disposed before a new one is allocated at the size
-				// chosen in the dialog.
-				Utility.DisposeImage(ref saveImg);
 
                 saveImg = new Bitmap(newImageForm.ImageWidth, newImageForm.ImageHeight, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
@@ -385,8 +385,8 @@ namespace GraphingLibrary
 
 		/// <summary>
 		/// A negative count steps one entry back (undo) and a positive count steps one entry
-		/// forward (redo). Zero reapplies the current entry without moving. The index stays within
-		/// 0..MAX_HIS-1.
+		/// forward (redo) when a later entry exists. Zero reapplies the current entry without
+		/// moving. The index stays within 0..MAX_HIS-1.
 		/// </summary>
 		public void Back(int count)
 		{
@@ -401,7 +401,7 @@ namespace GraphingLibrary
 					hisIndex--;
 					GetHistory(count);
 				}
-				else if (count > 0 && hisIndex < MAX_HIS - 1)
+				else if (count > 0 && hisIndex < MAX_HIS - 1 && history[hisIndex + 1] != null)
 				{
 					hisIndex++;
 					GetHistory(count);
