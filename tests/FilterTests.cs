@@ -55,6 +55,23 @@ public class FilterTests
         Assert.Equal(1, filter.Open("55|True"));
         Assert.Equal(55, filter.GetFilterInfo().Int1);
         Assert.True(filter.GetFilterInfo().Bool1);
+
+        // Each field goes to its own slot, and saved bools that this filter has no slot for are skipped.
+        FilterInfoData saved = new FilterInfoData();
+        saved.intPar[0] = new IntParameter(LanguageItem.Width, 3, 0, 9);
+        saved.intPar[1] = new IntParameter(LanguageItem.Width, 7, 0, 9);
+        saved.boolPar[0] = new BoolParameter(true);
+        saved.boolPar[1] = new BoolParameter(true);
+        saved.colorPar[0] = new ColorParameter(Color.Red);
+        FilterInfoData opened = new FilterInfoData();
+        opened.intPar[0] = new IntParameter(LanguageItem.Width, 0, 0, 9);
+        opened.intPar[1] = new IntParameter(LanguageItem.Width, 0, 0, 9);
+        opened.boolPar[0] = new BoolParameter(false);
+        opened.colorPar[0] = new ColorParameter(Color.Blue);
+        opened.Open(saved.Save(), null, false);
+        Assert.Equal(new[] { 3, 7 }, new[] { opened.intPar[0].Value, opened.intPar[1].Value });
+        Assert.True(opened.boolPar[0].Value);
+        Assert.Equal(Color.Red.ToArgb(), opened.colorPar[0].Value.ToArgb());
     }
 
     [Fact]

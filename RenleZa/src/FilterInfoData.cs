@@ -137,9 +137,9 @@ namespace RenleZa
                 }
 
                 for (int k = 0; k < boolPar.Length; k++) OpenBool(boolPar[k], s, ref i);
-                // Skip extra "true"/"false" fields so that surplus bools do not shift the colour
-                // fields.
-                for (; i < s.Length && (s[i] == "false" || s[i] == "true"); ) i++;
+                // Skip extra bool fields ("True"/"False" as Save writes them) so that surplus
+                // bools do not shift the colour fields.
+                for (; i < s.Length && bool.TryParse(s[i], out _); ) i++;
 
                 for (int k = 0; k < colorPar.Length; k++) {
                     if (colorPar[k] != null && i < s.Length) {
@@ -261,8 +261,8 @@ namespace RenleZa
 		}
 
 		/// <summary>
-		/// An unparsable or missing field leaves par unchanged. i is never advanced here; the
-		/// caller advances it.
+		/// An unparsable or missing field leaves par unchanged and i where it is; a read field
+		/// advances i to the next one.
 		/// </summary>
 		public void OpenInt(IntParameter par, string[] s, ref int i){
             try
@@ -273,6 +273,7 @@ namespace RenleZa
                         val = int.Parse(s[i]);
                     } catch { return; }
                     par.Value = val;
+                    i++;
                 }
             } catch (Exception ex) { MyMsgBox.ErrorBoxDev(ex); }
 		}
@@ -289,6 +290,7 @@ namespace RenleZa
                     }
                     catch { return; }
                     par.Value = val;
+                    i++;
                 }
             }
             catch (Exception ex) { MyMsgBox.ErrorBoxDev(ex); }
@@ -306,6 +308,7 @@ namespace RenleZa
                     }
                     catch { return; }
                     par.Value = val;
+                    i++;
                 }
             }
             catch (Exception ex) { MyMsgBox.ErrorBoxDev(ex); }
