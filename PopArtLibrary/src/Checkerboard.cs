@@ -10,8 +10,8 @@ namespace PopArtLibrary
 			effectType = EffectType.Checkerboard;
 			info.Initialize(effectType, true, true, true,
 				new IntParameter(LanguageItem.Width, 8, 1, 200, LanguageItem.NthColumn, ""),
-				new BoolParameter(LanguageItem.Symmetric, false, LanguageItem.NxN),
                 new BoolParameter(LanguageItem.Random, false, LanguageItem.Colors),
+				new BoolParameter(LanguageItem.Symmetric, false, LanguageItem.NxN),
 				new ColorParameter(Color.Black, LanguageItem.Color1),
 				new ColorParameter(Color.White, LanguageItem.Color2)
 			);
