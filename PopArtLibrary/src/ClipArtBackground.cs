@@ -102,9 +102,8 @@ namespace PopArtLibrary
                 List<string> items = new List<string>();
                 string lastFont = string.Empty;
                 items.Add(LP.Text(language, LanguageItem.All));
-                // Starts at 1, so item 0 is never grouped. Note that the first item of each new
-                // font only opens a group and is not added to it.
-                for (int i = 1; i < clipArtItems.Count; i++)
+                // Each new font opens a group, and every item goes into its font's group.
+                for (int i = 0; i < clipArtItems.Count; i++)
                 {
                     if (!clipArtItems[i].fontFamily.Equals(lastFont, System.StringComparison.InvariantCultureIgnoreCase))
                     {
@@ -113,8 +112,7 @@ namespace PopArtLibrary
                         lastFont = clipArtItems[i].fontFamily;
                         items.Add(lastFont);
                     }
-                    else
-                        list.Add(clipArtItems[i]);
+                    list.Add(clipArtItems[i]);
                 }
 
                 // Index 0 in the list means all items, and index k means clipArtItemsGrouped[k -

@@ -86,10 +86,9 @@ namespace PopArtLibrary
                 List<string> items = new List<string>();
                 string lastFont = string.Empty;
                 items.Add(LP.Text(language, LanguageItem.All));
-                // Starts at 1, and the first item of each font only opens a group, as in
-                // ClipArtBackground. If a "hearts" font exists, it becomes the default list
-                // selection.
-                for (int i = 1; i < clipArtItems.Count; i++)
+                // Each new font opens a group, as in ClipArtBackground. If a "hearts" font
+                // exists, it becomes the default list selection.
+                for (int i = 0; i < clipArtItems.Count; i++)
                 {
                     if (!clipArtItems[i].fontFamily.Equals(lastFont, System.StringComparison.InvariantCultureIgnoreCase))
                     {
@@ -101,8 +100,7 @@ namespace PopArtLibrary
                         if (lastFont.Equals("hearts", System.StringComparison.InvariantCultureIgnoreCase))
                             index = items.Count - 1;
                     }
-                    else
-                        list.Add(clipArtItems[i]);
+                    list.Add(clipArtItems[i]);
                 }
 
                 info.listPar[0] = new ListParameter(LanguageItem.Count, index, LanguageItem.TYPE, "", items.ToArray());
