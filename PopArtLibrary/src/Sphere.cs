@@ -12,7 +12,6 @@ namespace PopArtLibrary
         public override void Init()
         {
             effectType = EffectType.特殊_球面;
-            // The distortion setting is stored but Apply never reads it.
             info.Initialize(effectType, false, false, true,
                 new IntParameter(Lang.設定_ゆがみ, 1, 0, 100, Lang.単位_p, ""));
         }
@@ -48,10 +47,11 @@ namespace PopArtLibrary
                     distY = y - center.Y;
                     pX = Math.Atan2(distY, distX);
                     distSqrd = MyMath.Pythagoras(distX, distY);
-                    // The source radius is the squared distance scaled by the larger half-size. At
-                    // distance equal to that half-size the pixel maps to itself, points inside are
-                    // pulled toward the centre and points outside are pushed out.
-                    pY = (distSqrd * distSqrd) / Math.Max(center.X, center.Y);
+                    // The source radius is the distance, relative to the larger half-size, raised to
+                    // the power 1 + distortion (the square at the default 1, the distance itself at
+                    // 0). At distance equal to that half-size the pixel maps to itself, points
+                    // inside are pulled toward the centre and points outside are pushed out.
+                    pY = Math.Pow(distSqrd / Math.Max(center.X, center.Y), 1 + info.Int1) * Math.Max(center.X, center.Y);
                     srcXDbl = center.X + pY * Math.Cos(pX);
                     if (srcXDbl >= 0 && srcXDbl < width)
                     {
