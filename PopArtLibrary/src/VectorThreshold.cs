@@ -20,14 +20,15 @@ namespace PopArtLibrary
         public override void Init()
         {
             // The parameter order sets the info slots: Int1 is the threshold, Int2 the shape size
-            // (1 to 50), Bool1 chooses vectorizing over thresholding, Bool2 curves, Bool3 inverts,
-            // Color1 and Color2 are foreground and background.
+            // (1 to 50), Bool1 (no box of its own) chooses vectorizing over thresholding, Bool2
+            // curves, Bool3 inverts, Color1 and Color2 are foreground and background.
             info.Initialize(effectType, false, false, false,
                 new IntParameter[] {
                     new IntParameter(LanguageItem.linesize, LanguageItem.coarse, false),
                     new IntParameter(LanguageItem.shapesize, isOnline?7:5, 1, 50, LanguageItem.insingleradiuspixels, "px")
                 },
                 new BoolParameter[] {
+                    null,
                     new BoolParameter(LanguageItem.curved, isOnline?true:false, LanguageItem.tooltip_pa_curved),
                     new BoolParameter(LanguageItem.invert, true, LanguageItem.tooltip_pa_invert)
                 },
