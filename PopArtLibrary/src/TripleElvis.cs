@@ -67,6 +67,7 @@ namespace PopArtLibrary
 			// plus the source width.
 			info.intPar[2] = new IntParameter(LanguageItem.Threshold, effectType == EffectType.BillCutbill ? 20 : 25, 0, 50, LanguageItem.Width, "%");
 			info.boolPar[2] = new BoolParameter(LanguageItem.RandomizeWidth, false, LanguageItem.AllParametersOfThePopArtEffectWillBeRandomized);
+			info.boolPar[4] = new BoolParameter(LanguageItem.DESC_Grayscale, false, LanguageItem.Grayscale);
 			info.Color1 = Color.FromArgb(32, 32, 32);
 			info.colorPar[1] = new ColorParameter(Color.FromArgb(229, 4, 118), LanguageItem.Color1);
 			info.colorPar[2] = new ColorParameter(Color.FromArgb(255, 233, 0), LanguageItem.Color2);
@@ -98,9 +99,9 @@ namespace PopArtLibrary
 			// fewer colour parameters.
 			var c = effectType == EffectType.BillCutbill ? info.Color4 : info.Color6;
 
-			// Bool3 turns the whole composition grey, so the background is converted with the same
+			// Bool5 turns the whole composition grey, so the background is converted with the same
 			// BT.709 weights as the layers.
-			if (info.Bool3)
+			if (info.Bool5)
 			{
 				var g = GrayscaleBT709.GetGrayscaleBT709(c.R, c.G, c.B);
 				c = Color.FromArgb(g, g, g);
@@ -120,13 +121,13 @@ namespace PopArtLibrary
 			int oM1 = effectType == EffectType.BillCutbill ? 80 : 90, oM2 = 85;
 
 			var t1 = ApplyThreshold(srcImg, info.Color2);
-			if (info.Bool3)
+			if (info.Bool5)
 			{
 				grayscale.Apply(ref t1);
 			}
 
 			var t2 = ApplyThreshold(srcImg, info.Color3);
-			if (info.Bool3)
+			if (info.Bool5)
 			{
 				grayscale.Apply(ref t2);
 			}
@@ -134,23 +135,23 @@ namespace PopArtLibrary
 			Bitmap t3 = null, t4 = null, t5 = null;
 			if (effectType == EffectType.BillCutbill)
 			{
-				t3 = info.Bool3 ? grayscale.Apply(thresholdImg) : (Bitmap)thresholdImg.Clone();
+				t3 = info.Bool5 ? grayscale.Apply(thresholdImg) : (Bitmap)thresholdImg.Clone();
 			}
 			else
 			{
 				t3 = ApplyThreshold(srcImg, info.Color4);
-				if (info.Bool3)
+				if (info.Bool5)
 				{
 					grayscale.Apply(ref t3);
 				}
 
 				t4 = ApplyThreshold(srcImg, info.Color5);
-				if (info.Bool3)
+				if (info.Bool5)
 				{
 					grayscale.Apply(ref t4);
 				}
 
-				t5 = info.Bool3 ? grayscale.Apply(thresholdImg) : (Bitmap)thresholdImg.Clone();
+				t5 = info.Bool5 ? grayscale.Apply(thresholdImg) : (Bitmap)thresholdImg.Clone();
 			}
 
 			// Offsets are measured on the enlarged canvas, where dX, dY is the centred position;
