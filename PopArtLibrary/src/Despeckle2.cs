@@ -5,8 +5,9 @@ using RenleZa;
 namespace PopArtLibrary
 {
 	/// <summary>
-	/// Replaces an isolated pixel with the most common colour among its 8 neighbours; pixels that
-	/// match two or more neighbours are left as they are.
+	/// Replaces an isolated pixel with the most common colour among its 8 neighbours Int1 pixels
+	/// away, so specks up to Int1 pixels wide go; pixels that match two or more neighbours are left
+	/// as they are.
 	/// </summary>
 	public class Despeckle2 : Filter
 	{
@@ -57,7 +58,7 @@ namespace PopArtLibrary
 			// assuming equal strides.
 			int stopOffset = offset - width * 4;
 
-			int r, g, b, r2, g2, b2, CX, maxCount;
+			int r, g, b, r2, g2, b2, CX, maxCount, size = info.Int1;
 			int[] CXs = new int[8], counts = new int[8];
 			byte* pImg = (byte*)dataImg.Scan0.ToPointer();
 			byte* pDst = (byte*)dataDst.Scan0.ToPointer();
@@ -81,7 +82,7 @@ namespace PopArtLibrary
 					}
 					for (int windowX = -1; windowX <= 1; windowX++)
 					{
-						if (x + windowX < 0 || x + windowX >= width)
+						if (x + windowX * size < 0 || x + windowX * size >= width)
 						{
 							continue;
 						}
@@ -93,12 +94,12 @@ namespace PopArtLibrary
 								continue;
 							}
 
-							if (y + windowY < 0 || y + windowY >= height)
+							if (y + windowY * size < 0 || y + windowY * size >= height)
 							{
 								continue;
 							}
 
-							byte* pDelta = pImg + windowY * offset + windowX * 4;
+							byte* pDelta = pImg + (windowY * offset + windowX * 4) * size;
 							r2 = pDelta[2];
 							g2 = pDelta[1];
 							b2 = pDelta[0];
