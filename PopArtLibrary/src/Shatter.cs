@@ -107,6 +107,7 @@ namespace PopArtLibrary
 
                 Filter rotateBack = new RotateFlip(RotateFlipType.RotateNoneFlipX);
                 result = rotateBack.Apply(result_rotated2);
+                TurnLayersBack(RotateFlipType.RotateNoneFlipX, result_rotated2.Width, result_rotated2.Height);
             }
             else if (info.List1 == 1)
             {
@@ -121,6 +122,7 @@ namespace PopArtLibrary
 
                 Filter rotateBack = new RotateFlip(RotateFlipType.Rotate270FlipNone);
                 result = rotateBack.Apply(result_rotated2);
+                TurnLayersBack(RotateFlipType.Rotate270FlipNone, result_rotated2.Width, result_rotated2.Height);
             }
             else if (info.List1 == 3)
             {
@@ -131,6 +133,7 @@ namespace PopArtLibrary
 
                 Filter rotateBack = new RotateFlip(RotateFlipType.Rotate90FlipNone);
                 result = rotateBack.Apply(result_rotated2);
+                TurnLayersBack(RotateFlipType.Rotate90FlipNone, result_rotated2.Width, result_rotated2.Height);
             }
 
             // Only the intermediate images are disposed here. With List1 == 1 both stay null and
@@ -138,6 +141,24 @@ namespace PopArtLibrary
             Utility.DisposeImage(ref result_rotated);
             Utility.DisposeImage(ref result_rotated2);
             return result;
+        }
+
+        /// <summary>
+        /// Exported layers lie in the w x h frame that ApplyEffect drew in; this turns their
+        /// bitmaps and places back with the image. A mirrored piece turns the other way.
+        /// </summary>
+        private void TurnLayersBack(RotateFlipType type, int w, int h)
+        {
+            for (int i = 0; i < layerInfo.Count; i++)
+            {
+                LayerInfo layer = layerInfo[i];
+                RectangleF r = layer.Selection;
+                PointF p = type == RotateFlipType.RotateNoneFlipX ? new PointF(w - r.Right, r.Y)
+                    : type == RotateFlipType.Rotate270FlipNone ? new PointF(r.Y, w - r.Right) : new PointF(h - r.Bottom, r.X);
+                layerInfo[i] = new LayerInfo(new RotateFlip(type).Apply(layer.bm), layer.name, (int)p.X, (int)p.Y,
+                    type == RotateFlipType.RotateNoneFlipX ? -layer.angle : layer.angle, layer.opacity);
+                layer.bm.Dispose();
+            }
         }
 
         private Bitmap ApplyEffect(Bitmap srcImg, LanguageType language)
