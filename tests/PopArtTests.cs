@@ -598,4 +598,110 @@ public class PopArtTests
         using (Bitmap dst = filter.Clone().Apply(src))
             Assert.Equal(new Size(60, 10), dst.Size);
     }
+
+    [Fact]
+    public void CheckerboardOptionsDoWhatTheirLabelsSay()
+    {
+        // 4 columns of 30 px on a 120x90 photo: 4x3 tiles, whose centres show the colours.
+        Checkerboard board = new Checkerboard();
+        board.info.Int1 = 4;
+        board.info.boolPar.First(b => b?.Description == LanguageItem.Random).Value = true;
+        using (Bitmap src = Photo())
+        using (Bitmap dst = board.Apply(src))
+            Assert.True(Enumerable.Range(0, 12).Select(i => dst.GetPixel(15 + 30 * (i % 4), 15 + 30 * (i / 4))).Distinct().Count() > 2);
+    }
+
+    [Fact]
+    public void ClipArtGroupsKeepEveryItemOfTheirFont()
+    {
+        // Fonts of one item are groups of their own.
+        List<List<ClipArtItem>> groups = ClipArtLight.GetGroupedItems();
+        List<ClipArtItem> clipArt = new List<ClipArtItem> { groups[0][0], groups[1][0], groups[2][0], groups[2][1] };
+        foreach (Filter filter in new Filter[] { new ClipArtBackground(), new ValentineStripes() })
+        {
+            filter.SetClipArtItems(clipArt, 0);
+            filter.info.List1 = 1;
+            filter.info.Color1 = Color.Black;
+            using (Bitmap src = Photo())
+            using (Bitmap dst = filter.Apply(src))
+                Assert.Contains(Color.Black.ToArgb(), Colours(dst));
+        }
+    }
+
+    [Fact]
+    public void SphereDistortionChangesTheImage()
+    {
+        Sphere sphere = new Sphere();
+        using (Bitmap src = Photo())
+        using (Bitmap weak = sphere.Apply(src))
+        {
+            sphere.info.Int1 = 3;
+            using (Bitmap strong = sphere.Apply(src))
+                Assert.False(FilterTests.SamePixels(weak, strong));
+        }
+    }
+
+    [Fact]
+    public void VectorThresholdCurvedBoxCurvesTheTrace()
+    {
+        VectorThreshold filter = (VectorThreshold)new FilterCollection().GetFilter(EffectType.PopArtWillyBrandt);
+        filter.info.boolPar.First(b => b?.Description == LanguageItem.curved).Value = true;
+        filter.info.boolPar.First(b => b?.Description == LanguageItem.invert).Value = false;
+        filter.VectorSettings(false);
+        Assert.True(filter.vectorize.Curve);
+        Assert.False(filter.info.Bool1);
+    }
+
+    [Fact]
+    public void TripleElvisRandomWidthKeepsTheColours()
+    {
+        TripleElvis elvis = (TripleElvis)new FilterCollection().GetFilter(EffectType.TripleElvis);
+        elvis.info.boolPar.First(b => b?.Description == LanguageItem.RandomizeWidth).Value = true;
+        using (Bitmap src = Photo())
+        using (Bitmap dst = elvis.Apply(src))
+            Assert.Contains(Colours(dst), c => Color.FromArgb(c).R != Color.FromArgb(c).B);
+    }
+
+    [Fact]
+    public void Despeckle2RemovesSpecksOfItsSize()
+    {
+        using (Bitmap src = CanvasEffectTests.Filled(8, 8, Color.Black))
+        {
+            for (int i = 0; i < 4; i++) src.SetPixel(3 + i % 2, 3 + i / 2, Color.White);
+            Despeckle2 filter = new Despeckle2();
+            filter.info.Int1 = 2;
+            using (Bitmap dst = filter.Apply(src))
+                Assert.Equal(new[] { Color.Black.ToArgb() }, Colours(dst));
+        }
+    }
+
+    [Fact]
+    public void ShatterLayersLieWhereTheirPictureIsInEveryDirection()
+    {
+        // Every pixel has its own colour; unscattered blocks are exported as layers cut from the picture.
+        using (Bitmap src = new Bitmap(120, 120))
+        {
+            for (int y = 0; y < 120; y++)
+                for (int x = 0; x < 120; x++) src.SetPixel(x, y, Color.FromArgb(2 * x, 2 * y, 0));
+            Shatter shatter = (Shatter)new FilterCollection().GetFilter(EffectType.Shatter);
+            shatter.info.Int1 = 10;
+            shatter.info.Bool2 = false;
+            shatter.info.ExportAsLayers = true;
+            shatter.ExportLayers(true);
+            for (int direction = 0; direction < 4; direction++)
+            {
+                shatter.info.List1 = direction;
+                shatter.Apply(src).Dispose();
+                List<LayerInfo> layers = shatter.GetLayerInfo(0);
+                Assert.NotEmpty(layers);
+                // The grid runs one block past the picture; blocks outside it are left out.
+                foreach (LayerInfo layer in layers.Where(l => new Rectangle(0, 0, 120, 120).Contains(Rectangle.Round(l.Selection))))
+                {
+                    Rectangle r = Rectangle.Round(layer.Selection);
+                    Assert.Equal(src.GetPixel(r.X, r.Y), layer.bm.GetPixel(0, 0));
+                    Assert.Equal(src.GetPixel(r.Right - 1, r.Bottom - 1), layer.bm.GetPixel(r.Width - 1, r.Height - 1));
+                }
+            }
+        }
+    }
 }
