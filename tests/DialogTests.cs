@@ -183,6 +183,32 @@ public class DialogTests
         }
     }
 
+    /// <summary>Closing by the title bar cancels like Cancel: the palettes are as they were. OK keeps the edit.</summary>
+    [Fact]
+    public void PalettesFormClosedByItsTitleBarKeepsThePalettes()
+    {
+        foreach (bool ok in new[] { false, true })
+        {
+            ColorSpace.MyPaletteList list = new ColorSpace.MyPaletteList();
+            list.InsertPalette(new[] { Color.Red, Color.Blue }, "MyPal");
+            using (AdobeColorPicker.PalettesForm form = new AdobeColorPicker.PalettesForm(Sv(), null))
+            {
+                form.Init(list, 0);
+                Timer timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    Find<ToolStrip>(form, "toolStripMain").Items["btnNew"].PerformClick();
+                    if (ok) Find<Button>(form, "btnOK").PerformClick();
+                    else form.Close();
+                };
+                timer.Start();
+                Assert.Equal(ok ? DialogResult.OK : DialogResult.Cancel, form.ShowDialog());
+                Assert.Equal(ok ? 2 : 1, list.Count);
+            }
+        }
+    }
+
     /// <summary>Every dialog opens with a filter of its kind.</summary>
     [Fact]
     public void EveryDialogOpens()

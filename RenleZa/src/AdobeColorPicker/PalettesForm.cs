@@ -570,6 +570,7 @@ namespace AdobeColorPicker
             this.ShowIcon = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Color Palettes";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.PalettesForm_FormClosing);
             this.toolStripMain.ResumeLayout(false);
             this.toolStripMain.PerformLayout();
             this.groupBox1.ResumeLayout(false);
@@ -978,6 +979,15 @@ namespace AdobeColorPicker
             // Set outside the try, so the dialog closes as cancelled even if the restore throws.
             this.DialogResult = DialogResult.Cancel;
             this.Close();
+        }
+        private void PalettesForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing by the title bar cancels too, so it restores the snapshot as Cancel does.
+            if (this.DialogResult != DialogResult.OK && this.paletteList != null)
+            {
+                paletteList.Populate(this.clone);
+                this.selectedIndex = this.orgSelectedIndex;
+            }
         }
         private void colorPaletteLinear_PaletteChanged(object sender, EventArgs e)
         {
