@@ -962,31 +962,29 @@ namespace AdobeColorPicker
         }
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            try
-            {
-                if (this.paletteList != null)
-                {
-                    // Restores every palette from the snapshot taken in Init, which undoes
-                    // inserts, removals, reorders and colour edits alike.
-                    paletteList.Populate(this.clone);
-                }
-                this.selectedIndex = this.orgSelectedIndex;
-            }
-            catch (Exception ex)
-            {
-                MyMsgBox.ErrorBoxDev(ex);
-            }
-            // Set outside the try, so the dialog closes as cancelled even if the restore throws.
+            // Closing restores the snapshot (PalettesForm_FormClosing).
             this.DialogResult = DialogResult.Cancel;
             this.Close();
         }
         private void PalettesForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing by the title bar cancels too, so it restores the snapshot as Cancel does.
-            if (this.DialogResult != DialogResult.OK && this.paletteList != null)
+            // Every close but OK cancels, the Cancel button and the title bar alike.
+            try
             {
-                paletteList.Populate(this.clone);
-                this.selectedIndex = this.orgSelectedIndex;
+                if (this.DialogResult != DialogResult.OK)
+                {
+                    if (this.paletteList != null)
+                    {
+                        // Restores every palette from the snapshot taken in Init, which undoes
+                        // inserts, removals, reorders and colour edits alike.
+                        paletteList.Populate(this.clone);
+                    }
+                    this.selectedIndex = this.orgSelectedIndex;
+                }
+            }
+            catch (Exception ex)
+            {
+                MyMsgBox.ErrorBoxDev(ex);
             }
         }
         private void colorPaletteLinear_PaletteChanged(object sender, EventArgs e)
