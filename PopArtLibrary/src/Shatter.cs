@@ -149,13 +149,14 @@ namespace PopArtLibrary
         /// </summary>
         private void TurnLayersBack(RotateFlipType type, int w, int h)
         {
+            Filter turn = new RotateFlip(type);
             for (int i = 0; i < layerInfo.Count; i++)
             {
                 LayerInfo layer = layerInfo[i];
                 RectangleF r = layer.Selection;
                 PointF p = type == RotateFlipType.RotateNoneFlipX ? new PointF(w - r.Right, r.Y)
                     : type == RotateFlipType.Rotate270FlipNone ? new PointF(r.Y, w - r.Right) : new PointF(h - r.Bottom, r.X);
-                layerInfo[i] = new LayerInfo(new RotateFlip(type).Apply(layer.bm), layer.name, (int)p.X, (int)p.Y,
+                layerInfo[i] = new LayerInfo(turn.Apply(layer.bm), layer.name, (int)p.X, (int)p.Y,
                     type == RotateFlipType.RotateNoneFlipX ? -layer.angle : layer.angle, layer.opacity);
                 layer.bm.Dispose();
             }
